@@ -1,0 +1,567 @@
+using PELRINEX.Libs;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManager>
+{
+	private sealed partial class DamageState : IEnumerator, IDisposable, IEnumerator<object>
+	{
+		object IEnumerator<object>.Current
+		{
+			[System.Diagnostics.DebuggerHidden]
+			get
+			{
+				return Current;
+			}
+		}
+
+		object IEnumerator.Current
+		{
+			[System.Diagnostics.DebuggerHidden]
+			get
+			{
+				return Current;
+			}
+		}
+
+		[System.Diagnostics.DebuggerHidden]
+		public void Dispose()
+		{
+			Disposed = true;
+			State = -1;
+		}
+
+		[System.Diagnostics.DebuggerHidden]
+		public void Reset()
+		{
+			throw new NotSupportedException();
+		}
+
+		/// <summary>
+		/// Resumable coroutine body: State holds the step to resume at and is set to -1 on entry,
+		/// so a throw or Dispose leaves it finished. Steps 0-4 do the work; steps 5-12 only poll
+		/// until effects, text and target motions end.
+		/// </summary>
+		public bool MoveNext()
+		{
+			int resumeState = State;
+			State = -1;
+			switch (resumeState)
+			{
+			// Raises two counters on Owner when the hit starts. secondPartySlotCount is lowered
+			// only on the final exit, and firstPartyStartIndex only once the judge wait is past,
+			// so disposing early leaves both raised.
+			case 0:
+				Owner.secondPartySlotCount++;
+				Owner.firstPartyStartIndex++;
+				ShotFx = null;
+				// While the caster is still in its ultimate-skill start motion, yield one frame at
+				// a time and do not start the pFrame delay until that motion ends.
+				if (pCasterActor != null && pCasterActor.isUltimateSkillStartMotion)
+				{
+					Current = null;
+					if (!Disposed)
+					{
+						State = 1;
+					}
+					return true;
+				}
+				Current = new WaitForSeconds(UiHelper.AAAAAAAAAAAAAbgj(pFrame));
+				if (!Disposed)
+				{
+					State = 2;
+				}
+				return true;
+			case 1:
+				// pCasterActor is not null-checked here because this step is reached only after
+				// the null check in step 0 passed.
+				if (pCasterActor.isUltimateSkillStartMotion)
+				{
+					Current = null;
+					if (!Disposed)
+					{
+						State = 1;
+					}
+					return true;
+				}
+				Current = new WaitForSeconds(UiHelper.AAAAAAAAAAAAAbgj(pFrame));
+				if (!Disposed)
+				{
+					State = 2;
+				}
+				return true;
+			case 2:
+				{
+					if (pSkillShotFxIndex != 0)
+					{
+						ShotFx = Singleton<SkillTable2>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(pSkillShotFxIndex);
+					}
+					DamageText = null;
+					Judge = null;
+					ShotEffect = null;
+					GlobalEffect = null;
+					BattleData = PELRINEXMonoSingleton<PELRINEXScriptableManager>.Instance.GetBattleScriptable();
+					JudgeFxIndex = 0;
+					// A zero or negative power skips all damage grading: it plays only the shot
+					// effect and then goes to step 4 for the judgement-only result effects.
+					// DamageScale stays default, and no damage text is shown.
+					if (pApplyPowerVal <= 0)
+					{
+						if (ShotFx != null)
+						{
+							// The clip name takes a random suffix from 1 to the effect's variant
+							// count inclusive, because Random.Range with int bounds leaves out the
+							// upper bound. For example, a count of 3 gives _1, _2 or _3.
+							string shotName = $"{EffectNames.AAAAAAAAAAAAAAAAAAbgy}_{UnityEngine.Random.Range(0, ShotFx.AAAAAAAAAAAAAAAAAym) + 1}";
+							ShotEffect = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(ShotFx.AAAAAAAAAAAAAAxo, EffectComponent.EffectKind.Shot, false);
+							ShotEffect.AAAAAAAAAAAAAAAAzn(shotName, false, 0f);
+							// The small negative z offset draws the effect just in front of the
+							// target's anchor.
+							ShotEffect.AAAAAAAAAAAAAAAAAAyv(pTargetActor.GetAnchorPosition(AnchorPoint.AAAAAAAAAAAAAbgf) + new Vector3(0f, 0f, -0.01f));
+							ShotEffect.AAAAAAAAAAAAAbda(pTargetActor.transform.localScale);
+							if (ShotFx.AAAAAAAAAAAAAAAAAAqz != 0)
+							{
+								UiHelper.AAAAAAAAAAAAAAAAAAbgo(ShotFx.AAAAAAAAAAAAAAAAAAqz);
+							}
+						}
+						Current = new WaitForSeconds(UiHelper.AAAAAAAAAAAAAbgj(6));
+						if (!Disposed)
+						{
+							State = 4;
+						}
+						return true;
+					}
+					DamageScale = default(Vector3);
+					BaseFxIndex = BattleData.ShotFxIndexes.baseFxIndex;
+					BaseFxName = string.Empty;
+					FrameCount = 0;
+					PowerFxIndex = BattleData.ShotFxIndexes.powerFxIndex;
+					EffectName = string.Empty;
+					DirectFxIndex = BattleData.ShotFxIndexes.directFxIndex;
+					DirectFxName = string.Empty;
+					CueIndex = BattleData.ShotFxIndexes.groundFxIndex;
+					DisplayName = string.Empty;
+					// Grading thresholds are taken as fractions of the target's current HP before
+					// this hit is applied. HighPowerThreshold is worked out but is not used by the
+					// grading below.
+					ComboStep = pTargetActor.GetCurrentData().AAAAAAAAAAAAAAAAAbac(StatType.CurHp, EffectDurationKind.All, false, true);
+					HealAmount = ComboStep * PercentLimit / PercentMax;
+					HpDelta = ComboStep * PercentTwoThirds / PercentMax;
+					HighPowerThreshold = ComboStep * PercentMax / PercentMax;
+					// Power up to HealAmount gives grade 1, up to HpDelta gives grade 2, and above
+					// that gives grade 3. For example, if HealAmount is 300 and HpDelta is 600,
+					// power 250 is grade 1, 450 is grade 2 and 700 is grade 3. If the target's
+					// current HP is 0, both thresholds are 0, so any positive power is grade 3.
+					if (pApplyPowerVal > 0 && pApplyPowerVal <= HealAmount)
+					{
+						JudgeFxIndex = 1;
+					}
+					else if (pApplyPowerVal > HealAmount && pApplyPowerVal <= HpDelta)
+					{
+						JudgeFxIndex = 2;
+					}
+					else if (pApplyPowerVal > HpDelta)
+					{
+						JudgeFxIndex = 3;
+					}
+					if (JudgeFxIndex == 1)
+					{
+						DamageScale = Owner.firstPartyScale;
+						BaseFxName = EffectNames.AAAAAAAAAAAAAbhf;
+						EffectName = EffectNames.AAAAAAAAAAAAAbhf;
+						DisplayName = EffectNames.AAAAAAAAAAAAAbhf;
+					}
+					else if (JudgeFxIndex == 2)
+					{
+						DamageScale = Owner.secondPartyScale;
+						BaseFxName = EffectNames.AAAAAAAAAAAAAAAAAAAbis;
+						EffectName = EffectNames.AAAAAAAAAAAAAAAAAAAbis;
+						DisplayName = EffectNames.AAAAAAAAAAAAAAAAAAAbis;
+					}
+					else if (JudgeFxIndex == 3)
+					{
+						DamageScale = Owner.bossScale;
+						BaseFxName = EffectNames.AAAAAAAAAAAAAAAAAbhp;
+						EffectName = EffectNames.AAAAAAAAAAAAAAAAAbhp;
+						DisplayName = EffectNames.AAAAAAAAAAAAAAAAAbhp;
+					}
+					// This is a slot difference, not a damage value. Its sign picks the
+					// directional effect, and 0 means the caster and target share the same slot
+					// index.
+					DamageAmount = pTargetActor.GetOriginalData().partySlotIndex - pCasterActor.GetOriginalData().partySlotIndex;
+					// Player targets and other targets use different directional effect names for
+					// the same sign.
+					if (pTargetActor.actorType == AAAAAAAAAAAAAAAAAAAAAgy.Player)
+					{
+						if (DamageAmount == 0)
+						{
+							DirectFxName = EffectNames.AAAAAAAAAAAAAAAAbhz;
+						}
+						else if (DamageAmount < 0)
+						{
+							DirectFxName = EffectNames.AAAAAAAAAAAAAAAAAAAbit;
+						}
+						else if (DamageAmount > 0)
+						{
+							DirectFxName = EffectNames.AAAAAAAAAAAAAAAAAAbhb;
+						}
+					}
+					else if (DamageAmount == 0)
+					{
+						DirectFxName = EffectNames.AAAAAAAAAAAAAAAAAAbhc;
+					}
+					else if (DamageAmount > 0)
+					{
+						DirectFxName = EffectNames.AAAAAAAAAAAAAAAbgu;
+					}
+					else if (DamageAmount < 0)
+					{
+						DirectFxName = EffectNames.AAAAAAAAAAAAAbhg;
+					}
+					if (DirectFxIndex != 0)
+					{
+						EffectData2 effectData = Singleton<SkillTable2>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(DirectFxIndex);
+						EffectComponent effectComponent = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(effectData.AAAAAAAAAAAAAAxo, EffectComponent.EffectKind.Global, false);
+						effectComponent.AAAAAAAAAAAAAAAAzn(DirectFxName, false, 0f);
+						effectComponent.AAAAAAAAAAAAAAAAAAyv(pTargetActor.GetAnchorPosition(AnchorPoint.AAAAAAAAAAAAAbgf) + new Vector3(0f, 0f, -0.01f));
+						effectComponent.AAAAAAAAAAAAAbda(pTargetActor.transform.localScale);
+						if (effectData.AAAAAAAAAAAAAAAAAAqz != 0)
+						{
+							UiHelper.AAAAAAAAAAAAAAAAAAbgo(effectData.AAAAAAAAAAAAAAAAAAqz);
+						}
+					}
+					if (ShotFx != null)
+					{
+						string text = $"{EffectNames.AAAAAAAAAAAAAAAAAAbgy}_{UnityEngine.Random.Range(0, ShotFx.AAAAAAAAAAAAAAAAAym) + 1}";
+						ShotEffect = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(ShotFx.AAAAAAAAAAAAAAxo, EffectComponent.EffectKind.Shot, false);
+						ShotEffect.AAAAAAAAAAAAAAAAzn(text, false, 0f);
+						ShotEffect.AAAAAAAAAAAAAAAAAAyv(pTargetActor.GetAnchorPosition(AnchorPoint.AAAAAAAAAAAAAbgf) + new Vector3(0f, 0f, -0.01f));
+						ShotEffect.AAAAAAAAAAAAAbda(pTargetActor.transform.localScale);
+						if (ShotFx.AAAAAAAAAAAAAAAAAAqz != 0)
+						{
+							UiHelper.AAAAAAAAAAAAAAAAAAbgo(ShotFx.AAAAAAAAAAAAAAAAAAqz);
+						}
+					}
+					if (PowerFxIndex != 0)
+					{
+						EffectData2 effectData2 = Singleton<SkillTable2>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(PowerFxIndex);
+						EffectComponent effectComponent2 = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(effectData2.AAAAAAAAAAAAAAxo, EffectComponent.EffectKind.Global, false);
+						effectComponent2.AAAAAAAAAAAAAAAAzn(EffectName, false, 0f);
+						effectComponent2.AAAAAAAAAAAAAAAAAAyv(pTargetActor.GetAnchorPosition(AnchorPoint.AAAAAAAAAAAAAbgf) + new Vector3(0f, 0f, -0.01f));
+						effectComponent2.AAAAAAAAAAAAAbda(pTargetActor.transform.localScale);
+						if (effectData2.AAAAAAAAAAAAAAAAAAqz != 0)
+						{
+							UiHelper.AAAAAAAAAAAAAAAAAAbgo(effectData2.AAAAAAAAAAAAAAAAAAqz);
+						}
+					}
+					if (CueIndex != 0)
+					{
+						EffectData2 effectData3 = Singleton<SkillTable2>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(CueIndex);
+						EffectComponent effectComponent3 = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(effectData3.AAAAAAAAAAAAAAxo, EffectComponent.EffectKind.Global, false);
+						effectComponent3.AAAAAAAAAAAAAAAAzn(DisplayName, false, 0f);
+						effectComponent3.AAAAAAAAAAAAAAAAAAyv(pTargetActor.GetAnchorPosition(AnchorPoint.AAAAAAAAAAAAAbgf) + new Vector3(0f, 0f, -0.01f));
+						effectComponent3.AAAAAAAAAAAAAbda(pTargetActor.transform.localScale);
+						if (effectData3.AAAAAAAAAAAAAAAAAAqz != 0)
+						{
+							UiHelper.AAAAAAAAAAAAAAAAAAbgo(effectData3.AAAAAAAAAAAAAAAAAAqz);
+						}
+					}
+					// The result decides how the target's judge motion is played.
+					IsFinished = Owner.CanAttackInDirectionAlt(pCasterActor, pTargetActor);
+					pTargetActor.PlayJudgeMotion(pJudgeType, IsFinished);
+					PlayDialog = UiHelper.AAAAAAAAAAAAAAAAAAes<BattlePlayDlg>();
+					PlayDialog.PlayShotEffect(pTargetActor.isAlly, pTargetActor.displaySlotIndex);
+					// Neighbours of the target are marked: ally neighbours get OnDeselectPassive,
+					// while only Common-type enemy neighbours get OnSelectPassive.
+					IndexList = Owner.GetAdjacentSlots(pTargetActor);
+					if (pTargetActor.actorType == AAAAAAAAAAAAAAAAAAAAAgy.Player)
+					{
+						int allyCount = Owner.allyGroup.AAAAAAAAAAAAAbmx();
+						for (int j = 0; j < IndexList.Count; j++)
+						{
+							for (int k = 0; k < allyCount; k++)
+							{
+								if (Owner.allyGroup.AAAAAAAAAAAAAAbnz(k).displaySlotIndex == IndexList[j])
+								{
+									Owner.allyGroup.AAAAAAAAAAAAAAbnz(k).OnDeselectPassive();
+								}
+							}
+						}
+					}
+					else
+					{
+						int enemyCount = Owner.enemyGroup.AAAAAAAAAAAAAbmx();
+						for (int l = 0; l < IndexList.Count; l++)
+						{
+							for (int m = 0; m < enemyCount; m++)
+							{
+								if (Owner.enemyGroup.AAAAAAAAAAAAAAbnz(m).companionType == NoticeCategory.Common && Owner.enemyGroup.AAAAAAAAAAAAAAbnz(m).displaySlotIndex == IndexList[l])
+								{
+									Owner.enemyGroup.AAAAAAAAAAAAAAbnz(m).OnSelectPassive();
+								}
+							}
+						}
+					}
+					Current = new WaitForSeconds(UiHelper.AAAAAAAAAAAAAbgj(6));
+					if (!Disposed)
+					{
+						State = 3;
+					}
+					return true;
+				}
+			case 3:
+				// Judgement types not listed here leave FrameCount at 0, so no judgement effect is
+				// spawned for them.
+				switch (pJudgeType)
+				{
+				case CombatJudgement.Critical:
+					FrameCount = BattleData.JudgeFxIndexes.criticalFxIndex;
+					break;
+				case CombatJudgement.Defence:
+					FrameCount = BattleData.JudgeFxIndexes.defenceFxIndex;
+					break;
+				case CombatJudgement.Absorb:
+					FrameCount = BattleData.JudgeFxIndexes.absorbFxIndex;
+					break;
+				}
+				if (FrameCount != 0)
+				{
+					EffectData2 effectData4 = Singleton<SkillTable2>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(FrameCount);
+					EffectComponent effectComponent4 = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(effectData4.AAAAAAAAAAAAAAxo, EffectComponent.EffectKind.Global, true);
+					effectComponent4.AAAAAAAAAAAAAAAAAAyv(pTargetActor.GetAnchorPosition(AnchorPoint.AAAAAAAAAAAAAAAAAAbgb) + new Vector3(0f, 0f, -0.01f));
+					effectComponent4.AAAAAAAAAAAAAbda(pTargetActor.transform.localScale);
+					if (effectData4.AAAAAAAAAAAAAAAAAAqz != 0)
+					{
+						UiHelper.AAAAAAAAAAAAAAAAAAbgo(effectData4.AAAAAAAAAAAAAAAAAAqz);
+					}
+				}
+				// The damage number is shown at a random offset of up to ±0.5 in x and y around
+				// the anchor, so hits that repeat do not overlap exactly. DamageScale comes from
+				// the grade chosen in step 2.
+				DamageText = pTargetActor.GetDamageText();
+				DamageText.ShowDamage(pDisplayPowerValue, pJudgeType);
+				RandomOffsetX = UnityEngine.Random.Range(-0.5f, 0.5f);
+				EndDelay = UnityEngine.Random.Range(-0.5f, 0.5f);
+				AnchorName = AnchorPoint.AAAAAAAAAAAAAbge[0];
+				DamageText.SetWorldPosition(pTargetActor.GetAnchorPosition(AnchorName) + new Vector3(RandomOffsetX, EndDelay, -0.01f));
+				DamageText.SetLocalScale(DamageScale);
+				// The hit is applied only after the effects and the damage text are set up.
+				pTargetActor.PlayHealAction(pApplyPowerVal, Owner.firstPartySlotCount);
+				// break goes on to the shared wait chain below, not to the end of the coroutine.
+				break;
+			case 4:
+				ResultFxIndex = 0;
+				// Judgement results for hits with no power. Types not listed get no result effect.
+				switch (pJudgeType)
+				{
+				case CombatJudgement.Absorb:
+					ResultFxIndex = BattleData.JudgeFxIndexes.absorbFxIndex;
+					break;
+				case CombatJudgement.Resist:
+					ResultFxIndex = BattleData.JudgeFxIndexes.resistFxIndex;
+					break;
+				case CombatJudgement.Invincible:
+					ResultFxIndex = BattleData.JudgeFxIndexes.invincibleFxIndex;
+					break;
+				case CombatJudgement.IgnoreNotCriticalDamage:
+					ResultFxIndex = BattleData.JudgeFxIndexes.ignoreFxIndex;
+					break;
+				case CombatJudgement.Immune_Spell:
+				case CombatJudgement.Immune_Buff:
+				case CombatJudgement.Immune_Debuff:
+				case CombatJudgement.Immune_Neutral:
+					ResultFxIndex = BattleData.JudgeFxIndexes.immuneFxIndex;
+					break;
+				case CombatJudgement.CantHeal:
+					ResultFxIndex = BattleData.JudgeFxIndexes.cantHealFxIndex;
+					break;
+				case CombatJudgement.Invalidity:
+					ResultFxIndex = BattleData.JudgeFxIndexes.invalidityFxIndex;
+					break;
+				}
+				if (ResultFxIndex != 0)
+				{
+					EffectData2 effectData5 = Singleton<SkillTable2>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(ResultFxIndex);
+					EffectComponent effectComponent5 = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(effectData5.AAAAAAAAAAAAAAxo, EffectComponent.EffectKind.Global, true);
+					effectComponent5.AAAAAAAAAAAAAAAAAAyv(pTargetActor.GetAnchorPosition(AnchorPoint.AAAAAAAAAAAAAAAAAAbgb) + new Vector3(0f, 0f, -0.01f));
+					effectComponent5.AAAAAAAAAAAAAbda(pTargetActor.transform.localScale);
+					if (effectData5.AAAAAAAAAAAAAAAAAAqz != 0)
+					{
+						UiHelper.AAAAAAAAAAAAAAAAAAbgo(effectData5.AAAAAAAAAAAAAAAAAAqz);
+					}
+				}
+				break;
+			case 5:
+			case 6:
+			case 7:
+			case 8:
+			case 9:
+			case 10:
+			case 11:
+			case 12:
+				break;
+			default:
+				return false;
+			}
+			// Only the first time through: if the hit left the target dead, its duration and temp
+			// spells are cleared before waiting on effects.
+			if (resumeState < 5)
+			{
+				if (!pTargetActor.GetCurrentData().isAlive)
+				{
+					pTargetActor.GetCurrentData().AAAAAAAAAAAAAAAAAAzy(EffectDurationKind.Duration, SpellKind.AllSpell);
+					pTargetActor.GetCurrentData().AAAAAAAAAAAAAAAAAAzy(EffectDurationKind.Temp, SpellKind.AllSpell);
+				}
+			}
+			// Each wait block below is entered once at its first pass and then re-entered from its
+			// own State. resumeState tells which check to repeat, so earlier waits are not checked
+			// again.
+			if (resumeState <= 5)
+			{
+				// When resumeState is 5, 6, 7 or 8, the null part of the check is skipped, because
+				// those states are only set after the object was non-null.
+				if ((resumeState == 5 || (ShotFx != null && ShotEffect != null)) && ShotEffect.isActive)
+				{
+					Current = null;
+					if (!Disposed)
+					{
+						State = 5;
+					}
+					return true;
+				}
+			}
+			if (resumeState <= 6)
+			{
+				// GlobalEffect is set to null in step 2 and never assigned here, so this wait
+				// passes straight through.
+				if ((resumeState == 6 || GlobalEffect != null) && GlobalEffect.isActive)
+				{
+					Current = null;
+					if (!Disposed)
+					{
+						State = 6;
+					}
+					return true;
+				}
+			}
+			if (resumeState <= 7)
+			{
+				if ((resumeState == 7 || DamageText != null) && DamageText.isActive)
+				{
+					Current = null;
+					if (!Disposed)
+					{
+						State = 7;
+					}
+					return true;
+				}
+			}
+			if (resumeState <= 8)
+			{
+				// Judge is likewise always null here. Passing this wait ends the
+				// firstPartyStartIndex hold taken in step 0.
+				if ((resumeState == 8 || Judge != null) && Judge.isActive)
+				{
+					Current = null;
+					if (!Disposed)
+					{
+						State = 8;
+					}
+					return true;
+				}
+				Owner.firstPartyStartIndex--;
+			}
+			// The remaining waits poll the target's own motion flags each frame until it is
+			// visible and idle.
+			if (resumeState <= 9 && pTargetActor.isHide)
+			{
+				Current = null;
+				if (!Disposed)
+				{
+					State = 9;
+				}
+				return true;
+			}
+			if (resumeState <= 10 && pTargetActor.isDamageActinoMotion)
+			{
+				Current = null;
+				if (!Disposed)
+				{
+					State = 10;
+				}
+				return true;
+			}
+			if (resumeState <= 11 && pTargetActor.isHPActionMotion)
+			{
+				Current = null;
+				if (!Disposed)
+				{
+					State = 11;
+				}
+				return true;
+			}
+			if (pTargetActor.isShotJudgeActionMotion)
+			{
+				Current = null;
+				if (!Disposed)
+				{
+					State = 12;
+				}
+				return true;
+			}
+			// This matches the increment made in step 0 and runs only on normal completion.
+			Owner.secondPartySlotCount--;
+			State = -1;
+			return false;
+		}
+	}
+
+	private sealed partial class PhaseState : IEnumerator, IDisposable, IEnumerator<object>
+	{
+		internal EffectData2 ShotSkillInfo;
+
+		internal BattleScriptable BattleData;
+
+		internal CompanionActor pCasterActor;
+
+		internal int pFrame;
+
+		internal int pSkillShotDisplayIndex;
+
+		internal EffectComponent ShotEffect;
+
+		internal JudgeComponent Judge;
+
+		internal SpellData SpellCastState;
+
+		internal SpellGetComponent SpellGetHandle;
+
+		internal SpellInfoComponent SpellInfoHandle;
+
+		internal int pApplyPowerVal;
+
+		internal CompanionActor pTargetActor;
+
+		internal CombatJudgement pJudgeType;
+
+		internal 卒 pTargetData;
+
+		internal int FxIndex;
+
+		internal BattlePhaseManager Owner;
+
+		internal object CurrentYield;
+
+		internal bool Disposed;
+
+		internal int State;
+
+		[System.Diagnostics.DebuggerHidden]
+		public PhaseState()
+		{
+		}
+	}
+}

@@ -1,0 +1,93 @@
+using System.Linq;
+using SimpleJSON;
+using UnityEngine;
+using PELRINEX;
+using PELRINEX.Libs;
+using Moba.Framework.Define;
+
+    public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManager>
+    {
+        private bool elementBonusTriggered = false;
+        /// <summary>
+        /// This is the upper cap on the element damage rate, in percent.
+        /// </summary>
+        private const int MaxSkillPower = 150;
+        public int CalculateElementDamageRate(ActorData attacker, ActorData defender)
+        {
+            bool ignoreElement = attacker.AAAAAAAAAAAAAAAAAAAAAzq(EffectCatalog.EffType.Attack_Ignore_Element_Power, EffectDurationKind.All);
+            if (ignoreElement == true)
+            {
+                // Ignoring the element returns 100 before any bonus is worked out, so
+                // elementBonusTriggered is not set on this path.
+                return 100;
+            }
+            // Every pair from Fire/Wood/Water beating its target, and Light/Dark against each
+            // other, starts from a bonus of 20. The attacker's all-element up effects add to it
+            // and its all-element down effects subtract from it.
+            int elementBonus = 20 + (attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.All_Element_Damage_Up) - attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.All_Element_Damage_Down));
+            int damageRate = 100;
+
+            if (attacker.baseData.AAAAAAAAAAAAAAAAAAAAbzh == ElementType.Fire && defender.baseData.AAAAAAAAAAAAAAAAAAAAbzh == ElementType.Wood)	// 불-나무
+            {
+                damageRate += elementBonus + attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Fire_Element_Damage_Up) - attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Fire_Element_Damage_Down);
+            }
+            else if (attacker.baseData.AAAAAAAAAAAAAAAAAAAAbzh == ElementType.Wood && defender.baseData.AAAAAAAAAAAAAAAAAAAAbzh == ElementType.Water)	// 나무-물
+            {
+                damageRate += elementBonus + attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Wood_Element_Damage_Up) - attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Wood_Element_Damage_Down);
+            }
+            else if (attacker.baseData.AAAAAAAAAAAAAAAAAAAAbzh == ElementType.Water && defender.baseData.AAAAAAAAAAAAAAAAAAAAbzh == ElementType.Fire)	// 물-불
+            {
+                damageRate += elementBonus + attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Water_Element_Damage_Up) - attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Water_Element_Damage_Down);
+            }
+            else if (attacker.baseData.AAAAAAAAAAAAAAAAAAAAbzh == ElementType.Fire && defender.baseData.AAAAAAAAAAAAAAAAAAAAbzh == ElementType.Water)	// 불-물
+            {
+                // Pairs that skip elementBonus get no base 20, so their rate rises above 100 only
+                // from these effect values.
+                damageRate += attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Water_Element_Damage_Up) + attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Water_Element_Damage_Down);
+            }
+            else if (attacker.baseData.AAAAAAAAAAAAAAAAAAAAbzh == ElementType.Water && defender.baseData.AAAAAAAAAAAAAAAAAAAAbzh == ElementType.Wood)	// 물-나무
+            {
+                damageRate += attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Wood_Element_Damage_Up) + attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Wood_Element_Damage_Down);
+            }
+            else if (attacker.baseData.AAAAAAAAAAAAAAAAAAAAbzh == ElementType.Wood && defender.baseData.AAAAAAAAAAAAAAAAAAAAbzh == ElementType.Fire)	// 나무-불
+            {
+                damageRate += attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Fire_Element_Damage_Up) + attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Fire_Element_Damage_Down);
+            }
+            else if (attacker.baseData.AAAAAAAAAAAAAAAAAAAAbzh == ElementType.Light && defender.baseData.AAAAAAAAAAAAAAAAAAAAbzh == ElementType.Dark)	// 빛-어둠
+            {
+                damageRate += elementBonus + (attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Light_Element_Damage_Up) - attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Light_Element_Damage_Down));
+            }
+            else if (attacker.baseData.AAAAAAAAAAAAAAAAAAAAbzh == ElementType.Dark && defender.baseData.AAAAAAAAAAAAAAAAAAAAbzh == ElementType.Light)	// 어둠-빛
+            {
+                damageRate += elementBonus + (attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Dark_Element_Damage_Up) - attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Dark_Element_Damage_Down));
+            }
+
+            // The flag is set from the unclamped rate, so a rate of 165 still sets it. This method
+            // only ever sets it to true and never clears it.
+            if (damageRate > 100) { elementBonusTriggered = true; }
+
+            // The rate is clamped to 100..150, so element effects can never reduce damage below
+            // the base rate. With no effects, Fire against Wood gives 100 + 20 = 120. Adding 45
+            // Fire up gives 165, which is capped at 150. Down effects exceeding the bonus are
+            // clamped back up to 100.
+            return UnityEngine.Mathf.Min(UnityEngine.Mathf.Max(damageRate, 100), MaxSkillPower);
+        }
+        public static EffectDurationKind GetSpellDurationType(EffectTiming timing)
+        {
+            // Only the listed spell timings map to a kind. Any other timing, including non-spell
+            // ones, falls through to None.
+            if (timing == EffectTiming.Spell_Turn_Keep || timing == EffectTiming.Spell_Turn_Repeat_Instant || timing == EffectTiming.Spell_Turn_After_Keep || timing == EffectTiming.Spell_Turn_After_Instant || timing == EffectTiming.Spell_Inter_CurPhase)
+            {
+                return EffectDurationKind.Duration;
+            }
+            else if (timing == EffectTiming.Spell_Eternal_Keep)
+            {
+                return EffectDurationKind.Eternal;
+            }
+            else if (timing == EffectTiming.Spell_Temp_NextAllEff || timing == EffectTiming.Spell_Temp_NextAnyEff)
+            {
+                return EffectDurationKind.Temp;
+            }
+            return EffectDurationKind.None;
+        }
+    }

@@ -1,0 +1,377 @@
+using PELRINEX.Libs;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using System.Text;
+
+public partial class CompanionDlg : UIForm
+{
+    #region Rune
+
+    private void ShowInventoryRuneInfo(int pSlot, Rune pSelected)
+    {
+        // A null selection leaves whatever info was shown before.
+        if (pSelected == null)
+        {
+            return;
+        }
+
+        AAAAAAAAAAAAAAAAAAAAcl(CompanionUiElement.RuneInventory_Label_InfoRuneSlot, string.Format("{0}", pSlot));
+
+        var pRune = Singleton<RuneTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(pSelected.Data.index);
+        AAAAAAAAAAAAAAAAdr(CompanionUiElement.RuneInventory_Icon_InfoRune, pRune.AAAAAAAAAAAAAAAAqn);
+        var rune = Singleton<ClassTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(pRune.AAAAAAAAAAAAAAAAAtd);
+        AAAAAAAAAAAAAAAAAAAAcl(CompanionUiElement.RuneInventory_Label_InfoRuneName, rune.AAAAAAAAAAAAAAAAqj);
+        // Step 0 hides the "+n" label instead of showing "+0".
+        AAAAAAAAAAAAAAAdp(CompanionUiElement.RuneInventory_Label_InfoRuneEnchantStep, pRune.AAAAAAAAAAAAAAAAAAAAws > 0);
+        if (pRune.AAAAAAAAAAAAAAAAAAAAws > 0)
+        {
+            AAAAAAAAAAAAAAAAAAAAcl(CompanionUiElement.RuneInventory_Label_InfoRuneEnchantStep, string.Format("+{0}", pRune.AAAAAAAAAAAAAAAAAAAAws));
+        }
+
+        CompanionUiElement typeLabel = CompanionUiElement.RuneInventory_Label_RuneStatType1;
+        CompanionUiElement valueLabel = CompanionUiElement.RuneInventory_Label_RuneStatValue1;
+        // Three label pairs exist. A rune with more than three stats shows only the first three,
+        // and unused rows are hidden. Each stat type at position i is paired with the value at the
+        // same position i.
+        for (int i = 0; i < 3; i++)
+        {
+            typeLabel = UiHelper.AAAAAAAAAAAAAAbgw<CompanionUiElement>(string.Format("RuneInventory_Label_RuneStatType{0}", i + 1));
+            valueLabel = UiHelper.AAAAAAAAAAAAAAbgw<CompanionUiElement>(string.Format("RuneInventory_Label_RuneStatValue{0}", i + 1));
+            AAAAAAAAAAAAAAAdp(typeLabel, (pRune.AAAAAAAAAAAAAAws.Count > i));
+            AAAAAAAAAAAAAAAdp(valueLabel, (pRune.AAAAAAAAAAAAAAws.Count > i));
+            if (pRune.AAAAAAAAAAAAAAws.Count > i)
+            {
+                AAAAAAAAAAAAAAAAAAAAcl(typeLabel, Companion.GetStatText(pRune.AAAAAAAAAAAAAAws[i]));
+                AAAAAAAAAAAAAAAAAAAAcl(valueLabel, string.Format("+{0}", pRune.AAAAAAAAAAAAAAwt[i]));
+            }
+        }
+
+        var group = Singleton<RuneGroupTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(pSelected.Data.group);
+        var groupText = Singleton<ItemDescTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(group.AAAAAAAAAAAAAAwu);
+        AAAAAAAAAAAAAAAAAAAAcl(CompanionUiElement.RuneInventory_Label_SetDesc, groupText.AAAAAAAAAAAAAAAAqj);
+    }
+
+    private void RefreshRuneInventory(int pSlot, List<CharacterStat> pStatTypes, RuneSortType pSortType)
+    {
+        // Each sort type name builds the name of its highlight sprite. A new RuneSortType value
+        // needs a matching RuneInventory_Sprite_Order...Select element.
+        var names = Enum.GetNames(typeof(RuneSortType));
+        for (int i = 0; i < names.Length; i++)
+        {
+            var spr = UiHelper.AAAAAAAAAAAAAAbgw<CompanionUiElement>(string.Format("RuneInventory_Sprite_Order{0}Select", names[i]));
+            AAAAAAAAAAAAAAAdp(spr, pSortType == UiHelper.AAAAAAAAAAAAAAbgw<RuneSortType>(names[i]));
+        }
+
+        List<Rune> list;
+        this.CollectRunes(out list, pSlot, pStatTypes, pSortType);
+
+        if (this.AAAAAAAAAAAAAAAAbtf != null)
+        {
+            // Keep the same rune selected across a refresh by matching its index; if it no longer
+            // passes the filter, Find gives null and the first rune is picked below.
+            this.AAAAAAAAAAAAAAAAbtf = list.Find(x => x.Data.index == this.AAAAAAAAAAAAAAAAbtf.Data.index);
+        }
+
+        if (this.AAAAAAAAAAAAAAAAbtf == null && list.Count > 0)
+        {
+            this.AAAAAAAAAAAAAAAAbtf = list[0];
+        }
+
+        AAAAAAAAAAAAAAAdp(CompanionUiElement.RuneInventory_Object_Have, list.Count != 0);
+        AAAAAAAAAAAAAAAdp(CompanionUiElement.RuneInventory_Object_NotHave, list.Count == 0);
+
+        // MoveItem takes the current item count, so it has to run before Clear empties the backing
+        // list.
+        this.AAAAAAAAAAAAAAAbry.MoveItem(0, this.AAAAAAAAAAAAAAAbrz.Count);
+        this.AAAAAAAAAAAAAAAbrz.Clear();
+        // With no runes the grid is left empty and the "none owned" object is the one shown.
+        if (list.Count <= 0)
+        {
+            return;
+        }
+
+        for (int i = 0; i < list.Count; i++)
+        {
+            var rune = new RuneGridData(list[i]);
+            rune.AAAAAAAAAAAAAAAAAcae = rune.data.Data.index == this.AAAAAAAAAAAAAAAAbtf.Data.index;
+            this.AAAAAAAAAAAAAAAbrz.Add(rune);
+        }
+
+        this.AAAAAAAAAAAAAAAbry.InsertItems(0, this.AAAAAAAAAAAAAAAbrz);
+
+        // The selected rune was taken from this same list above, so the index is found here
+        // whenever the list is not empty.
+        var index = list.FindIndex(x => x.Data.index == this.AAAAAAAAAAAAAAAAbtf.Data.index);
+        this.AAAAAAAAAAAAAAAbry.JumpToIndex(index);
+    }
+
+    private void UpdateRuneInventory(int pSlot, List<CharacterStat> pStatTypes, RuneSortType pSortType)
+    {
+        var names = Enum.GetNames(typeof(RuneSortType));
+        for (int i = 0; i < names.Length; i++)
+        {
+            var spr = UiHelper.AAAAAAAAAAAAAAbgw<CompanionUiElement>(string.Format("RuneInventory_Sprite_Order{0}Select", names[i]));
+            AAAAAAAAAAAAAAAdp(spr, pSortType == UiHelper.AAAAAAAAAAAAAAbgw<RuneSortType>(names[i]));
+        }
+
+        List<Rune> list;
+        this.CollectRunes(out list, pSlot, pStatTypes, pSortType);
+
+        // Each grid entry is rewritten in place with list[i], so the new list must hold at least
+        // as many runes as the grid, and a rune must already be selected. Otherwise this throws.
+        for (int i = 0; i < this.AAAAAAAAAAAAAAAbrz.Count; i++)
+        {
+            var rune = this.AAAAAAAAAAAAAAAbrz[i] as RuneGridData;
+            rune.data = list[i];
+            rune.AAAAAAAAAAAAAAAAAcae = rune.data.Data.index == this.AAAAAAAAAAAAAAAAbtf.Data.index;
+        }
+
+        this.AAAAAAAAAAAAAAAbry.UpdateGridItem();
+    }
+
+    private void CollectRunes(out List<Rune> pRuneList, int pSlot, List<CharacterStat> pStatType, RuneSortType pSortType)
+    {
+        var statTypeList = pStatType;
+
+        pRuneList = new List<Rune>();
+
+        RuneCategory category = null;
+        RuneData2 runeData = null;
+
+        var e = Singleton<RuneGroupTable>.Instance.AAAAAAAAAAAAAAAAAsk().Values.GetEnumerator();
+        while (e.MoveNext())
+        {
+            category = (RuneCategory)e.Current;
+            var slotRunes = Singleton<UserData2>.Instance.AAAAAAAAAAAAAAAAAAvp(category.AAAAAAAAAAAAAAAAAAAqy);
+            for (int i = 0; i < slotRunes.Count; i++)
+            {
+                runeData = Singleton<RuneTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(slotRunes[i].Data.index);
+
+                var openCheck = false;
+                // The filter is an OR: a rune passes if any one of its stats is in the list. An
+                // empty filter lets every rune through.
+                if (statTypeList.Count > 0)
+                {
+                    int statTypeIdx = 0;
+                    while (statTypeIdx < statTypeList.Count)
+                    {
+                        // 해당 Type이 포함하면 종료
+                        if (runeData.AAAAAAAAAAAAAAws.Exists(x => x == statTypeList[statTypeIdx]))
+                        {
+                            openCheck = true;
+                            break;
+                        }
+                        statTypeIdx++;
+                    }
+                }
+                else
+                {
+                    openCheck = true;
+                }
+
+                if (openCheck)
+                {
+                    pRuneList.Add(slotRunes[i]);
+                }
+            }
+        }
+
+        // 룬 통합 정렬
+        if (pSortType == RuneSortType.All)
+        {
+            pRuneList.Sort(delegate(Rune p1, Rune p2)
+            {
+                // Highest enchant step first. Ties go to the lower index so the order stays stable
+                // between refreshes. For example, steps 3, 5, 5 with indexes 7, 9, 2 sort as index
+                // 2, 9, 7.
+                int compareStep = p2.Data.enchantStep.CompareTo(p1.Data.enchantStep);
+                if (compareStep == 0)
+                {
+                    return p1.Data.index.CompareTo(p2.Data.index);
+                }
+                else
+                {
+                    return compareStep;
+                }
+            });
+        }
+        else if (pSortType == RuneSortType.HaveNum)
+        {
+            pRuneList.Sort(delegate(Rune p1, Rune p2)
+            {
+                // Largest amount held first, with ties broken by ascending index as in the step
+                // sort.
+                int compareStep = p2.Data.count.CompareTo(p1.Data.count);
+                if (compareStep == 0)
+                {
+                    return p1.Data.index.CompareTo(p2.Data.index);
+                }
+                else
+                {
+                    return compareStep;
+                }
+            });
+        }
+        else
+        {
+            // Any other sort type is only reported, and the runes stay in the order they were
+            // gathered from the group table.
+            var errorText = string.Format("{0}의 {1} 설정이 되어 있지않습니다", pSortType.GetType().Name, pSortType);
+            PELRINEXMonoSingleton<ErrorProcessManager>.Instance.AAAAAAAAAAAAAAboq(ErrorProcessManager.ErrorCategory.EnumSetting, errorText, 1);
+        }
+    }
+
+    public void SelectRune(Rune pRune)
+    {
+        this.AAAAAAAAAAAAAAAAbtf = pRune;
+        for (int i = 0; i < this.AAAAAAAAAAAAAAAbrz.Count; i++)
+        {
+            var rune = this.AAAAAAAAAAAAAAAbrz[i] as RuneGridData;
+            // Exactly the grid entries with the same index as the chosen rune are marked as
+            // selected.
+            rune.AAAAAAAAAAAAAAAAAcae = rune.data.Data.index == pRune.Data.index;
+        }
+
+        this.AAAAAAAAAAAAAAAbry.UpdateGridItem();
+        this.ShowInventoryRuneInfo(this.AAAAAAAAAAAAAbro, pRune);
+    }
+    #endregion
+
+    private void SetRuneFilterVisible(bool pVisible)
+    {
+        this.AAAAAAAAAAAAAAAdp(CompanionUiElement.Companion_Panel_RuneFilter, pVisible);
+    }
+
+    private void OpenRuneFilter()
+    {
+        // The working list gets a copy of the current filter, so toggles change the copy and leave
+        // the source list as it was.
+        this.AAAAAAAAAAAAAAAAAbsh.Clear();
+        this.AAAAAAAAAAAAAAAAAbsh.AddRange(this.AAAAAAAAAAAAAAAAAbsg);
+        this.SetRuneFilterVisible(true);
+        this.RefreshRuneFilterSelection(this.AAAAAAAAAAAAAAAAAbsg);
+    }
+
+    private void RefreshRuneFilterSelection(List<CharacterStat> pFilterList)
+    {
+        CharacterStat _pFilterType;
+        CompanionUiElement i = CompanionUiElement.RuneFilter_Sprite_MaxHPSelect;
+        var values = Enum.GetValues(typeof(CharacterStat));
+        for (int index = 0; index < values.Length; index++)
+        {
+            _pFilterType = (CharacterStat)values.GetValue(index);
+            // None has no filter sprite, so it is skipped when building the element names.
+            if (_pFilterType == CharacterStat.None) continue;
+            i = UiHelper.AAAAAAAAAAAAAAbgw<CompanionUiElement>(string.Format("RuneFilter_Sprite_{0}Select", _pFilterType));
+            this.AAAAAAAAAAAAAAAdp(i, pFilterList.Exists(x => x == _pFilterType));
+        }
+    }
+
+    private void ToggleRuneFilter(ref List<CharacterStat> pFilterList, CharacterStat pType)
+    {
+        CharacterStat pStatType = pType;
+        CompanionUiElement i = UiHelper.AAAAAAAAAAAAAAbgw<CompanionUiElement>(string.Format("RuneFilter_Sprite_{0}Select", pStatType));
+        int index = pFilterList.FindIndex(x => x == pStatType);
+        // The stat toggles: it is removed if present and added if absent, and its sprite follows
+        // whether it is in the list.
+        if (index != -1)
+        {
+            pFilterList.RemoveAt(index);
+            this.AAAAAAAAAAAAAAAdp(i, false);
+        }
+        else
+        {
+            pFilterList.Add(pStatType);
+            this.AAAAAAAAAAAAAAAdp(i, true);
+        }
+    }
+
+    private void SetRuneInfoVisible(bool pVisible)
+    {
+        this.AAAAAAAAAAAAAAAdp(CompanionUiElement.Companion_Panel_RuneInfo, pVisible);
+    }
+
+    private void OpenRuneInfo(int pSlot, Rune pRune)
+    {
+        this.SetRuneInfoVisible(true);
+        this.RefreshRuneInfo(pRune, pSlot);
+    }
+
+    private void RefreshRuneInfo(Rune pRune, int pSlot)
+    {
+        var rune = Singleton<RuneTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(pRune.Data.index);
+        AAAAAAAAAAAAAAAAdr(CompanionUiElement.RuneInfo_Icon_Rune, rune.AAAAAAAAAAAAAAAAqn);
+        var runeText = Singleton<ClassTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(rune.AAAAAAAAAAAAAAAAAtd);
+        AAAAAAAAAAAAAAAAAAAAcl(CompanionUiElement.RuneInfo_Label_RuneName, runeText.AAAAAAAAAAAAAAAAqj);
+        AAAAAAAAAAAAAAAdp(CompanionUiElement.RuneInfo_Label_RuneEnchantStep, rune.AAAAAAAAAAAAAAAAAAAAws > 0);
+        if (rune.AAAAAAAAAAAAAAAAAAAAws > 0)
+        {
+            AAAAAAAAAAAAAAAAAAAAcl(CompanionUiElement.RuneInfo_Label_RuneEnchantStep, string.Format("+{0}", rune.AAAAAAAAAAAAAAAAAAAAws));
+        }
+
+        CompanionUiElement typeLabel = CompanionUiElement.RuneInfo_Label_RuneStatType1;
+        CompanionUiElement valueLabel = CompanionUiElement.RuneInfo_Label_RuneStatValue1;
+        // Same three-row layout as the inventory info: hidden rows beyond the rune's stat count,
+        // type and value paired by position.
+        for (int i = 0; i < 3; i++)
+        {
+            typeLabel = UiHelper.AAAAAAAAAAAAAAbgw<CompanionUiElement>(string.Format("RuneInfo_Label_RuneStatType{0}", i + 1));
+            valueLabel = UiHelper.AAAAAAAAAAAAAAbgw<CompanionUiElement>(string.Format("RuneInfo_Label_RuneStatValue{0}", i + 1));
+            AAAAAAAAAAAAAAAdp(typeLabel, (rune.AAAAAAAAAAAAAAws.Count > i));
+            AAAAAAAAAAAAAAAdp(valueLabel, (rune.AAAAAAAAAAAAAAws.Count > i));
+            if (rune.AAAAAAAAAAAAAAws.Count > i)
+            {
+                AAAAAAAAAAAAAAAAAAAAcl(typeLabel, Companion.GetStatText(rune.AAAAAAAAAAAAAAws[i]));
+                AAAAAAAAAAAAAAAAAAAAcl(valueLabel, string.Format("+{0}", rune.AAAAAAAAAAAAAAwt[i]));
+            }
+        }
+
+        var group = Singleton<RuneGroupTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(rune.RuneGroup);
+        var groupText = Singleton<ItemDescTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(group.AAAAAAAAAAAAAAwu);
+        AAAAAAAAAAAAAAAAAAAAcl(CompanionUiElement.RuneInfo_Label_SetDesc, groupText.AAAAAAAAAAAAAAAAqj);
+
+        var enchantInfo = Singleton<RuneEnchantCostTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(rune.AAAAAAAAAAAAAAAAAAvm);
+        // Only the first cost entry is checked and shown. SecondaryId serves as the displayed
+        // amount, grouped with thousands separators.
+        var enchantCost = enchantInfo.AAAAAAAAAAAAAAAArl[0];
+        var costCheck = Singleton<UserData2>.Instance.AAAAAAAAAAAAAAAAAAcae(enchantCost.ItemKind, enchantCost.Id, enchantCost.SecondaryId);
+
+        AAAAAAAAAAAAAAAdp(CompanionUiElement.RuneInfo_Label_ConsumeValueAble, costCheck);
+        AAAAAAAAAAAAAAAdp(CompanionUiElement.RuneInfo_Label_ConsumeValueUnable, !costCheck);
+        if (costCheck)
+        {
+            AAAAAAAAAAAAAAAAAAAAcl(CompanionUiElement.RuneInfo_Label_ConsumeValueAble, string.Format("{0:n0}", enchantCost.SecondaryId));
+        }
+        else
+        {
+            AAAAAAAAAAAAAAAAAAAAcl(CompanionUiElement.RuneInfo_Label_ConsumeValueUnable, string.Format("{0:n0}", enchantCost.SecondaryId));
+        }
+
+        // The result of the cost check is kept in a field so later steps can use it without
+        // checking the stock again.
+        this.AAAAAAAAAAAAAAAAbth = costCheck;
+        var runeInfoList = Singleton<RuneTable>.Instance.AAAAAAAAAAAAAAAAAAvp(rune.RuneGroup);
+        // The last entry of the group's list is taken as the top step, so this relies on that list
+        // ending with its highest step.
+        var bEnchantStepMax = (runeInfoList[runeInfoList.Count - 1].AAAAAAAAAAAAAAAAAAAAws == rune.AAAAAAAAAAAAAAAAAAAAws);
+        AAAAAAAAAAAAAAAdp(CompanionUiElement.RuneInfo_Button_RuneEnchant, !bEnchantStepMax);
+        AAAAAAAAAAAAAAAdp(CompanionUiElement.RuneInfo_Button_MaxEnchantConfirm, bEnchantStepMax);
+    }
+
+    private void SetRuneEnchantVisible(bool pVisible)
+    {
+        this.AAAAAAAAAAAAAAAdp(CompanionUiElement.Companion_Panel_RuneEnchant, pVisible);
+    }
+
+    private void OpenRuneEnchant()
+    {
+        // The stored slot starts at 1 while rune data counts slots from 0. Slot 1 looks up
+        // Data.slot 0.
+        var rune = this.AAAAAAAAAAAAAAAAAbsi.Runes.Find(x => x.Data.slot == this.AAAAAAAAAAAAAbro - 1);
+        this.SetRuneEnchantVisible(true);
+        this.RefreshRuneEnchant(rune, this.AAAAAAAAAAAAAbro);
+    }
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// Pairs one building level with whether its upgrade is open.
+/// </summary>
+public class CompanionMakingUpgradeInfo : ItemBase
+{
+	public BuildingLevel	data;
+	public bool					upgradeOpen;
+
+	public CompanionMakingUpgradeInfo(BuildingLevel pPELRINEXBuildingData, bool pUpgradeOpen)
+	{
+		data					= pPELRINEXBuildingData;
+		upgradeOpen		= pUpgradeOpen;
+	}
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class DailyQuest
+{
+	public RewardInfo2	Reward;
+
+	public DailyQuest(Json.JSONNode pJsonNode)
+	{
+		// Init must run first, because every following line writes into Reward.
+		Init();
+
+		Reward.slot			= pJsonNode["slot"].AsInt;
+		Reward.AAAAAAAAAAAAAAAAAAbzd		= pJsonNode["reward"].AsBool;
+
+		// The gain object supplies type, idx and value; type becomes a RewardType.
+		Json.JSONNode			gain_node				= pJsonNode["gain"];
+		Reward.AAAAAAAAAAAAAAAAAAAAbzz.AAAAAAAAAAAAAAAAAAAbmc				= (RewardType)gain_node["type"].AsInt;
+		Reward.AAAAAAAAAAAAAAAAAAAAbzz.AAAAAAAAAAAAAAAbkn					= gain_node["idx"].AsInt;
+		Reward.AAAAAAAAAAAAAAAAAAAAbzz.AAAAAAAAAAAAAbkm				= gain_node["value"].AsInt;
+	}
+
+	private void Init()
+	{
+		Reward = new RewardInfo2();
+	}
+}

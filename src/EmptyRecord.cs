@@ -1,0 +1,10 @@
+using PELRINEX.Libs;
+using Spine.Unity;
+using UnityEngine;
+
+/// <summary>
+/// Has no fields or methods, so instances carry no data.
+/// </summary>
+public class EmptyRecord
+{
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Exposes the Spine skeleton data asset that backs a component.
+/// </summary>
+public interface ISkeletonDataProvider {
+    Spine.Unity.SkeletonDataAsset SkeletonDataAsset {
+        get;
+    }
+
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Gives the index of the slot an object fills.
+/// </summary>
+public interface ISlotted {
+    int SlotIndex {
+        get;
+    }
+
+}

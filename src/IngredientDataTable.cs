@@ -1,0 +1,77 @@
+using System.Collections.Generic;
+using PELRINEX.Libs;
+
+/// <summary>
+/// Singleton of EntryWidget rows keyed by Id.
+/// </summary>
+public class IngredientDataTable : Singleton<IngredientDataTable>, IClearable
+{
+    Dictionary<int, EntryWidget> rows = new Dictionary<int, EntryWidget>();
+
+    IngredientDataTable()
+    {
+
+    }
+
+    /// <summary>
+    /// Returns true even without a "[Table]" section, leaving the table empty.
+    /// </summary>
+    public static bool LoadRows(TableReader reader, IClearable table, AssetLoader.TableFactory factory)
+    {
+        if (reader.FindSection("[Table]") == true)
+        {
+            foreach (TableReader.IRecordReader record in reader)
+            {
+                var row = factory.Invoke();
+                row.OnEvent(record);
+                table.Subscribe(row);
+            }
+        }
+
+        return true;
+    }
+
+    public void Clear()
+    {
+        rows.Clear();
+    }
+
+    public void Subscribe(IBattleEventListener listener)
+    {
+        EntryWidget row = listener as EntryWidget;
+        if (row != null)
+        {
+            Add(row.Id, row);
+        }
+    }
+
+    public void Add(int id, EntryWidget row)
+    {
+        // A duplicate Id throws and aborts the load.
+        rows.Add(id, row);
+    }
+
+    public EntryWidget Get(int index)
+    {
+        // A missing index is reported, then null is returned.
+        try
+        {
+            return rows[index];
+        }
+        catch
+        {
+            string ErrorContent = string.Format("{0} 테이블에 없는 인덱스 {1}입니다", GetType().Name, index);
+            PELRINEXMonoSingleton<ErrorProcessManager>.Instance.ReportError(ErrorProcessManager.ErrorCategory.TableIndex, ErrorContent, 2);
+        }
+
+        return null;
+    }
+
+    /// <summary>
+    /// The live dictionary, not a copy.
+    /// </summary>
+    public Dictionary<int, EntryWidget> AllRows()
+    {
+        return rows;
+    }
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Receives one log message as a string.
+/// </summary>
+public delegate void LogHandler(string msg);

@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using PELRINEX.Libs;
+
+public class ShopTable : Singleton<ShopTable>, IClearable
+{
+	/// <summary>
+	/// Returns true even without a "[Table]" section. Only RuneSlotRow records are kept.
+	/// </summary>
+	public static bool Load(TableReader reader, IClearable table, AssetLoader.TableFactory factory)
+	{
+		if (reader.MoveToSection("[Table]"))
+		{
+			foreach (TableReader.IRecordReader recordReader in reader)
+			{
+				IBattleEventListener record = factory();
+				record.OnEvent(recordReader);
+				table.Subscribe(record);
+			}
+		}
+		return true;
+	}
+
+	public void Clear()
+	{
+		this.records.Clear();
+	}
+
+	public void Subscribe(IBattleEventListener record)
+	{
+		var table = record as RuneSlotRow;
+		if (table != null)
+		{
+			this.Add(table.Id, table);
+		}
+	}
+
+	public void Add(int id, RuneSlotRow row)
+	{
+		// A duplicate row id throws here and ends the load.
+		this.records.Add(id, row);
+	}
+
+	public RuneSlotRow Get(int id)
+	{
+		// A missing id is reported as a table-index error and yields null.
+		try
+		{
+			return this.records[id];
+		}
+		catch
+		{
+			string arg = string.Format("{0} 테이블에 없는 인덱스 {1}입니다", base.GetType().Name, id);
+			PELRINEXMonoSingleton<ErrorProcessManager>.Instance.ReportError(ErrorProcessManager.ErrorCategory.TableIndex, arg, 2);
+		}
+		return null;
+	}
+
+	public Dictionary<int, RuneSlotRow> GetAll()
+	{
+		return this.records;
+	}
+
+	private ShopTable()
+	{
+	}
+
+	private Dictionary<int, RuneSlotRow> records = new Dictionary<int, RuneSlotRow>();
+}

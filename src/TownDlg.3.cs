@@ -1,0 +1,583 @@
+  using System;
+using PELRINEX.Libs;
+using GameSparks.Core;
+using UnityEngine;
+using UnityEngine.UI;
+
+public partial class TownDlg : UIForm
+{
+    #region Update
+
+    /// <summary>
+    /// Runs every frame while the dialog is visible and the game is in the lobby. It refreshes the
+    /// two "store full" markers, the rune making timers and the upgrade flags, then fills in the
+    /// role panel of the selected building.
+    /// </summary>
+    public override void Update()
+    {
+        // Hidden dialogs and non-lobby game types skip all table lookups and label writes for the
+        // frame.
+        if (!Visible) return;
+
+        if (Singleton<GameStateManager>.Instance.currentGameType != GameStateManager.GameType.Lobby) return;
+
+        var rubyGainBuilding = Singleton<UserData2>.Instance.AAAAAAAAAAAAAAAAAAAsf(TownFacility.RubyGain);
+        if (rubyGainBuilding != null)
+        {
+            var storage = rubyGainBuilding.AAAAAAAAAAAAAAcbi();
+
+            // The full marker is only raised while something is stored and UpgradeEndTime has
+            // passed; any other state clears it so it never stays lit from an earlier frame.
+            if (storage > 0 && Time.time >= UpgradeEndTime)
+            {
+                var upgradePropery = Singleton<BuildingTable>.Instance.AAAAAAAAAAAAAAAAAAAsf(rubyGainBuilding.AAAAAAAAAAAAAAAAAAAAbzg.AAAAAAAAAAAAAAAAAAAccd, rubyGainBuilding.AAAAAAAAAAAAAAAAAAAAbzg.level);
+                var item = upgradePropery.AAAAAAAAAAAAAAAArk.Find(x => x.AAAAAAAAAAAAAAAAAAAAbzi == BuildingStat.MaxStorage);
+
+                // The marker shows only when storage equals the MaxStorage stat exactly, so a
+                // storage of 99 against a maximum of 100 stays unmarked. Find returns null when
+                // the level row has no MaxStorage entry, and item.value would then throw.
+                AAAAAAAAAAAAAAAdp(PanelElement.Town_Object_RGSGainAbleMax, storage == item.value);
+            }
+            else
+            {
+                AAAAAAAAAAAAAAAdp(PanelElement.Town_Object_RGSGainAbleMax, false);
+            }
+        }
+
+        var diaGainBuilding = Singleton<UserData2>.Instance.AAAAAAAAAAAAAAAAAAAsf(TownFacility.DiamondGain);
+        if (diaGainBuilding != null)
+        {
+            var storage = diaGainBuilding.AAAAAAAAAAAAAAcbi();
+
+            // This gate uses GainEndTime, while the ruby check above and both collect buttons
+            // below use UpgradeEndTime.
+            if (storage > 0 && Time.time >= GainEndTime)
+            {
+                var upgradePropery = Singleton<BuildingTable>.Instance.AAAAAAAAAAAAAAAAAAAsf(diaGainBuilding.AAAAAAAAAAAAAAAAAAAAbzg.AAAAAAAAAAAAAAAAAAAccd, diaGainBuilding.AAAAAAAAAAAAAAAAAAAAbzg.level);
+                var item = upgradePropery.AAAAAAAAAAAAAAAArk.Find(x => x.AAAAAAAAAAAAAAAAAAAAbzi == BuildingStat.MaxStorage);
+
+                AAAAAAAAAAAAAAAdp(PanelElement.Town_Object_DGSGainAbleMax, storage == item.value);
+            }
+            else
+            {
+                AAAAAAAAAAAAAAAdp(PanelElement.Town_Object_DGSGainAbleMax, false);
+            }
+        }
+
+        UpdateMakingTimeDisplay();
+        UpdateUpgradeAbleStates();
+
+        // Everything below needs a selected building. OnHide clears the selection, so this part
+        // only runs after a facility has been chosen.
+        if (selectedBuilding == null) return;
+        if (panelMode == 区.Role)
+        {
+            switch (selectedBuilding.AAAAAAAAAAAAAAAAAAAAbzg.AAAAAAAAAAAAAAAAAAAccd)
+            {
+                case TownFacility.RubyGain:
+                    var upgradePropery = Singleton<BuildingTable>.Instance.AAAAAAAAAAAAAAAAAAAsf(selectedBuilding.AAAAAAAAAAAAAAAAAAAAbzg.AAAAAAAAAAAAAAAAAAAccd, selectedBuilding.AAAAAAAAAAAAAAAAAAAAbzg.level);
+                    var storageEffect = upgradePropery.AAAAAAAAAAAAAAAArk.Find(x => x.AAAAAAAAAAAAAAAAAAAAbzi == BuildingStat.MaxStorage);
+
+                    var storage = selectedBuilding.AAAAAAAAAAAAAAcbi();
+                    // A storage of 50 against a maximum of 200 gives 0.25, which the P0 format
+                    // shows as "25 %" (the exact spacing depends on the culture) and the slider
+                    // shows as a quarter. A MaxStorage value of 0 would give infinity or NaN here.
+                    float storagePercent = (float)storage / storageEffect.value;
+
+                    AAAAAAAAAAAAAAAAAAAAcl(PanelElement.RubyGain_Label_StoragePercent, string.Format("{0:P0}", storagePercent));
+                    AAAAAAAAAAAAAAAAAAAAeb(PanelElement.RubyGain_Slider_GainStorage, storagePercent);
+
+                    var gainEffect = upgradePropery.AAAAAAAAAAAAAAAArk.Find(x => x.AAAAAAAAAAAAAAAAAAAAbzi == BuildingStat.OutputPerHour);
+                    // The amount still missing before the store is full, clamped so a stored
+                    // amount above the maximum counts as zero and not as a negative time.
+                    int gainValue = Math.Max(0, storageEffect.value - selectedBuilding.AAAAAAAAAAAAAcap.AAAAAAAAAAAAAcan);
+                    // Converts the missing amount to seconds at the hourly rate. For example, 600
+                    // missing at 1200 per hour gives 600 / 1200 * 3600 = 1800 s.
+                    float remainTime = (float)gainValue / gainEffect.value * 3600;
+
+                    // The stored time is a millisecond offset from UserData2.baseDateTime, and t1
+                    // is how long has passed since that moment by the time UserData2 reports.
+                    DateTime gainStartTime = UserData2.baseDateTime.AddMilliseconds(selectedBuilding.AAAAAAAAAAAAAcap.time);
+                    TimeSpan t1 = UserData2.AAAAAAAAAAAAAAAAAAAceh() - gainStartTime;
+
+                    // Remaining time is the fill time minus the time already elapsed. It can go
+                    // negative once the expected fill moment has passed.
+                    AAAAAAAAAAAAAAAAAAAAcl(PanelElement.RubyGain_Label_GainTimeRemain, UiHelper.AAAAAAAAAAAAAAAAAAbgm(TimeSpan.FromSeconds(remainTime - t1.TotalSeconds)));
+
+                    // Collecting is allowed only with something stored and only after
+                    // UpgradeEndTime, which matches the gate on the ruby marker above.
+                    this.FindChild<UIButton>(PanelElement.RubyGain_Button_RubyGain).isEnabled = storage > 0 && Time.time >= UpgradeEndTime;
+
+                    break;
+                // Same calculation as the ruby case, written against the diamond panel elements. A
+                // change to either case usually belongs in both.
+                case TownFacility.DiamondGain:
+                    upgradePropery = Singleton<BuildingTable>.Instance.AAAAAAAAAAAAAAAAAAAsf(selectedBuilding.AAAAAAAAAAAAAAAAAAAAbzg.AAAAAAAAAAAAAAAAAAAccd, selectedBuilding.AAAAAAAAAAAAAAAAAAAAbzg.level);
+                    storageEffect = upgradePropery.AAAAAAAAAAAAAAAArk.Find(x => x.AAAAAAAAAAAAAAAAAAAAbzi == BuildingStat.MaxStorage);
+
+
+                    storage = selectedBuilding.AAAAAAAAAAAAAAcbi();
+                    storagePercent = (float)storage / storageEffect.value;
+
+                    AAAAAAAAAAAAAAAAAAAAcl(PanelElement.DiamondGain_Label_StoragePercent, string.Format("{0:P0}", storagePercent));
+                    AAAAAAAAAAAAAAAAAAAAeb(PanelElement.DiamondGain_Slider_GainStorage, storagePercent);
+
+                    gainEffect = upgradePropery.AAAAAAAAAAAAAAAArk.Find(x => x.AAAAAAAAAAAAAAAAAAAAbzi == BuildingStat.OutputPerHour);
+                    gainValue = Math.Max(0, storageEffect.value - selectedBuilding.AAAAAAAAAAAAAcap.AAAAAAAAAAAAAcan);
+                    remainTime = (float)gainValue / gainEffect.value * 3600;
+
+                    gainStartTime = UserData2.baseDateTime.AddMilliseconds(selectedBuilding.AAAAAAAAAAAAAcap.time);
+                    t1 = UserData2.AAAAAAAAAAAAAAAAAAAceh() - gainStartTime;
+
+                    AAAAAAAAAAAAAAAAAAAAcl(PanelElement.DiamondGain_Label_GainTimeRemain, UiHelper.AAAAAAAAAAAAAAAAAAbgm(TimeSpan.FromSeconds(remainTime - t1.TotalSeconds)));
+
+                    this.FindChild<UIButton>(PanelElement.DiamondGain_Button_DiamondGain).isEnabled = storage > 0 && Time.time >= UpgradeEndTime;
+                    break;
+                case TownFacility.RuneMaking:
+                    var makings = Singleton<UserData2>.Instance.AAAAAAAAAAAAAAAAAcdo(CooldownSource.Making);
+                    // A null or empty list leaves every slot widget as it was. Slots are only
+                    // switched for entries that are listed.
+                    if (makings != null && makings.Count != 0)
+                    {
+                        var makeWorkId = PanelElement.RuneMaking_Object_Making1;
+                        var makeCompleteId = PanelElement.RuneMaking_Object_MakingComplete1;
+                        var makeTimeId = PanelElement.RuneMaking_Label_M1TimeLeft;
+
+                        for (int i = 0; i < makings.Count; ++i)
+                        {
+                            var making = makings[i];
+
+                            // Entries whose field is non-zero are skipped, and their slot widgets
+                            // keep whatever state they had before.
+                            if (making.Data.AAAAAAAAAAAAAAAAcbk != 0) continue;
+
+                            // Slot widgets are found by name from the 0-based slot index, so slot
+                            // 0 maps to "RuneMaking_Object_Making1". The number of numbered
+                            // elements in PanelElement limits how many slots can be shown.
+                            makeWorkId = UiHelper.AAAAAAAAAAAAAAbgw<PanelElement>(string.Format("RuneMaking_Object_Making{0}", making.Data.slot + 1));
+                            makeCompleteId = UiHelper.AAAAAAAAAAAAAAbgw<PanelElement>(string.Format("RuneMaking_Object_MakingComplete{0}", making.Data.slot + 1));
+
+                            var makeTime = UserData2.AAAAAAAAAAAAAAcdn(making.Data.AAAAAAAAAAAAAAAAAAAcbe);
+
+                            // While time is left, the slot shows its working widget and countdown.
+                            // At zero or below, it switches to the complete widget and the time
+                            // label is left untouched.
+                            if (makeTime.TotalMilliseconds > 0d)
+                            {
+                                makeTimeId = UiHelper.AAAAAAAAAAAAAAbgw<PanelElement>(string.Format("RuneMaking_Label_M{0}TimeLeft", making.Data.slot + 1));
+                                AAAAAAAAAAAAAAAdp(makeWorkId, true);
+                                AAAAAAAAAAAAAAAdp(makeCompleteId, false);
+                                AAAAAAAAAAAAAAAAAAAAcl(makeTimeId, UiHelper.AAAAAAAAAAAAAAAAAAbgm(makeTime));
+                            }
+                            else
+                            {
+                                AAAAAAAAAAAAAAAdp(makeWorkId, false);
+                                AAAAAAAAAAAAAAAdp(makeCompleteId, true);
+                            }
+                        }
+                    }
+                    break;
+            }
+        }
+    }
+
+    #endregion
+
+    #region UI Event
+
+    /// <summary>
+    /// Each grid gets its item component added to its template before the template is hidden and
+    /// bound to a freshly cleared list. The grids therefore start empty and take new rows from an
+    /// inactive template.
+    /// </summary>
+    public override void AAAAAAAAAAAAAAAAAAbs()
+    {
+        base.AAAAAAAAAAAAAAAAAAbs();
+
+        RuneGroupGrid.LayoutSettings.item.AddComponent<TownRuneMakingRuneGroupGridItem>();
+        RuneGroupGrid.LayoutSettings.item.SetActive(false);
+        gridItems.Clear();
+        RuneGroupGrid.SetData(gridItems, RuneGroupGrid.LayoutSettings.item);
+
+        runeGrid.LayoutSettings.item.AddComponent<TownRuneEnchantInventoryGridItem>();
+        runeGrid.LayoutSettings.item.SetActive(false);
+        listItems.Clear();
+        runeGrid.SetData(listItems, runeGrid.LayoutSettings.item);
+
+        MakingGroupGrid.LayoutSettings.item.AddComponent<TownCompanionMakingGroupGridItem>();
+        MakingGroupGrid.LayoutSettings.item.SetActive(false);
+        companionMakingItems.Clear();
+        MakingGroupGrid.SetData(companionMakingItems, MakingGroupGrid.LayoutSettings.item);
+
+        RubyGainUpgradeGrid.LayoutSettings.item.AddComponent<TownRubyGainUpgradeInfoGridItem>();
+        RubyGainUpgradeGrid.LayoutSettings.item.SetActive(false);
+        gridEntries.Clear();
+        RubyGainUpgradeGrid.SetData(gridEntries, RubyGainUpgradeGrid.LayoutSettings.item);
+
+        DiamondGainUpgradeGrid.LayoutSettings.item.AddComponent<TownDiamondGainUpgradeInfoGridItem>();
+        DiamondGainUpgradeGrid.LayoutSettings.item.SetActive(false);
+        pendingListFive.Clear();
+        DiamondGainUpgradeGrid.SetData(pendingListFive, DiamondGainUpgradeGrid.LayoutSettings.item);
+
+        RuneMakingUpgradeGrid.LayoutSettings.item.AddComponent<TownRuneMakingUpgradeInfoGridItem>();
+        RuneMakingUpgradeGrid.LayoutSettings.item.SetActive(false);
+        pendingListSix.Clear();
+        RuneMakingUpgradeGrid.SetData(pendingListSix, RuneMakingUpgradeGrid.LayoutSettings.item);
+
+        RuneEnchantUpgradeGrid.LayoutSettings.item.AddComponent<TownRuneEnchantUpgradeInfoGridItem>();
+        RuneEnchantUpgradeGrid.LayoutSettings.item.SetActive(false);
+        entries.Clear();
+        RuneEnchantUpgradeGrid.SetData(entries, RuneEnchantUpgradeGrid.LayoutSettings.item);
+
+        EquipmentGainUpgradeGrid.LayoutSettings.item.AddComponent<TownEquipmentGainUpgradeInfoGridItem>();
+        EquipmentGainUpgradeGrid.LayoutSettings.item.SetActive(false);
+        pendingListEight.Clear();
+        EquipmentGainUpgradeGrid.SetData(pendingListEight, EquipmentGainUpgradeGrid.LayoutSettings.item);
+
+        CompanionMakingUpgradeGrid.LayoutSettings.item.AddComponent<TownCompanionMakingUpgradeInfoGridItem>();
+        CompanionMakingUpgradeGrid.LayoutSettings.item.SetActive(false);
+        companionMakingUpgradeItems.Clear();
+        CompanionMakingUpgradeGrid.SetData(companionMakingUpgradeItems, CompanionMakingUpgradeGrid.LayoutSettings.item);
+    }
+
+    /// <summary>
+    /// Order on show: base setup, the unfold state, spine panels, then the lock labels. Both "store
+    /// full" markers start off until Update recomputes them.
+    /// </summary>
+    public override void OnShow()
+    {
+        base.OnShow();
+
+        AAAAAAAAAAAAAAbyq();
+
+        AAAAAAAAAAAAAAAAAAbpc(医.Unfold);
+
+        InitSpinePanels();
+
+        RefreshLockLabels();
+        AAAAAAAAAAAAAAbyr();
+
+        AAAAAAAAAAAAAAAdp(PanelElement.Town_Object_RGSGainAbleMax, false);
+        AAAAAAAAAAAAAAAdp(PanelElement.Town_Object_DGSGainAbleMax, false);
+
+        // Runs the per-facility refresh for every TownFacility value except None.
+        var values = Enum.GetValues(typeof(TownFacility));
+        for (int i = 0; i < values.Length; i++)
+        {
+            var v = (TownFacility)values.GetValue(i);
+            if (v == TownFacility.None) continue;
+
+            AAAAAAAAAAAAAAAAAbyx(v);
+        }
+
+        this.FindChild<UIScrollView>(PanelElement.Town_Scroll_MenuButton).AAAAAAAAAAAAAAAAAAgp();
+    }
+
+    /// <summary>
+    /// Clears the selection and sets the mode to None. Update then stops at the selectedBuilding
+    /// check, and ToggleRoleUpgrade does nothing until a building is chosen again.
+    /// </summary>
+    public override void OnHide()
+    {
+        base.OnHide();
+
+        ClearSpinePanels();
+
+        DestroyPopup();
+
+        selectedBuilding = null;
+        selectedRune = null;
+
+        panelMode = 区.None;
+    }
+
+    private void OpenLobby()
+    {
+        LobbyDlg.AAAAAAAAAAAAAAAAAAbtg(LobbyDlg.LobbyPanel.LobbyDlg);
+    }
+    
+    private void FoldPanel()
+    {
+        AAAAAAAAAAAAAAAAAAbpc(医.Fold);
+    }
+
+    private void UnfoldPanel()
+    {
+        AAAAAAAAAAAAAAAAAAbpc(医.Unfold);
+    }
+
+    private void OpenShop()
+    {
+        LobbyDlg.AAAAAAAAAAAAAAAAAAbtg(LobbyDlg.LobbyPanel.ShopDlg);
+    }
+
+    private void ClickRubyGain()
+    {
+        ShowRubyGain();
+    }
+
+    private void ClickDiamondGain()
+    {
+        ShowDiamondGain();
+    }
+
+    private void ClickRuneMaking()
+    {
+        ShowRuneMaking();
+    }
+
+    private void ClickRuneEnchant()
+    {
+        ShowRuneEnchant();
+    }
+
+    private void ClickEquipmentGain()
+    {
+        RefreshEquipmentGain();
+    }
+
+    private void ClickCompanionMaking()
+    {
+        ShowCompanionMaking();
+    }
+
+    private void ClickAttraction()
+    {
+        ShowAttraction();
+    }
+
+    private void ClickAuction()
+    {
+        ShowAuction();
+    }
+
+    private void ClickCasino()
+    {
+        ShowCasino();
+    }
+
+    private void ClickCompRandomMaking()
+    {
+        ShowCompRandomMaking();
+    }
+
+    private void OnLobbyClick()
+    {
+        ShowIngredientChange();
+    }
+
+    private void ClickRequestQuest()
+    {
+        ShowRequestQuest();
+    }
+
+    private void ClickRotationShop()
+    {
+        ShowRotationShop();
+    }
+
+    private void ClickRuneMakingTab()
+    {
+        ShowSkillEnchantMaking();
+    }
+
+    private void ClickDiamondTab()
+    {
+        ShowSoulStoneEnchant();
+    }
+
+    private void ClickSoulStoneMaking()
+    {
+        ShowSoulStoneMaking();
+    }
+
+    private void ShowRubyGain()
+    {
+        OnBuildingSelected(TownFacility.RubyGain);
+    }
+
+    private void ShowDiamondGain()
+    {
+        OnBuildingSelected(TownFacility.DiamondGain);
+    }
+
+    private void ShowRuneMaking()
+    {
+        OnBuildingSelected(TownFacility.RuneMaking);
+    }
+
+    private void ShowRuneEnchant()
+    {
+        OnBuildingSelected(TownFacility.RuneEnchant);
+    }
+
+    private void RefreshEquipmentGain()
+    {
+        // When this flag is set, equipment gain asks the server to refresh offers and does not
+        // open the facility panel. Otherwise it opens the panel directly.
+        if (Singleton<UserData2>.Instance.AAAAAAAAAAAAAAcdh())
+        {
+            PELRINEXMonoSingleton<PELRINEXNetworkManager_Old>.Instance.SendRequest(PELRINEXNetworkManager_Old.RequestType.EquipmentGainRefresh,
+                new PELRINEXNetworkManager_Old.ResponseCallback(OnEquipmentGainClicked),
+                new PELRINEXNetworkManager_Old.ResponseCallback(LogWarning),
+                new object[0]);
+        }
+        else
+        {
+            OnBuildingSelected(TownFacility.EquipmentGain);
+        }
+    }
+
+    private void ShowCompanionMaking()
+    {
+        OnBuildingSelected(TownFacility.CompanionMaking);
+    }
+
+    private void ShowAttraction()
+    {
+        OnBuildingSelected(TownFacility.Attraction);
+    }
+
+    private void ShowAuction()
+    {
+        OnBuildingSelected(TownFacility.Auction);
+    }
+
+    private void ShowCasino()
+    {
+        OnBuildingSelected(TownFacility.Casino);
+    }
+
+    private void ShowCompRandomMaking()
+    {
+        OnBuildingSelected(TownFacility.CompRandomMaking);
+    }
+
+    private void ShowIngredientChange()
+    {
+        OnBuildingSelected(TownFacility.IngredientChange);
+    }
+
+    private void ShowRequestQuest()
+    {
+        OnBuildingSelected(TownFacility.RequestQuest);
+    }
+
+    private void ShowRotationShop()
+    {
+        OnBuildingSelected(TownFacility.RotationShop);
+    }
+
+    private void ShowSkillEnchantMaking()
+    {
+        OnBuildingSelected(TownFacility.SkillEnchantMaking);
+    }
+
+    private void ShowSoulStoneEnchant()
+    {
+        OnBuildingSelected(TownFacility.SoulStoneEnchant);
+    }
+
+    private void ShowSoulStoneMaking()
+    {
+        OnBuildingSelected(TownFacility.SoulStoneMaking);
+    }
+
+    private void ShowRoleView()
+    {
+        SetBuildingInfoVisible3(true);
+        RefreshUpgradeGrid(selectedBuilding);
+    }
+
+    private void RefreshPanel()
+    {
+        HideBuildingInfo();
+    }
+
+    private void ResetUiHelper()
+    {
+        UiHelper.AAAAAAAAAAAAAAbhc();
+    }
+
+    /// <summary>
+    /// Flips between the role and upgrade views and refreshes the view being entered. With the mode
+    /// at None, neither branch runs and both objects below are hidden.
+    /// </summary>
+    private void ToggleRoleUpgrade()
+    {
+        if (panelMode == 区.Role)
+        {
+            panelMode = 区.Upgrade;
+            AAAAAAAAAAAAAAAAAbyk(selectedBuilding);
+        }
+        else if (panelMode == 区.Upgrade)
+        {
+            panelMode = 区.Role;
+            RefreshNextLevelInfo(selectedBuilding);
+            RefreshBuildingLevelInfo(selectedBuilding);
+        }
+
+        // The RubyGain role and upgrade objects are toggled whichever facility is selected.
+        AAAAAAAAAAAAAAAdp(PanelElement.RubyGain_Object_Role, panelMode == 区.Role);
+        AAAAAAAAAAAAAAAdp(PanelElement.RubyGain_Object_Upgrade, panelMode == 区.Upgrade);
+    }
+
+    private void RequestBuildingGain()
+    {
+        // Sends the selected facility's type as an int. selectedBuilding must not be null when
+        // this runs.
+        PELRINEXMonoSingleton<PELRINEXNetworkManager_Old>.Instance.SendRequest(PELRINEXNetworkManager_Old.RequestType.BuildingGainEssence,
+            new PELRINEXNetworkManager_Old.ResponseCallback(OnRubyGainBonusSuccess),
+            new PELRINEXNetworkManager_Old.ResponseCallback(OnRubyGainBonusError),
+            new object[] { (int)selectedBuilding.AAAAAAAAAAAAAAAAAAAAbzg.AAAAAAAAAAAAAAAAAAAccd });
+    }
+
+    private void SelectTabZero()
+    {
+        OpenIngredientAcquire(selectedBuilding, 0);
+    }
+
+    private void SelectTabOne()
+    {
+        OpenIngredientAcquire(selectedBuilding, 1);
+    }
+
+    private void SelectTabTwo()
+    {
+        OpenIngredientAcquire(selectedBuilding, 2);
+    }
+
+    private void SelectTabThree()
+    {
+        OpenIngredientAcquire(selectedBuilding, 3);
+    }
+
+    private void StartMaking()
+    {
+        RequestBuildingUpgrade(selectedBuilding.AAAAAAAAAAAAAAAAAAAAbzg.AAAAAAAAAAAAAAAAAAAccd);
+    }
+
+    private void CloseBuildingInfo()
+    {
+        SetBuildingInfoVisible3(false);
+    }
+
+    private void OpenBuildingDetail()
+    {
+        SetBuildingInfoVisible2(true);
+        ShowUpgradeList(selectedBuilding);
+    }
+
+    private void ShowBuildingContent()
+    {
+        // This content button closes the diamond gain view.
+        CloseDiamondGain();
+    }
+
+    private void ClearUiCache()
+    {
+        UiHelper.AAAAAAAAAAAAAAbhc();
+    }
+
+    #endregion
+}
