@@ -43,6 +43,9 @@ public class LayerUtility
         }
     }
 
+    public static int GetLayer(LayerKind kind) { return GetLayerIndex(kind); }
+    public static int FindLayerInfo(LayerKind kind) { return GetLayerIndex(kind); }
+
     public enum LayerKind
     {
         CompanionActor,
@@ -122,6 +125,40 @@ public class CraftingSlotInfo
     public int slot;
     public long Timestamp;
     public int Flags;
+    public CooldownSource MainType { get => Owner; set => Owner = value; }
+    public CooldownSource type { get => Owner; set => Owner = value; }
+    public CooldownSource Source { get => Owner; set => Owner = value; }
+    public CooldownSource battleType { get => Owner; set => Owner = value; }
+    public CooldownSource TimerTypeRIdx { get => Owner; set => Owner = value; }
+    public CooldownSource makingState { get => Owner; set => Owner = value; }
+    public int SubType { get => StartIndex; set => StartIndex = value; }
+    public int subTypeIndex { get => StartIndex; set => StartIndex = value; }
+    public int TargetType { get => StartIndex; set => StartIndex = value; }
+    public int battleTypeId { get => StartIndex; set => StartIndex = value; }
+    public int MakingType { get => StartIndex; set => StartIndex = value; }
+    public int itemKind { get => StartIndex; set => StartIndex = value; }
+    public int AAAAAAAAAAAAAAAAcbk { get => StartIndex; set => StartIndex = value; }
+    public int Index { get => EndIndex; set => EndIndex = value; }
+    public int index { get => EndIndex; set => EndIndex = value; }
+    public int targetIndex { get => EndIndex; set => EndIndex = value; }
+    public int ChestId { get => EndIndex; set => EndIndex = value; }
+    public int MakingItemRIdx { get => EndIndex; set => EndIndex = value; }
+    public int data_key { get => EndIndex; set => EndIndex = value; }
+    public long EndTime { get => Timestamp; set => Timestamp = value; }
+    public long endTime { get => Timestamp; set => Timestamp = value; }
+    public long CompleteTime { get => Timestamp; set => Timestamp = value; }
+    public long EventTime { get => Timestamp; set => Timestamp = value; }
+    public long finishTime { get => Timestamp; set => Timestamp = value; }
+    public long endTimestamp { get => Timestamp; set => Timestamp = value; }
+    public long deliverTime { get => Timestamp; set => Timestamp = value; }
+    public long endDateTime { get => Timestamp; set => Timestamp = value; }
+    public long startTime { get => Timestamp; set => Timestamp = value; }
+    public long AAAAAAAAAAAAAAAAAAAcbe { get => Timestamp; set => Timestamp = value; }
+    public int NeedTime { get => Flags; set => Flags = value; }
+    public int BaseTimeCostMin { get => Flags; set => Flags = value; }
+    public int TotalMinutes { get => Flags; set => Flags = value; }
+    public int makingTimeForMinute { get => Flags; set => Flags = value; }
+    public int UseSlotIndex { get => slot; set => slot = value; }
 }
 public class AttractionToolData2
 {
@@ -138,6 +175,7 @@ public class ClassLevelEntry
 {
     public int index;
     public ItemRarity Template;
+    public ItemRarity Grade => Template;
     public int level;
     public int BaseStat;
     public int Bonus;
@@ -157,6 +195,7 @@ public class EssenceData
 {
     public int GroupIndex;
     public long time;
+    public int BuildingCurrentStorage { get => GroupIndex; set => GroupIndex = value; }
 }
 public class AttractionData
 {
@@ -164,6 +203,8 @@ public class AttractionData
     public int level;
     public int exp;
     public bool IsUnlocked;
+    public bool operateSkill { get => IsUnlocked; set => IsUnlocked = value; }
+    public int point { get => exp; set => exp = value; }
 }
 public class CompanionGroupRef
 {

@@ -74,7 +74,7 @@ public class AnchorPoint
 /// <summary>
 /// These are animation state names; the format fields take a number through string.Format.
 /// </summary>
-public class EffectNames
+public partial class EffectNames
 {
     public static readonly string AnimationKey   = "Animation";
 

@@ -38,7 +38,7 @@ public abstract class ActionStaminaBaseComponent : ActorComponentBase
 		NormalSkillStart,
 		NormalSkillEnd,
     }
-	protected enum GaugePart
+	public enum GaugePart
 	{
 		Frame,                           
 		GaugeLight,                      

@@ -1,4 +1,5 @@
 using PELRINEX.Libs;
+using UIType = ActionStaminaBaseComponent.GaugePart;
 
 public class AncientGodBossActionStaminaComponent : ActionStaminaBaseComponent
 {

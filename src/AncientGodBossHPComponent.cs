@@ -1,4 +1,5 @@
 using PELRINEX.Libs;
+using UIType = HPBaseComponent.GaugeType;
 
 public class AncientGodBossHPComponent : HPBaseComponent
 {
@@ -7,7 +8,7 @@ public class AncientGodBossHPComponent : HPBaseComponent
 	/// The HP gauge also uses the secondary boss path set, with separate inner and outer light
 	/// parts.
 	/// </summary>
-	protected override void ApplyHpGaugePaths()
+	protected override void InitializeGauge()
 	{
 		BattleScriptable.EnemyBossData enemyData = PELRINEXScriptableManager.Instance.GetBattleScriptable().EnemyBossSecondaryPaths;
 		SpawnGaugePart(UIType.GaugeLight_Inner, enemyData.hpGaugeLightPath_Inner);

@@ -41,6 +41,7 @@ public class AncientGodStageTable : Singleton<AncientGodStageTable>, IClearable
 		this.records.Add(id, data);
 	}
 
+	public AncientGodStageData GetData(int id) => Get(id);
 	public AncientGodStageData Get(int id)
 	{
 		try

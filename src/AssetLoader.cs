@@ -111,7 +111,7 @@ public static class AssetLoader
     /// </summary>
     public static void LoadTableFromBundle(string resPath, IClearable p, TableFactory exec)
     {
-        var dr = PELRINEXMonoSingleton<AssetBundleTableManager_Old>.Instance.LoadTable(resPath);
+        var dr = PELRINEXMonoSingleton<AssetBundleTableManager_Old>.Instance.LoadTextAsset(resPath);
         if (dr == null)
         {
             return;

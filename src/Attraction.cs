@@ -5,6 +5,7 @@ public class Attraction
 {
     #region Variables
     public AttractionData Data;
+    public AttractionData Info => Data;
     #endregion Variables
 
     #region BuiltIn Callbacks

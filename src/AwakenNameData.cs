@@ -3,6 +3,7 @@ public class AwakenNameData : IBattleEventListener
 	public int Id;
 
 	public string Name;
+	public string Text => Name;
 
 	/// <summary>
 	/// Reads columns by position: 0 is Id and 1 is Name.

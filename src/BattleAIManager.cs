@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using PELRINEX.Libs;
 using UnityEngine;
-using AAAAAAAAAAAAAAAAAAAbgt;
 
 /// <summary>
 /// This singleton plans AI skill use for one side of the battle. It collects the skills allowed in

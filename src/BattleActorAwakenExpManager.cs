@@ -30,7 +30,7 @@ public class BattleActorAwakenExpManager : PELRINEXMonoSingleton<BattleActorAwak
         for (int ii = 0; ii < inMount; ii++)
         {
             var actor = new AwakenExpView();
-            actor.Initialize();
+            actor.Create();
             // Release hides the new view and parents it under this manager, so it can be acquired.
             Release(actor);
         }
@@ -44,7 +44,7 @@ public class BattleActorAwakenExpManager : PELRINEXMonoSingleton<BattleActorAwak
         // Hiding is what marks the view free, because Acquire picks the first view that is not
         // active.
         inGenerator.Hide();
-        inGenerator.SetParentTransform(transform, false);
+        inGenerator.AttachTo(transform, false);
 
         for (int i = 0; i < m_ListAwakenExp.Count; i++)
         {
@@ -69,7 +69,7 @@ public class BattleActorAwakenExpManager : PELRINEXMonoSingleton<BattleActorAwak
                 m_ListAwakenExp[i].Show();
                 // Passing null moves the view to the scene root; the caller has to parent and
                 // place it.
-                m_ListAwakenExp[i].SetParentTransform(null, false);
+                m_ListAwakenExp[i].AttachTo(null, false);
                 return m_ListAwakenExp[i];
             }
         }
@@ -89,7 +89,7 @@ public class BattleActorAwakenExpManager : PELRINEXMonoSingleton<BattleActorAwak
             {
                 // Destroys each view before the list is emptied, so any reference a caller still
                 // holds points to a destroyed view.
-                m_ListAwakenExp[i].OnDestroy();
+                m_ListAwakenExp[i].Release();
                 m_ListAwakenExp[i] = null;
             }
 

@@ -31,7 +31,7 @@ public class BattleActorAwakenFxManager : PELRINEXMonoSingleton<BattleActorAwake
         for (int ii = 0; ii < inMount; ii++)
         {
             var actor = new AwakenFxView();
-            actor.Initialize();
+            actor.Create();
             Release(actor);
         }
     }
@@ -44,7 +44,7 @@ public class BattleActorAwakenFxManager : PELRINEXMonoSingleton<BattleActorAwake
         // Visibility is the free/used flag for this pool; a view hidden elsewhere becomes
         // acquirable again.
         inGenerator.Hide();
-        inGenerator.SetParentTransform(transform, false);
+        inGenerator.SetParent(transform, false);
 
         // Views already in the list are not added twice; they are only hidden and reparented.
         for (int i = 0; i < m_ListAwakenFx.Count; i++)
@@ -69,7 +69,7 @@ public class BattleActorAwakenFxManager : PELRINEXMonoSingleton<BattleActorAwake
                 m_ListAwakenFx[i].Show();
                 // The view leaves this manager's hierarchy while in use and is reparented here
                 // again on Release.
-                m_ListAwakenFx[i].SetParentTransform(null, false);
+                m_ListAwakenFx[i].SetParent(null, false);
                 return m_ListAwakenFx[i];
             }
         }
@@ -89,7 +89,7 @@ public class BattleActorAwakenFxManager : PELRINEXMonoSingleton<BattleActorAwake
             {
                 // Unlike the other pools, entries are not set to null before Clear; the list is
                 // emptied either way.
-                m_ListAwakenFx[i].OnDestroy();
+                m_ListAwakenFx[i].Release();
             }
             m_ListAwakenFx.Clear();
         }

@@ -29,7 +29,7 @@ public class BattleActorClassManager : PELRINEXMonoSingleton<BattleActorClassMan
         for (int ii = 0; ii < inMount; ii++)
         {
             var actor = new ClassActorView();
-            actor.OnStart();
+            actor.Create();
             Release(actor);
         }
     }
@@ -42,7 +42,7 @@ public class BattleActorClassManager : PELRINEXMonoSingleton<BattleActorClassMan
         // Inactive means free: Acquire picks by isActive, so this Hide is what returns the view to
         // the pool.
         inGenerator.Hide();
-        inGenerator.SetParentTransform(transform, false);
+        inGenerator.SetParent(transform, false);
 
         // Equals guards against listing one view twice when it is released more than once.
         for (int i = 0; i < m_ListBattleActorClass.Count; i++)
@@ -65,7 +65,7 @@ public class BattleActorClassManager : PELRINEXMonoSingleton<BattleActorClassMan
             {
                 m_ListBattleActorClass[i].Show();
                 // With null the view sits at the scene root until the caller reparents it.
-                m_ListBattleActorClass[i].SetParentTransform(null, false);
+                m_ListBattleActorClass[i].SetParent(null, false);
                 return m_ListBattleActorClass[i];
             }
         }
@@ -85,7 +85,7 @@ public class BattleActorClassManager : PELRINEXMonoSingleton<BattleActorClassMan
             {
                 // Any views still held by callers are destroyed too; they must not be released
                 // back afterwards.
-                m_ListBattleActorClass[i].OnDestroy();
+                m_ListBattleActorClass[i].Release();
                 m_ListBattleActorClass[i] = null;
             }
 

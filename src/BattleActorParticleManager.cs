@@ -29,7 +29,7 @@ public class BattleActorParticleManager : PELRINEXMonoSingleton<BattleActorParti
         for (int i = 0; i < count; ++i)
         {
             var particle = new ParticleEffect();
-            particle.Load();
+            particle.Spawn();
             RegisterParticle(particle);
         }
     }
@@ -45,7 +45,7 @@ public class BattleActorParticleManager : PELRINEXMonoSingleton<BattleActorParti
         }
 
         particle.Hide();
-        particle.SetParent(transform, false);
+        particle.AttachTo(transform, false);
 
         // Duplicates are detected with Equals after the particle is already hidden and reparented,
         // so registering an issued particle returns it to the pool.
@@ -70,7 +70,7 @@ public class BattleActorParticleManager : PELRINEXMonoSingleton<BattleActorParti
             if (!particles[i].isActive )
             {
                 particles[i].Show();
-                particles[i].SetParent(null, false);
+                particles[i].AttachTo(null, false);
                 return particles[i];
             }
         }
@@ -95,7 +95,7 @@ public class BattleActorParticleManager : PELRINEXMonoSingleton<BattleActorParti
             {
                 // Particles that are still handed out are unloaded too. References held by callers
                 // become stale.
-                particles[i].Unload();
+                particles[i].Despawn();
                 particles[i] = null;
             }
             particles.Clear();

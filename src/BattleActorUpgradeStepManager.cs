@@ -29,7 +29,7 @@ public class BattleActorUpgradeStepManager : PELRINEXMonoSingleton<BattleActorUp
         for (int i = 0; i < count; ++i)
         {
             var step = new UpgradeStep();
-            step.Load();
+            step.Create();
             RegisterStep(step);
         }
     }
@@ -92,7 +92,7 @@ public class BattleActorUpgradeStepManager : PELRINEXMonoSingleton<BattleActorUp
             for (int i = 0; i < steps.Count; ++i)
             {
                 // Steps still in use by callers are unloaded too.
-                steps[i].Unload();
+                steps[i].Release();
                 steps[i] = null;
             }
             steps.Clear();

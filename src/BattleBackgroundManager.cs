@@ -56,7 +56,7 @@ public class BattleBackgroundManager : PELRINEXMonoSingleton<BattleBackgroundMan
 			// Pushes layers back in depth, 0.01 closer per index: index 0 at z+10, index 1 at
 			// z+9.99, so later layers draw in front.
 			skeletonAnimation[i].transform.position += new Vector3(0f, 0f, 10f - (float)i * 0.01f);
-			TransformHelper.SetSortOrderLayer(skeletonAnimation[i].transform, LayerUtility.GetLayerName(LayerUtility.LayerKind.Background));
+			TransformHelper.SetLayer(skeletonAnimation[i].transform, LayerUtility.GetLayerIndex(LayerUtility.LayerKind.Background));
 			skeletonAnimation[i].state.SetAnimation(0, _flushName, loop: true);
 		}
 	}

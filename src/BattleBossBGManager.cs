@@ -26,7 +26,7 @@ public class BattleBossBGManager : PELRINEXMonoSingleton<BattleBossBGManager>
 		for (int i = 0; i < preload; i++)
 		{
 			BossBackground gameObjectComponent = new BossBackground();
-			gameObjectComponent.Initialize(boss_background_type, bossIndex);
+			gameObjectComponent.Spawn(boss_background_type, bossIndex);
 			RegisterBoss(gameObjectComponent);
 		}
 	}
@@ -36,7 +36,7 @@ public class BattleBossBGManager : PELRINEXMonoSingleton<BattleBossBGManager>
 		if (!(battleBossBG == null))
 		{
 			battleBossBG.Hide();
-			battleBossBG.SetParentTransform(base.transform, false);
+			battleBossBG.AttachTo(base.transform, false);
 			// The pool is keyed by the object's own bossType, not by the kind passed to
 			// CreateBosses.
 			if (_battleBossBackgroundAndType.TryGetValue(battleBossBG.bossType, out _battleBossBackgrounds))
@@ -72,7 +72,7 @@ public class BattleBossBGManager : PELRINEXMonoSingleton<BattleBossBGManager>
 					_battleBossBackgrounds[i].Show();
 					// Detached from the manager while in use; RegisterBoss reattaches and hides it
 					// to return it.
-					_battleBossBackgrounds[i].SetParentTransform(null, false);
+					_battleBossBackgrounds[i].AttachTo(null, false);
 					return _battleBossBackgrounds[i];
 				}
 			}
@@ -98,7 +98,7 @@ public class BattleBossBGManager : PELRINEXMonoSingleton<BattleBossBGManager>
 				{
 					// Each entry is released before its slot is nulled, so no list holds a
 					// released object.
-					_battleBossBackgrounds[i].SetNullBossBackground();
+					_battleBossBackgrounds[i].Despawn();
 					_battleBossBackgrounds[i] = null;
 				}
 				_battleBossBackgrounds.Clear();
@@ -113,7 +113,7 @@ public class BattleBossBGManager : PELRINEXMonoSingleton<BattleBossBGManager>
 		{
 			for (int i = 0; i < _battleBossBackgrounds.Count; i++)
 			{
-				_battleBossBackgrounds[i].SetNullBossBackground();
+				_battleBossBackgrounds[i].Despawn();
 				_battleBossBackgrounds[i] = null;
 			}
 			_battleBossBackgrounds.Clear();

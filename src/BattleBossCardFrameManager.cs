@@ -36,7 +36,7 @@ public class BattleBossCardFrameManager : PELRINEXMonoSingleton<BattleBossCardFr
 		if (!(loadedBackground == null))
 		{
 			loadedBackground.Hide();
-			loadedBackground.SetParentTransform(base.transform, false);
+			loadedBackground.SetParent(base.transform, false);
 			// Keyed by the frame's own cardFrameType, which SetCardFrame set during creation.
 			if (_battleBossBackgroundAndType.TryGetValue(loadedBackground.cardFrameType, out _battleBossBackgrounds))
 			{
@@ -71,7 +71,7 @@ public class BattleBossCardFrameManager : PELRINEXMonoSingleton<BattleBossCardFr
 					_battleBossBackgrounds[i].Show();
 					// Unparented while in use; give it back through RegisterCardFrame to hide it
 					// and reattach it to the manager.
-					_battleBossBackgrounds[i].SetParentTransform(null, false);
+					_battleBossBackgrounds[i].SetParent(null, false);
 					return _battleBossBackgrounds[i];
 				}
 			}

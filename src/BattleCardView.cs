@@ -125,7 +125,7 @@ public class BattleCardView
 
     public void SetLayer(LayerUtility.LayerKind layerKind)
     {
-        spineObject.layer = LayerUtility.ToLayer(layerKind);
+        spineObject.layer = LayerUtility.GetLayerIndex(layerKind);
     }
 
     public SlotLibrary.Slot FindSlot(string slotName)

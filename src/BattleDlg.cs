@@ -842,7 +842,7 @@ public class BattleDlg : UIForm
 		else if (Singleton<UserData2>.Instance.lastSubStoryTableIndex != 0)
 		{
 			SaveRecord subStoryStage = Singleton<SubStoryTable>.Instance.Get(Singleton<UserData2>.Instance.lastSubStoryTableIndex);
-			List<SaveRecord> list = Singleton<SubStoryTable>.Instance.GetEpisodeStages(subStoryStage.Format);
+			List<SaveRecord> list = Singleton<SubStoryTable>.Instance.FindByGroup(subStoryStage.Format);
 			StoryStageData storyStageData2 = Singleton<StageRepository>.Instance.Get(list[0].Offset);
 			curStoryEpisodeTableIndex = storyStageData2.EpisodeNo;
 		}
@@ -851,7 +851,7 @@ public class BattleDlg : UIForm
 			curStoryEpisodeTableIndex = 1;
 		}
 		ModeStep modeStep = Singleton<ModeStepTable>.Instance.Get(ContentCategory.Story, curStoryEpisodeTableIndex);
-		refreshStoryMap(modeStep.EpisodeNo);
+		refreshStoryMap(modeStep.Width);
 	}
 
 	/// <summary>
@@ -879,7 +879,7 @@ public class BattleDlg : UIForm
 
 	private void onClickReturn()
 	{
-		LobbyDlg.ChangeScreen(LobbyDlg.LobbyPanel.LobbyDlg);
+		LobbyDlg.OpenDlg(LobbyDlg.LobbyPanel.LobbyDlg);
 	}
 
 	private void onClickMenuFold()
@@ -894,7 +894,7 @@ public class BattleDlg : UIForm
 
 	private void onClickShop()
 	{
-		LobbyDlg.ChangeScreen(LobbyDlg.LobbyPanel.ShopDlg);
+		LobbyDlg.OpenDlg(LobbyDlg.LobbyPanel.ShopDlg);
 	}
 
 	private void onClickToggleCollection()
@@ -1211,7 +1211,7 @@ public class BattleDlg : UIForm
 	{
 		closeModeStoryPanel();
 		ModeStep modeStep = Singleton<ModeStepTable>.Instance.Get(ContentCategory.Story, curStoryEpisodeTableIndex);
-		refreshStoryMap(modeStep.EpisodeNo);
+		refreshStoryMap(modeStep.Width);
 	}
 
 	/// <summary>
@@ -1380,19 +1380,19 @@ public class BattleDlg : UIForm
 		// Previous shows only above episode 1. Next shows only when the Story mode step table has
 		// at least one step for episode + 1, so the last episode hides it.
 		SetActiveObject(BattleUiId.Battle_Button_StepPrevious, episodeNo > 1);
-		SetActiveObject(BattleUiId.Battle_Button_StepNext, (Singleton<ModeStepTable>.Instance.GetEpisodeSteps(ContentCategory.Story, episodeNo + 1).Count != 0));
+		SetActiveObject(BattleUiId.Battle_Button_StepNext, (Singleton<ModeStepTable>.Instance.GetSortedByStep(ContentCategory.Story, episodeNo + 1).Count != 0));
 
-		StoryMap storyMap = Singleton<StoryMapTable>.Instance.Get(episodeNo);
+		StoryMap storyMap = Singleton<StoryMapTable>.Instance.GetRow(episodeNo);
 		
 		// The Spine background is only rebuilt when the map index changes. Episodes that share a
 		// map reuse the loaded road and areas. RefreshBattleView sets the index to 0 first, which
 		// forces a rebuild when the screen opens.
-		if (curSelectModeStoryEpisodeIndex != storyMap.MapIndex)
+		if (curSelectModeStoryEpisodeIndex != storyMap.Id)
 		{
-			curSelectModeStoryEpisodeIndex = storyMap.MapIndex;
+			curSelectModeStoryEpisodeIndex = storyMap.Id;
 			UIPanel tempUIPanel = GetWidget<UIPanel>(BattleUiId.Battle_Floor_StoryMap);
 
-			string tempRoadAssetableKey = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.ModeStoryMapSpineDataName, storyMap.Road);
+			string tempRoadAssetableKey = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.ModeStoryMapSpineDataName, storyMap.FirstText);
 
 			createMapSpine(ref battleModeBackgroundRoadSpine, tempRoadAssetableKey, tempUIPanel, BattleUiId.Battle_Floor_StoryMap);
 
@@ -1410,12 +1410,12 @@ public class BattleDlg : UIForm
 			}
 			// One Spine view per area listed in the map row. AreaCount is trusted as the length of
 			// Areas.
-			for (int j = 0; j < storyMap.AreaCount; j++)
+			for (int j = 0; j < storyMap.ItemCount; j++)
 			{
 				SpineCharacterView battleModeBackgroundData = new SpineCharacterView();
 				battleModeBackgroundAreaSpineList.Add(battleModeBackgroundData);
 
-				string areaAssetableKey = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.ModeStoryMapSpineDataName, storyMap.Areas[j]);
+				string areaAssetableKey = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.ModeStoryMapSpineDataName, storyMap.Items[j]);
 
 				createMapSpine(ref battleModeBackgroundData, areaAssetableKey, tempUIPanel, BattleUiId.Battle_Floor_StoryMap);
 			}
@@ -1428,7 +1428,7 @@ public class BattleDlg : UIForm
 		for (int i = 0; i < 4; i++)
 		{
 			stringToObjectAreaGroup = UiHelper.ParseEnum<BattleUiId>(string.Format("Battle_Object_AreaGroup{0}", i + 1));
-			SetActiveObject(stringToObjectAreaGroup, stringToObjectAreaGroup.ToString() == storyMap.BgGroup);
+			SetActiveObject(stringToObjectAreaGroup, stringToObjectAreaGroup.ToString() == storyMap.SecondText);
 		}
 
 		BattleUiId eObjectEpisodeStepAble = BattleUiId.Battle_Object_Step1Able;
@@ -1438,13 +1438,13 @@ public class BattleDlg : UIForm
 
 		// Every episode in the repository gets an Able or Unable marker. The enum only defines
 		// Step1 to Step40, so more than 40 episodes would make ParseEnum fail for Step41.
-		for (int index = 0; index < Singleton<StageRepository>.Instance.GetEpisodeCount(); index++)
+		for (int index = 0; index < Singleton<StageRepository>.Instance.Count(); index++)
 		{
 			List<StoryStageData> modeEpisodeTableInfos = Singleton<StageRepository>.Instance.GetEpisodeStages(index + 1);
 
 			// An episode counts as reachable when its first stage is reachable. An episode with no
 			// stages always shows as Unable.
-			flag = (modeEpisodeTableInfos.Count > 0 && Singleton<UserData2>.Instance.IsStageReachable(ContentCategory.Story, modeEpisodeTableInfos[0].Index));
+			flag = (modeEpisodeTableInfos.Count > 0 && Singleton<UserData2>.Instance.IsStageReachable(ContentCategory.Story, modeEpisodeTableInfos[0].Id));
 
 			eObjectEpisodeStepAble = UiHelper.ParseEnum<BattleUiId>(string.Format("Battle_Object_Step{0}Able", index + 1));
 			eObjectEpisodeStepUnable = UiHelper.ParseEnum<BattleUiId>(string.Format("Battle_Object_Step{0}Unable", index + 1));
@@ -1511,9 +1511,9 @@ public class BattleDlg : UIForm
 		GetWidget<UIButton>(BattleUiId.ModeStory_Button_StepPrevious).isEnabled = episodeNo > 1;
 		// Next is disabled only when episodeNo equals the episode count, so the episode numbers
 		// are assumed to run from 1 to the count without gaps.
-		GetWidget<UIButton>(BattleUiId.ModeStory_Button_StepNext).isEnabled = Singleton<StageRepository>.Instance.GetEpisodeCount() != episodeNo;
+		GetWidget<UIButton>(BattleUiId.ModeStory_Button_StepNext).isEnabled = Singleton<StageRepository>.Instance.Count() != episodeNo;
 		ModeStep modeEpisodeTableInfo = Singleton<ModeStepTable>.Instance.Get(ContentCategory.Story, episodeNo);
-		ClassRecord modeDifficultyTableInfo = Singleton<ClassTable>.Instance.Get(modeEpisodeTableInfo.DifficultyIndex);
+		ClassRecord modeDifficultyTableInfo = Singleton<ClassTable>.Instance.Get(modeEpisodeTableInfo.Level);
 		
 		string stepName = PELRINEXMonoSingleton<DAPUITextManager_Old>.Instance.GetText(string.Format("ModeStory_StepType_{0}", episodeNo));
 		
@@ -1528,7 +1528,7 @@ public class BattleDlg : UIForm
 		}
 
 		UIPanel tempModeStoryPanelUIPanel = GetWidget<UIPanel>(BattleUiId.Battle_Panel_ModeStory);
-		string tempModeStoryStartButtonSpineDataName = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.ModeStoryUIPrefabName, modeEpisodeTableInfo.StartButtonPrefab);
+		string tempModeStoryStartButtonSpineDataName = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.ModeStoryUIPrefabName, modeEpisodeTableInfo.Title);
 		GameObject tempModeStoryStartButtonAsset = UiHelper.LoadAsset<GameObject>(tempModeStoryStartButtonSpineDataName);
 		GameObject modeStoryStartButtonObject = UnityEngine.Object.Instantiate<GameObject>(tempModeStoryStartButtonAsset);
 
@@ -1573,13 +1573,13 @@ public class BattleDlg : UIForm
 			// A stage yields at most one sub-story marker. StepType is checked first, MedalType is
 			// only used when StepType is not SubStory, and 0 means the stage has no sub-story.
 			int num = 0;
-			if (modeEpisodeTableInfos[index].StepType == ContentCategory.SubStory)
+			if (modeEpisodeTableInfos[index].Origin == ContentCategory.SubStory)
 			{
-				num = modeEpisodeTableInfos[index].EventArg;
+				num = modeEpisodeTableInfos[index].Bonus;
 			}
-			else if (modeEpisodeTableInfos[index].MedalType == ContentCategory.SubStory)
+			else if (modeEpisodeTableInfos[index].Target == ContentCategory.SubStory)
 			{
-				num = modeEpisodeTableInfos[index].MedalArg;
+				num = modeEpisodeTableInfos[index].Weight;
 			}
 			if (num == 0)
 			{
@@ -1590,7 +1590,7 @@ public class BattleDlg : UIForm
 			ModeStep subStoryEpisodeTableInfo2 = Singleton<ModeStepTable>.Instance.Get(ContentCategory.SubStory, subStoryEpisodeTableInfo.Format);
 
 			UIPanel tempModeStoryPanelTempUIPanel = GetWidget<UIPanel>(BattleUiId.Battle_Panel_ModeStory);
-			string tempModeStorySubPanelSpineDataName = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.ModeStoryUIPrefabName, subStoryEpisodeTableInfo2.StartButtonPrefab);
+			string tempModeStorySubPanelSpineDataName = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.ModeStoryUIPrefabName, subStoryEpisodeTableInfo2.Title);
 			GameObject tempModeStorySubPanelAsset = UiHelper.LoadAsset<GameObject>(tempModeStorySubPanelSpineDataName);
 			GameObject tempModeStorySubPanelObject = UnityEngine.Object.Instantiate<GameObject>(tempModeStorySubPanelAsset);
 
@@ -1651,7 +1651,7 @@ public class BattleDlg : UIForm
 
 			// Regular amounts get a trailing "+", for example 120 shows as "120+". First-clear
 			// amounts below are shown without it.
-			SetLabel(lableRS1Amount, string.Format("{0}+", rewardItemInfo.RewardValues[i]));
+			SetLabel(lableRS1Amount, string.Format("{0}+", rewardItemInfo.EnemyIds[i]));
 
 			rewardRow = Singleton<RewardTable>.Instance.Get(rewardItemInfo.RewardTypes[i]);
 
@@ -1736,7 +1736,7 @@ public class BattleDlg : UIForm
 			}
 
 			StoryStageData modeEpisodeTableInfo = Singleton<StageRepository>.Instance.Get(rewardItemInfo.FirstRewardEpisodes[i]);
-			ClassRecord modeDifficultyTableInfo = Singleton<ClassTable>.Instance.Get(modeEpisodeTableInfo.DifficultyIndex);
+			ClassRecord modeDifficultyTableInfo = Singleton<ClassTable>.Instance.Get(modeEpisodeTableInfo.Cost);
 
 			lableRFS1RewardStageName = UiHelper.ParseEnum<BattleUiId>(string.Format("ModeStory_Label_RFS{0}RewardStageName", i + 1));
 			SetLabel(lableRFS1RewardStageName, modeDifficultyTableInfo.Description);
@@ -1755,14 +1755,14 @@ public class BattleDlg : UIForm
 		// entries.
 		for (int i = 0; i < list.Count; i++)
 		{
-			if (list[i].StepType == ContentCategory.SubStory)
+			if (list[i].Origin == ContentCategory.SubStory)
 			{
-				SaveRecord subStoryEpisodeTableInfo = Singleton<SubStoryTable>.Instance.Get(list[i].EventArg);
+				SaveRecord subStoryEpisodeTableInfo = Singleton<SubStoryTable>.Instance.Get(list[i].Bonus);
 				subEpisodeList.Add(subStoryEpisodeTableInfo.Format);
 			}
-			if (list[i].MedalType == ContentCategory.SubStory)
+			if (list[i].Target == ContentCategory.SubStory)
 			{
-				SaveRecord subStoryEpisodeTableInfo2 = Singleton<SubStoryTable>.Instance.Get(list[i].MedalArg);
+				SaveRecord subStoryEpisodeTableInfo2 = Singleton<SubStoryTable>.Instance.Get(list[i].Weight);
 				subEpisodeList.Add(subStoryEpisodeTableInfo2.Format);
 			}
 		}
@@ -1915,7 +1915,7 @@ public class BattleDlg : UIForm
 			iconRS1Reward = UiHelper.ParseEnum<BattleUiId>(string.Format("ModeElement_Icon_RS{0}Reward", i + 1));
 			ObjectRS1CompanionInfo = UiHelper.ParseEnum<BattleUiId>(string.Format("ModeElement_Object_RS{0}CompanionInfo", i + 1));
 
-			SetLabel(lableRS1Amount, string.Format("{0}+", rewardItemInfo.RewardValues[i]));
+			SetLabel(lableRS1Amount, string.Format("{0}+", rewardItemInfo.EnemyIds[i]));
 
 			rewardRow = Singleton<RewardTable>.Instance.Get(rewardItemInfo.RewardTypes[i]);
 
@@ -1989,7 +1989,7 @@ public class BattleDlg : UIForm
 			// The first-clear stage name is resolved through the story StageRepository, while the
 			// cleared check below uses the Element category with the same index.
 			StoryStageData modeEpisodeTableInfo = Singleton<StageRepository>.Instance.Get(rewardItemInfo.FirstRewardEpisodes[i]);
-			ClassRecord modeDifficultyTableInfo = Singleton<ClassTable>.Instance.Get(modeEpisodeTableInfo.DifficultyIndex);
+			ClassRecord modeDifficultyTableInfo = Singleton<ClassTable>.Instance.Get(modeEpisodeTableInfo.Cost);
 
 			lableRFS1RewardStageName = UiHelper.ParseEnum<BattleUiId>(string.Format("ModeElement_Label_RFS{0}RewardStageName", i + 1));
 			SetLabel(lableRFS1RewardStageName, modeDifficultyTableInfo.Description);
@@ -2011,7 +2011,7 @@ public class BattleDlg : UIForm
 		infinityGrid.MoveItem(0, infinityGridAddData.Count);
 		infinityGridAddData.Clear();
 
-		List<ElementStageData> elementStages = Singleton<ElementTable2>.Instance.GetStages(elementType);
+		List<ElementStageData> elementStages = Singleton<ElementTable2>.Instance.GetRowsByGroup(elementType);
 		for (int i = 0; i < elementStages.Count; i++)
 		{
 			infinityGridAddData.Add(new ElementCellData(elementStages[i]));
@@ -2041,8 +2041,8 @@ public class BattleDlg : UIForm
 		}
 
 		ModeStep modeStep = Singleton<ModeStepTable>.Instance.Get(ContentCategory.Element, (int)elementType);
-		ClassRecord modeNameInfo = Singleton<ClassTable>.Instance.Get(modeStep.DifficultyIndex);
-		UpgradeDescription modeDescInfo = Singleton<ItemDescTable>.Instance.Get(modeStep.DescIndex);
+		ClassRecord modeNameInfo = Singleton<ClassTable>.Instance.Get(modeStep.Level);
+		UpgradeDescription modeDescInfo = Singleton<ItemDescTable>.Instance.Get(modeStep.Gold);
 		SetLabel(BattleUiId.ModeElement_Label_InfoModeName, modeNameInfo.Description);
 		SetLabel(BattleUiId.ModeElement_Label_InfoModeDesc, modeDescInfo.Description);
 
@@ -2101,11 +2101,11 @@ public class BattleDlg : UIForm
 		GameObject videoPosition = GetGameObject(BattleUiId.ModeElement_VideoPosition_Video);
 		ModeStep elementStep = Singleton<ModeStepTable>.Instance.Get(ContentCategory.Element, (int)elementType);
 
-		string videoPath = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.VideoDataName, elementStep.IntroVideo);
+		string videoPath = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.VideoDataName, elementStep.Description);
 		// Both clips are loaded before anything plays, so the loop clip can prepare while the
 		// intro is still running and the switch has no gap.
 		modeElementIntroVideo.Load(videoPath, videoFloor, videoPosition);
-		videoPath = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.VideoDataName, elementStep.LoopVideo);
+		videoPath = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.VideoDataName, elementStep.Icon);
 		modeElementLoopVideo.Load(videoPath, videoFloor, videoPosition);
 
 		// Play is only called once the player reports it is prepared. This yields one frame per
@@ -2115,11 +2115,11 @@ public class BattleDlg : UIForm
 		{
 			yield return null;
 		}
-		modeElementIntroVideo.Play();
+		modeElementIntroVideo.Play(false);
 		modeElementIntroVideo.SetLooping(false);
 		// The wait is the intro's reported duration in scaled seconds. A duration of 0 goes
 		// straight on to the loop clip.
-		yield return new WaitForSeconds(modeElementIntroVideo.GetDuration());
+		yield return new WaitForSeconds(modeElementIntroVideo.GetLength());
 
 		while (!modeElementLoopVideo.IsPrepared())
 		{
@@ -2130,7 +2130,7 @@ public class BattleDlg : UIForm
 		yield return new WaitForEndOfFrame();
 
 		modeElementIntroVideo.SetLooping(false);
-		modeElementLoopVideo.Play();
+		modeElementLoopVideo.Play(true);
 		modeElementLoopVideo.SetLooping(true);
 	}
 
@@ -2143,7 +2143,7 @@ public class BattleDlg : UIForm
 		Vector3 position = GetTransform(positionId).position;
 		spineView.Create(spinePath, parentPanel, parentPanel.gameObject);
 		spineView.SetPosition(position);
-		spineView.PlayAnimation(EffectNames.DefaultAnimation, false);
+		spineView.PlayAnimation(EffectNames.AnimationKey, false);
 	}
 
 	/// <summary>
@@ -2157,11 +2157,11 @@ public class BattleDlg : UIForm
 		if (modeType != ContentCategory.Story && modeType != ContentCategory.SubStory && modeType != ContentCategory.Event)
 		{
 			ContentShortcut contentShortcut = UiHelper.ParseEnum<ContentShortcut>(string.Format("Mode_{0}", modeType));
-			ModeUnlockRow modeUnlockRow = Singleton<ModeUnlockTable>.Instance.Get(contentShortcut);
+			ModeUnlockRow modeUnlockRow = Singleton<ModeUnlockTable>.Instance.GetByItemType(contentShortcut);
 			// The level check is strict: a user exactly at UnlockLevel passes.
-			if (modeUnlockRow.UnlockLevel > Singleton<UserData2>.Instance.userLevel)
+			if (modeUnlockRow.Level > Singleton<UserData2>.Instance.userLevel)
 			{
-				UiHelper.ShowLevelRequired(modeUnlockRow.UnlockLevel);
+				UiHelper.ShowMenuLockPopup(modeUnlockRow.Level);
 				return;
 			}
 		}
@@ -2189,7 +2189,7 @@ public class BattleDlg : UIForm
 			// not a sub-story panel. tableIndex must be a real row here because there is no 0
 			// fallback.
 			SaveRecord subStoryStage = Singleton<SubStoryTable>.Instance.Get(tableIndex);
-			List<SaveRecord> list = Singleton<SubStoryTable>.Instance.GetEpisodeStages(subStoryStage.Format);
+			List<SaveRecord> list = Singleton<SubStoryTable>.Instance.FindByGroup(subStoryStage.Format);
 			StoryStageData storyStageData3 = Singleton<StageRepository>.Instance.Get(list[0].Offset);
 			openModeStoryEpisode(storyStageData3.EpisodeNo);
 			break;

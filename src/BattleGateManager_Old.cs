@@ -47,35 +47,35 @@ public class BattleGateManager_Old : PELRINEXMonoSingleton<BattleGateManager_Old
 			case ContentCategory.Story:
 				{
 					StoryStageData storyStage = Singleton<StageRepository>.Instance.GetData(modeTableIndex);
-					costs = storyStage.Entries;
+					costs = storyStage.Children;
 				}
 				break;
 
 			case ContentCategory.Element:
 				{
 					ElementStageData elementStage = Singleton<ElementTable2>.Instance.GetData(modeTableIndex);
-					costs = elementStage.Entries;
+					costs = elementStage.Skills;
 				}
 				break;
 
 			case ContentCategory.AncientGod:
 				{
 					AncientGodStageData ancientGodStage = Singleton<AncientGodStageTable>.Instance.GetData(modeTableIndex);
-					costs = ancientGodStage.Entries;
+					costs = ancientGodStage.Rewards;
 				}
 				break;
 
 			case ContentCategory.Challenge:
 				{
 					ChallengeStageData challengeStage = Singleton<ChallengeStageTable>.Instance.GetData(modeTableIndex);
-					costs = challengeStage.Entries;
+					costs = challengeStage.Rewards;
 				}
 				break;
 
 			case ContentCategory.Event:
 				{
-					EventTable eventStage = Singleton<EventTableManager>.Instance.GetData(modeTableIndex);
-					costs = eventStage.Entries;
+					EventTable eventStage = Singleton<EventTableManager>.Instance.Get(modeTableIndex);
+					costs = eventStage.Units;
 				}
 				break;
 
@@ -295,8 +295,8 @@ public class BattleGateManager_Old : PELRINEXMonoSingleton<BattleGateManager_Old
 
 		BattleTeamManager.BattleTeam enemyTeam = new BattleTeamManager.BattleTeam();
 		BattleTeamManager.BattleTeam playerTeam = new BattleTeamManager.BattleTeam();
-		enemyTeam.Load(gameNode["enemy"]);
-		playerTeam.Load(gameNode["team"]);
+		enemyTeam.ParseTeam(gameNode["enemy"]);
+		playerTeam.ParseTeam(gameNode["team"]);
 		PELRINEXMonoSingleton<BattleTeamManager>.Instance.SetTeams(playerTeam, enemyTeam);
 
 		prevProgress = curProgress;
@@ -305,7 +305,7 @@ public class BattleGateManager_Old : PELRINEXMonoSingleton<BattleGateManager_Old
 
 		// PrepareBattle runs only after SetTeams, because both teams must be set before the battle
 		// is prepared.
-		yield return PELRINEXMonoSingleton<BattlePlayManager>.Instance.PrepareBattle(currentModeCommonType, currentModeTableIndex);
+		yield return PELRINEXMonoSingleton<BattlePlayManager>.Instance.StartStage(currentModeCommonType, currentModeTableIndex);
 
 		prevProgress = curProgress;
 		curProgress = (float)(++stepIndex) / stepCount;
@@ -327,7 +327,7 @@ public class BattleGateManager_Old : PELRINEXMonoSingleton<BattleGateManager_Old
 	{
 		// The battle is cleared before its manager is destroyed. The reward manager is destroyed
 		// only if one exists.
-		PELRINEXMonoSingleton<BattlePlayManager>.Instance.ClearBattle();
+		PELRINEXMonoSingleton<BattlePlayManager>.Instance.StopBattle();
 		PELRINEXMonoSingleton<BattlePlayManager>.Instance.DestroySingleton();
 
 		if (PELRINEXMonoSingleton<BattleRewardManager>.HasInstance)
@@ -374,7 +374,7 @@ public class BattleGateManager_Old : PELRINEXMonoSingleton<BattleGateManager_Old
 		{
 			case ContentCategory.Story:
 				{
-					storyStage = Singleton<StoryCueTable>.Instance.FindCue(GameMode.ModeStory, modeTableIndex);
+					storyStage = Singleton<StoryCueTable>.Instance.FindEntry(GameMode.ModeStory, modeTableIndex);
 				}
 				break;
 
@@ -404,9 +404,9 @@ public class BattleGateManager_Old : PELRINEXMonoSingleton<BattleGateManager_Old
 		{
 			// The story is marked seen before it plays, so it plays only once for each category
 			// and trigger index.
-			if (Singleton<UserData2>.Instance.IsStorySeen(storyStage.Category, storyStage.TriggerIndex) == false)
+			if (Singleton<UserData2>.Instance.IsStorySeen(storyStage.Anchor, storyStage.Scale) == false)
 			{
-				Singleton<UserData2>.Instance.MarkStorySeen(storyStage.Category, storyStage.TriggerIndex);
+				Singleton<UserData2>.Instance.MarkStorySeen(storyStage.Anchor, storyStage.Scale);
 
 				Singleton<GameStateManager>.Instance.Change(GameStateManager.GameType.Story, false);
 
@@ -420,7 +420,7 @@ public class BattleGateManager_Old : PELRINEXMonoSingleton<BattleGateManager_Old
 				GC.WaitForPendingFinalizers();
 
 				var dialog = UiHelper.OpenDialog<StoryDlg>();
-				dialog.Play(storyStage.StoryId);
+				dialog.Play(storyStage.Rows);
 
 				// Holds the coroutine until the story dialog is closed.
 				while (dialog.Visible)

@@ -39,7 +39,7 @@ public class BattleMiseensceneFxManager : PELRINEXMonoSingleton<BattleMiseenscen
         // pool.
         switch (fxType)
         {
-            case MiseensceneFxComponent.MiseensceneFxType.Smoke:
+            case MiseensceneFxComponent.MiseensceneFxType.ActorUltimateSkillStart:
                 path = bIRScriptableData.SkillExtraPath;
                 break;
             default:
@@ -76,7 +76,7 @@ public class BattleMiseensceneFxManager : PELRINEXMonoSingleton<BattleMiseenscen
             // The type must be set before RegisterFx, which uses it as the pool key.
             instance.miseensceneFxType = fxType;
 
-            TransformHelper.SetParent(instance.transform, LayerUtility.GetLayerTransform(LayerUtility.LayerKind.BattleEffect));
+            TransformHelper.SetParent(instance.transform, LayerUtility.GetLayerIndex(LayerUtility.LayerKind.BattleEffect));
 
             // RegisterFx deactivates the instance and moves it under this manager, replacing the
             // parent set on the line above.
@@ -95,8 +95,8 @@ public class BattleMiseensceneFxManager : PELRINEXMonoSingleton<BattleMiseenscen
             return;
         }
 
-        fxComponent.Deactivate();
-        fxComponent.SetParent(transform, false);
+        fxComponent.Stop();
+        fxComponent.AttachToParent(transform, false);
 
         if (fxPools.TryGetValue(fxComponent.miseensceneFxType, out cachedList) == true)
         {
@@ -129,9 +129,9 @@ public class BattleMiseensceneFxManager : PELRINEXMonoSingleton<BattleMiseenscen
             {
                 if (cachedList[i].isActive == false)
                 {
-                    cachedList[i].Activate();
+                    cachedList[i].Show();
                     // Every acquired effect restarts its default animation from time zero.
-                    cachedList[i].PlayAnimation(EffectNames.Default, false, 0f);
+                    cachedList[i].PlayAnimation(EffectNames.AnimationKey, false, 0f);
 
                     return cachedList[i];
                 }

@@ -103,8 +103,8 @@ public class BattleMiseensceneScreenManager : PELRINEXMonoSingleton<BattleMiseen
 
         // Registering also returns an object to the pool: it is hidden and moved back under this
         // manager before the duplicate check.
-        component.Disable();
-        component.SetParent(this.transform, false);
+        component.Stop();
+        component.AttachToParent(this.transform, false);
 
         // The shared work list is reused as the out target, so its value after this call is
         // whatever list was last looked up.
@@ -145,7 +145,7 @@ public class BattleMiseensceneScreenManager : PELRINEXMonoSingleton<BattleMiseen
                 // second call gets a different one until this one is handed back.
                 if (miseensceneScreenList[i].isActive == false)
                 {
-                    miseensceneScreenList[i].ActivateSelf();
+                    miseensceneScreenList[i].Show();
 
                     return miseensceneScreenList[i];
                 }

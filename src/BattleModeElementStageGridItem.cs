@@ -81,19 +81,19 @@ public class BattleModeElementStageGridItem : InfinityGridItem
         }
 
         var itemData = blockData.data;
-        SetLabel(ModeElementPart.ModeElement_Label_ElementStageNum, string.Format("{0}", itemData.num));
+        SetLabel(ModeElementPart.ModeElement_Label_ElementStageNum, string.Format("{0}", itemData.Power));
 
-        ClassLevelTable stageModeClassData = ElementTable.Instance.GetByName(itemData.levelClass);
+        ClassLevelTable stageModeClassData = ElementTable.Instance.Get(itemData.Speed);
         // The element and class shown come from the last stage of that class level, picked through
         // maxStageNum - 1; a maxStageNum of 3 reads stageList[2].
-        var stageModeClass = stageModeClassData.stageList[stageModeClassData.maxStageNum - 1];
-        var stageModeSheetData = CompanionTable.Instance.GetByName(stageModeClass.index);
-        SetSprite(ModeElementPart.ModeElement_Sprite_Element, Companion.GetElementIconPath(stageModeSheetData.attr));
-        SetSprite(ModeElementPart.ModeElement_Icon_Class, Companion.GetClassIconPath(stageModeSheetData.level));
-        SetLabel(ModeElementPart.ModeElement_Label_ClassTerm, Companion.GetClassText(stageModeSheetData.level));
+        var stageModeClass = stageModeClassData.Entries[stageModeClassData.EntryCount - 1];
+        var stageModeSheetData = CompanionTable.Instance.GetById(stageModeClass.index);
+        SetSprite(ModeElementPart.ModeElement_Sprite_Element, Companion.GetElementIconPath(stageModeSheetData.Element));
+        SetSprite(ModeElementPart.ModeElement_Icon_Class, Companion.GetClassIconPath(stageModeSheetData.ClassType));
+        SetLabel(ModeElementPart.ModeElement_Label_ClassTerm, Companion.GetClassText(stageModeSheetData.ClassType));
 
         // The open and lock objects are always set as opposites, so exactly one of them shows.
-        bool isOpen = UserData2.Instance.isOpen(ContentCategory.Element, itemData.requireOpenIndex);
+        bool isOpen = UserData2.Instance.isOpen(ContentCategory.Element, itemData.Id);
         SetObject(ModeElementPart.ModeElement_Object_ElementStageOpen, isOpen);
         SetObject(ModeElementPart.ModeElement_Object_ElementStageLock, !isOpen);
     }
@@ -102,7 +102,7 @@ public class BattleModeElementStageGridItem : InfinityGridItem
     {
         if (dlg)
         {
-            dlg.EnterMode(ContentCategory.Element, blockData.data.requireOpenIndex);
+            dlg.EnterMode(ContentCategory.Element, blockData.data.Id);
         }
     }
 
@@ -113,7 +113,7 @@ public class BattleModeElementStageGridItem : InfinityGridItem
     {
         if (dlg)
         {
-            dlg.EnterMode(ContentCategory.Element, blockData.data.requireOpenIndex);
+            dlg.EnterMode(ContentCategory.Element, blockData.data.Id);
         }
     }
 

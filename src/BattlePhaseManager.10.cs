@@ -2,10 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using PELRINEX.Libs;
-using PELRINEX.Serialize;
-using PELRINEX.Utilities;
-using PELRINEX.SavedData;
-using PELRINEX.User.Item;
 
 public partial class BattlePhaseManager : PELRINEX.Libs.PELRINEXMonoSingleton<BattlePhaseManager>
 {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using PELRINEX.Libs;
 using UnityEngine;
+using AAAAAAAAAAAAAAAAAAAbgt = EffectCatalog;
 
 public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManager>
 {

@@ -94,7 +94,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
 
         // Provoke is stored and reported as Taunt, so code that reads the target's effects only
         // ever sees Taunt.
-        EffectCatalog.EffType subEffKind = (effKind != EffectCatalog.EffType.Provoke ? effKind : EffectCatalog.EffType.Taunt);
+        EffectCatalog.EffType subEffKind = (effKind != EffectCatalog.EffType.Provoke ? effKind : EffectCatalog.EffType.Provoke_Suffer);
 
         ActiveEffect subState = new ActiveEffect {
             turnNumber = BattlePhaseManager.GetTotalTurnCount(),

@@ -1,17 +1,10 @@
 using System.Linq;
-using SimpleJSON;
 using UnityEngine;
 using PELRINEX;
 using PELRINEX.Libs;
-using Moba.Framework.Define;
 
     public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManager>
     {
-        private bool elementBonusTriggered = false;
-        /// <summary>
-        /// This is the upper cap on the element damage rate, in percent.
-        /// </summary>
-        private const int MaxSkillPower = 150;
         public int CalculateElementDamageRate(ActorData attacker, ActorData defender)
         {
             bool ignoreElement = attacker.AAAAAAAAAAAAAAAAAAAAAzq(EffectCatalog.EffType.Attack_Ignore_Element_Power, EffectDurationKind.All);

@@ -1,5 +1,3 @@
-using AYellowpaper.AYellowpaper.SerializedCollections;
-using Coming.WebApiResponse;
 using PELRINEX.Libs;
 using UnityEngine;
 

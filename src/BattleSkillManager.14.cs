@@ -4,7 +4,6 @@ using UnityEngine;
 
 public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManager>
 {
-	public const int DefaultSkillCap = 9000;
 
 	/// <summary>
 	/// Rolls Critical, Defence or Normal for one hit and writes the damage rate into effectValue.

@@ -1,9 +1,9 @@
 using UnityEngine;
 using PELRINEX.Libs;
+using AAAAAAAAAAAAAAAAAAAbgt = EffectCatalog;
 
 public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManager>
 {
-    private bool battleEnabled = false;
 
     /// <summary>
     /// Records battle statistics for one landed skill effect, on both caster and target. Nothing is

@@ -5,7 +5,7 @@ using System.Linq;
 
 using PELRINEX.Libs;
 
-using AAAAAAAAAAAAAAAAAAAbgt;
+using EffectCatalog;
 
 public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManager>
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using AAAAAAAAAAAAAAAAAAAbgt;
+using EffectCatalog;
 
 public partial class BattleSkillManager : PELRINEX.Libs.PELRINEXMonoSingleton<BattleSkillManager>
 {

@@ -1,10 +1,5 @@
 using UnityEngine;
 using PELRINEX.Libs;
-using PELRINEX.FCDataClass;
-using PELRINEX.GameData.DataTable;
-using GameDataClass;
-using GodLesson.Declear;
-using GodLesson.ValueMath;
 
 public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManager>
 {

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
-using PELRINEX.Base.Config;
 using PELRINEX.Libs;
-using DBDefines;
-using DBEnums;
 using UnityEngine;
 
 public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManager>

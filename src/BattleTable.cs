@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using PELRINEX.Libs;
-using I2.Loc;
 using UnityEngine;
 
 public class BattleTable : IBattleEventListener

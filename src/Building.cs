@@ -21,6 +21,17 @@ public class Building
     /// </summary>
     public GainRecord ElementStone;
 
+    public BuildingState Data => State;
+    public BuildingState data => State;
+    public BuildingState info => State;
+    public BuildingState Info => State;
+    public BuildingState m_Build => State;
+    public BuildingState m_agingBuilding => State;
+    public BuildingState BuildingUpgradeClassData => State;
+    public BuildingState AAAAAAAAAAAAAAAAAAAAbzg => State;
+    public BuildingState buildingTable => State;
+    public EssenceData AAAAAAAAAAAAAcap => Essence;
+
     public Building(JSONNode pJsonNode)
     {
         // Members are created first, so a missing "essence" or "elementStone" node leaves them
@@ -59,6 +70,8 @@ public class Building
     /// 현재 모을 수 있는 결정체 조각의 보관량을 반환
     /// </summary>
     /// <returns></returns>
+    public int AAAAAAAAAAAAAAcbi() => CalculateStoredAmount();
+
     public int CalculateStoredAmount()
     {
         BuildingLevel buildingLevel = Singleton<BuildingTable>.Instance.GetBuildingLevel(State.BuildingType, State.level);
@@ -70,7 +83,7 @@ public class Building
             LevelEffect outputPerHour = null;
             LevelEffect maxStorage = null;
             // If a level lists the same stat twice, the last entry wins.
-            for (int i = 0; i < buildingLevel.effectCount; i++)
+            for (int i = 0; i < buildingLevel.EffectCount; i++)
             {
                 switch (buildingLevel.effects[i].Kind)
                 {

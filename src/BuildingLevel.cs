@@ -32,6 +32,27 @@ public class BuildingLevel : IBattleEventListener
 
 	public List<ItemMatcher> Rewards;
 
+	public List<LevelEffect> Effects => Tiers;
+	public List<LevelEffect> effects => Tiers;
+	public List<LevelEffect> AAAAAAAAAAAAAAAArk => Tiers;
+	public List<LevelEffect> DataGroup => Tiers;
+	public List<LevelEffect> Stats => Tiers;
+	public List<LevelEffect> conditions => Tiers;
+	public List<LevelEffect> dataValue => Tiers;
+	public List<LevelEffect> elements => Tiers;
+	public List<LevelEffect> info => Tiers;
+	public List<LevelEffect> Items => Tiers;
+	public List<LevelEffect> roles => Tiers;
+	public List<LevelEffect> soulData => Tiers;
+	public List<ItemMatcher> Costs => Rewards;
+	public int EffectCount => Limit;
+	public int level => Level;
+	public int need_building_level => Level;
+	public int unit => Level;
+	public int ClassId => Rank;
+	public int UpgradeCondition => Weight;
+	public string SkinName => Title;
+
 	public void OnEvent(TableReader.IRecordReader row)
 	{
 		Tiers = new List<LevelEffect>();

@@ -83,6 +83,15 @@ public class BuildingTable : Singleton<BuildingTable>, IClearable
     /// The level is matched against Cost. If several rows match, the first in dictionary order
     /// wins.
     /// </summary>
+    public BuildingLevel GetLevel(TownFacility aGroup, Int32 aLevel) => FindByGroupAndLevel(aGroup, aLevel);
+    public BuildingLevel GetBuildingLevel(TownFacility aGroup, Int32 aLevel) => FindByGroupAndLevel(aGroup, aLevel);
+    public BuildingLevel AAAAAAAAAAAAAAAAAAAsf(TownFacility aGroup, Int32 aLevel) => FindByGroupAndLevel(aGroup, aLevel);
+    public BuildingLevel GetBuilding_Conf(TownFacility aGroup, Int32 aLevel) => FindByGroupAndLevel(aGroup, aLevel);
+    public BuildingLevel GetBuildingUpgradeTable(TownFacility aGroup, Int32 aLevel) => FindByGroupAndLevel(aGroup, aLevel);
+    public BuildingLevel GetBuilding(TownFacility aGroup, Int32 aLevel) => FindByGroupAndLevel(aGroup, aLevel);
+    public BuildingLevel FindBuildingLevelRoleData(TownFacility aGroup, Int32 aLevel) => FindByGroupAndLevel(aGroup, aLevel);
+    public BuildingLevel Get(TownFacility aGroup, Int32 aLevel) => FindByGroupAndLevel(aGroup, aLevel);
+    public BuildingLevel GetAllCompanionLevelData(TownFacility aGroup, Int32 aLevel) => FindByGroupAndLevel(aGroup, aLevel);
     public BuildingLevel FindByGroupAndLevel(TownFacility aGroup, Int32 aLevel)
     {
         BuildingLevel rtd = null;
@@ -101,6 +110,11 @@ public class BuildingTable : Singleton<BuildingTable>, IClearable
         return null;
     }
 
+    public List<BuildingLevel> GetLevels(TownFacility aGroup) => GetSortedByGroup(aGroup);
+    public List<BuildingLevel> GetLevelList(TownFacility aGroup) => GetSortedByGroup(aGroup);
+    public List<BuildingLevel> GetBuildingLevels(TownFacility aGroup) => GetSortedByGroup(aGroup);
+    public List<BuildingLevel> FindRoleOpenStep(TownFacility aGroup) => GetSortedByGroup(aGroup);
+    public List<BuildingLevel> GetAllCompanionLevelData(TownFacility aGroup) => GetSortedByGroup(aGroup);
     public List<BuildingLevel> GetSortedByGroup(TownFacility aGroup)
     {
         // The same list instance is reused, so a list from an earlier call is cleared and refilled

@@ -26,7 +26,7 @@ public class BundleRecord : IBattleEventListener
 			reader.Read( index++, out str ); Cardinality.ItemKind = UiHelper.ParseEnumOrDefault<RewardType>(str);
 			reader.Read( index++, out Cardinality.Id );
 			reader.Read( index++, out Cardinality.SecondaryId );
-			if(i < EntryCount && Cardinality.ItemKind != RewardType.NOT)
+			if(i < EntryCount && Cardinality.ItemKind != RewardType.None)
 				Entries.Add(Cardinality);
 		}
 	}

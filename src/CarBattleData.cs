@@ -9,7 +9,8 @@ public class AttractionRequest2
     // 已完成条件数
     private int clearedCount;
     // 条件列表
-    public List<ClearCondition> Conditions = new List<ClearCondition>();
+    public List<ConditionValue> Conditions = new List<ConditionValue>();
+    public CompanionGroupRef Data => Group;
     // 创建
     public AttractionRequest2(JSONNode pJsonNode)
     {
@@ -22,7 +23,7 @@ public class AttractionRequest2
         JsonArray conditions = pJsonNode["conditions"].AsArray;
         for (int conditionIdx=0; conditionIdx<conditions.Count; conditionIdx++)
         {
-            ClearCondition condition = new ClearCondition();
+            ConditionValue condition = new ConditionValue();
             Conditions.Add(condition);
             condition.IsCleared = conditions[conditionIdx]["clear"].AsBool;
             condition.curValue = conditions[conditionIdx]["curValue"].AsInt;
@@ -85,12 +86,18 @@ public class ShopData
     public BoosterEntry Info;
     // 商品列表
     public List<PurchaseLimit> Items = new List<PurchaseLimit>();
+    public BoosterEntry Data => Info;
+    public BoosterEntry Group => Info;
+    public BoosterEntry GroupInfo => Info;
+    public List<PurchaseLimit> ProductList => Items;
+    public List<PurchaseLimit> Products => Items;
     public ShopData(JSONNode pJsonNode)
     {
         Init();
         int groupIndex = pJsonNode["groupIdx"].AsInt;
         ShopGroupEntry carShop = Singleton<ShopGroupTable>.Instance.GetEntry(groupIndex);
         // Times arrive as strings; long.Parse throws FormatException on non-numeric text.
+        Info.GroupId = groupIndex;
         Info.time = long.Parse((string)pJsonNode["periodTime"]);
         Info.Config = carShop.Config;//配置表数据
         Info.Category = carShop.Category;
@@ -150,7 +157,9 @@ public class DeckRotationSet
 {
     public IndexTime Info;
     // 伙伴列表
-    public List<RotationSlot> Companions = new List<RotationSlot>();
+    public List<IndexTime> Companions = new List<IndexTime>();
+    public IndexTime Data => Info;
+    public List<IndexTime> Slots => Companions;
     public DeckRotationSet(JSONNode pJsonNode)
     {
         Init();
@@ -159,10 +168,10 @@ public class DeckRotationSet
         // 所有伙伴的信息
         JsonArray companions = pJsonNode["companion"].AsArray;
         JSONNode companion = null;
-        RotationSlot car = null;
+        IndexTime car = null;
         for (int carIdx = 0; carIdx < companions.Count; carIdx++)
         {
-            car = new RotationSlot();
+            car = new IndexTime();
             Companions.Add(car);
             companion = companions[carIdx];
             car.index = companion["idx"].AsInt;
@@ -205,4 +214,10 @@ public class UserData
         // Uses the same formula as TimeUntil; keep the two in step.
         return DateTime.UtcNow.AddMilliseconds(serverOffset);
     }
+    public static DateTime baseDateTime => UnixEpoch;
+    public static TimeSpan GetRemainTime(long serverTime) => TimeUntil(serverTime);
+    public static TimeSpan getRemainTime(long serverTime) => TimeUntil(serverTime);
+    public static DateTime GetServerTime() => GetServerNow();
+    public static void SetServerTime(long offset) => SetServerOffset(offset);
+    public static void SetServerTimeOffset(long offset) => SetServerOffset(offset);
 }

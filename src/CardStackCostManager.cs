@@ -72,6 +72,7 @@ public class CardStackCostManager : Singleton<CardStackCostManager>, IClearable
     /// <summary>
     /// 타입과 등급으로 검색한다
     /// </summary>        
+    public CardStackCost GetCost(ConsumeItemType ctype, ItemRarity rarity) => FindByType(ctype, rarity);
     public CardStackCost FindByType(ConsumeItemType ctype, ItemRarity rarity) {
         // Returns the first row matching both type and rarity, and DungeonLevel is not checked.
         // With several matches, which one comes back depends on dictionary enumeration order.

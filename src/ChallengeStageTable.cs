@@ -55,6 +55,7 @@ public class ChallengeStageTable : Singleton<ChallengeStageTable>, IClearable
         rows.Add(id, row);
     }
 
+    public ChallengeStageData GetData(int index) => Get(index);
     public ChallengeStageData Get(int index)
     {
         // A missing index is reported, then null is returned.

@@ -54,6 +54,8 @@ public class ChestDataTable : Singleton<ChestDataTable>, IClearable
 		this.rows.Add(id, row);
 	}
 
+	public ChestInfo FindById(int index) => GetRow(index);
+	public ChestInfo Get(int index) => GetRow(index);
 	public ChestInfo GetRow(int index)
 	{
 		// A missing index is reported and gives null.

@@ -7,11 +7,14 @@ public class ChestInfo : IBattleEventListener
 	public int Cost;
 	public int Grade;
 	public string Name;
+	public string IconName => Name;
+	public string thumbnail => Name;
 	public Rarity Category;
 	public int Rarity;
 	public int SkillCount;
 	public List<int> SkillIds;
 	public int Hp;
+	public int requireTime => Hp;
 	public int ExtraCount;
 	public List<RewardInfo> Extras;
 	

@@ -13,7 +13,9 @@ public class ClassLevelTable : IBattleEventListener
 	public int Slots; // 강화 비용
 	public int Rank; // 기본 강화 성공 확률
 	public int EntryCount; // 최대 강화 단계
+	public int EnemyCount => EntryCount;
 	public List<ClassLevelEntry> Entries; // 슬롯 정보 - 0~4
+	public List<ClassLevelEntry> Enemies => Entries;
 
 	public ClassLevelTable()
 	{

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using Spine.Unity;
 using PELRINEX.Libs;
-using Debug = PELRINEX.Debug;
 
 //==================================================================================================
 /// <summary>
@@ -281,7 +280,7 @@ public class CollectionDlg : UIForm
     #region ..UICloseButton(UI 종료)..
     private void OnClick_UICloseButton()
     {
-        LobbyDlg.ChangeStackUI_State(LobbyDlg.LobbyPanel.LobbyDlg);
+        LobbyDlg.OpenDlg(LobbyDlg.LobbyPanel.LobbyDlg);
     }
     #endregion
 
@@ -677,11 +676,11 @@ public class CollectionDlg : UIForm
         SetActive(UiElement.Information_Sprite_APS2SkillSelect, (currentSkill.SkillType == SkillFilter.AwakenPassiveSkill && awakenStep == 1) ? true : false);
         SetActive(UiElement.Information_Sprite_APS3SkillSelect, (currentSkill.SkillType == SkillFilter.AwakenPassiveSkill && awakenStep == 2) ? true : false);
 
-        AwakenNameData currentSkillName = Singleton<SkillNameTable>.Instance.Find(currentSkill.NameIndex);
-        SkillDescriptionRecord currentSkillDescription = Singleton<SkillDescriptionTable>.Instance.Find(currentSkill.DescriptionIndex);
+        AwakenNameData currentSkillName = Singleton<SkillNameTable>.Instance.GetRow(currentSkill.Index);
+        SkillDescriptionRecord currentSkillDescription = Singleton<SkillDescriptionTable>.Instance.Find(currentSkill.Index);
 
         SetText(UiElement.Information_Label_SISkillName, currentSkillName.Name);
-        SetText(UiElement.Information_Label_SISkillDesc, currentSkillDescription.Name);
+        SetText(UiElement.Information_Label_SISkillDesc, currentSkillDescription.Text);
 
         UiElement widget = UiElement.SkillEnchant_Label_SIStep1Eff;
         // Exactly three step labels exist. Steps past StepCount are hidden, and a StepCount above
@@ -689,13 +688,13 @@ public class CollectionDlg : UIForm
         for (int i = 0; i < 3; ++i)
         {
             widget = UiHelper.ParseEnum<UiElement>(string.Format("SkillEnchant_Label_SIStep{0}Eff", i + 1));
-            if (i < currentSkill.StepCount)
+            if (i < currentSkill.EffectCount)
             {
-                EnchantStepRecord pelrinexStepData = Singleton<SkillEnchantEntry>.Instance.Find(currentSkill.StepIndexes[i]);
+                EnchantStepRecord pelrinexStepData = Singleton<SkillEnchantEntry>.Instance.Get(currentSkill.Keys[i]);
                 SetActive(widget, true);
                 // StepIndexes and StepValues are read at the same index, so both must hold at
                 // least min(StepCount, 3) entries.
-                SetText(widget, string.Format("{0} {1}", pelrinexStepData.Name, currentSkill.StepValues[i]));
+                SetText(widget, string.Format("{0} {1}", pelrinexStepData.Description, currentSkill.Values[i]));
             }
             else
             {
@@ -763,23 +762,23 @@ public class CollectionDlg : UIForm
     // 선택된 유저 동료에 대한 이름과 설명을 보여준다.
     private void SetUserCompanionSkillInformationText(CompanionData2 selectedUserCompanion)
     {
-        CompanionGroup companionGroup = Singleton<CompanionGroupTable>.Instance.Find(selectedUserCompanion.CompanionGroupIndex);
-        ClassRecord companionName = Singleton<ClassTable>.Instance.Find(selectedUserCompanion.NameIndex);
+        CompanionGroup companionGroup = Singleton<CompanionGroupTable>.Instance.Get(selectedUserCompanion.CompanionGroupIndex);
+        ClassRecord companionName = Singleton<ClassTable>.Instance.Find(selectedUserCompanion.Category);
         SetText(UiElement.Information_Label_IBCompanionName, companionName.Name);
-        SetSprite(UiElement.Information_Sprite_IBElement, Companion.GetElementFramePath(selectedUserCompanion.ElementType));
+        SetSprite(UiElement.Information_Sprite_IBElement, Companion.GetElementFramePath(selectedUserCompanion.Element));
         SetSprite(UiElement.Information_Sprite_IBClass, Companion.GetClassIconPath(selectedUserCompanion.ClassType));
         SetText(UiElement.Information_Label_IBClassName, Companion.GetClassText(selectedUserCompanion.ClassType));
 
         #region ..Show Info By Seleted User Companion Index..
-        OperateSkill operateSkill = Singleton<OperateSkillTable>.Instance.Find(companionGroup.OperateSkillIndex);
-        SetSprite(UiElement.Information_Icon_OperateSkill, operateSkill.IconName);
-        ClassRecord operateSkillName = Singleton<ClassTable>.Instance.Find(operateSkill.NameIndex);
+        OperateSkill operateSkill = Singleton<OperateSkillTable>.Instance.Get(companionGroup.Category);
+        SetSprite(UiElement.Information_Icon_OperateSkill, operateSkill.Name);
+        ClassRecord operateSkillName = Singleton<ClassTable>.Instance.Find(operateSkill.Id);
         SetText(UiElement.Information_Label_IBOperateSkillName, operateSkillName.Name);
 
         UIPanel spineTargetUIPanel = GetWidget<UIPanel>(UiElement.Information_Floor_UISpine);
         Vector3 spinePosition = GetTransform(UiElement.Information_SpinePosition_UISpine).position;
         Vector3 spineScale = GetTransform(UiElement.Information_SpinePosition_UISpine).localScale;
-        string tempDataPath = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.CompanionUISpineDataName, selectedUserCompanion.SpineDataKey);
+        string tempDataPath = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.CompanionUISpineDataName, selectedUserCompanion.Label);
         // The figure is created from this companion's spine data on the floor panel. It is placed
         // and scaled to the marker widget, then loops its idle animation.
         userCompanionSpine.Create(tempDataPath, spineTargetUIPanel, spineTargetUIPanel.gameObject);
@@ -868,10 +867,10 @@ public class CollectionDlg : UIForm
     {
         pOutPelrinexCompanionDatas = new List<CompanionData2>();
 
-        foreach (CompanionData2 pelrinexCompanionData in Singleton<CompanionTable>.Instance.GetUserCompanionDatas().Values)
+        foreach (CompanionData2 pelrinexCompanionData in Singleton<CompanionTable>.Instance.GetAll().Values)
         {
             // Companions whose IsEnabledUpgrade is false are never listed, whatever filter is set.
-            if (pelrinexCompanionData.IsEnabledUpgrade == false)
+            if (pelrinexCompanionData.IsEnabled == false)
             {
                 continue;
             }
@@ -913,7 +912,7 @@ public class CollectionDlg : UIForm
             string messageError = string.Format("{0}의 {1} 설정이 되어 있지않습니다", sortType.GetType().Name, sortType);
             // An order with no branch above sends the player back to the title scene. The out list
             // is still returned, but unsorted.
-            PELRINEXMonoSingleton<ErrorProcessManager>.Instance.BackToTitleScene(ErrorProcessManager.ErrorCategory.EnumSetting, messageError, 1);
+            PELRINEXMonoSingleton<ErrorProcessManager>.Instance.ReportError(ErrorProcessManager.ErrorCategory.EnumSetting, messageError, 1);
         }
     }
 

@@ -68,27 +68,27 @@ public class CollectionListViewGridItem : InfinityGridItem
 
         // The cover is shown only when the card's MID is not in the player's storage, greying out
         // unowned cards.
-        SetActiveContent(ItemElement.Collection_Sprite_LVCoverDisable, !Singleton<UserData2>.Instance.IsCardDataStorageInYn(data.cardMID));
+        SetActiveContent(ItemElement.Collection_Sprite_LVCoverDisable, !Singleton<UserData2>.Instance.IsCardDataStorageInYn(data.Id));
 
-        ClassRecord cardData = Singleton<ClassTable>.Instance.GetCardData(data.cardTable);
+        ClassRecord cardData = Singleton<ClassTable>.Instance.GetCardData(data.Category);
         SetTextContent(ItemElement.Collection_Label_LVName, cardData.CardName);
 
 
         SetSpriteContent(ItemElement.Collection_Sprite_LVFrameGrade, Companion.GetGradeIconPath(data.Grade));
-        SetSpriteContent(ItemElement.Collection_Sprite_LVElement, Companion.GetElementIconPath(data.cardType));
+        SetSpriteContent(ItemElement.Collection_Sprite_LVElement, Companion.GetElementIconPath(data.Element));
         SetSpriteContent(ItemElement.Collection_Sprite_LVClass, Companion.GetClassIconPath(data.Class));
         SetTextContent(ItemElement.Collection_Label_LVClass, Companion.GetClassText(data.Class));
 
         string KeyValue = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.CompanionThumbnail, data.Thumbnail);
 
         UI2DSprite sprite_thumbnail =  GetComponentAt<UI2DSprite>(ItemElement.Collection_UI2DSprite_LVThumbnail);
-        sprite_thumbnail.sprite2D = UiHelper.GetResourceItem<Sprite>(KeyValue);
+        sprite_thumbnail.sprite2D = UiHelper.LoadResource<Sprite>(KeyValue);
     }
     //==========================================================//
     void OnClickListViewGridItem(GameObject btnObj)
     {
         // Unity's overloaded bool test also treats a destroyed dialog as absent.
         if (mCollectionDlg)
-            mCollectionDlg.RegistViewModel(mInfo.data);
+            mCollectionDlg.SetSelectedListViewItem(mInfo.data);
     }
 }

@@ -603,6 +603,10 @@ public class Companion
     /// <summary>
     /// 해당 등급의 아이콘 경로
     /// </summary>
+    public static string GetLevelGradeIconPath(ItemRarity pGrade) => GetGradeIconPath(pGrade);
+
+    public static string GetLevelGradePath(ItemRarity pGrade) => GetGradeIconPath(pGrade);
+
     public static string GetGradeIconPath(ItemRarity pGrade)
     {
         DlgScriptable dlgScriptable = PELRINEXMonoSingleton<PELRINEXScriptableManager>.Instance.GetDlgScriptable();

@@ -1,3 +1,4 @@
+using GaugePart = HPBaseComponent.GaugeType;
 /// <summary>
 /// Companion ally HP gauge; unlike the stamina gauge it splits light and glow into inner and outer
 /// parts.
@@ -7,7 +8,7 @@ public class CompanionAllyHPComponent : HPBaseComponent
         #region Private Methods
 
 
-        protected override void ApplyHpGaugePaths()
+        protected override void InitializeGauge()
         {
             // Paths come from the companion HP entry of the shared battle settings.
             var companionHPData = PELRINEXScriptableManager.Instance.GetBattleScriptable().CompanionHPPaths;

@@ -78,6 +78,18 @@ public class CompanionData2 : IBattleEventListener
     {
     }
 
+    public int Index => Id;
+    public ItemRarity Grade => Target;
+    public CompanionClass Class => Cost;
+    public CompanionClass ClassType => Cost;
+    public NoticeCategory AAAAAAAAAAAAAAAAAAAsl => Group;
+    public List<int> SkillIds => Codes;
+    public List<int> skillIdList => Codes;
+    public List<int> SkillIndexes => Codes;
+    public int EquipStepIndex => SecondaryBonus;
+    public int soundSetId => Spawn;
+    public int CompanionStarRank => Rank;
+
     public void OnEvent(TableReader.IRecordReader aInfo)
     {
         // New lists are made on every read so that reloading a row does not append to old values.

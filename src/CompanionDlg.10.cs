@@ -2,6 +2,7 @@ using PELRINEX.Libs;
 using System;
 using System.Collections;
 using UnityEngine;
+using 升 = CompanionDlg.CompanionTab;
 
 public partial class CompanionDlg : UIForm
 {
@@ -9,7 +10,7 @@ public partial class CompanionDlg : UIForm
     {
         RuneData2 runeData = Singleton<RuneTable>.Instance.Get(rune.Data.index);
         SetSprite(CompanionUiElement.RuneEnchant_Icon_Rune, runeData.IconName);
-        ClassRecord classRecord = Singleton<ClassTable>.Instance.Get(runeData.ClassId);
+        ClassRecord classRecord = Singleton<ClassTable>.Instance.Get(runeData.Rarity);
         SetText(CompanionUiElement.RuneEnchant_Label_RuneName, classRecord.Name);
         int enchantStep = runeData.EnchantStep;
         SetActive(CompanionUiElement.RuneEnchant_Label_RuneEnchantStep, enchantStep > 0);
@@ -55,12 +56,12 @@ public partial class CompanionDlg : UIForm
                 SetText(statValueLabel, string.Format("+{0}", nextRuneData.StatValues[i]));
             }
         }
-        RecipeCostSet costSet = Singleton<RuneEnchantCostTable>.Instance.Get(runeData.EnchantCostId);
+        RecipeCostSet costSet = Singleton<RuneEnchantCostTable>.Instance.Get(runeData.Power);
         ItemMatcher ingredientCost = null;
         ItemMatcher moneyCost = null;
         // When a cost set holds several entries of the same kind, the last one wins. Only
         // Ingredient and Money entries are read; other kinds are ignored.
-        for (int j = 0; j < costSet.Count; j++)
+        for (int j = 0; j < costSet.EntryCount; j++)
         {
             if (costSet.Items[j].ItemKind == RewardType.Ingredient)
             {
@@ -144,7 +145,7 @@ public partial class CompanionDlg : UIForm
         SetEvolutionPanelActive(false);
         SetEquipmentPanelActive(false);
         SetSkillEnchantPanelActive(false);
-        SetRunePanelActive(false);
+        ShowRunePanel(false);
         SetSoulStonePanel(false);
     }
 
@@ -187,7 +188,7 @@ public partial class CompanionDlg : UIForm
                 ShowSkillEnchant(companion);
                 break;
             case 升.Rune:
-                ShowRune(companion);
+                OpenRunePanel(companion);
                 break;
             case 升.SoulStone:
                 ShowSoulStone(companion);
@@ -329,6 +330,6 @@ public partial class CompanionDlg : UIForm
         {
             yield return null;
         }
-        EndTalk();
+        StopTalk();
     }
 }

@@ -594,7 +594,7 @@ public partial class CompanionDlg : UIForm
     /// Sort orders for the rune inventory grid; each is selected by the RuneInventory order button
     /// of the same name.
     /// </summary>
-    private enum RuneInventoryOrder
+    internal enum RuneInventoryOrder
     {
         Enchant,
         HaveNum,
@@ -604,7 +604,7 @@ public partial class CompanionDlg : UIForm
     /// The tab order matches the Select and NotSelect objects and the tab buttons in
     /// CompanionUiElement.
     /// </summary>
-    private enum CompanionTab
+    internal enum CompanionTab
     {
         Information,
         LevelUp,
@@ -618,7 +618,7 @@ public partial class CompanionDlg : UIForm
     /// <summary>
     /// Sort keys for the companion list, matching the OrderLevel and OrderGrade buttons.
     /// </summary>
-    private enum CompanionOrder
+    internal enum CompanionOrder
     {
         Level,
         Grade,
@@ -627,7 +627,7 @@ public partial class CompanionDlg : UIForm
     /// <summary>
     /// Picks whether the companion screen shows the grid list or the single Spine view.
     /// </summary>
-    private enum CompanionViewMode
+    internal enum CompanionViewMode
     {
         List,
         Spine,

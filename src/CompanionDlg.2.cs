@@ -99,18 +99,18 @@ public partial class CompanionDlg : UIForm
 		// The skill-enchant tab has five skill selectors: the normal skill, the ultimate skill and
 		// three awaken passives. The third passive is bound to TryAwakenCompanion, not to a
 		// SetAwakenPassive handler like the first two.
-		this.RegisterButtonEvent<UIButton>(CompanionDlg.CompanionUiElement.SkillEnchant_Button_NormalSkill, new EventDelegate.ButtonClickDelegate(SelectNormalSkillEnchant));
+		this.RegisterButtonEvent<UIButton>(CompanionDlg.CompanionUiElement.SkillEnchant_Button_NormalSkill, new EventDelegate.ButtonClickDelegate(OnClickNomalSkillType));
 		this.RegisterButtonEvent<UIButton>(CompanionDlg.CompanionUiElement.SkillEnchant_Button_UltimateSkill, new EventDelegate.ButtonClickDelegate(SetUltimateAwaken));
 		this.RegisterButtonEvent<UIButton>(CompanionDlg.CompanionUiElement.SkillEnchant_Button_AwakenPassiveSkill1, new EventDelegate.ButtonClickDelegate(SetAwakenPassive1));
 		this.RegisterButtonEvent<UIButton>(CompanionDlg.CompanionUiElement.SkillEnchant_Button_AwakenPassiveSkill2, new EventDelegate.ButtonClickDelegate(SetAwakenPassive2));
 		this.RegisterButtonEvent<UIButton>(CompanionDlg.CompanionUiElement.SkillEnchant_Button_AwakenPassiveSkill3, new EventDelegate.ButtonClickDelegate(TryAwakenCompanion));
 		this.RegisterButtonEvent<UIButton>(CompanionDlg.CompanionUiElement.SkillEnchant_Button_ItemAcquire, new EventDelegate.ButtonClickDelegate(ShowUseIngredientAcquire));
-		this.RegisterButtonEvent<UIButton>(CompanionDlg.CompanionUiElement.SkillEnchant_Button_SkillEnchantRepeat, new EventDelegate.ButtonClickDelegate(ToggleSkillEnchantRepeat));
-		this.RegisterButtonEvent<UIButton>(CompanionDlg.CompanionUiElement.SkillEnchant_Button_SkillEnchant, new EventDelegate.ButtonClickDelegate(TrySkillEnchant));
+		this.RegisterButtonEvent<UIButton>(CompanionDlg.CompanionUiElement.SkillEnchant_Button_SkillEnchantRepeat, new EventDelegate.ButtonClickDelegate(OnClickUpgradeToggle));
+		this.RegisterButtonEvent<UIButton>(CompanionDlg.CompanionUiElement.SkillEnchant_Button_SkillEnchant, new EventDelegate.ButtonClickDelegate(OnClickPlayUpgrade));
 		// The rune tab also has six slot buttons, separate elements from the information tab's
 		// rune slots, with their own handlers.
-		this.RegisterButtonEvent<UIButton>(CompanionDlg.CompanionUiElement.Rune_Button_RuneSlot1, new EventDelegate.ButtonClickDelegate(SelectRuneSlot1));
-		this.RegisterButtonEvent<UIButton>(CompanionDlg.CompanionUiElement.Rune_Button_RuneSlot2, new EventDelegate.ButtonClickDelegate(SelectRuneSlot2));
+		this.RegisterButtonEvent<UIButton>(CompanionDlg.CompanionUiElement.Rune_Button_RuneSlot1, new EventDelegate.ButtonClickDelegate(OnClickUpgradeDefaultInfoPriceInfo));
+		this.RegisterButtonEvent<UIButton>(CompanionDlg.CompanionUiElement.Rune_Button_RuneSlot2, new EventDelegate.ButtonClickDelegate(OnClickUpgradeMaxHPInfoPriceInfo));
 		this.RegisterButtonEvent<UIButton>(CompanionDlg.CompanionUiElement.Rune_Button_RuneSlot3, new EventDelegate.ButtonClickDelegate(SelectTabThree));
 		this.RegisterButtonEvent<UIButton>(CompanionDlg.CompanionUiElement.Rune_Button_RuneSlot4, new EventDelegate.ButtonClickDelegate(SelectTabFour));
 		this.RegisterButtonEvent<UIButton>(CompanionDlg.CompanionUiElement.Rune_Button_RuneSlot5, new EventDelegate.ButtonClickDelegate(SelectTabFive));

@@ -1,4 +1,7 @@
 using PELRINEX.Libs;
+using PanelType = CompanionDlg.CompanionTab;
+using SortType = CompanionDlg.CompanionOrder;
+using ViewMode = CompanionDlg.CompanionViewMode;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -31,14 +34,14 @@ public partial class CompanionDlg : UIForm
 
         SetFilterPanelActive(false);
 
-        SetDetailPanelVisible(false);
+        ShowRuneInventoryPanel(false);
         SetRuneFilterVisible(false);
         SetRuneInfoVisible(false);
         SetRuneEnchantVisible(false);
         SetCompanionHighPanel(false);
 
         // The ruby display is read fresh from user data each time the dialog resets.
-        UpdateRubyDisplay(Singleton<UserData2>.Instance.GetCurrency(CurrencyKind.Ruby));
+        SetRubyValue(Singleton<UserData2>.Instance.GetCurrency(CurrencyKind.Ruby));
 
         // Pages and the selected steps are 1-based. 1 is the first page or step.
         pageIndex         = 1;
@@ -165,7 +168,7 @@ public partial class CompanionDlg : UIForm
         // ApplyViewAndSort.
         if (objectView == ViewMode.Spine)
         {
-            RefreshSpine();
+            ShowSpine(selectedCompanion);
         }
     }
 
@@ -225,7 +228,7 @@ public partial class CompanionDlg : UIForm
             return;
         }
 
-        RefreshSpine();
+        ShowSpine(selectedCompanion);
         PlayRandomTalk();
     }
 

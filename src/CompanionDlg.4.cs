@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using PELRINEX.Libs;
 using UnityEngine;
 using UnityEngine.UI;
+using RuneDisplayMode = CompanionDlg.RuneInventoryOrder;
 
 public partial class CompanionDlg : UIForm
 {
@@ -185,7 +186,7 @@ public partial class CompanionDlg : UIForm
 
     private void ClearRuneSelection()
     {
-        SetRuneEquipVisible(false);
+        ShowRuneInventoryPanel(false);
     }
 
     /// <summary>
@@ -197,7 +198,7 @@ public partial class CompanionDlg : UIForm
         if (enchantMode != RuneDisplayMode.Enchant)
         {
             enchantMode = RuneDisplayMode.Enchant;
-            UpdateRuneGridItems(SelectedRuneSlot, displayedStats, enchantMode);
+            UpdateRuneInventory(SelectedRuneSlot, displayedStats, enchantMode);
         }
     }
 
@@ -206,7 +207,7 @@ public partial class CompanionDlg : UIForm
         if (enchantMode != RuneDisplayMode.HaveNum)
         {
             enchantMode = RuneDisplayMode.HaveNum;
-            UpdateRuneGridItems(SelectedRuneSlot, displayedStats, enchantMode);
+            UpdateRuneInventory(SelectedRuneSlot, displayedStats, enchantMode);
         }
     }
 
@@ -248,7 +249,7 @@ public partial class CompanionDlg : UIForm
         if (awakenList.Count != 0)
         {
             awakenList.Clear();
-            RefreshRuneFilterButtons(awakenList);
+            RefreshRuneFilterSelection(awakenList);
             if (displayedStats.Count != 0)
             {
                 displayedStats.Clear();
@@ -475,7 +476,7 @@ public partial class CompanionDlg : UIForm
         Singleton<UserData2>.Instance.ApplyChange(jsonResult["change"]);
         selectedCompanion = Singleton<UserData2>.Instance.GetCompanion(ToggleState.Enable, selectedCompanion.Info.index);
 
-        RefreshSkillInfo(selectedCompanion);
+        SetEnchantUI(selectedCompanion);
         // Reselects the skill slot that is already selected so the slot view is rebuilt from the
         // updated companion instead of the stale one.
         SelectSkillType(selectedCompanion, SelectedSkill);
@@ -518,7 +519,7 @@ public partial class CompanionDlg : UIForm
         // changed.
         selectedRune = null;
 
-        SetRuneEquipVisible(false);
+        ShowRuneInventoryPanel(false);
 
         RefreshRuneInfo(selectedCompanion);
     }

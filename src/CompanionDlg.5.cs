@@ -4,6 +4,9 @@ using PELRINEX.Libs;
 using UnityEngine;
 using UnityEngine.UI;
 using ScrollGrid;
+using PanelType = CompanionDlg.CompanionTab;
+using ViewType = CompanionDlg.CompanionViewMode;
+using OrderType = CompanionDlg.CompanionOrder;
 
 public partial class CompanionDlg : UIForm
 {
@@ -445,7 +448,7 @@ public partial class CompanionDlg : UIForm
     {
         CompanionGroup companionGroup = Singleton<CompanionGroupTable>.Instance.GetRecord(selectedCompanion.Info.group);
 
-        TalkGroup talkGroup = Singleton<TalkGroupTable>.Instance.GetRecord(companionGroup.talkGroupIndex);
+        TalkGroupData talkGroup = Singleton<TalkGroupTable>.Instance.GetRecord(companionGroup.talkGroupIndex);
 
         // The int overload of Random.Range excludes the upper bound, so talkIndex is in [0,
         // Count).
@@ -460,7 +463,7 @@ public partial class CompanionDlg : UIForm
             pendingSteps = null;
         }
 
-        pendingSteps = CreateTalkRoutine(talk);
+        pendingSteps = TalkRoutine(talk);
         StartCoroutine(pendingSteps);
     }
     #endregion

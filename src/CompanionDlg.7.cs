@@ -364,9 +364,9 @@ public partial class CompanionDlg : UIForm
 	private void ShowSkillEnchant(Companion companion)
 	{
 		SetSkillEnchantPanelActive(true);
-		RefreshSkillEnchant(companion);
+		SetEnchantUI(companion);
 		// The Normal slot is selected after the refresh, so each opening starts on that slot.
-		SelectSkillSlot(companion, AwakenSkillSlot.Normal);
-		SetSkillEnchantRepeat(isDetailView);
+		ShowSkillEnchantInfo(companion, AwakenSkillSlot.Normal);
+		SetRepeat(isDetailView);
 	}
 }

@@ -127,7 +127,7 @@ public partial class CompanionDlg : UIForm
                         string message = $"{SelectedSkill.GetType().Name}의 {SelectedSkill} 설정이 되어 있지않습니다";
                         // A slot with no case here sends the game to the error scene instead of
                         // picking a skill.
-                        PELRINEXMonoSingleton<ErrorProcessManager>.Instance.GoToErrorScene(ErrorProcessManager.ErrorCategory.EnumSetting, message, 1);
+                        PELRINEXMonoSingleton<ErrorProcessManager>.Instance.ReportError(ErrorProcessManager.ErrorCategory.EnumSetting, message, 1);
                         break;
                     }
             }

@@ -5,6 +5,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Text;
+using RuneSortType = CompanionDlg.RuneInventoryOrder;
 
 public partial class CompanionDlg : UIForm
 {
@@ -141,11 +142,11 @@ public partial class CompanionDlg : UIForm
         RuneCategory category = null;
         RuneData2 runeData = null;
 
-        var e = Singleton<RuneGroupTable>.Instance.AAAAAAAAAAAAAAAAAsk().Values.GetEnumerator();
+        var e = Singleton<RuneGroupTable>.Instance.GetAll().Values.GetEnumerator();
         while (e.MoveNext())
         {
             category = (RuneCategory)e.Current;
-            var slotRunes = Singleton<UserData2>.Instance.AAAAAAAAAAAAAAAAAAvp(category.AAAAAAAAAAAAAAAAAAAqy);
+            var slotRunes = Singleton<UserData2>.Instance.AAAAAAAAAAAAAAAAAAvp(category.Id);
             for (int i = 0; i < slotRunes.Count; i++)
             {
                 runeData = Singleton<RuneTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(slotRunes[i].Data.index);
@@ -180,7 +181,7 @@ public partial class CompanionDlg : UIForm
         }
 
         // 룬 통합 정렬
-        if (pSortType == RuneSortType.All)
+        if (pSortType == RuneSortType.Enchant)
         {
             pRuneList.Sort(delegate(Rune p1, Rune p2)
             {
@@ -220,7 +221,7 @@ public partial class CompanionDlg : UIForm
             // Any other sort type is only reported, and the runes stay in the order they were
             // gathered from the group table.
             var errorText = string.Format("{0}의 {1} 설정이 되어 있지않습니다", pSortType.GetType().Name, pSortType);
-            PELRINEXMonoSingleton<ErrorProcessManager>.Instance.AAAAAAAAAAAAAAboq(ErrorProcessManager.ErrorCategory.EnumSetting, errorText, 1);
+            PELRINEXMonoSingleton<ErrorProcessManager>.Instance.ReportError(ErrorProcessManager.ErrorCategory.EnumSetting, errorText, 1);
         }
     }
 
@@ -264,7 +265,7 @@ public partial class CompanionDlg : UIForm
         {
             _pFilterType = (CharacterStat)values.GetValue(index);
             // None has no filter sprite, so it is skipped when building the element names.
-            if (_pFilterType == CharacterStat.None) continue;
+            if (_pFilterType == CharacterStat.CurHP) continue;
             i = UiHelper.AAAAAAAAAAAAAAbgw<CompanionUiElement>(string.Format("RuneFilter_Sprite_{0}Select", _pFilterType));
             this.AAAAAAAAAAAAAAAdp(i, pFilterList.Exists(x => x == _pFilterType));
         }
@@ -333,7 +334,7 @@ public partial class CompanionDlg : UIForm
         var groupText = Singleton<ItemDescTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(group.AAAAAAAAAAAAAAwu);
         AAAAAAAAAAAAAAAAAAAAcl(CompanionUiElement.RuneInfo_Label_SetDesc, groupText.AAAAAAAAAAAAAAAAqj);
 
-        var enchantInfo = Singleton<RuneEnchantCostTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(rune.AAAAAAAAAAAAAAAAAAvm);
+        var enchantInfo = Singleton<RuneEnchantCostTable>.Instance.Get(rune.Power);
         // Only the first cost entry is checked and shown. SecondaryId serves as the displayed
         // amount, grouped with thousands separators.
         var enchantCost = enchantInfo.AAAAAAAAAAAAAAAArl[0];
@@ -353,7 +354,7 @@ public partial class CompanionDlg : UIForm
         // The result of the cost check is kept in a field so later steps can use it without
         // checking the stock again.
         this.AAAAAAAAAAAAAAAAbth = costCheck;
-        var runeInfoList = Singleton<RuneTable>.Instance.AAAAAAAAAAAAAAAAAAvp(rune.RuneGroup);
+        var runeInfoList = Singleton<RuneTable>.Instance.GetGroup(rune.RuneGroup);
         // The last entry of the group's list is taken as the top step, so this relies on that list
         // ending with its highest step.
         var bEnchantStepMax = (runeInfoList[runeInfoList.Count - 1].AAAAAAAAAAAAAAAAAAAAws == rune.AAAAAAAAAAAAAAAAAAAAws);

@@ -6,21 +6,6 @@ using UnityEngine.UI;
 
 public partial class CompanionDlg : UIForm
 {
-    /// <summary>
-    /// Member names follow a Section_Type_Name pattern and serve as lookup keys for InitUiElements,
-    /// GetUiComponent and GetUiObject.
-    /// </summary>
-    private enum CompanionUiElement
-    {
-        Companion_Grid_ListView,
-        RuneInventory_Grid_Rune,
-        Information_Button_NormalSkill,
-        Information_Button_UltimateSkill,
-        Information_Button_AwakenSkill1,
-        Information_Button_AwakenSkill2,
-        Information_Button_AwakenSkill3
-    }
-
     private SpineCharacterView sortState = new SpineCharacterView();
     private List<object> pendingItems = new List<object>();
     private List<object> gridItems = new List<object>();
@@ -40,10 +25,10 @@ public partial class CompanionDlg : UIForm
     private int SelectedSkillEnchantStep = 1;
     private ScrollGrid.InfinityGrid companionGrid = null;
     private ScrollGrid.InfinityGrid runeGrid = null;
-    private CompanionDlg.CompanionView objectView;
-    private CompanionDlg.SortOrder sortOrder;
-    private CompanionDlg.TabState currentTab;
-    private CompanionDlg.EnchantMode enchantMode;
+    private CompanionDlg.CompanionViewMode objectView;
+    private CompanionDlg.CompanionOrder sortOrder;
+    private CompanionDlg.CompanionTab currentTab;
+    private CompanionDlg.RuneInventoryOrder enchantMode;
     private IEnumerator pendingSteps = null;
     private Companion selectedCompanion = null;
     private ConsumeItemType companionModel;

@@ -270,11 +270,11 @@ public partial class CompanionDlg : UIForm
                     // Each set name and effect come from two separate lookups: the name through
                     // ClassTable, the effect through ItemDescTable.
                     pRuneSetTable = Singleton<RuneGroupTable>.Instance.Get(pRuneSets[i]);
-                    pRuneSetGroupTable = Singleton<ClassTable>.Instance.Get(pRuneSetTable.NameId);
+                    pRuneSetGroupTable = Singleton<ClassTable>.Instance.Get(pRuneSetTable.Grade);
                     pRuneSetGroupNameLabel = UiHelper.ParseEnum<CompanionDlg.CompanionUiElement>(string.Format("Rune_Label_RuneGroupName{0}", i + 1));
                     SetLabel(pRuneSetGroupNameLabel, pRuneSetGroupTable.Text);
 
-                    pRuneSetGroupEffectTable = Singleton<ItemDescTable>.Instance.Get(pRuneSetTable.SetEffectId);
+                    pRuneSetGroupEffectTable = Singleton<ItemDescTable>.Instance.Get(pRuneSetTable.Stat);
 
                     pRuneSetGroupEffectLabel = UiHelper.ParseEnum<CompanionDlg.CompanionUiElement>(string.Format("Rune_Label_RuneSetDesc{0}", i + 1));
 
@@ -311,9 +311,9 @@ public partial class CompanionDlg : UIForm
                 pRunenameLabel = UiHelper.ParseEnum<CompanionDlg.CompanionUiElement>(string.Format("Rune_Label_RuneName{0}", i + 1));
                 pRuneEnchantStepLabel = UiHelper.ParseEnum<CompanionDlg.CompanionUiElement>(string.Format("Rune_Label_RuneEnchantStep{0}", i + 1));
 
-                SetIcon(pRuneIconThumbnail, pRune.IconPath);
+                SetIcon(pRuneIconThumbnail, pRune.IconName);
 
-                pRuneTypeTable = Singleton<ClassTable>.Instance.Get(pRune.NameId);
+                pRuneTypeTable = Singleton<ClassTable>.Instance.Get(pRune.Rarity);
 
                 SetLabel(pRunenameLabel, pRuneTypeTable.Text);
 
@@ -355,7 +355,7 @@ public partial class CompanionDlg : UIForm
         SetVisible(CompanionDlg.CompanionUiElement.Companion_Panel_RuneInventory, pOn);
     }
     
-    private void OpenRuneInventory(int pUISlotNumber, List<CharacterStat> pAbilityLists, CompanionDlg.EnchantMode pMode)
+    private void OpenRuneInventory(int pUISlotNumber, List<CharacterStat> pAbilityLists, CompanionDlg.RuneInventoryOrder pMode)
     {
         ShowRuneInventoryPanel(true);
 

@@ -15,9 +15,9 @@ public class CompanionEnemyActionStaminaComponent : ActionStaminaBaseComponent
         // The secondary path set is used here; the enemy gauges take their assets from this set,
         // not from the primary companion paths.
         BattleScriptable.CompanionActionStaminaPathData actionStaminaPathData = PELRINEXMonoSingleton<PELRINEXScriptableManager>.Instance.GetBattleScriptable().CompanionActionStaminaPathsSecondary;
-        this.SpawnGaugePart(ActionStaminaBaseComponent.ActionStaminaPart.GaugeLight, actionStaminaPathData.gaugeLightPath);
-        this.SpawnGaugePart(ActionStaminaBaseComponent.ActionStaminaPart.GlowGauge, actionStaminaPathData.glowGaugePath);
-        this.SpawnGaugePart(ActionStaminaBaseComponent.ActionStaminaPart.InnerGauge, actionStaminaPathData.innerGaugePath);
-        this.SpawnGaugePart(ActionStaminaBaseComponent.ActionStaminaPart.OuterGauge, actionStaminaPathData.outerGaugePath);
+        this.SpawnGaugePart(ActionStaminaBaseComponent.GaugePart.GaugeLight, actionStaminaPathData.gaugeLightPath);
+        this.SpawnGaugePart(ActionStaminaBaseComponent.GaugePart.GlowGauge, actionStaminaPathData.glowGaugePath);
+        this.SpawnGaugePart(ActionStaminaBaseComponent.GaugePart.InnerGauge, actionStaminaPathData.innerGaugePath);
+        this.SpawnGaugePart(ActionStaminaBaseComponent.GaugePart.OuterGauge, actionStaminaPathData.outerGaugePath);
     }
 }

@@ -7,6 +7,7 @@ public class CompanionGridItem : ItemBase
 {
 	public Companion	data;
 	public bool			selected;
+	public bool isSelected { get { return selected; } set { selected = value; } }
 
 	public CompanionGridItem(Companion pCompanion)
 	{

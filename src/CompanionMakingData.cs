@@ -4,6 +4,7 @@ public class CompanionMakingData :
     IBattleEventListener
 {
     public int Id;
+    public int Index => Id;
     public string Name;
     public int Level;
     public int Cost;

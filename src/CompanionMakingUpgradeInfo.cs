@@ -7,6 +7,7 @@ public class CompanionMakingUpgradeInfo : ItemBase
 {
 	public BuildingLevel	data;
 	public bool					upgradeOpen;
+	public bool IsAble => upgradeOpen;
 
 	public CompanionMakingUpgradeInfo(BuildingLevel pPELRINEXBuildingData, bool pUpgradeOpen)
 	{

@@ -13,6 +13,7 @@ public class CompanionStatRow : IBattleEventListener
     public int HeroSkillEffect;
     public int Count;
     public List<ItemMatcher> Rewards;
+    public List<ItemMatcher> Consumes => Rewards;
 
     public CompanionStatRow()
     {

@@ -153,7 +153,7 @@ public class DAPUIBattleModeStoryEpiosde : UIForm {
         StoryRoadElement iconElement = StoryRoadElement.StoryRoad_Icon_S1Stage;
         StoryRoadElement topLabel = StoryRoadElement.StoryRoad_Label_S1TSNStageName;
         StoryRoadElement bottomLabel = StoryRoadElement.StoryRoad_Label_S1BSNStageName;
-        System.Collections.Generic.List<StoryStageData> stages = Singleton<StageRepository>.Instance.GetStageList(episode);
+        System.Collections.Generic.List<StoryStageData> stages = Singleton<StageRepository>.Instance.GetEpisodeStages(episode);
         StoryStageData stage = null;
         ClassRecord record = null;
         // Slot number is index + 1. For example, index 0 builds "StoryRoad_Object_S1Lock".
@@ -163,17 +163,17 @@ public class DAPUIBattleModeStoryEpiosde : UIForm {
             topNameElement = UiHelper.ParseEnum<StoryRoadElement>(string.Format("StoryRoad_Object_S{0}TopStageName", index + 1));
             bottomNameElement = UiHelper.ParseEnum<StoryRoadElement>(string.Format("StoryRoad_Object_S{0}BottomStageName", index + 1));
             iconElement = UiHelper.ParseEnum<StoryRoadElement>(string.Format("StoryRoad_Icon_S{0}Stage", index + 1));
-            bool isOpened = Singleton<UserData2>.Instance.IsStageOpened(ContentCategory.Story, stage.StageId);
+            bool isOpened = Singleton<UserData2>.Instance.IsStageOpened(ContentCategory.Story, stage.Id);
             // The lock and the icon are mutually exclusive. A locked slot shows only the lock, so
             // its icon sprite is left as it was.
             this.SetActive((System.Enum)lockElement, !isOpened);
             this.SetActive((System.Enum)iconElement, isOpened);
             if (isOpened) {
-                this.SetSpriteName((System.Enum)iconElement, stage.IconName);
+                this.SetSpriteName((System.Enum)iconElement, stage.Name);
             }
             // An empty or unknown NamePosition string goes through ParseEnum unguarded, so it must
             // be one of None, Top or Bottom.
-            StageNamePosition position = UiHelper.ParseEnum<StageNamePosition>(stage.NamePosition);
+            StageNamePosition position = UiHelper.ParseEnum<StageNamePosition>(stage.Description);
             // Both name objects are set on every pass, so a slot that changes side between
             // refreshes never shows a stale label.
             this.SetActive((System.Enum)topNameElement, position == StageNamePosition.Top);
@@ -181,7 +181,7 @@ public class DAPUIBattleModeStoryEpiosde : UIForm {
             // The name record is only fetched when a label is shown. With None, record keeps the
             // previous slot's value, but it is not read.
             if (position != StageNamePosition.None) {
-                record = Singleton<ClassTable>.Instance.GetRecord(stage.NameRecordId);
+                record = Singleton<ClassTable>.Instance.GetRecord(stage.Rank);
             }
             switch (position) {
                 case StageNamePosition.Top:
@@ -207,10 +207,10 @@ public class DAPUIBattleModeStoryEpiosde : UIForm {
         }
         // The list is fetched again here instead of cached, so a tap resolves against the current
         // repository data for the last refreshed episode.
-        System.Collections.Generic.List<StoryStageData> stages = Singleton<StageRepository>.Instance.GetStageList(episodeId);
+        System.Collections.Generic.List<StoryStageData> stages = Singleton<StageRepository>.Instance.GetEpisodeStages(episodeId);
         // There is no lock check here, so the tap is only blocked if the button itself is made
         // unreachable while locked.
-        battleDlg.EnterMode(ContentCategory.Story, stages[stageNumber - 1].StageId);
+        battleDlg.EnterMode(ContentCategory.Story, stages[stageNumber - 1].Id);
     }
 
     void OnStage1Click()

@@ -78,7 +78,7 @@ public class DAPUIBattleModeSubStory : UIForm {
         SubStoryRoadElement bottomNameElement = SubStoryRoadElement.SubStoryRoad_Object_SS1BottomStageName;
         SubStoryRoadElement topLabel = SubStoryRoadElement.SubStoryRoad_Label_SS1TSNStageName;
         SubStoryRoadElement bottomLabel = SubStoryRoadElement.SubStoryRoad_Label_SS1BSNStageName;
-        System.Collections.Generic.List<SaveRecord> stages = Singleton<SubStoryTable>.Instance.GetSubStageList(subStory);
+        System.Collections.Generic.List<SaveRecord> stages = Singleton<SubStoryTable>.Instance.FindByGroup(subStory);
         SaveRecord stage = null;
         ClassRecord record = null;
         for (int index = 0; index < 3; index++) {
@@ -122,7 +122,7 @@ public class DAPUIBattleModeSubStory : UIForm {
         if (battleDlg == null) {
             battleDlg = UiHelper.FindForm<BattleDlg>();
         }
-        System.Collections.Generic.List<SaveRecord> stages = Singleton<SubStoryTable>.Instance.GetSubStageList(subStoryId);
+        System.Collections.Generic.List<SaveRecord> stages = Singleton<SubStoryTable>.Instance.FindByGroup(subStoryId);
         battleDlg.EnterMode(ContentCategory.SubStory, stages[stageNumber - 1].Version);
     }
 

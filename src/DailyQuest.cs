@@ -4,6 +4,9 @@ public class DailyQuest
 {
 	public RewardInfo2	Reward;
 
+	public RewardInfo2 Data => Reward;
+	public RewardInfo2 data => Reward;
+
 	public DailyQuest(Json.JSONNode pJsonNode)
 	{
 		// Init must run first, because every following line writes into Reward.
@@ -14,9 +17,9 @@ public class DailyQuest
 
 		// The gain object supplies type, idx and value; type becomes a RewardType.
 		Json.JSONNode			gain_node				= pJsonNode["gain"];
-		Reward.AAAAAAAAAAAAAAAAAAAAbzz.AAAAAAAAAAAAAAAAAAAbmc				= (RewardType)gain_node["type"].AsInt;
-		Reward.AAAAAAAAAAAAAAAAAAAAbzz.AAAAAAAAAAAAAAAbkn					= gain_node["idx"].AsInt;
-		Reward.AAAAAAAAAAAAAAAAAAAAbzz.AAAAAAAAAAAAAbkm				= gain_node["value"].AsInt;
+		Reward.AAAAAAAAAAAAAAAAAAAAbzz.ItemKind				= (RewardType)gain_node["type"].AsInt;
+		Reward.AAAAAAAAAAAAAAAAAAAAbzz.Id					= gain_node["idx"].AsInt;
+		Reward.AAAAAAAAAAAAAAAAAAAAbzz.SecondaryId				= gain_node["value"].AsInt;
 	}
 
 	private void Init()

@@ -40,7 +40,7 @@ public class DataTableLoader {
 	/// Both keep the same order: language tables first, then the text and popup managers reindex,
 	/// then data tables, then validation.
 	/// </summary>
-	public static void LoadFromResources() {
+	public static void LoadResourceTables() {
 		LoadLanguageTables(false);
 		// RebuildIndex and ReloadMessages must run after LoadLanguageTables, because they read the
 		// text tables that call has just filled.
@@ -52,7 +52,7 @@ public class DataTableLoader {
 		ValidateMoneyTable();
 	}
 
-	public static void LoadFromBundle() {
+	public static void LoadBundleTables() {
 		LoadLanguageTables(true);
 		PELRINEXMonoSingleton<DAPUITextManager_Old>.Instance.RebuildIndex();
 		PELRINEXMonoSingleton<PELRINEXPopupMessageManager>.Instance.ReloadMessages();
@@ -97,7 +97,7 @@ public class DataTableLoader {
 		LoadDataTable(fromBundle, "Companion", Singleton<CompanionTable>.Instance, new AssetLoader.TableFactory(delegate {
 			return new CompanionData2();
 		}));
-		LoadDataTable(fromBundle, "CompanionBoss", Singleton<CompanionBossTable>.Instance, new AssetLoader.TableFactory(delegate {
+		LoadDataTable(fromBundle, "CompanionBoss", Singleton<RecordTable3>.Instance, new AssetLoader.TableFactory(delegate {
 			return new EnemyTalkRecord();
 		}));
 		LoadDataTable(fromBundle, "CompanionGroup", Singleton<CompanionGroupTable>.Instance, new AssetLoader.TableFactory(delegate {
@@ -157,8 +157,8 @@ public class DataTableLoader {
 		LoadDataTable(fromBundle, "LevelUp", Singleton<LevelUpTable>.Instance, new AssetLoader.TableFactory(delegate {
 			return new LevelUpData();
 		}));
-		LoadDataTable(fromBundle, "LobbyBG", Singleton<LobbyBackgroundTable>.Instance, new AssetLoader.TableFactory(delegate {
-			return new LobbyBackgroundData();
+		LoadDataTable(fromBundle, "LobbyBG", Singleton<QuestTable2>.Instance, new AssetLoader.TableFactory(delegate {
+			return new NoteRecord();
 		}));
 		LoadDataTable(fromBundle, "MakingRecipe", Singleton<MakingRecipeTable>.Instance, new AssetLoader.TableFactory(delegate {
 			return new MakingRecipe();
@@ -201,17 +201,20 @@ public class DataTableLoader {
 		LoadDataTable(fromBundle, "NavigationQuestGroup", Singleton<QuestGroupTable>.Instance, new AssetLoader.TableFactory(delegate {
 			return new QuestGroupData();
 		}));
+		LoadDataTable(fromBundle, "Notice", Singleton<NoticeTable>.Instance, new AssetLoader.TableFactory(delegate {
+			return new NoticeInfo();
+		}));
 		LoadDataTable(fromBundle, "OperateSkill", Singleton<OperateSkillTable>.Instance, new AssetLoader.TableFactory(delegate {
 			return new OperateSkill();
 		}));
-		LoadDataTable(fromBundle, "PlaybackTutorial", Singleton<PlaybackTutorialTable>.Instance, new AssetLoader.TableFactory(delegate {
-			return new PlaybackTutorialData();
+		LoadDataTable(fromBundle, "PlaybackTutorial", Singleton<SkillTable4>.Instance, new AssetLoader.TableFactory(delegate {
+			return new ItemDetailRecord();
 		}));
 		LoadDataTable(fromBundle, "Quest", Singleton<QuestInfoTable>.Instance, new AssetLoader.TableFactory(delegate {
 			return new QuestInfoData();
 		}));
-		LoadDataTable(fromBundle, "Reward", Singleton<RewardItemTable>.Instance, new AssetLoader.TableFactory(delegate {
-			return new RewardItemData();
+		LoadDataTable(fromBundle, "Reward", Singleton<ItemTable6>.Instance, new AssetLoader.TableFactory(delegate {
+			return new ItemRecord();
 		}));
 		LoadDataTable(fromBundle, "RotationCompanion", Singleton<RotationRepository>.Instance, new AssetLoader.TableFactory(delegate {
 			return new RotationEntry();
@@ -276,16 +279,16 @@ public class DataTableLoader {
 		LoadDataTable(fromBundle, "TalkGroup", Singleton<TalkGroupTable>.Instance, new AssetLoader.TableFactory(delegate {
 			return new TalkGroupData();
 		}));
-		LoadDataTable(fromBundle, "Timer", Singleton<TimerTable>.Instance, new AssetLoader.TableFactory(delegate {
+		LoadDataTable(fromBundle, "Timer", Singleton<ItemTable4>.Instance, new AssetLoader.TableFactory(delegate {
 			return new TimerInfo();
 		}));
 		LoadDataTable(fromBundle, "Tutorial", Singleton<TutorialTable>.Instance, new AssetLoader.TableFactory(delegate {
-			return new TutorialData();
+			return new StageInfoRow();
 		}));
 		LoadDataTable(fromBundle, "TutorialCond", Singleton<TutorialConditionTable>.Instance, new AssetLoader.TableFactory(delegate {
 			return new TutorialConditionData();
 		}));
-		LoadDataTable(fromBundle, "UI_EffPattern", Singleton<EffectPatternTable>.Instance, new AssetLoader.TableFactory(delegate {
+		LoadDataTable(fromBundle, "UI_EffPattern", Singleton<DataTable>.Instance, new AssetLoader.TableFactory(delegate {
 			return new ActorData2();
 		}));
 	}
@@ -374,7 +377,7 @@ public class DataTableLoader {
 	/// </summary>
 	private static void ValidateMoneyTable() {
 		MoneyData money = null;
-		System.Collections.IEnumerator enumerator = Singleton<MoneyDataTable>.Instance.GetTable().Values.GetEnumerator();
+		System.Collections.IEnumerator enumerator = Singleton<MoneyDataTable>.Instance.GetRows().Values.GetEnumerator();
 		while (enumerator.MoveNext()) {
 			money = (enumerator.Current as MoneyData);
 			// A value of another type in the money table is reported and skipped, so the

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ScrollGrid;
 using System;
 using PELRINEX.Libs;
-using PELRINEX.Enums;
 using System.Linq;
 
 /// <summary>
@@ -245,7 +244,7 @@ public class DeckDlg : UIForm
             if (userRotationPlan.Info.index != 0)
             {
 
-                Rotation rotation = Singleton<RotationTable>.Instance.GetData(userRotationPlan.Info.index);
+                RotationPlanData rotation = Singleton<RotationPlanTable>.Instance.GetData(userRotationPlan.Info.index);
                 DateTime startTime = System.DateTime.Parse(rotation.StartTime);
                 DateTime endTime = System.DateTime.Parse(rotation.EndTime);
                 DateTime currentTime = UserData2.GetServerTime();
@@ -332,7 +331,7 @@ public class DeckDlg : UIForm
         Close();
         // Closing goes back to the battle dialog for the same mode and stage, and refreshes the
         // global bar if it is hidden.
-        BattleDlg lhsBattleDlg = UiHelper.ShowForm<BattleDlg>();
+        BattleDlg lhsBattleDlg = UiHelper.ShowUIForm<BattleDlg>();
         lhsBattleDlg.OpenMode(Singleton<UserData2>.Instance.selectModeCommonType, Singleton<UserData2>.Instance.selectModeTableIndex);
         var mainChatDlg = UiHelper.GetForm<GNBDlg>();
         if (mainChatDlg.Visible == false)
@@ -378,7 +377,7 @@ public class DeckDlg : UIForm
                 DeckRotationSet lhsUserRotationPlan = Singleton<UserData2>.Instance.GetRotationPlan();
                 if (lhsUserRotationPlan.Info.index != 0)
                 {
-                    Rotation rotation = Singleton<RotationTable>.Instance.GetData(lhsUserRotationPlan.Info.index);
+                    RotationPlanData rotation = Singleton<RotationPlanTable>.Instance.GetData(lhsUserRotationPlan.Info.index);
                     DateTime startTime = System.DateTime.Parse(rotation.StartTime);
                     DateTime endTime = System.DateTime.Parse(rotation.EndTime);
                     // 현재 시간
@@ -400,7 +399,7 @@ public class DeckDlg : UIForm
 
             }
         }
-        PELRINEXMonoSingleton<BattleGateManager_Old>.Instance.EnterBattle(Singleton<UserData2>.Instance.selectModeCommonType, Singleton<UserData2>.Instance.selectModeTableIndex);
+        PELRINEXMonoSingleton<BattleGateManager_Old>.Instance.EnterMode(Singleton<UserData2>.Instance.selectModeCommonType, Singleton<UserData2>.Instance.selectModeTableIndex);
     }
 
     //추천덱
@@ -980,17 +979,17 @@ public class DeckDlg : UIForm
         {
             case ContentCategory.Story:
                 StoryStageData lhsStoryData = Singleton<StageRepository>.Instance.GetData(_tableIndex);
-                lhsEnemyGroup = Singleton<ElementTable>.Instance.GetData(lhsStoryData.EnemyGroupIndex);
+                lhsEnemyGroup = Singleton<ElementTable>.Instance.GetData(lhsStoryData.Tier);
                 _setStoryEnemyInfo(lhsEnemyGroup, _speedSetting);
                 break;
             case ContentCategory.Element:
                 ElementStageData lhsElementData = Singleton<ElementTable2>.Instance.GetData(_tableIndex);
-                lhsEnemyGroup = Singleton<ElementTable>.Instance.GetData(lhsElementData.EnemyGroupIndex);
+                lhsEnemyGroup = Singleton<ElementTable>.Instance.GetData(lhsElementData.Speed);
                 _setElementEnemyInfo(lhsEnemyGroup, _speedSetting);
                 break;
             case ContentCategory.SubStory:
                 StoryStageData lhsSubStoryData = Singleton<StageRepository>.Instance.GetData(_tableIndex);
-                lhsEnemyGroup = Singleton<ElementTable>.Instance.GetData(lhsSubStoryData.EnemyGroupIndex);
+                lhsEnemyGroup = Singleton<ElementTable>.Instance.GetData(lhsSubStoryData.Tier);
                 _setStoryEnemyInfo(lhsEnemyGroup, _speedSetting);
                 break;
             default:
@@ -1051,7 +1050,7 @@ public class DeckDlg : UIForm
             _setLabel(lhsLevel, string.Format("{0:D2}", lhsEnemy.level));
             if (_speedSetting)
             {
-                _setLabel(lhsSpeed, string.Format("{0}", lhsEnemy.BoostedSpeed));
+                _setLabel(lhsSpeed, string.Format("{0}", lhsEnemy.Luck));
             }
             else
             {
@@ -1107,7 +1106,7 @@ public class DeckDlg : UIForm
             _setLabel(lhsLevel, string.Format("{0:D2}", lhsEnemy.level));
             if (_speedSetting)
             {
-                _setLabel(lhsSpeed, string.Format("{0}", lhsEnemy.BoostedSpeed));
+                _setLabel(lhsSpeed, string.Format("{0}", lhsEnemy.Luck));
             }
             else
             {
@@ -1130,23 +1129,23 @@ public class DeckDlg : UIForm
                 return;
             case ContentCategory.Story:
                 StoryStageData lhsStoryData = Singleton<StageRepository>.Instance.GetData(lhsTableIndex);
-                lhsCostList = lhsStoryData.Entries;
+                lhsCostList = lhsStoryData.Children;
                 break;
             case ContentCategory.Element:
                 ElementStageData lhsElementData = Singleton<ElementTable2>.Instance.GetData(lhsTableIndex);
-                lhsCostList = lhsElementData.Entries;
+                lhsCostList = lhsElementData.Skills;
                 break;
             case ContentCategory.AncientGod:
                 AncientGodStageData lhsAncientGodData = Singleton<AncientGodStageTable>.Instance.GetData(lhsTableIndex);
-                lhsCostList = lhsAncientGodData.Entries;
+                lhsCostList = lhsAncientGodData.Rewards;
                 break;
             case ContentCategory.Challenge:
                 ChallengeStageData lhsChallengeData = Singleton<ChallengeStageTable>.Instance.GetData(lhsTableIndex);
-                lhsCostList = lhsChallengeData.Entries;
+                lhsCostList = lhsChallengeData.Rewards;
                 break;
             case ContentCategory.Event:
-                EventTable lhsEventData = Singleton<EventTableManager>.Instance.GetData(lhsTableIndex);
-                lhsCostList = lhsEventData.Entries;
+                EventTable lhsEventData = Singleton<EventTableManager>.Instance.Get(lhsTableIndex);
+                lhsCostList = lhsEventData.Units;
                 break;
             case ContentCategory.SubStory:
                 SaveRecord lhsSubStoryData = Singleton<SubStoryTable>.Instance.GetData(lhsTableIndex);
@@ -1452,7 +1451,7 @@ public class DeckDlg : UIForm
                 break;
             case View.Rotation:
                 DeckRotationSet lhsUserRotationPlan = Singleton<UserData2>.Instance.GetRotationPlan();
-                List<RotationSlot> lhsItemList =lhsUserRotationPlan.Slots;
+                List<IndexTime> lhsItemList =lhsUserRotationPlan.Slots;
                 for (int i = 0; i < lhsItemList.Count; i++)
                 {
                     RotationEntry lhsUserRotation = Singleton<RotationRepository>.Instance.GetData(lhsItemList[i].index);

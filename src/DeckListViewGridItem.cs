@@ -110,7 +110,7 @@ public class DeckListViewGridItem : InfinityGridItem {
         // Selected entries are always removed. Unselected ones are added only when no deck member
         // shares their group, and a clashing tap does nothing.
         if (deckDlg != null) {
-            if (ItemData.IsSelected) deckDlg.ToggleDeckItem(ItemData.data);
+            if (ItemData.IsSelected) deckDlg._setValue_FindData(ItemData.data);
             else {
                 var deckList = Singleton<UserData2>.Instance.GetDeckList(Singleton<UserData2>.Instance.selectModeCommonType);
 
@@ -136,7 +136,7 @@ public class DeckListViewGridItem : InfinityGridItem {
                     }
                 }
 
-                deckDlg.ToggleDeckItem(ItemData.data);
+                deckDlg._setValue_FindData(ItemData.data);
             }
         }
     }

@@ -62,7 +62,7 @@ public class DeckRotationViewGridItem : InfinityGridItem
 			DeckRotationSet currentSet = Singleton<UserData2>.Instance.GetCurrentRotationSet();
 			// Assumes the current set always holds a slot with this index; a missing slot leaves
 			// slot null and the EndTime read throws.
-			RotationSlot slot = currentSet.Slots.Find(x => { return x.index == rotationSet.data.Index; } );
+			IndexTime slot = currentSet.Slots.Find(x => { return x.index == rotationSet.data.Index; } );
 			TimeSpan remainTime = UserData2.GetRemainingTime(slot.EndTime);
 
 			if(remainTime.TotalSeconds > 0)
@@ -108,7 +108,7 @@ public class DeckRotationViewGridItem : InfinityGridItem
 		var	rotationEntry	= Singleton<RotationRepository>.Instance.Get(rotationSet.data.Index);
 		var	companionData	= Singleton<CompanionTable>.Instance.Get(rotationEntry.CompanionIndex);
 
-		string			thumbnailPath	= ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.CompanionThumbnail, Companion.GetCompanionThumbnail(companionData.CompanionIndex));
+		string			thumbnailPath	= ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.CompanionThumbnail, Companion.GetCompanionThumbnail(companionData.Index));
 
 		GetControl<UI2DSprite>(DeckRotationViewControl.Deck_UI2DSprite_RVThumbnail).sprite2D			= UiHelper.LoadResource<Sprite>(thumbnailPath);
 		SetSpriteImage(DeckRotationViewControl.Deck_Sprite_RVClass,			      Companion.GetClassIconPath(companionData.Class));
@@ -143,7 +143,7 @@ public class DeckRotationViewGridItem : InfinityGridItem
 		// 取得InfinityGridCell認系DB
 		ItemData	cellData		= data;
 
-		RotationSlot			slot		= currentSet.Slots.Find(x => { return x.index == rotationSet.data.Index; } );
+		IndexTime			slot		= currentSet.Slots.Find(x => { return x.index == rotationSet.data.Index; } );
 		System.TimeSpan	remainTime		= UserData2.GetRemainingTime(slot.EndTime);
 
 		// Cooldown wins over every other state; the later checks only run while the state is still

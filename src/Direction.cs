@@ -7,4 +7,8 @@ public enum Direction : int {
     UP = 2,
     DOWN = 3,
     NOT = 4,
+    VERTICAL_ADD = 5,
+    HORIZONTAL_ADD = 6,
+    VERTICAL_REMOVE = 7,
+    HORIZONTAL_REMOVE = 8,
 }

@@ -1,4 +1,5 @@
 using PELRINEX.Libs;
+using eGauge = ActionStaminaBaseComponent.GaugePart;
 
 public class ElementBossActionStaminaComponent : ActionStaminaBaseComponent
 {

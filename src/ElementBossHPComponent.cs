@@ -1,4 +1,5 @@
 using PELRINEX.Libs;
+using eGauge = HPBaseComponent.GaugeType;
 
 public class ElementBossHPComponent : HPBaseComponent
 {

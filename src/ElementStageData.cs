@@ -8,7 +8,9 @@ using UnityEngine;
 public class ElementStageData : IBattleEventListener
 {
     public int Id;
+    public int Index => Id;
     public SkillElement Kind;
+    public SkillElement Element => Kind;
     public int Power;
     public int SkillCount;
     public int Cost;

@@ -41,7 +41,7 @@ public class ElementTable : Singleton<ElementTable>, IClearable
         ClassLevelTable row = listener as ClassLevelTable;
         if (row != null)
         {
-            Add(row.Id, row);
+            Add(row.Index, row);
         }
     }
 
@@ -51,6 +51,7 @@ public class ElementTable : Singleton<ElementTable>, IClearable
         rows.Add(id, row);
     }
 
+    public ClassLevelTable GetData(int index) => Get(index);
     public ClassLevelTable Get(int index)
     {
         // A missing index is reported, then null is returned.

@@ -49,6 +49,8 @@ public class ElementTable2 : Singleton<ElementTable2>, IClearable
     /// <summary>
     /// A missing id is reported and yields null, so callers must check the result.
     /// </summary>
+    public ElementStageData GetData(int id) => GetRow(id);
+    public ElementStageData Get(int id) => GetRow(id);
     public ElementStageData GetRow(int id)
     {
         try

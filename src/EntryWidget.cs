@@ -13,9 +13,11 @@ public class EntryWidget : IBattleEventListener
     public int StepCount;
     public List<ItemMatcher> Steps;
     public ContentCategory Target;
+    public ContentCategory ModeCategory => Target;
     public int Flag;
     public List<int> Ids;
     public TownFacility Extra;
+    public TownFacility Facility => Extra;
 
     public EntryWidget()
     {

@@ -98,6 +98,7 @@ public class EquipStepTable : Singleton<EquipStepTable>, IClearable
         return null;
     }
 
+    public CompanionStatRow GetStep(int pEquipGroup, int pEquipStep) => GetByGroupStep(pEquipGroup, pEquipStep);
     public CompanionStatRow GetByGroupStep(int pEquipGroup, int pEquipStep)
     {
         List<CompanionStatRow> _dataList = null;

@@ -52,6 +52,18 @@ public class ErrorProcessManager : PELRINEXMonoSingleton<ErrorProcessManager>
 		}
 	}
 
+	public void ProcessError(ErrorCategory inProcessType, string inTypeValue, int inFrame = 1) { ReportError(inProcessType, inTypeValue, inFrame + 1); }
+	public void ShowError(ErrorCategory inProcessType, string inTypeValue, int inFrame = 1) { ReportError(inProcessType, inTypeValue, inFrame + 1); }
+	public void SetErrorData(ErrorCategory inProcessType, string inTypeValue, int inFrame = 1) { ReportError(inProcessType, inTypeValue, inFrame + 1); }
+	public void CriticalErrorHandling(ErrorCategory inProcessType, string inTypeValue, int inFrame = 1) { ReportError(inProcessType, inTypeValue, inFrame + 1); }
+	public void OnErrorExceptionProcess(ErrorCategory inProcessType, string inTypeValue, int inFrame = 1) { ReportError(inProcessType, inTypeValue, inFrame + 1); }
+	public void SetError(ErrorCategory inProcessType, string inTypeValue, int inFrame = 1) { ReportError(inProcessType, inTypeValue, inFrame + 1); }
+	public void ErrorProcess(ErrorCategory inProcessType, string inTypeValue, int inFrame = 1) { ReportError(inProcessType, inTypeValue, inFrame + 1); }
+	public void DisplayError(ErrorCategory inProcessType, string inTypeValue, int inFrame = 1) { ReportError(inProcessType, inTypeValue, inFrame + 1); }
+	public void LogErrorProcess(ErrorCategory inProcessType, string inTypeValue, int inFrame = 1) { ReportError(inProcessType, inTypeValue, inFrame + 1); }
+	public void Report(ErrorCategory inProcessType, string inTypeValue, int inFrame = 1) { ReportError(inProcessType, inTypeValue, inFrame + 1); }
+	public void SetErrorMessage(ErrorCategory inProcessType, string inTypeValue, int inFrame = 1) { ReportError(inProcessType, inTypeValue, inFrame + 1); }
+
 	void OnPopupComplete()
 	{
 		// Cleared first so new errors can be reported after this popup.

@@ -1,6 +1,5 @@
 using System;
 using PELRINEX.Libs;
-using I2.Loc;
 using UnityEngine;
 
 public class ErrorRecord : IBattleEventListener

@@ -15,6 +15,7 @@ public class EvolutionStage : IBattleEventListener
     public int Chance;
     public int DropCount;
     public List<ItemMatcher> Drops;
+    public List<ItemMatcher> Consumes => Drops;
 
     public EvolutionStage()
     {

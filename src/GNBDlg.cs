@@ -132,7 +132,7 @@ public class GNBDlg : UIForm
 
 	private void OnChattingClick()
 	{
-		UiHelper.OpenChat();
+		UiHelper.ShowDevelopingPopup();
 	}
 
 	private void OnNavigationQuestClick()
@@ -247,7 +247,7 @@ public class GNBDlg : UIForm
 			// With no chest cooling down, the first filled slot below the level's slot count shows
 			// as an unopened chest; if none is filled, the chest icon stays hidden.
 			LevelData levelData = Singleton<LevelTable>.Instance.Get(Singleton<UserData2>.Instance.userLevel);
-			for (int j = 0; j < levelData.ChestSlotCount; j++)
+			for (int j = 0; j < levelData.Gold; j++)
 			{
 				if (Singleton<UserData2>.Instance.HasChestInSlot(j))
 				{
@@ -276,7 +276,7 @@ public class GNBDlg : UIForm
 			navigationQuest = list[i];
 			break;
 		}
-		int count = Singleton<QuestTable>.Instance.GetQuestsByChapter(Singleton<UserData2>.Instance.GetCurrentChapter()).Count;
+		int count = Singleton<QuestTable>.Instance.GetByGroup(Singleton<UserData2>.Instance.GetCurrentChapter()).Count;
 		// The chapter counts as complete only when every quest in the list before the first
 		// unfinished one is complete and that number equals the chapter's quest count.
 		bool flag = num == count;
@@ -290,8 +290,8 @@ public class GNBDlg : UIForm
 		// unfinished quest found above.
 		if (!flag)
 		{
-			QuestData questData = Singleton<QuestTable>.Instance.Get(navigationQuest.Data.index);
-			ClassRecord classRecord = Singleton<ClassTable>.Instance.Get(questData.TextId);
+			QuestData questData = Singleton<QuestTable>.Instance.FindEntry(navigationQuest.Data.index);
+			ClassRecord classRecord = Singleton<ClassTable>.Instance.Get(questData.Tier);
 			if (show)
 			{
 				SetElementText(GnbElement.GNB_Label_NewNavigationQuestName, classRecord.Text);
@@ -339,8 +339,8 @@ public class GNBDlg : UIForm
 
 	public void SetMasterIcon(int masterId)
 	{
-		MasterInfo masterInfo = Singleton<MasterTable>.Instance.Get(masterId);
-		SetElementSprite(GnbElement.GNB_Icon_MasterIcon, masterInfo.IconName);
+		MasterInfo masterInfo = Singleton<MasterTable>.Instance.Find(masterId);
+		SetElementSprite(GnbElement.GNB_Icon_MasterIcon, masterInfo.Name);
 	}
 
 	public void SetChatMessage(string message)

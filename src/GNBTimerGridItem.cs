@@ -78,7 +78,7 @@ public class GNBTimerGridItem : InfinityGridItem
                 this._SetActive(TimerGridElement.GNB_Button_Information, false);
             }
 
-            this._SetText(TimerGridElement.GNB_Label_TimeLeft, UiHelper.GetRemainTimeSpanString(remainTimeSpan));
+            this._SetText(TimerGridElement.GNB_Label_TimeLeft, UiHelper.FormatTimeSpan(remainTimeSpan));
             this._SetSliderValue(TimerGridElement.GNB_Slider_TimeLeft, sliderValue);
         }
     }
@@ -119,7 +119,7 @@ public class GNBTimerGridItem : InfinityGridItem
 
         // With no speed-up data the icon, name, time and buttons are left as they were, so a
         // reused grid item can keep showing its previous timer.
-        TimerInfo spedupData = UiHelper.GetAKUserTimerSpeedUpData(mEachTimerData.data);
+        TimerInfo spedupData = UiHelper.GetContentTrigger(mEachTimerData.data);
 
         if (spedupData == null)
         {
@@ -127,12 +127,12 @@ public class GNBTimerGridItem : InfinityGridItem
         }
 
         this._SetImageSprite(TimerGridElement.GNB_Icon_TimerType,
-                             spedupData.IconFile);
+                             spedupData.Name);
 
         // The lookup result is used without a null check, so the timer type index must exist in
         // ClassTable.
         ClassRecord dataTimerType = Singleton<ClassTable>.Instance.GetData(
-                                              spedupData.TimerTypeRIdx);
+                                              spedupData.Delay);
 
         this._SetText(TimerGridElement.GNB_Label_TimerNameString,
                       dataTimerType.TimerTypeName);
@@ -160,7 +160,7 @@ public class GNBTimerGridItem : InfinityGridItem
         }
 
         this._SetText(TimerGridElement.GNB_Label_TimeLeft,
-                      UiHelper.GetRemainTimeSpanString(remainTimeSpan));
+                      UiHelper.FormatTimeSpan(remainTimeSpan));
 
         this._SetSliderValue(TimerGridElement.GNB_Slider_TimeLeft,
                              sliderValue);
@@ -177,7 +177,7 @@ public class GNBTimerGridItem : InfinityGridItem
         {
             case CooldownSource.Chest:
                 {
-                    UiHelper.ShowDialog<ChestDlg>();
+                    UiHelper.OpenUIForm<ChestDlg>();
                 }
                 break;
             case CooldownSource.Making:
@@ -187,7 +187,7 @@ public class GNBTimerGridItem : InfinityGridItem
                     // townDlg reference is then used to select the building.
                     if (townDlg.Visible.Equals(false))
                     {
-                        LobbyDlg.ShowFromGNBDlg(LobbyDlg.LobbyPanel.TownDlg);
+                        LobbyDlg.OpenDlg(LobbyDlg.LobbyPanel.TownDlg);
                     }
 
                     switch ((ConversionTarget)mEachTimerData.data.Data.MakingType)

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UiUtility;
+using GridLayoutOptions = AAAAAAAAAAAAAAAAdn;
 
 public class GridDataController
 {
@@ -26,7 +26,7 @@ public class GridDataController
 		{
 			this.grid.ItemController.Clear();
 		}
-		List<GridItem> items = ItemFactory.CreateItems(this.grid, this.grid.LayoutSettings);
+		List<GridItem> items = ItemFactory.Create(this.grid, this.grid.LayoutSettings);
 		this.grid.RollingPanel = new RollingGridController(this.grid);
 		this.grid.RollingPanel.SetItemsAndRefresh(items, ref dataList);
 		this.grid.RollingPanel.ArrangeItems(this.grid.LayoutSettings);
@@ -50,7 +50,7 @@ public class GridDataController
 		{
 			this.grid.ItemController.Clear();
 		}
-		List<GridItem> items = ItemFactory.CreateItems(this.grid, itemObjects.ToArray());
+		List<GridItem> items = ItemFactory.Create(this.grid, itemObjects.ToArray());
 		this.grid.RollingPanel = new RollingGridController(this.grid);
 		this.grid.RollingPanel.SetItemsAndRefresh(items, ref list);
 		this.grid.RollingPanel.ArrangeItems(this.grid.LayoutSettings);
@@ -136,7 +136,7 @@ public class GridDataController
 	private bool IsPanelOutOfBounds()
 	{
 		UIPanel componentInParent = ((Component)((Component)this.grid).transform).GetComponentInParent<UIPanel>();
-		Vector3 vector = GridNavigator.ConstrainPosition(this.grid.LayoutSettings.arrangement, this.grid, ((Component)componentInParent).transform.localPosition);
+		Vector3 vector = GridNavigator.ClampPosition(this.grid.LayoutSettings.arrangement, this.grid, ((Component)componentInParent).transform.localPosition);
 		// When the constrained position differs from the panel's current position, the panel is
 		// outside its allowed scroll range.
 		return !vector.Equals(((Component)componentInParent).transform.localPosition);

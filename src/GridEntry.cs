@@ -7,6 +7,7 @@ public class GridEntry : ItemBase
 {
 	public BuildingLevel	data;
 	public bool					upgradeOpen;
+	public bool IsUnlockBuilding => upgradeOpen;
 
 	public GridEntry(BuildingLevel pPELRINEXBuildingData, bool pUpgradeOpen)
 	{

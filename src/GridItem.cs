@@ -4,6 +4,8 @@ public class GridItem
 {
     public GameObject Target;
     public int Index;
+    public GameObject AAAAAAAAAAAAAAAAAdi { get { return Target; } set { Target = value; } }
+    public int AAAAAAAAAAAAAAdo { get { return Index; } set { Index = value; } }
 
     // IsActive初期化値を必ず　true　にすること
     public bool IsActive;

@@ -25,6 +25,6 @@ public class GridScrollFactory
 
     public bool CanScroll()
     {
-        return mOwner.RollingPanel.CanScroll();
+        return mOwner.RollingPanel.IsLastItemOutOfView();
     }
 }

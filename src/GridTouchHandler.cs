@@ -18,6 +18,21 @@ public class GridTouchHandler {
     /// </summary>
     public delegate void RearReachedCallback();
 
+    public delegate void TouchCallback();
+
+    public enum TouchEvent {
+        FRONT,
+        REAR
+    }
+
+    public void AddEvent(GridTouchHandler.TouchCallback callback, GridTouchHandler.TouchEvent touchEvent) {
+        if(touchEvent == TouchEvent.FRONT) {
+            onFrontReached += new FrontReachedCallback(callback);
+        } else {
+            onRearReached += new RearReachedCallback(callback);
+        }
+    }
+
     /// <summary>
     /// 생성자
     /// </summary>

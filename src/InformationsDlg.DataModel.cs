@@ -82,7 +82,7 @@ public class CompanionRuneInventoryGridItem : InfinityGridItem
             Singleton<RuneTable>.Instance.Get(runeGridData.data.info.index);
 
         // Goes through SetSelected so the stored flag and the highlight sprite stay in step.
-        SetSelected(runeGridData.isSelected);
+        SetSelected(runeGridData.selected);
 
         SetSprite(RuneInventoryElement.RuneInventory_Icon_Rune,dbCompanionRuneData.iconName);
 
@@ -107,7 +107,7 @@ public class CompanionRuneInventoryGridItem : InfinityGridItem
 
     private void SetSelected(bool selected)
     {
-        runeGridData.isSelected = selected;
+        runeGridData.selected = selected;
         SetElementActive(RuneInventoryElement.RuneInventory_Sprite_Select, selected);
     }
 

@@ -48,6 +48,10 @@ public class ItemDescTable : Singleton<ItemDescTable>, IClearable
 		descriptions.Add(index, description);
 	}
 
+	public UpgradeDescription Get(int index) => GetDescription(index);
+	public UpgradeDescription GetData(int index) => GetDescription(index);
+	public UpgradeDescription AAAAAAAAAAAAAAAAAAAAAhe(int index) => GetDescription(index);
+
 	public UpgradeDescription GetDescription(int index)
 	{
 		// A missing index is reported and yields null, so callers must check.

@@ -77,7 +77,7 @@ public class ItemRepository : Singleton<ItemRepository>, IClearable {
         // a list returned earlier. Copy it to keep it.
         sorted_list.Clear();
         foreach(RuneItem rg in mAllContainer.Values) {
-            if(rg.KindIdx == kindidx) {
+            if(rg.RuneGroup == kindidx) {
                 sorted_list.Add(rg);
             }
         }            
@@ -86,6 +86,7 @@ public class ItemRepository : Singleton<ItemRepository>, IClearable {
         return sorted_list;
     }        
 
+    public List<RuneItem> GRoleList(int rune_group) => FindsByRuneGroup(rune_group);
     public List<RuneItem> FindsByRuneGroup(int rune_group) {
 
         sorted_list.Clear();

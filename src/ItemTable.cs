@@ -11,7 +11,7 @@ public class ItemTable : Singleton<ItemTable>, IClearable
 	/// </summary>
 	public static bool Import(TableReader reader, IClearable table, AssetLoader.TableFactory factory)
 	{
-		if (reader.Load("[Table]"))
+		if (reader.MoveToSection("[Table]"))
 		{
 			foreach (TableReader.IRecordReader item in reader)
 			{

@@ -35,7 +35,7 @@ public class ItemTable2 : Singleton<ItemTable2>, IClearable
 		ScoreRecord row = data as ScoreRecord;
 		if (row != null)
 		{
-			Add(row.Index, row);
+			Add(row.Id, row);
 		}
 	}
 

@@ -5,4 +5,11 @@ public class LevelEffect
 {
 	public BuildingStat			Kind;
 	public int									value;
+	public BuildingStat AAAAAAAAAAAAAAAAAAAAbzi => Kind;
+	public BuildingStat Stat => Kind;
+	public BuildingStat condition => Kind;
+	public BuildingStat level_ProductBM => Kind;
+	public BuildingStat type => Kind;
+	public BuildingStat valueType => Kind;
+	public BuildingStat value_type => Kind;
 }

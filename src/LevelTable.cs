@@ -44,6 +44,7 @@ public class LevelTable : Singleton<LevelTable>, IClearable
     this.records.Add(id, data);
   }
 
+  public LevelData FindById(int id) => Get(id);
   public LevelData Get(int id)
   {
     // A missing id is reported and yields null rather than an exception.
@@ -62,6 +63,7 @@ public class LevelTable : Singleton<LevelTable>, IClearable
   /// <summary>
   /// Callers get the live dictionary, not a copy.
   /// </summary>
+  public Dictionary<int, LevelData> GetLevelList() => GetAll();
   public Dictionary<int, LevelData> GetAll()
   {
     return this.records;

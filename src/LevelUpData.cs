@@ -7,6 +7,7 @@ public class LevelUpData : IBattleEventListener
 	public ItemRarity Category;
     public int EntryCount;
     public List<ItemMatcher> Entries;
+    public List<ItemMatcher> ConsumeList => Entries;
 
 	public void OnEvent(TableReader.IRecordReader varElement)
 	{

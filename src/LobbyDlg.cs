@@ -274,4 +274,7 @@ public class LobbyDlg : UIForm
                 break;
         }
     }
+
+    public static void Open(LobbyPanel panel) => OpenDlg(panel);
+    public static void ChangeDlg(LobbyPanel panel) => OpenDlg(panel);
 }

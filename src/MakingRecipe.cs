@@ -11,6 +11,7 @@ public class MakingRecipe : IBattleEventListener
     public int MaterialCount;
 
     public List<ItemMatcher> Materials;
+    public List<ItemMatcher> Costs => Materials;
 
     public int ResultCount;
 

@@ -10,6 +10,8 @@ public class MessageData : IBattleEventListener
 
 	public string Message;
 
+	public string Text => Message;
+
 	public void OnEvent(TableReader.IRecordReader record)
 	{
 		string empty = string.Empty;

@@ -17,6 +17,10 @@ public class ModeStep : IBattleEventListener
 	public List<int> WaveIds;
 	public List<int> DropIds;
 	public List<int> ShopIds;
+	public List<int> RewardTypes => RewardIds;
+	public List<int> FirstRewardTypes => WaveIds;
+	public List<int> FirstRewardValues => DropIds;
+	public List<int> FirstRewardEpisodes => ShopIds;
 	/// <summary>
 	/// Columns are read strictly in field order through the running index, so a column added to the
 	/// sheet must be read here at the same position or every later field shifts.

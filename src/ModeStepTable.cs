@@ -37,7 +37,7 @@ public class ModeStepTable : Singleton<ModeStepTable>, IClearable
 										 , IClearable                 table
 										 , AssetLoader.TableFactory   createItem )
 	{
-		if ( reader.Load( "[Table]" ) )
+		if ( reader.MoveToSection( "[Table]" ) )
 		{
 			foreach ( TableReader.IRecordReader atuData in reader )
 			{
@@ -108,6 +108,7 @@ public class ModeStepTable : Singleton<ModeStepTable>, IClearable
 	/// 
 	/// 요구하는 Type, StepTypeNum에 해당하는 Row를 리턴합니다, 
 	/// </summary>
+	public ModeStep Get(ContentCategory category, int width) => FindByStep(category, width);
 	public ModeStep FindByStep( ContentCategory category, int width )
 	{
 		ModeStep step = null;

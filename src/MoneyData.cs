@@ -4,6 +4,8 @@ public class MoneyData : IBattleEventListener
 {
     public int Id;
     public CurrencyKind Reference;
+    public int Index => Id;
+    public CurrencyKind Role => Reference;
 
     /// <summary>
     /// Two columns: the id, then a currency name parsed into CurrencyKind.

@@ -10,6 +10,12 @@ public class NavigationQuest
 
     public List<RangedValue> Conditions = new List<RangedValue>();
 
+    public RewardSlot Data => Info;
+    public RewardSlot QuestInfo => Info;
+
+    public bool IsComplete() => AreConditionsMet();
+    public bool IsCompleted() => AreConditionsMet();
+
     // 여행 은하 진행 보드판 업데이트 
     public NavigationQuest(JSONNode pJsonNode)
     {

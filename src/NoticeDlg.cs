@@ -64,7 +64,7 @@ public class NoticeDlg : UIForm
 		// This reads the old row count, so it has to run before the list is cleared.
 		grid.MoveItem(0, gridDataList.Count);
 		gridDataList.Clear();
-		foreach (NoticeInfo value in Singleton<NoticeTable>.Instance.GetAllData().Values)
+		foreach (NoticeInfo value in Singleton<NoticeTable>.Instance.GetAll().Values)
 		{
 			gridDataList.Add(new NoticeGridData(value));
 		}
@@ -78,9 +78,9 @@ public class NoticeDlg : UIForm
 
 	private void ShowNotice(int noticeId)
 	{
-		NoticeInfo noticeInfo = Singleton<NoticeTable>.Instance.GetData(noticeId);
+		NoticeInfo noticeInfo = Singleton<NoticeTable>.Instance.Find(noticeId);
 		SetLabelText(NoticeWidget.Notice_Label_ContentNoticeTitle, noticeInfo.Title);
-		SetLabelText(NoticeWidget.Notice_Label_Content, noticeInfo.Detail);
+		SetLabelText(NoticeWidget.Notice_Label_Content, noticeInfo.Value);
 		// Scrolls the body back to its start so a new notice isn't shown mid-scroll.
 		GetWidget<UIScrollView>(NoticeWidget.Notice_Scroll_Content).ResetPosition();
 	}

@@ -59,7 +59,7 @@ public class NoticeGridItem : InfinityGridItem
 		// A click on a row that never received data is ignored, because the dialog is still unset.
 		if ((bool)noticeDlg)
 		{
-			noticeDlg.SelectNotice(gridData.data.Id);
+			noticeDlg.SelectNotice(gridData.data.Slot);
 		}
 	}
 }

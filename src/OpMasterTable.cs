@@ -154,11 +154,11 @@ public class ItemRow2 : IBattleEventListener
     }
 }
 
-public class ItemTable3 : Singleton<ItemTable3>, IClearable
+public class EventPlanTable : Singleton<EventPlanTable>, IClearable
 {
     private Dictionary<int, EventInfo> dictionary;
 
-    private ItemTable3()
+    private EventPlanTable()
     {
         dictionary = new Dictionary<int, EventInfo>();
     }
@@ -320,6 +320,7 @@ public class LevelUpTable : Singleton<LevelUpTable>, IClearable
     /// This is a linear scan over all rows. If several rows share rarity and level, which one is
     /// returned depends on dictionary enumeration order, which is not defined.
     /// </summary>
+    public LevelUpData GetLevelUpData(ItemRarity pAttribute, int pLevel) => GetByAttributeLevel(pAttribute, pLevel);
     public LevelUpData GetByAttributeLevel(ItemRarity pAttribute, int pLevel)
     {
         Dictionary<int, LevelUpData>.ValueCollection.Enumerator _Enum = dictionary.Values.GetEnumerator();
@@ -346,11 +347,11 @@ public class LevelUpTable : Singleton<LevelUpTable>, IClearable
     #endregion
 }
 
-public class LevelTable2 : Singleton<LevelTable2>, IClearable
+public class MakingRecipeTable : Singleton<MakingRecipeTable>, IClearable
 {
     private Dictionary<int, MakingRecipe> dictionary;
 
-    private LevelTable2()
+    private MakingRecipeTable()
     {
         dictionary = new Dictionary<int, MakingRecipe>();
     }
@@ -387,6 +388,8 @@ public class LevelTable2 : Singleton<LevelTable2>, IClearable
     {
         dictionary.Add(pId, pEntity);
     }
+
+    public MakingRecipe Get(int pIndex) => GetById(pIndex);
 
     public MakingRecipe GetById(int pIndex)
     {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using GameSparks.Core;
-using GameSparks.Api.Messages;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
 using PELRINEX.Libs;

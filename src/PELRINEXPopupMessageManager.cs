@@ -92,7 +92,7 @@ public class PELRINEXPopupMessageManager : PELRINEXMonoSingleton<PELRINEXPopupMe
     foreach (var pd in ServerData)
     {
       //#info : 데이터 리스트의 Key와 겹치는 값이 있는지 확인합니다.
-      if (messageIds.ContainsKey(pd.Value.Type))
+      if (messageIds.ContainsKey(pd.Value.PopupType))
       {
         //#exception : 겹치는 Key가 있을 경우 잘못된 데이터이기 때문에 입력하지 않도록 합니다.
         continue;
@@ -100,7 +100,7 @@ public class PELRINEXPopupMessageManager : PELRINEXMonoSingleton<PELRINEXPopupMe
 
       // The map stores only the row Id; the text is fetched again on every show, so table edits
       // appear without a reload but new Types need one.
-      messageIds.Add(pd.Value.Type, pd.Value.Id);
+      messageIds.Add(pd.Value.PopupType, pd.Value.Id);
     }
   }
 
@@ -188,7 +188,7 @@ public class PELRINEXPopupMessageManager : PELRINEXMonoSingleton<PELRINEXPopupMe
       return;
     }
 
-    uiPopup.ShowYesNo(true, title, onYes, onNo);
+    uiPopup.PopupYesNoMsgType(true, title, onYes, onNo);
   }
   /// <summary>
   /// Raw text yes/no variant; it has the same silent drop as the others when the dialog cannot
@@ -204,7 +204,7 @@ public class PELRINEXPopupMessageManager : PELRINEXMonoSingleton<PELRINEXPopupMe
       return;
     }
 
-    uiPopup.ShowYesNo(true, message, onYes, onNo);
+    uiPopup.PopupYesNoMsgType(true, message, onYes, onNo);
   }
 
   public void ShowShutdownMessage()

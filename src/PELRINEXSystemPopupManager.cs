@@ -39,13 +39,13 @@ public class PELRINEXSystemPopupManager : PELRINEXMonoSingleton<PELRINEXSystemPo
     foreach (var pd in ServerData)
     {
       //#info : 데이터 리스트의 Key와 겹치는 값이 있는지 확인합니다.
-      if (messageIds.ContainsKey(pd.Value.Type))
+      if (messageIds.ContainsKey(pd.Value.SystemPopupType))
       {
         //#exception : 겹치는 Key가 있을 경우 잘못된 데이터이기 때문에 입력하지 않도록 합니다.
         continue;
       }
 
-      messageIds.Add(pd.Value.Type, pd.Value.Id);
+      messageIds.Add(pd.Value.SystemPopupType, pd.Value.Id);
     }
   }
 
@@ -158,6 +158,6 @@ public class PELRINEXSystemPopupManager : PELRINEXMonoSingleton<PELRINEXSystemPo
       }
     }
 
-    uiPopup.ShowConfirmWithTitle(true, title, callback);
+    uiPopup.ShowConfirm(true, title, callback);
   }
 }

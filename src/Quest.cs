@@ -5,6 +5,8 @@ public class Quest
 {
     public SlotRecord Header;
 
+    public SlotRecord Data => Header;
+
     private bool allConditionsMet;
 
     public List<ValueRange> conditions = new List<ValueRange>();

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 public class QuestData : IBattleEventListener
 {
 	public int Id;
+	public int QuestIndex => Id;
 
 	public string Group;
 
@@ -59,7 +60,7 @@ public class QuestData : IBattleEventListener
 		reader.Read(index++, out text);
 		this.Slot.Reward = UiHelper.ParseEnumOrDefault<QuestEventType>(text);
 		reader.Read(index++, out text);
-		this.Slot.Check = UiHelper.ParseEnumOrDefault<SystemCheck>(text);
+		this.Slot.Config = UiHelper.ParseEnumOrDefault<SystemCheck>(text);
 		reader.Read(index++, out this.Slot.Count);
 		reader.Read(index++, out this.Slot.Limit);
 		reader.Read(index++, out this.Slot.Level);

@@ -1,6 +1,7 @@
 public class QuestGroupData : IBattleEventListener
 {
 	public int Id;
+	public int GroupIndex => Id;
 
 	public string Title;
 

@@ -72,7 +72,7 @@ public class QuestTable : Singleton<QuestTable>, IClearable
 		while (enumerator.MoveNext())
 		{
 			value = enumerator.Current;
-			if (value.GroupId == groupId)
+			if (value.Stage == groupId)
 			{
 				groupEntries.Add(value);
 			}

@@ -6,6 +6,7 @@ public class RecipeCostSet : IBattleEventListener
     public int Id;
     public int EntryCount;
     public List<ItemMatcher> Entries;
+    public List<ItemMatcher> Costs => Entries;
 
     /// <summary>
     /// The column count varies with the data: two, plus three per entry. For example, EntryCount 2

@@ -10,6 +10,7 @@ public class RewardRow : IBattleEventListener
 	public int Rank;
 	///<summary>획득시 연출</summary>
 	public string Text;
+	public string Icon => Text;
 	///<summary><para>결합 후 무엇으로 재생성되는지</para><para>주솜=1/소율솜=2</para></summary>
 	public int CompanionIndex;
 	

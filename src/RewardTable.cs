@@ -45,6 +45,7 @@ public class RewardTable : Singleton<RewardTable>, IClearable
 		rows.Add(index, record);
 	}
 
+	public RewardRow Get(int index) => GetRow(index);
 	public RewardRow GetRow(int index)
 	{
 		try

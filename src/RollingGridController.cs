@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using GridLayoutOptions = AAAAAAAAAAAAAAAAdn;
 
 public partial class RollingGridController
 {
@@ -309,7 +310,7 @@ public partial class RollingGridController
 		
 		// Start from the total count so the lowest active non-negative index wins; if no active
 		// item has a valid index, the total count is returned.
-		int	dataStartIdx = owner.AAAAAAAAAAAAAAAAAAAAAcf._TotalDataCount;
+		int	dataStartIdx = owner._DataStorage._TotalDataCount;
 		foreach(var data in items)
 		{
 			if( data.AAAAAAAAAAAAAAAAAdi.activeSelf == false )
@@ -415,6 +416,29 @@ public partial class RollingGridController
 	
 	#region NormalFunction ...
 	
+	/// <summary>
+	/// Places an item of an extension layout: cells follow in data order, and each open extension
+	/// window pushes the cells after it on by its size (One: the last window only; Multi: all).
+	/// </summary>
+	private void AAAAAAAAAAAAAAAAAdy(ref GridItem info, ref GridLayoutOptions.SerializeInfo layout, ref Vector3 extensionBoundsSize, ref Vector3 newPos)
+	{
+		Vector3	bsPos	= owner.ItemController.AAAAAAAAAAAAAAAAAAAAAcy();
+		int		line	= info.Index / layout.maxPerLine;
+		int		column	= info.Index % layout.maxPerLine;
+		float	z		= info.Target.transform.localPosition.z;
+		
+		newPos = (layout.arrangement == Axis.Horizontal) ?
+			new Vector3(bsPos.x + layout.cellWidth * line + extensionBoundsSize.x, -layout.cellHeight * column, z) :
+			new Vector3(layout.cellWidth * column, bsPos.y - layout.cellHeight * line - extensionBoundsSize.y, z);
+		
+		InfinityGridItem infinityGridItem = info.Target.GetComponent<InfinityGridItem>();
+		if( infinityGridItem == null || infinityGridItem.ExtensionWindow == null || !infinityGridItem.ExtensionWindow.gameObject.activeSelf )
+			return;
+		
+		Vector3 size = BoundsUtility.AAAAAAAAAAAAAAAAAAAAAjl( infinityGridItem.ExtensionWindow, false ).size;
+		extensionBoundsSize = (layout.extensionWindow == GridLayoutOptions.SerializeInfo.ExtensionMode.One) ? size : extensionBoundsSize + size;
+	}
+	
 	private void BindData(GridItem item,
 						  ref List<object> dataList,
 						 int dataIdx)
@@ -483,7 +507,7 @@ public partial class RollingGridController
 
 	private GridItem FindLastDataItem()
 	{
-		int		lastDataIdx = owner.AAAAAAAAAAAAAAAAAAAAAcf._TotalDataCount - 1;
+		int		lastDataIdx = owner._DataStorage._TotalDataCount - 1;
 		if( lastDataIdx < 0 )
 			return null;
 		

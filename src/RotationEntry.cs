@@ -3,6 +3,7 @@ public class RotationEntry : IBattleEventListener
 	public int Id;
 	public int CompanionIndex;
 	public ItemRarity Kind;
+	public ItemRarity Grade => Kind;
 	public int Level;
 	public int Speed;
 	public int Attack;

@@ -43,6 +43,7 @@ public class RotationRepository : Singleton<RotationRepository>, IClearable
 		entries.Add(id, entry);
 	}
 
+	public RotationEntry GetData(int id) => Get(id);
 	public RotationEntry Get(int id)
 	{
 		try

@@ -19,15 +19,15 @@ public class RoundOrderObjectComponent : MonoBehaviour
         // Both parts are loaded before being parented so they exist before Show or SetActor is
         // called.
         view.Load();
-        thumbnail.Load();
-        view.AttachTo(transform, false);
-        thumbnail.AttachTo(transform, false);
+        thumbnail.Init();
+        view.SetParent(transform, false);
+        thumbnail.SetParent(transform, false);
     }
 
     private void OnDestroy()
     {
         view.Unload();
-        thumbnail.Unload();
+        thumbnail.Destroy();
     }
 
     public void Show()
@@ -68,14 +68,14 @@ public class RoundOrderObjectComponent : MonoBehaviour
 
     public void SetOffset(Vector3 offset)
     {
-        thumbnail.SetOffset(offset);
+        thumbnail.SetPosition(offset);
     }
 
     public void SetActor(CompanionActor actor, bool isActiveTurn)
     {
         TurnState state = isActiveTurn ? TurnState.ActiveTurn : TurnState.Waiting;
         // Any actor type other than Ally gets the enemy frame.
-        string team = actor.actorType == ActorType.Ally ? "Ally" : "Enemy";
+        string team = actor.actorType == CompanionActor.ActorType.Ally ? "Ally" : "Enemy";
         if (state == TurnState.ActiveTurn)
         {
             // Active-turn skins are named like "ActiveTurn_Ally"; waiting ones use only the team
@@ -87,26 +87,26 @@ public class RoundOrderObjectComponent : MonoBehaviour
             view.ApplySkin(string.Format("{0}", team));
         }
         CompanionData2 data = Singleton<CompanionTable>.Instance.GetData(actor.GetCurrentData().baseData.index);
-        thumbnail.ApplySkin(data.SkinName);
+        thumbnail.SetSkin(data.SkinName);
     }
 
     public void PlayAnimation(ObjectAnimation animation, bool loop)
     {
         // The same animation name is sent to both the portrait and the frame, so both must define
         // it.
-        thumbnail.PlayAnimation(GetAnimationName(animation), loop);
-        view.PlayAnimation(GetAnimationName(animation), loop);
+        thumbnail.SetAnimation(GetAnimationName(animation), loop);
+        view.SetAnimation(GetAnimationName(animation), loop);
     }
 
     public void StopAnimation(ObjectAnimation animation, bool reset)
     {
-        thumbnail.StopAnimation(GetAnimationName(animation), reset);
-        view.StopAnimation(GetAnimationName(animation), reset);
+        thumbnail.AddAnimation(GetAnimationName(animation), reset);
+        view.AddAnimation(GetAnimationName(animation), reset);
     }
 
     public float GetProgress()
     {
-        return view.GetProgress();
+        return view.GetAnimationEnd();
     }
 
     private static string GetAnimationName(ObjectAnimation animation)
@@ -129,7 +129,7 @@ public class RoundOrderObjectComponent : MonoBehaviour
         {
             // Runs once per frame while shown; slot 0 follows the primary anchor, any other slot
             // the secondary one.
-            Vector3 bonePosition = view.GetAnchorPosition(slot == 0 ? AnchorPoint.Primary : AnchorPoint.Secondary);
+            Vector3 bonePosition = view.GetBonePosition(slot == 0 ? AnchorPoint.ThumbnailNode : AnchorPoint.ThumbnailActiveTurnNode);
             thumbnail.SetPosition(bonePosition);
             yield return null;
         }

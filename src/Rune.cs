@@ -1,6 +1,7 @@
 public class Rune
 {
     public RuneData Data;
+    public RuneData info => Data;
 
     public Rune(RuneData2 runeData)
     {

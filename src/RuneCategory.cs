@@ -15,6 +15,7 @@ public class RuneCategory : IBattleEventListener
 	public int Weight;
 
 	public int Cooldown;
+	public int AAAAAAAAAAAAAAwu => Stat;
 
 	public RuneCategory()
 	{

@@ -14,8 +14,19 @@ public class RuneData2 : IBattleEventListener
 	public int Priority;
 	public int OptionCount;
 	public int ValueCount;
+	public int StatCount => ValueCount;
 	public List<CharacterStat> Effects;
+	public List<CharacterStat> StatTypes => Effects;
 	public List<int> EffectValues;
+	public List<int> StatValues => EffectValues;
+	public List<CharacterStat> AAAAAAAAAAAAAAws => Effects;
+	public List<int> AAAAAAAAAAAAAAwt => EffectValues;
+	public int EnchantStep => Price;
+	public int enchantStep => Price;
+	public int AAAAAAAAAAAAAAAAAAAAws => Price;
+	public string IconName => Name;
+	public string AAAAAAAAAAAAAAAAqn => Name;
+	public int AAAAAAAAAAAAAAAAAtd => Rarity;
 	public void OnEvent(TableReader.IRecordReader reader)
 	{
 		Effects = new List<CharacterStat>();

@@ -48,6 +48,7 @@ public class RuneEnchantCostTable : Singleton<RuneEnchantCostTable>, IClearable
 		records.Add(index, DT_RuneEnchant);
 	}
 	
+	public RecipeCostSet Get(Int32 index) => GetRecord(index);
 	public RecipeCostSet GetRecord(Int32 index)
 	{
 		try

@@ -43,6 +43,7 @@ public class RuneGroupTable : Singleton<RuneGroupTable>, IClearable
 		entries.Add(id, category);
 	}
 
+	public RuneCategory AAAAAAAAAAAAAAAAAAAAAhe(int id) => Get(id);
 	public RuneCategory Get(int id)
 	{
 		try

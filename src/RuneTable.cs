@@ -68,6 +68,8 @@ public class RuneTable : Singleton<RuneTable>, IClearable
 		list.Sort(PriceComparison);
 	}
 
+	public RuneData2 Get(Int32 index) => GetRecord(index);
+	public RuneData2 AAAAAAAAAAAAAAAAAAAAAhe(Int32 index) => GetRecord(index);
 	public RuneData2 GetRecord(Int32 index)
 	{
 		try

@@ -1,4 +1,3 @@
-using OPS.AntiCheat.Field;
 using UnityEngine.SceneManagement;
 using UnityEngine;
 

@@ -32,6 +32,14 @@ public class SlotRecord
 }
 public class BoosterEntry
 {
+    public int GroupId;
+    public SystemCheck Config;
+    public int shopGroupIndex => GroupId;
+    public int ShopIndex => GroupId;
+    public int ShopGroupID => GroupId;
+    public StageKind shopType => Category;
+    public int groupIndex => Level;
+    public int priority => Flag;
     public StageKind Category;
     public int Level;
     public int Grade;
@@ -191,15 +199,15 @@ public class EventData
             Missions.Add(mission);
             missionItem = missionArray[i];
             mission.index = missionItem["idx"].AsInt;
-            mission.GroupIndex = missionItem["groupIdx"].AsInt;
-            mission.Sequence = (SequenceMode)missionItem["type"].AsInt;
+            mission.GroupId = missionItem["groupIdx"].AsInt;
+            mission.Condition = (SequenceMode)missionItem["type"].AsInt;
             mission.missionOrder = missionItem["missionOrder"].AsInt;
-            mission.IsComplete = missionItem["complete"].AsBool;
+            mission.IsLocked = missionItem["complete"].AsBool;
             conditionArray = missionItem["conditions"].AsArray;
             for (int j = 0; j < conditionArray.Count; j++)
             {
                 condition = new ConditionValue();
-                mission.Conditions.Add(condition);
+                mission.Targets.Add(condition);
                 conditionItem = conditionArray[j];
                 condition.curValue = conditionItem["curValue"].AsInt;
                 condition.minValue = conditionItem["minValue"].AsInt;
@@ -224,25 +232,25 @@ public class EventData
             Points.Add(point);
             pointItem = pointArray[i];
             point.index = pointItem["idx"].AsInt;
-            point.GroupIndex = pointItem["groupIdx"].AsInt;
-            point.UseType = (ExchangeMode)pointItem["useType"].AsInt;
-            switch (point.UseType)
+            point.GroupId = pointItem["groupIdx"].AsInt;
+            point.Condition = (ExchangeMode)pointItem["useType"].AsInt;
+            switch (point.Condition)
             {
                 case ExchangeMode.Collect:
                     point.curCollectPoint = pointItem["curCollectPoint"].AsInt;
                     point.maxCollectPoint = pointItem["maxCollectPoint"].AsInt;
-                    point.IsCollectCleared = pointItem["collectClear"].AsBool;
-                    point.IsComplete = pointItem["complete"].AsBool;
+                    point.IsCollected = pointItem["collectClear"].AsBool;
+                    point.IsRewarded = pointItem["complete"].AsBool;
                     break;
                 // Random points carry no extra fields.
                 case ExchangeMode.Random:
                     break;
                 case ExchangeMode.Exchange:
-                    point.CurExchange = pointItem["curExchange"].AsInt;
-                    point.MaxExchange = pointItem["maxExchange"].AsInt;
+                    point.Progress = pointItem["curExchange"].AsInt;
+                    point.Level = pointItem["maxExchange"].AsInt;
                     break;
                 default:
-                    string message = string.Format(" {0}의 {1} 설정이 되어 있지 않습니다", point.UseType.GetType(), point.UseType);
+                    string message = string.Format(" {0}의 {1} 설정이 되어 있지 않습니다", point.Condition.GetType(), point.Condition);
                     PELRINEXMonoSingleton<ErrorProcessManager>.Instance.ReportError(ErrorProcessManager.ErrorCategory.EnumSetting, message, 1);
                     break;
             }
@@ -277,12 +285,12 @@ public class EventData
         {
             // Only the EventType already on each entry is compared; the parser never sets it for
             // missions or points.
-            return Missions.FindIndex((MissionData x) => { return x.EventType == pGameEventType; }) != -1;
+            return Missions.FindIndex((MissionData x) => { return x.Reward == pGameEventType; }) != -1;
         }
 
         if (Points.Count != 0)
         {
-            return Points.FindIndex((PointData x) => { return x.EventType == pGameEventType; }) != -1;
+            return Points.FindIndex((PointData x) => { return x.Reward == pGameEventType; }) != -1;
         }
 
         if (Shops.Count != 0)
@@ -313,4 +321,7 @@ public class IndexTime
 {
     public int index;
     public long time;
+    public long NextTime { get => time; set => time = value; }
+    public long EndTime => time;
+    public long endTime => time;
 }

@@ -111,7 +111,7 @@ public class SettingDlg : UIForm
     {
         // Any non-guest account is logged out; guests get the not-available notice instead of a
         // login.
-        if(Singleton<UserData2>.Instance.userAccountType != PELRINEXGameSparksManager.E_USER_ACCOUNT_TYPE.Guest)
+        if(Singleton<UserData2>.Instance.userAccountType != LoginPlatform.Local)
         {
             Singleton<UserData2>.Instance.LogoutIfLoggedIn();
             return;
@@ -127,8 +127,8 @@ public class SettingDlg : UIForm
 
     private void RefreshAccountInfo()
     {
-        MasterInfo masterInfo = Singleton<MasterTable>.Instance.GetMasterInfo(Singleton<UserData2>.Instance.userMasterIconIndex);
-        SetSprite(SettingElement.Account_Icon_MasterIcon, masterInfo.iconSpriteName);
+        MasterInfo masterInfo = Singleton<MasterTable>.Instance.Find(Singleton<UserData2>.Instance.userMasterIconIndex);
+        SetSprite(SettingElement.Account_Icon_MasterIcon, masterInfo.Name);
 
         SetLabelText(SettingElement.Account_Label_MasterName, Singleton<UserData2>.Instance.userDisplayName);
         SetLabelText(SettingElement.Account_Label_UserId, Singleton<UserData2>.Instance.userId);

@@ -4,11 +4,11 @@ using PELRINEX.Libs;
 /// <summary>
 /// Singleton of ArenaStageData rows keyed by Id.
 /// </summary>
-public class ShopTable2 : Singleton<ShopTable2>, IClearable
+public class ArenaStageTable : Singleton<ArenaStageTable>, IClearable
 {
     Dictionary<int, ArenaStageData> rows = new Dictionary<int, ArenaStageData>();
 
-    ShopTable2()
+    ArenaStageTable()
     {
 
     }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using TimelineProperty = TimelineType;
 using System;
 using Object = UnityEngine.Object;
 using Array = System.Array;

@@ -76,6 +76,9 @@ public class SkillData : IBattleEventListener
 
 	public System.Collections.Generic.List<ProgressData> Slots;
 
+	public SkillFilter SkillType => Offset;
+	public string IconName => Name;
+
 	/// <summary>
 	/// The lists are recreated on every call, so reading a row again replaces its data instead of
 	/// adding to it.

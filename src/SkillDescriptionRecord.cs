@@ -2,6 +2,7 @@ public class SkillDescriptionRecord : IBattleEventListener
 {
     public int Slot;
     public string Value;
+    public string Text => Value;
 
     public SkillDescriptionRecord()
         : base()

@@ -48,6 +48,7 @@ public class SkillDescriptionTable : Singleton<SkillDescriptionTable>, IClearabl
 		table.Add(index, info);
 	}
 
+	public SkillDescriptionRecord GetRow(int index) => Find(index);
 	public SkillDescriptionRecord Find(int index)
 	{
 		// Unknown indices are reported and yield null.

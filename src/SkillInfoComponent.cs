@@ -31,20 +31,20 @@ public class SkillInfoComponent : MonoBehaviour
         animator = GetComponent<Animator>();
 
         // The thumbnail must be created before it is parented, scaled or animated below.
-        spineThumbnail.Create();
+        spineThumbnail.Init();
         // 스킬 정보 정보 UI의 몬스터 썸네일 로딩
-        spineThumbnail.SetParentTransform(thumbnailPosition.transform, false);
+        spineThumbnail.SetParent(thumbnailPosition.transform, false);
         // Scale 100 on x and y with z left at 1, so the Spine thumbnail is sized up to fit the
         // popup.
         spineThumbnail.SetScale(new Vector3(100, 100, 1));
-        spineThumbnail.PlayAnimation(EffectNames.Idle, true);
+        spineThumbnail.SetAnimation(EffectNames.IdleState, true);
     }
 
     void OnDestroy()
     {
         if (spineThumbnail != null)
         {
-            spineThumbnail.Release();
+            spineThumbnail.Destroy();
         }
     }
 
@@ -53,7 +53,7 @@ public class SkillInfoComponent : MonoBehaviour
         var companionData = Singleton<CompanionTable>.Instance.Get(companionId);
         // The portrait changes even when a later lookup fails and the method returns early, so it
         // can show a new companion next to the previous skill's text.
-        spineThumbnail.ChangeSpine(companionData.spineName);
+        spineThumbnail.SetSkin(companionData.spineName);
 
         var skillData = Singleton<SkillTable3>.Instance.Get(skillId);
         if (skillData == null)

@@ -56,6 +56,8 @@ public class SkillNameTable : Singleton<SkillNameTable>, IClearable
 		this.rows.Add(id, row);
 	}
 
+	public AwakenNameData Get(int index) => GetRow(index);
+	public AwakenNameData GetData(int index) => GetRow(index);
 	public AwakenNameData GetRow(int index)
 	{
 		AwakenNameData result;

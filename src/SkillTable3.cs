@@ -35,7 +35,7 @@ public class SkillTable3 : Singleton<SkillTable3>, IClearable
 		SkillData d = listener as SkillData;
 		if (d != null)
 		{
-			AddRecord(d.Id, d);
+			AddRecord(d.Index, d);
 		}
 	}
 	
@@ -45,6 +45,11 @@ public class SkillTable3 : Singleton<SkillTable3>, IClearable
 		records.Add(index, DT_RuneSubAbilty);
 	}
 	
+	public SkillData GetData(Int32 index) => GetRecord(index);
+	public SkillData Get(Int32 index) => GetRecord(index);
+	public SkillData GetRow(Int32 index) => GetRecord(index);
+	public SkillData GetSkill(Int32 index) => GetRecord(index);
+	public SkillData Find(Int32 index) => GetRecord(index);
 	public SkillData GetRecord(Int32 index)
 	{
 		try

@@ -82,13 +82,13 @@ public class SkillTable4 : Singleton<SkillTable4>, IClearable
         while (enumerator.MoveNext())
         {
             record = enumerator.Current;
-            if (record.Group == group)
+            if (record.Tag == group)
                 results.Add(record);
         }
 
         if (orderComparison == null)
         {
-            orderComparison = delegate (ItemDetailRecord x, ItemDetailRecord y) { return x.Order.CompareTo(y.Order); };
+            orderComparison = delegate (ItemDetailRecord x, ItemDetailRecord y) { return x.Grade.CompareTo(y.Grade); };
         }
 
         results.Sort(orderComparison);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using PELRINEX.Libs;
-using I2.Loc;
 using UnityEngine;
 
 public class SoundDataTable : Singleton<SoundDataTable>, IClearable
@@ -53,6 +52,7 @@ public class SoundDataTable : Singleton<SoundDataTable>, IClearable
     /// <summary>
     /// The argument is the dictionary key. A miss is reported and yields null.
     /// </summary>
+    public SoundRecord GetData(Int32 skillLevelGroup) => Get(skillLevelGroup);
     public SoundRecord Get(Int32 skillLevelGroup)
     {
         try

@@ -243,7 +243,7 @@ public class SoundManager : PELRINEXMonoSingleton<SoundManager>
 
             // A null clip from a failed load still reaches PlayBackgroundMusic, which clears the
             // old clip and plays nothing.
-            PlayBackgroundMusic(resourceBgmData, soundData.volume, soundData.loop);
+            PlayBackgroundMusic(resourceBgmData, soundData.volume, soundData.IsEnabled);
         }
     }
     #endregion

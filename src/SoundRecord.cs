@@ -7,6 +7,8 @@ public class SoundRecord : IBattleEventListener
     public bool IsEnabled;
     public float Scale;
     public SoundRecord() { }
+    public string soundPath => Label;
+    public float volume => Scale;
     public void OnEvent(TableReader.IRecordReader record)
     {
         string text = string.Empty;

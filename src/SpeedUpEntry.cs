@@ -4,6 +4,7 @@
 public class SpeedUpEntry : IBattleEventListener
 {
 	public int Index;
+	public int ItemId => Index;
 
 	public int GroupId;
 
@@ -14,6 +15,7 @@ public class SpeedUpEntry : IBattleEventListener
 	public CostSource Category;
 
 	public int Limit;
+	public int ReduceMinutes => Limit;
 
 	public int Count;
 

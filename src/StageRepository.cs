@@ -59,6 +59,9 @@ public class StageRepository : Singleton<StageRepository>, IClearable
 		}
 	}
 
+	public StoryStageData GetData(int index) => Find(index);
+	public StoryStageData Get(int index) => Find(index);
+	public StoryStageData GetStage(int index) => Find(index);
 	public StoryStageData Find(int index)
 	{
 		try
@@ -73,6 +76,7 @@ public class StageRepository : Singleton<StageRepository>, IClearable
 		}
 	}
 
+	public List<StoryStageData> GetEpisodeStages(int groupId) => GetByGroup(groupId);
 	public List<StoryStageData> GetByGroup(int groupId)
 	{
 		// The same list instance is returned on every call, so each call overwrites what earlier

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using PELRINEX.Libs;
-using PELRINEX.Libs.Debug;
 using UnityEngine;
 
 public class StageTable : Singleton<StageTable>, IClearable

@@ -22,7 +22,7 @@ public class StoryCueTable : Singleton<StoryCueTable>, IClearable
 		StoryCue storyCue = record as StoryCue;
 		if (storyCue != null)
 		{
-			AddEntry(storyCue.Id, storyCue);
+			AddEntry(storyCue.Index, storyCue);
 		}
 	}
 
@@ -91,7 +91,7 @@ public class StoryCueTable : Singleton<StoryCueTable>, IClearable
 				groupEntries.Add(value);
 			}
 		}
-		groupEntries.Sort((StoryCue x, StoryCue y) => x.Id.CompareTo(y.Id));
+		groupEntries.Sort((StoryCue x, StoryCue y) => x.Index.CompareTo(y.Index));
 		return groupEntries;
 	}
 

@@ -1,5 +1,4 @@
 using PELRINEX.Libs;
-using PELRINEX.Log;
 using System.Collections;
 using UnityEngine;
 

@@ -4,8 +4,13 @@ using System.Collections.Generic;
 public class StoryStageData : IBattleEventListener
 {
     public int Id;
+    public int StageIdx => Id;
     public int GroupId;
+    public int Chapter => GroupId;
+    public int EpisodeNo => GroupId;
     public int Level;
+    public int Stage => Level;
+    public int No => Level;
     public int Cost;
     public int Rank;
     public int Tier;

@@ -63,6 +63,7 @@ public class SubStoryTable : Singleton<SubStoryTable>, IClearable
     /// <summary>
     /// A missing id reports a TableIndex error and returns null, so callers must check for null.
     /// </summary>
+    public SaveRecord GetData(int id) => Get(id);
     public SaveRecord Get(int id)
     {
         try

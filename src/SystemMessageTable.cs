@@ -46,6 +46,7 @@ public class SystemMessageTable : Singleton<SystemMessageTable>, IClearable
 		records.Add(id, data);
 	}
 
+	public SystemMessageData GetData(int index) => Get(index);
 	public SystemMessageData Get(int index)
 	{
 		try

@@ -11,7 +11,7 @@ public class TableDataLoader
         var langName = langInfo.ToString();
 
         AssetLoader.LoadTableFromResources("dapt/common_language/Language", Singleton<LanguageTable>.Instance, () => new LanguageEntry());
-        var languageInfo = Singleton<LanguageTable>.Instance.GetEntry(langInfo);
+        var languageInfo = Singleton<LanguageTable>.Instance.FindLanguage(langInfo);
 
         // With no Language row for the current locale there is no file name to build a path from,
         // so nothing language-specific is loaded and the popup manager is left untouched.
@@ -65,7 +65,7 @@ public class TableDataLoader
         LoadTables(skip, "Building", Singleton<BuildingTable>.Instance, () => new BuildingLevel());
         LoadTables(skip, "Chest", Singleton<ChestDataTable>.Instance, () => new ChestInfo());
         LoadTables(skip, "Companion", Singleton<CompanionTable>.Instance, () => new CompanionData2());
-        LoadTables(skip, "CompanionBoss", Singleton<CompanionBossTable>.Instance, () => new EnemyTalkRecord());
+        LoadTables(skip, "CompanionBoss", Singleton<RecordTable3>.Instance, () => new EnemyTalkRecord());
         LoadTables(skip, "CompanionGroup", Singleton<CompanionGroupTable>.Instance, () => new CompanionGroup());
         LoadTables(skip, "CompanionMaking", Singleton<CompanionMakingGroupManager>.Instance, () => new CompanionMakingData());
         LoadTables(skip, "CompanionMakingGroup", Singleton<CompanionDatabase>.Instance, () => new Companion2());
@@ -85,7 +85,7 @@ public class TableDataLoader
         LoadTables(skip, "Ingredient", Singleton<IngredientDataTable>.Instance, () => new EntryWidget());
         LoadTables(skip, "ItemIcon", Singleton<ItemIconTable>.Instance, () => new ItemIconData());
         LoadTables(skip, "LevelUp", Singleton<LevelUpTable>.Instance, () => new LevelUpData());
-        LoadTables(skip, "LobbyBG", Singleton<LobbyBackgroundTable>.Instance, () => new LobbyBackgroundData());
+        LoadTables(skip, "LobbyBG", Singleton<QuestTable2>.Instance, () => new NoteRecord());
         LoadTables(skip, "MakingRecipe", Singleton<MakingRecipeTable>.Instance, () => new MakingRecipe());
         LoadTables(skip, "MasterIcon", Singleton<MasterTable>.Instance, () => new MasterInfo());
         LoadTables(skip, "MasterLevel", Singleton<LevelTable>.Instance, () => new LevelData());
@@ -100,9 +100,9 @@ public class TableDataLoader
         LoadTables(skip, "NavigationQuest", Singleton<QuestTable>.Instance, () => new QuestData());
         LoadTables(skip, "NavigationQuestGroup", Singleton<QuestGroupTable>.Instance, () => new QuestGroupData());
         LoadTables(skip, "OperateSkill", Singleton<OperateSkillTable>.Instance, () => new OperateSkill());
-        LoadTables(skip, "PlaybackTutorial", Singleton<PlaybackTutorialTable>.Instance, () => new PlaybackTutorialData());
-        LoadTables(skip, "Quest", Singleton<QuestListTable>.Instance, () => new QuestEntry());
-        LoadTables(skip, "Reward", Singleton<RewardGroupTable>.Instance, () => new RewardGroupData());
+        LoadTables(skip, "PlaybackTutorial", Singleton<SkillTable4>.Instance, () => new ItemDetailRecord());
+        LoadTables(skip, "Quest", Singleton<QuestInfoTable>.Instance, () => new QuestInfoData());
+        LoadTables(skip, "Reward", Singleton<ItemTable6>.Instance, () => new ItemRecord());
         LoadTables(skip, "RotationCompanion", Singleton<RotationRepository>.Instance, () => new RotationEntry());
         LoadTables(skip, "RotationPlan", Singleton<RotationPlanTable>.Instance, () => new RotationPlanData());
         LoadTables(skip, "Rune", Singleton<RuneTable>.Instance, () => new RuneData2());
@@ -124,10 +124,10 @@ public class TableDataLoader
         LoadTables(skip, "Story", Singleton<StoryCueTable>.Instance, () => new StoryCue());
         LoadTables(skip, "SystemCheckRange", Singleton<SystemCheckRangeTable>.Instance, () => new SystemCheckRangeData());
         LoadTables(skip, "TalkGroup", Singleton<TalkGroupTable>.Instance, () => new TalkGroupData());
-        LoadTables(skip, "Timer", Singleton<TimerTable>.Instance, () => new TimerInfo());
-        LoadTables(skip, "Tutorial", Singleton<TutorialTable>.Instance, () => new TutorialData());
+        LoadTables(skip, "Timer", Singleton<ItemTable4>.Instance, () => new TimerInfo());
+        LoadTables(skip, "Tutorial", Singleton<TutorialTable>.Instance, () => new StageInfoRow());
         LoadTables(skip, "TutorialCond", Singleton<TutorialConditionTable>.Instance, () => new TutorialConditionData());
-        LoadTables(skip, "UI_EffPattern", Singleton<EffectPatternTable>.Instance, () => new ActorData2());
+        LoadTables(skip, "UI_EffPattern", Singleton<DataTable>.Instance, () => new ActorData2());
     }
 
     /// <summary>
@@ -151,7 +151,7 @@ public class TableDataLoader
         var langName = langInfo.ToString();
 
         AssetLoader.LoadTableFromResources("dapt/common_language/Language", Singleton<LanguageTable>.Instance, () => new LanguageEntry());
-        var languageInfo = Singleton<LanguageTable>.Instance.GetEntry(langInfo);
+        var languageInfo = Singleton<LanguageTable>.Instance.FindLanguage(langInfo);
 
         // A locale with no entry in the Language table leaves every text table as it was.
         if (languageInfo == null)
@@ -167,9 +167,9 @@ public class TableDataLoader
         LoadLanguageTables(skip, langName, languageInfo.TextFile, Singleton<GameData>.Instance, () => new TextRecord());
         LoadLanguageTables(skip, langName, languageInfo.SkillDescriptionFile, Singleton<SkillDescriptionTable>.Instance, () => new SkillDescriptionRecord());
         LoadLanguageTables(skip, langName, languageInfo.SkillNameFile, Singleton<SkillNameTable>.Instance, () => new AwakenNameData());
-        LoadLanguageTables(skip, langName, languageInfo.StoryTextFile, Singleton<StoryTextTable>.Instance, () => new StoryLine());
-        LoadLanguageTables(skip, langName, languageInfo.EnchantTextFile, Singleton<SkillEnchantEntry>.Instance, () => new EnchantStepRecord());
-        LoadLanguageTables(skip, langName, languageInfo.GuideTextFile, Singleton<GuideTextTable>.Instance, () => new GuideTextData());
+        LoadLanguageTables(skip, langName, languageInfo.StoryLineFile, Singleton<StoryLineTable>.Instance, () => new StoryLine());
+        LoadLanguageTables(skip, langName, languageInfo.SkillEnchantFile, Singleton<SkillEnchantEntry>.Instance, () => new EnchantStepRecord());
+        LoadLanguageTables(skip, langName, languageInfo.LocalizedTextFile, Singleton<LocalizedTextTable>.Instance, () => new LocalizedTextRecord());
     }
 
     /// <summary>
@@ -189,7 +189,7 @@ public class TableDataLoader
     static void ValidateMoneyTable()
     {
         MoneyData money = null;
-        System.Collections.IEnumerator enumerator = Singleton<MoneyDataTable>.Instance.GetTable().Values.GetEnumerator();
+        System.Collections.IEnumerator enumerator = Singleton<MoneyDataTable>.Instance.GetRows().Values.GetEnumerator();
 
         while (enumerator.MoveNext())
         {

@@ -1,5 +1,4 @@
 using PELRINEX.Libs;
-using DD;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
 using System;

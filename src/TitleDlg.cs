@@ -1,5 +1,4 @@
 using PELRINEX.Libs;
-using PELRINEX.Utility;
 using GameSparks.Api.Requests;
 using GameSparks.Api.Responses;
 using GameSparks.Core;
@@ -155,7 +154,7 @@ public class TitleDlg : UIForm {
 	}
 
 	private void OnClickUnableLastBattle() {
-		PELRINEXMonoSingleton<PELRINEXPopupMessageManager>.Instance.ShowMessage(PELRINEXPopupMessageManager.MessageType.Battle_UnableLastBattle);
+		PELRINEXMonoSingleton<PELRINEXPopupMessageManager>.Instance.ShowMessage(PELRINEXPopupMessageManager.MessageType.Battle_UnableLastBattle, null);
 	}
 
 
@@ -341,7 +340,7 @@ public class TitleDlg : UIForm {
 		yield return waitForEndOfFrame;
 
 
-		introSpine.Create(dlgScriptable.introSpineName, spineUIPanel);
+		introSpine.Create(dlgScriptable.TitleDlgLogoPath, spineUIPanel);
 		introSpine.SetPosition(spinePosition);
 		introSpine.PlayAnimation(EffectNames.TitleIntro, false);
 		yield return new WaitForSeconds(introSpine.GetAnimationLength());
@@ -351,7 +350,7 @@ public class TitleDlg : UIForm {
 		yield return waitForEndOfFrame;
 
 
-		titleSpine.Create(dlgScriptable.titleSpineName, spineUIPanel);
+		titleSpine.Create(dlgScriptable.TitleDlgPath, spineUIPanel);
 		titleSpine.SetPosition(spinePosition + new Vector3(0.0f, 0.0f, 0.001f));
 		titleSpine.PlayAnimation(EffectNames.TitleIdle, false);
 
@@ -631,7 +630,7 @@ public class TitleDlg : UIForm {
 	}
 
 	private IEnumerator PatchTables() {
-		PELRINEXMonoSingleton<AssetBundleTableManager_Old>.Instance.StartPatch();
+		PELRINEXMonoSingleton<AssetBundleTableManager_Old>.Instance.StartPatchCheck();
 
 		while(!PELRINEXMonoSingleton<AssetBundleTableManager_Old>.Instance.isPatchListComplete) {
 			yield return null;
@@ -736,7 +735,7 @@ public class TitleDlg : UIForm {
 	}
 
 	private IEnumerator WaitForStart() {
-		bool isLastModePlay = Singleton<UserData2>.Instance.lastPlayModeCommonType != CommonType.AccountMode.None && Singleton<UserData2>.Instance.CanPlayLastMode(Singleton<UserData2>.Instance.lastPlayModeCommonType, Singleton<UserData2>.Instance.lastPlayModeTableIndex);
+		bool isLastModePlay = Singleton<UserData2>.Instance.lastPlayModeCommonType != ContentCategory.None && Singleton<UserData2>.Instance.CanPlayLastMode(Singleton<UserData2>.Instance.lastPlayModeCommonType, Singleton<UserData2>.Instance.lastPlayModeTableIndex);
 
 		SetLastBattleVisible(isLastModePlay);
 		SetUnableLastBattleVisible(!isLastModePlay);

@@ -91,16 +91,16 @@ public class TownCompanionMakingUpgradeInfoGridItem : InfinityGridItem
         descText     = UiHelper.GetEnum<CompanionMakingUpgradeSlot>(string.Format("CompanionMaking_Label_BUS{0}1DescText", info.IsAble == true ? "Able" : "Unable"));
 
         // 획률 부스터 업그레이드 단계
-        this.SetText(levelText,               string.Format("LV.{0}", info.data.upgradeLev));
+        this.SetText(levelText,               string.Format("LV.{0}", info.data.Level));
         // Only upgradePriceCount entries are read; it must not exceed the length of
         // upgradePriceList.
-        for (int i = 0; i < info.data.upgradePriceCount; ++i)
+        for (int i = 0; i < info.data.Limit; ++i)
         {
             // Only the CompanionMakingStep entry is shown; if it appears more than once, the last
             // one wins.
-            if(info.data.upgradePriceList[i].priceType == BuildingStat.CompanionMakingStep)
+            if(info.data.Tiers[i].Kind == BuildingStat.CompanionMakingStep)
             {
-                this.SetText(descText,                string.Format("{0}", info.data.upgradePriceList[i].value));
+                this.SetText(descText,                string.Format("{0}", info.data.Tiers[i].value));
             }
         }
     }

@@ -100,19 +100,19 @@ public class TownDiamondGainUpgradeInfoGridItem : InfinityGridItem
         desc2Text = UiHelper.GetEnum<DiamondGainUpgradeSlot>(string.Format("DiamondGain_Label_BUS{0}2DescText", info.IsAble == true ? "Able" : "Unable"));
 
         // 보석 수집 업그레이드 단계
-        this.SetText(levelText,               string.Format("LV.{0}", info.data.upgradeLev));
+        this.SetText(levelText,               string.Format("LV.{0}", info.data.Level));
         // Reads upgradePriceCount entries, which must not exceed the length of upgradePriceList.
-        for (int i = 0; i < info.data.upgradePriceCount; ++i)
+        for (int i = 0; i < info.data.Limit; ++i)
         {
             // OutputPerHour goes to the first description and MaxStorage to the second; other stat
             // types are ignored, and a missing one leaves its label with its previous text.
-            if(info.data.upgradePriceList[i].priceType == BuildingStat.OutputPerHour)
+            if(info.data.Tiers[i].priceType == BuildingStat.OutputPerHour)
             {
-                this.SetText(descText,                string.Format("{0}", info.data.upgradePriceList[i].value));
+                this.SetText(descText,                string.Format("{0}", info.data.Tiers[i].value));
             }
-            else if(info.data.upgradePriceList[i].priceType == BuildingStat.MaxStorage)
+            else if(info.data.Tiers[i].priceType == BuildingStat.MaxStorage)
             {
-                this.SetText(desc2Text,                string.Format("{0}", info.data.upgradePriceList[i].value));
+                this.SetText(desc2Text,                string.Format("{0}", info.data.Tiers[i].value));
             }
         }
     }

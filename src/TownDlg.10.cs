@@ -1,3 +1,4 @@
+using PanelMode = TownDlg.TabType;
 using System;
 using System.Collections.Generic;
 using ScrollGrid;
@@ -75,7 +76,7 @@ public partial class TownDlg : UIForm
 		SetEquipmentGainVisible(true);
 		SetBuildingInfoVisible4(false);
 		BuildingLevel buildingLevel = Singleton<BuildingTable>.Instance.GetLevel(building.Data.Facility, building.Data.level);
-		ClassRecord record = Singleton<ClassTable>.Instance.GetRecord(buildingLevel.NameId);
+		ClassRecord record = Singleton<ClassTable>.Instance.GetRecord(buildingLevel.Rank);
 		SetText(PanelElement.EquipmentGain_Label_BuildingName, record.Text);
 		panelMode = PanelMode.Role;
 		SetVisible(PanelElement.EquipmentGain_Object_Role, panelMode == PanelMode.Role);
@@ -98,7 +99,7 @@ public partial class TownDlg : UIForm
 		// upgrade controls in UpdateSlots.
 		bool flag = building.Data.level >= count;
 		BuildingLevel buildingLevel = Singleton<BuildingTable>.Instance.GetLevel(building.Data.Facility, building.Data.level);
-		SetSprite(PanelElement.EquipmentGain_Sprite_BuildingImage, buildingLevel.SpriteName);
+		SetSprite(PanelElement.EquipmentGain_Sprite_BuildingImage, buildingLevel.Icon);
 		SetVisible(PanelElement.EquipmentGain_Object_NotMaxLevel, !flag);
 		SetVisible(PanelElement.EquipmentGain_Object_MaxLevel, flag);
 		if (!flag)
@@ -199,7 +200,7 @@ public partial class TownDlg : UIForm
 		FindChild<UIButton>(PanelElement.EquipmentGain_Button_ChangeContent).isEnabled = !flag;
 		if (!flag)
 		{
-			bool flag3 = UiHelper.CanAfford(buildingLevel.UpgradeCost);
+			bool flag3 = UiHelper.CanAfford(buildingLevel.Rewards);
 			SetVisible(PanelElement.EquipmentGain_Object_UpgradeAble, flag3);
 		}
 	}

@@ -1,3 +1,4 @@
+using EChangeContent = TownDlg.TabType;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -23,7 +24,7 @@ public partial class TownDlg : UIForm
 
         // Indexes nxtLv.info with the same i as currLv.info, so both levels must list their stats
         // in the same order and nxtLv must have at least infoCount entries.
-        for (int i = 0; i < currLv.infoCount; i++)
+        for (int i = 0; i < currLv.Limit; i++)
         {
             if (currLv.info[i].valueType == BuildingStat.RoleStep)
             {
@@ -51,7 +52,7 @@ public partial class TownDlg : UIForm
 
         // Only the first four ingredient costs are shown; slots past the list count are hidden,
         // and any ingredient beyond the fourth is never shown.
-        List<ItemMatcher> list = nxtLv.buildPrice.FindAll(x => x.ItemKind == RewardType.Ingredient);
+        List<ItemMatcher> list = nxtLv.Rewards.FindAll(x => x.ItemKind == RewardType.Ingredient);
         ItemMatcher info = null;
         // The bound of 4 must match the number of Ingredient slots in PanelElement, because
         // GetEnum resolves the names from the index.
@@ -96,7 +97,7 @@ public partial class TownDlg : UIForm
 
         // Find gives null when there is no Money cost, and the next line then dereferences it, so
         // every next level needs a Money entry in buildPrice.
-        ItemMatcher ruby = nxtLv.buildPrice.Find(x => x.ItemKind == RewardType.Money);
+        ItemMatcher ruby = nxtLv.Rewards.Find(x => x.ItemKind == RewardType.Money);
         bool bRuby = Singleton<UserData2>.Instance.IsPriceSufficient(ruby.ItemKind, ruby.Id, ruby.SecondaryId);
         SetActive(PanelElement.EquipmentGain_Object_RubyAble, bRuby);
         SetActive(PanelElement.EquipmentGain_Object_RubyUnable, !bRuby);
@@ -115,14 +116,14 @@ public partial class TownDlg : UIForm
 
         // The button state comes from the current level's upgradePrice, while the costs shown
         // above come from the next level's buildPrice.
-        bool canUpgrade = UiHelper.CanAfford(currLv.upgradePrice);
+        bool canUpgrade = UiHelper.CanAfford(currLv.Rewards);
         SetActive(PanelElement.EquipmentGain_Object_UpgradeAble, canUpgrade);
     }
 
     void ShowUpgradeList2(Building Info)
     {
         BuildingLevel currLv = Singleton<BuildingTable>.Instance.GetBuildingLevel(Info.m_Build.group, Info.m_Build.level);
-        UpgradeDescription desc = Singleton<ItemDescTable>.Instance.Get(currLv.descId);
+        UpgradeDescription desc = Singleton<ItemDescTable>.Instance.Get(currLv.Flags);
         SetText(PanelElement.EquipmentGain_Label_BUDUpgradeDesc, desc.text);
 
         // The old rows are moved out before the list is cleared, so the grid drops them and holds
@@ -135,7 +136,7 @@ public partial class TownDlg : UIForm
         {
             // A row is flagged as reached when the building's level is at or above that row's
             // level.
-            UpgradeListEntry entry = new UpgradeListEntry(levels[i], Info.m_Build.level >= levels[i].level);
+            EquipmentGainInfo entry = new EquipmentGainInfo(levels[i], Info.m_Build.level >= levels[i].level);
             pendingListEight.Add(entry);
         }
 
@@ -190,7 +191,7 @@ public partial class TownDlg : UIForm
         SetMakingPanelShown(false);
 
         BuildingLevel lv = Singleton<BuildingTable>.Instance.GetBuildingLevel(Info.m_Build.group, Info.m_Build.level);
-        ClassRecord record = Singleton<ClassTable>.Instance.Get(lv.nameId);
+        ClassRecord record = Singleton<ClassTable>.Instance.Get(lv.Rank);
         SetText(PanelElement.CompanionMaking_Label_BuildingName, record.text);
 
         // Role mode is forced on opening, so the group/upgrade toggles below always show the
@@ -226,7 +227,7 @@ public partial class TownDlg : UIForm
 
 
         BuildingLevel buildLv = Singleton<BuildingTable>.Instance.GetBuildingLevel(Info.m_Build.group, Info.m_Build.level);
-        SetImage(PanelElement.CompanionMaking_Sprite_BuildingImage, buildLv.icon);
+        SetImage(PanelElement.CompanionMaking_Sprite_BuildingImage, buildLv.Icon);
         SetActive(PanelElement.CompanionMaking_Object_NotMaxLevel, !isMaxLv);
         SetActive(PanelElement.CompanionMaking_Object_MaxLevel, isMaxLv);
         if (!isMaxLv)
@@ -235,7 +236,7 @@ public partial class TownDlg : UIForm
         }
         //! 프로그래스 바
         SetActive(PanelElement.CompanionMaking_Sprite_RI1CGaugeThumb, !isMaxLv);
-        for (int i = 0; i < buildLv.infoCount; i++)
+        for (int i = 0; i < buildLv.Limit; i++)
         {
             if (buildLv.info[i].valueType == BuildingStat.CompanionMakingStep)
             {
@@ -289,7 +290,7 @@ public partial class TownDlg : UIForm
         FindChild<UIButton>(PanelElement.CompanionMaking_Button_ChangeContent).isEnabled = !isMaxLv;
         if (!isMaxLv)
         {
-            bool canUpgrade = UiHelper.CanAfford(buildLv.upgradePrice);
+            bool canUpgrade = UiHelper.CanAfford(buildLv.Rewards);
             SetActive(PanelElement.CompanionMaking_Object_UpgradeAble, canUpgrade);
         }
     }

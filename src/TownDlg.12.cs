@@ -21,9 +21,9 @@ public partial class TownDlg : UIForm
         SetActive(PanelElement.CompanionMaking_Object_NextRoleInfo, true);
         // soulData entries are matched by index between the two levels, so both levels must list
         // their stats in the same order and with at least soulCount entries.
-        for (var i = 0; i < currentLevelData.soulCount; i++)
+        for (var i = 0; i < currentLevelData.Limit; i++)
         {
-            if (currentLevelData.soulData[i].soulType == BuildingStat.CompanionMakingStep)
+            if (currentLevelData.soulData[i].Kind == BuildingStat.CompanionMakingStep)
             {
                 // The format "+#;-#;0" gives the signed gain, so a value going from 10 to 15 shows
                 // "+5" and no change shows "0".
@@ -43,7 +43,7 @@ public partial class TownDlg : UIForm
         PanelElement ingredientAmountUnableText = PanelElement.CompanionMaking_Label_Ingredient1AmountUnable;
         
         // 필요 재료/재화 처리
-        List<ItemMatcher> makingRequestRes = nextLevelData.requestResources.FindAll(x => x.ItemKind == RewardType.Ingredient);
+        List<ItemMatcher> makingRequestRes = nextLevelData.Rewards.FindAll(x => x.ItemKind == RewardType.Ingredient);
         ItemMatcher requestItem = null;
         for (int i = 0; i < 4; i++)
         {
@@ -91,7 +91,7 @@ public partial class TownDlg : UIForm
         
         // Find returns null when the next level lists no Money entry, and the next line reads
         // moneyReqData without a check, so each level past the current one must list a money cost.
-        ItemMatcher moneyReqData = nextLevelData.requestResources.Find(x => x.ItemKind == RewardType.Money);
+        ItemMatcher moneyReqData = nextLevelData.Rewards.Find(x => x.ItemKind == RewardType.Money);
         // Affordability of the money cost is decided by UserData2, not by comparing an inventory
         // count as the ingredients do.
         bool hasEnoughMoney = Singleton<UserData2>.Instance.IsPossibleRequestTranceeData(moneyReqData.ItemKind, moneyReqData.Id, moneyReqData.SecondaryId);
@@ -108,7 +108,7 @@ public partial class TownDlg : UIForm
        
         // Only the current level's activeTime decides whether the upgrade-able marker shows; the
         // ingredient and money checks above change only which amount labels are visible.
-        bool isPossibleMaking = UiHelper.IsActiveTimeReached(currentLevelData.activeTime);
+        bool isPossibleMaking = UiHelper.IsActiveTimeReached(currentLevelData.Duration);
         SetActive(PanelElement.CompanionMaking_Object_UpgradeAble, isPossibleMaking);
 
         SetActive(PanelElement.CompanionMaking_Object_CCMakingGroup, true); 
@@ -118,7 +118,7 @@ public partial class TownDlg : UIForm
     private void RefreshUpgradePanel2(Building building)
     {
         BuildingLevel allCLevelData = Singleton<BuildingTable>.Instance.GetAllCompanionLevelData(building.data.param, building.data.level);
-        var buildUpLocalData = Singleton<ItemDescTable>.Instance.GetBuildUpBaseData(allCLevelData.buff_group);
+        var buildUpLocalData = Singleton<ItemDescTable>.Instance.GetBuildUpBaseData(allCLevelData.Flags);
         
         SetLabelText(PanelElement.CompanionMaking_Label_BUDUpgradeDesc, buildUpLocalData.description);
         

@@ -1,3 +1,4 @@
+using eToggleState = TownDlg.FoldState;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -5,13 +6,7 @@ using System.Linq;
 using UnityEngine;
 
 using PELRINEX.Libs;
-using PELRINEX.Libs.Networking;
-using PELRINEXServerData;
-using PELRINEX.Libs.DataBase;
-using PELRINEX.Libs.MVC;
 
-using PELRINEX.UI.Controls;
-using PELRINEX.Hero.Piece;
 
 public partial class TownDlg : UIForm
 {
@@ -182,7 +177,7 @@ public partial class TownDlg : UIForm
 		else
 			tableTempBuilding = Singleton<BuildingTable>.Instance.GetBuilding( buildingType , 1 );  // 해당 건물을 짓지 않았을 경우 LvDB_1
 
-		string pathCharacterAsset = ResourcePathResolver.GetResourcePath( ResourcePathResolver.ResourceKind.Building , tableTempBuilding.SpineName );
+		string pathCharacterAsset = ResourcePathResolver.GetResourcePath( ResourcePathResolver.ResourceKind.Building , tableTempBuilding.Title );
 		// The model sits at the anchor object's world position, moved 0.001 along z.
 		Vector3 makingObjectPosition = GetObject( Object_NextMakingWindow ).position + new Vector3(0f , 0f , 0.001f);
 
@@ -190,7 +185,7 @@ public partial class TownDlg : UIForm
 		// Position, skin and the looping idle animation are applied only after creation.
 		dapuiCompanionMaking_CharacterRig.Create( pathCharacterAsset , parentPanel , parentPanel.gameObject );
 		dapuiCompanionMaking_CharacterRig.SetPosition( makingObjectPosition );
-		dapuiCompanionMaking_CharacterRig.ApplySkin( tableTempBuilding.Skin );
+		dapuiCompanionMaking_CharacterRig.ApplySkin( tableTempBuilding.Title );
 		dapuiCompanionMaking_CharacterRig.PlayAnimation( EffectNames.Idle , true );
 	}
 

@@ -41,7 +41,7 @@ public partial class TownDlg : UIForm
                     if (runeBuilding != null)
                     {
                         BuildingLevel runeTable = Singleton<BuildingTable>.Instance.GetBuildingUpgradeTable(runeBuilding.BuildingUpgradeClassData.buildingType, runeBuilding.BuildingUpgradeClassData.level);
-                        LevelEffect makingNumEffect = runeTable.EffectList.Find(x => x.effectType == BuildingStat.MakingSlotNum);
+                        LevelEffect makingNumEffect = runeTable.Tiers.Find(x => x.Kind == BuildingStat.MakingSlotNum);
 
                         CraftingSlotData slotData = null;
                         // The number of rune slots comes from the MakingSlotNum effect of the
@@ -184,7 +184,7 @@ public partial class TownDlg : UIForm
         // the next line then throws.
         BuildingLevel nextTable = Singleton<BuildingTable>.Instance.GetBuildingUpgradeTable(buildingData.BuildingUpgradeClassData.buildingType, buildingData.BuildingUpgradeClassData.level + 1);
 
-        List<ItemMatcher> ingredientList = nextTable.AcquireList.FindAll(x => x.ItemKind == RewardType.Ingredient);
+        List<ItemMatcher> ingredientList = nextTable.Rewards.FindAll(x => x.ItemKind == RewardType.Ingredient);
         if (ingredientList.Count <= nSelect)
         {
             return;
@@ -281,15 +281,15 @@ public partial class TownDlg : UIForm
         Building groupBuilding = Singleton<UserData2>.Instance.GetUserBuilding(UpgradeType);
         BuildingLevel nextTable = Singleton<BuildingTable>.Instance.GetBuildingUpgradeTable(groupBuilding.BuildingUpgradeClassData.buildingType, groupBuilding.BuildingUpgradeClassData.level + 1);
 
-        if (nextTable.openLevel > Singleton<UserData2>.Instance.userLevel)
+        if (nextTable.Weight > Singleton<UserData2>.Instance.userLevel)
         {
-            UiHelper.DisplayText(nextTable.openLevel);
+            UiHelper.DisplayText(nextTable.Weight);
             return;
         }
 
         // The Money entry is assumed to exist in the next level's acquire list. Without one,
         // ingredientInfo is null and the following call throws.
-        ItemMatcher ingredientInfo = nextTable.AcquireList.Find(x => x.ItemKind == RewardType.Money);
+        ItemMatcher ingredientInfo = nextTable.Rewards.Find(x => x.ItemKind == RewardType.Money);
 
         bool isEnoughIngredient = Singleton<UserData2>.Instance.CheckIngredient(ingredientInfo.ItemKind, ingredientInfo.Id, ingredientInfo.SecondaryId);
 
@@ -405,11 +405,11 @@ public partial class TownDlg : UIForm
     public void OnBuildingSelected(TownFacility UpgradeType)
     {
         ContentShortcut button = UiHelper.ParseEnum<ContentShortcut>(string.Format("Town_{0}", UpgradeType));
-        ModeUnlockRow buildingBanTable = Singleton<ModeUnlockTable>.Instance.GetBanTable(button);
+        ModeUnlockRow buildingBanTable = Singleton<ModeUnlockTable>.Instance.GetByItemType(button);
 
-        if (buildingBanTable.openLevel > Singleton<UserData2>.Instance.userLevel)
+        if (buildingBanTable.Level > Singleton<UserData2>.Instance.userLevel)
         {
-            UiHelper.DisplayUnlockLevelText(buildingBanTable.openLevel);
+            UiHelper.DisplayUnlockLevelText(buildingBanTable.Level);
             return;
         }
 

@@ -155,9 +155,9 @@ public partial class TownDlg : UIForm
                 // The label name follows the same pattern with a "LockLevel" suffix, and it is
                 // only looked up for locked facilities.
                 labelEnum = UiHelper.ParseEnum<TownDlg.PanelElement>($"Town_Label_{GetKindCode(type)}LockLevel");
-                buildingData = Singleton<ModeUnlockTable>.Instance.GetRow(GetTownObject(type));
+                buildingData = Singleton<ModeUnlockTable>.Instance.GetByItemType(GetTownObject(type));
                 // The text is only the number; no "LV." prefix is added here.
-                SetText((System.Enum)labelEnum, $"{buildingData.RequiredLevel}");
+                SetText((System.Enum)labelEnum, $"{buildingData.Level}");
             }
         }
     }

@@ -6,13 +6,13 @@ public partial class TownDlg : UIForm
 		/// <summary>
 		/// Tabs of the town screen; None means no tab is selected.
 		/// </summary>
-		private enum TabType
+		internal enum TabType
 		{
 			None,
 			Role,
 			Upgrade
 		}
-		private enum FoldState
+		internal enum FoldState
 		{
 			Unfold,
 			Fold

@@ -1,3 +1,5 @@
+using 医 = TownDlg.FoldState;
+using 区 = TownDlg.TabType;
   using System;
 using PELRINEX.Libs;
 using GameSparks.Core;
@@ -90,7 +92,7 @@ public partial class TownDlg : UIForm
                     var gainEffect = upgradePropery.AAAAAAAAAAAAAAAArk.Find(x => x.AAAAAAAAAAAAAAAAAAAAbzi == BuildingStat.OutputPerHour);
                     // The amount still missing before the store is full, clamped so a stored
                     // amount above the maximum counts as zero and not as a negative time.
-                    int gainValue = Math.Max(0, storageEffect.value - selectedBuilding.AAAAAAAAAAAAAcap.AAAAAAAAAAAAAcan);
+                    int gainValue = Math.Max(0, storageEffect.value - selectedBuilding.AAAAAAAAAAAAAcap.BuildingCurrentStorage);
                     // Converts the missing amount to seconds at the hourly rate. For example, 600
                     // missing at 1200 per hour gives 600 / 1200 * 3600 = 1800 s.
                     float remainTime = (float)gainValue / gainEffect.value * 3600;
@@ -123,7 +125,7 @@ public partial class TownDlg : UIForm
                     AAAAAAAAAAAAAAAAAAAAeb(PanelElement.DiamondGain_Slider_GainStorage, storagePercent);
 
                     gainEffect = upgradePropery.AAAAAAAAAAAAAAAArk.Find(x => x.AAAAAAAAAAAAAAAAAAAAbzi == BuildingStat.OutputPerHour);
-                    gainValue = Math.Max(0, storageEffect.value - selectedBuilding.AAAAAAAAAAAAAcap.AAAAAAAAAAAAAcan);
+                    gainValue = Math.Max(0, storageEffect.value - selectedBuilding.AAAAAAAAAAAAAcap.BuildingCurrentStorage);
                     remainTime = (float)gainValue / gainEffect.value * 3600;
 
                     gainStartTime = UserData2.baseDateTime.AddMilliseconds(selectedBuilding.AAAAAAAAAAAAAcap.time);

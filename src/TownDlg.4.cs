@@ -1,3 +1,4 @@
+using 区 = TownDlg.TabType;
 using System.Collections.Generic;
 
 using UnityEngine;
@@ -5,7 +6,6 @@ using UnityEngine;
 using PELRINEX;
 
 using PELRINEX.Libs;
-using PELRINEX.GUI;
 
 public partial class TownDlg : UIForm
 {

@@ -1,3 +1,4 @@
+using 区 = TownDlg.TabType;
 using UnityEngine;
 using UnityEngine.UI;
 using PELRINEX.Libs;
@@ -14,7 +15,7 @@ public partial class TownDlg : UIForm
         // Assumes ProductionId resolves to a known group entry and its recipe; a missing entry
         // would make makingData or recipe null and the property reads below would throw.
         CompanionMakingData makingData = Singleton<CompanionMakingGroupManager>.Instance.Get(ProductionId);
-        MakingRecipe recipe = Singleton<MakingRecipeManager>.Instance.Get(makingData.RecipeId);
+        MakingRecipe recipe = Singleton<MakingRecipeTable>.Instance.Get(makingData.RecipeId);
 
         // 재료 유무 검사
         var cList = recipe.Materials.FindAll(x => x.ItemKind == RewardType.Ingredient);
@@ -85,11 +86,11 @@ public partial class TownDlg : UIForm
         // 5-entry level list and level 5 means no further upgrade exists.
         if (levelCount == selectedBuilding.Data.level)
         {
-            panelMode = TownDlg.区.Role;
+            panelMode = 区.Role;
             // Both toggles are driven by panelMode so exactly one of the role and upgrade objects
             // is active after the switch.
-            OnShowActiveAlarm(TownDlg.PanelElement.RubyGain_Object_Role, panelMode == TownDlg.区.Role);
-            OnShowActiveAlarm(TownDlg.PanelElement.RubyGain_Object_Upgrade, panelMode == TownDlg.区.Upgrade);
+            OnShowActiveAlarm(TownDlg.PanelElement.RubyGain_Object_Role, panelMode == 区.Role);
+            OnShowActiveAlarm(TownDlg.PanelElement.RubyGain_Object_Upgrade, panelMode == 区.Upgrade);
 
             RefreshNextLevelInfo(selectedBuilding);
         }
@@ -130,9 +131,9 @@ public partial class TownDlg : UIForm
         // is refreshed for the next level.
         if (levelCount == selectedBuilding.Data.level)
         {
-            panelMode = TownDlg.区.Role;
-            OnShowActiveAlarm(TownDlg.PanelElement.DiamondGain_Object_Role, panelMode == TownDlg.区.Role);
-            OnShowActiveAlarm(TownDlg.PanelElement.DiamondGain_Object_Upgrade, panelMode == TownDlg.区.Upgrade);
+            panelMode = 区.Role;
+            OnShowActiveAlarm(TownDlg.PanelElement.DiamondGain_Object_Role, panelMode == 区.Role);
+            OnShowActiveAlarm(TownDlg.PanelElement.DiamondGain_Object_Upgrade, panelMode == 区.Upgrade);
 
             RefreshDiamondGainInfo(selectedBuilding);
         }
@@ -171,9 +172,9 @@ public partial class TownDlg : UIForm
         int levelCount = Singleton<BuildingTable>.Instance.GetLevelList(selectedBuilding.Data.Facility).Count;
         if (levelCount == selectedBuilding.Data.level)
         {
-            panelMode = TownDlg.区.Role;
-            OnShowActiveAlarm(TownDlg.PanelElement.RuneMaking_Object_Role, panelMode == TownDlg.区.Role);
-            OnShowActiveAlarm(TownDlg.PanelElement.RuneMaking_Object_Upgrade, panelMode == TownDlg.区.Upgrade);
+            panelMode = 区.Role;
+            OnShowActiveAlarm(TownDlg.PanelElement.RuneMaking_Object_Role, panelMode == 区.Role);
+            OnShowActiveAlarm(TownDlg.PanelElement.RuneMaking_Object_Upgrade, panelMode == 区.Upgrade);
 
             RefreshMakingSlots(selectedBuilding);
         }
@@ -212,9 +213,9 @@ public partial class TownDlg : UIForm
         int levelCount = Singleton<BuildingTable>.Instance.GetLevelList(selectedBuilding.Data.Facility).Count;
         if (levelCount == selectedBuilding.Data.level)
         {
-            panelMode = TownDlg.区.Role;
-            OnShowActiveAlarm(TownDlg.PanelElement.RuneEnchant_Object_Role, panelMode == TownDlg.区.Role);
-            OnShowActiveAlarm(TownDlg.PanelElement.RuneEnchant_Object_Upgrade, panelMode == TownDlg.区.Upgrade);
+            panelMode = 区.Role;
+            OnShowActiveAlarm(TownDlg.PanelElement.RuneEnchant_Object_Role, panelMode == 区.Role);
+            OnShowActiveAlarm(TownDlg.PanelElement.RuneEnchant_Object_Upgrade, panelMode == 区.Upgrade);
 
             // Null is passed as the second argument, so the enchant panel is refreshed with no
             // item chosen.
@@ -255,9 +256,9 @@ public partial class TownDlg : UIForm
         int levelCount = Singleton<BuildingTable>.Instance.GetLevelList(selectedBuilding.Data.Facility).Count;
         if (levelCount == selectedBuilding.Data.level)
         {
-            panelMode = TownDlg.区.Role;
-            OnShowActiveAlarm(TownDlg.PanelElement.EquipmentGain_Object_Role, panelMode == TownDlg.区.Role);
-            OnShowActiveAlarm(TownDlg.PanelElement.EquipmentGain_Object_Upgrade, panelMode == TownDlg.区.Upgrade);
+            panelMode = 区.Role;
+            OnShowActiveAlarm(TownDlg.PanelElement.EquipmentGain_Object_Role, panelMode == 区.Role);
+            OnShowActiveAlarm(TownDlg.PanelElement.EquipmentGain_Object_Upgrade, panelMode == 区.Upgrade);
 
             UpdateSlots(selectedBuilding);
         }
@@ -296,9 +297,9 @@ public partial class TownDlg : UIForm
         int levelCount = Singleton<BuildingTable>.Instance.GetLevelList(selectedBuilding.Data.Facility).Count;
         if (levelCount == selectedBuilding.Data.level)
         {
-            panelMode = TownDlg.区.Role;
-            OnShowActiveAlarm(TownDlg.PanelElement.CompanionMaking_Object_MakingGroup, panelMode == TownDlg.区.Role);            // making
-            OnShowActiveAlarm(TownDlg.PanelElement.CompanionMaking_Object_Upgrade, panelMode == TownDlg.区.Upgrade);              // upgrade
+            panelMode = 区.Role;
+            OnShowActiveAlarm(TownDlg.PanelElement.CompanionMaking_Object_MakingGroup, panelMode == 区.Role);            // making
+            OnShowActiveAlarm(TownDlg.PanelElement.CompanionMaking_Object_Upgrade, panelMode == 区.Upgrade);              // upgrade
 
             RefreshMakingPanel(selectedBuilding);
         }
@@ -439,7 +440,7 @@ public partial class TownDlg : UIForm
 
         // The slots are redrawn only when the dialog is showing the rune crafting role view; the
         // reward dialog and town alarm still update in every case.
-        if (Visible && selectedBuilding != null && selectedBuilding.Data.Facility == TownFacility.RuneMaking && panelMode == TownDlg.区.Role)
+        if (Visible && selectedBuilding != null && selectedBuilding.Data.Facility == TownFacility.RuneMaking && panelMode == 区.Role)
         {
             RefreshMakingSlots(selectedBuilding);
         }

@@ -1,3 +1,4 @@
+using PanelMode = TownDlg.TabType;
 using UnityEngine;
 using Json;
 
@@ -240,7 +241,7 @@ public partial class TownDlg : UIForm
         BuildingLevel config_Building = Singleton<BuildingTable>.Instance.GetBuilding_Conf(building.Data.buildingType, building.Data.level);
 
         // 1> name change
-        ClassRecord nameRecord = Singleton<ClassTable>.Instance.Get(config_Building.nameIdx);
+        ClassRecord nameRecord = Singleton<ClassTable>.Instance.Get(config_Building.Rank);
         SetLabelText(PanelElement.RubyGain_Label_BuildingName, nameRecord.name);
 
         // 2> role or upgrade change
@@ -268,7 +269,7 @@ public partial class TownDlg : UIForm
     private void RefreshBuildingLevelInfo(Building building)
     {
         // 1> level setting
-        int maxLevel = Singleton<BuildingTable>.Instance.GetBuildingLevel_List(building.Data.buildingType).Count;
+        int maxLevel = Singleton<BuildingTable>.Instance.GetLevels(building.Data.buildingType).Count;
         // Levels count up to the length of the level list, so a level equal to or above that count
         // is treated as max.
         bool isMaxLevel = (building.Data.level >= maxLevel);
@@ -277,7 +278,7 @@ public partial class TownDlg : UIForm
         BuildingLevel config_Building = Singleton<BuildingTable>.Instance.GetBuilding_Conf(building.Data.buildingType, building.Data.level);
 
         // 2-1> thumb
-        SetSprite(PanelElement.RubyGain_Sprite_BuildingImage, config_Building.image);
+        SetSprite(PanelElement.RubyGain_Sprite_BuildingImage, config_Building.Icon);
 
         // 2-2> level (맥스레벨이 아니면 isVisible true)
         SetActive(PanelElement.RubyGain_Object_NotMaxLevel, !isMaxLevel);
@@ -296,7 +297,7 @@ public partial class TownDlg : UIForm
         SetActive(PanelElement.RubyGain_Sprite_RI2CGaugeThumb, !isMaxLevel);
 
         // 3-1> change per role
-        for (int i = 0; i < config_Building.roleCount; i++)
+        for (int i = 0; i < config_Building.Limit; i++)
         {
             // Only output-per-hour and max-storage roles are shown; any other role type is
             // skipped. Both sliders use roleLevel over maxLevel, e.g. roleLevel 3 with 10 levels
@@ -304,12 +305,12 @@ public partial class TownDlg : UIForm
             if (config_Building.roles[i].level_ProductBM == BuildingStat.OutputPerHour)
             {
                 SetLabelText(PanelElement.RubyGain_Label_RoleInfo1ValueCurrent, string.Format("{0:n0}", config_Building.roles[i].value));
-                SetSlider(PanelElement.RubyGain_Slider_RoleInfo1Current, (float)config_Building.roleLevel / (float)maxLevel);
+                SetSlider(PanelElement.RubyGain_Slider_RoleInfo1Current, (float)config_Building.Level / (float)maxLevel);
             }
             else if (config_Building.roles[i].level_ProductBM == BuildingStat.MaxStorage)
             {
                 SetLabelText(PanelElement.RubyGain_Label_RoleInfo2ValueCurrent, string.Format("{0:n0}", config_Building.roles[i].value));
-                SetSlider(PanelElement.RubyGain_Slider_RoleInfo2Current, (float)config_Building.roleLevel / (float)maxLevel);
+                SetSlider(PanelElement.RubyGain_Slider_RoleInfo2Current, (float)config_Building.Level / (float)maxLevel);
             }
         }
     }
@@ -321,7 +322,7 @@ public partial class TownDlg : UIForm
     private void RefreshNextLevelInfo(Building building)
     {
         // 1> level setting
-        int maxLevel = Singleton<BuildingTable>.Instance.GetBuildingLevel_List(building.Data.buildingType).Count;
+        int maxLevel = Singleton<BuildingTable>.Instance.GetLevels(building.Data.buildingType).Count;
         bool isMaxLevel = (building.Data.level >= maxLevel);
 
         // 2> change per text
@@ -349,7 +350,7 @@ public partial class TownDlg : UIForm
         if (!isMaxLevel)
         {
             // Cost is checked only below max level; at max the upgrade-able mark stays hidden.
-            bool haveCost = UiHelper.HasEnoughCost(config_NextBuilding.cost);
+            bool haveCost = UiHelper.HasEnoughCost(config_NextBuilding.Rewards);
             SetActive(PanelElement.RubyGain_Object_UpgradeAble, haveCost);
         }
     }

@@ -1,11 +1,8 @@
+using PanelMode = TownDlg.TabType;
 using System.Collections.Generic;
 
 public partial class TownDlg : UIForm
 {
-    private ScrollGrid.InfinityGrid RubyGainUpgradeGrid;
-    private Building selectedBuilding = null;
-    private PanelMode panelMode = PanelMode.None;
-    private List<object> gridEntries = new List<object>();
 
     /// <summary>
     /// Fills the upgrade view for a building that has a next level; GetLevel(level + 1) is read
@@ -129,7 +126,7 @@ public partial class TownDlg : UIForm
     {
         BuildingLevel current = Singleton<BuildingTable>.Instance.GetLevel(building.info.typeId,
                                                                                    building.info.level);
-        UpgradeDescription description = Singleton<ItemDescTable>.Instance.Get(current.UpgradeDescId);
+        UpgradeDescription description = Singleton<ItemDescTable>.Instance.Get(current.Flags);
         SetLabel(PanelElement.RubyGain_Label_BUDUpgradeDesc, description.Text);
 
         // The old entries are taken out of the grid before the backing list is cleared, so the
@@ -205,7 +202,7 @@ public partial class TownDlg : UIForm
         bool isMaxLevel = building.info.level >= maxLevel;
 
         BuildingLevel current = Singleton<BuildingTable>.Instance.GetLevel(building.info.typeId, building.info.level);
-        SetSprite(PanelElement.DiamondGain_Sprite_BuildingImage, current.SpriteName);
+        SetSprite(PanelElement.DiamondGain_Sprite_BuildingImage, current.Icon);
 
         SetActive(PanelElement.DiamondGain_Object_NotMaxLevel, !isMaxLevel);
         SetActive(PanelElement.DiamondGain_Object_MaxLevel, isMaxLevel);

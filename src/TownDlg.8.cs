@@ -1,3 +1,4 @@
+using RuneMakingMode = TownDlg.TabType;
 using System.Collections.Generic;
 
 public partial class TownDlg : UIForm
@@ -23,9 +24,9 @@ public partial class TownDlg : UIForm
         // Pairs DataGroup[i] of the current row with DataGroup[i] of the next row, so both rows
         // must list their roles in the same order and the next row must have at least as many
         // entries.
-        for (int i = 0; i < l_currentBuildingLevelGroup.Count; i++)
+        for (int i = 0; i < l_currentBuildingLevelGroup.Limit; i++)
         {
-            switch (l_currentBuildingLevelGroup.DataGroup[i].Role)
+            switch (l_currentBuildingLevelGroup.DataGroup[i].Kind)
             {
                 case BuildingStat.OutputPerHour:
                     // The "+#;-#;0" format shows a sign on nonzero differences, for example 120 -
@@ -53,7 +54,7 @@ public partial class TownDlg : UIForm
         TownDlg.PanelElement l_ingredientAmountUnableScope = TownDlg.PanelElement.DiamondGain_Label_Ingredient1AmountUnable;
 
         // 타입이 재료이며, 업그레이드 하고자 하는 목표 레벨 타입만 필터링한다.
-        var l_list_ingredient = l_nextBuildingLevelGroup.Consume.FindAll(x => x.ItemKind == RewardType.Ingredient);
+        var l_list_ingredient = l_nextBuildingLevelGroup.Rewards.FindAll(x => x.ItemKind == RewardType.Ingredient);
         ItemMatcher l_item_ingredient = null;
         // Four ingredient slots exist in the panel, so any ingredient past the fourth in the
         // consume list is never shown.
@@ -107,7 +108,7 @@ public partial class TownDlg : UIForm
         }
 
         // 루비처리
-        ItemMatcher l_item_ruby = l_nextBuildingLevelGroup.Consume.Find(x => x.ItemKind == RewardType.Money);
+        ItemMatcher l_item_ruby = l_nextBuildingLevelGroup.Rewards.Find(x => x.ItemKind == RewardType.Money);
 
         // 소유량이 충분한지 체크
         bool l_able_ruby = Singleton<UserData2>.Instance.IsCountEnough(l_item_ruby.ItemKind, l_item_ruby.Id, l_item_ruby.SecondaryId);
@@ -140,7 +141,7 @@ public partial class TownDlg : UIForm
     private void ShowUpgradeList(Building p_building)
     {
         BuildingLevel l_tbl = Singleton<BuildingTable>.Instance.FindBuildingLevelRoleData(p_building.m_agingBuilding.BuildingTblCode, p_building.m_agingBuilding.level);
-        UpgradeDescription l_tbl2 = Singleton<ItemDescTable>.Instance.FindByLevelUpGroupNumber(l_tbl.LevelUpGroupNumber);
+        UpgradeDescription l_tbl2 = Singleton<ItemDescTable>.Instance.FindByLevelUpGroupNumber(l_tbl.Flags);
         SetLabelValue(TownDlg.PanelElement.DiamondGain_Label_BUDUpgradeDesc, l_tbl2.Command);
 
         // Old rows come out of the grid before pendingListFive is cleared, because the removal
@@ -200,9 +201,9 @@ public partial class TownDlg : UIForm
         SetLabelValue(TownDlg.PanelElement.RuneMaking_Label_BuildingName, l_tbl2.Title);
 
         // 건물 Role, Upgrade 표시 처리
-        panelMode = TownDlg.RuneMakingMode.Role;
-        SetActive(TownDlg.PanelElement.RuneMaking_Object_Role, panelMode == TownDlg.RuneMakingMode.Role);
-        SetActive(TownDlg.PanelElement.RuneMaking_Object_Upgrade, panelMode == TownDlg.RuneMakingMode.Upgrade);
+        panelMode = RuneMakingMode.Role;
+        SetActive(TownDlg.PanelElement.RuneMaking_Object_Role, panelMode == RuneMakingMode.Role);
+        SetActive(TownDlg.PanelElement.RuneMaking_Object_Upgrade, panelMode == RuneMakingMode.Upgrade);
         // 타입에 따른 데이터 갱신
         RefreshRoleInfo(p_building);
         RefreshMakingSlots(p_building);
@@ -215,7 +216,7 @@ public partial class TownDlg : UIForm
         // Clearing the selection and mode on close keeps a later open from picking up the previous
         // building's state.
         selectedBuilding = null;
-        panelMode = TownDlg.RuneMakingMode.None;
+        panelMode = RuneMakingMode.None;
     }
 
     // 선택하여 보여줄 수 있는 기능의 역할 및 Case를 표시한다.
@@ -229,7 +230,7 @@ public partial class TownDlg : UIForm
         BuildingLevel l_tbl = Singleton<BuildingTable>.Instance.FindBuildingLevelRoleData(p_building.m_agingBuilding.BuildingTblCode, p_building.m_agingBuilding.level);
 
         // 건물 이미지 업데이트
-        SetSprite(TownDlg.PanelElement.RuneMaking_Sprite_BuildingImage, l_tbl.BuildingSprite);
+        SetSprite(TownDlg.PanelElement.RuneMaking_Sprite_BuildingImage, l_tbl.Icon);
 
         // 최대 레벨 여부에 따른 레벨 표시
         SetActive(TownDlg.PanelElement.RuneMaking_Object_NotMaxLevel, !l_isMax);
@@ -245,9 +246,9 @@ public partial class TownDlg : UIForm
         SetActive(TownDlg.PanelElement.RuneMaking_Sprite_RI2CGaugeThumb, !l_isMax);
 
         // 역할별 레벨 달성치 업데이트
-        for (int i = 0; i < l_tbl.Count; i++)
+        for (int i = 0; i < l_tbl.Limit; i++)
         {
-            switch (l_tbl.DataGroup[i].Role)
+            switch (l_tbl.DataGroup[i].Kind)
             {
                 case BuildingStat.RoleOpenStep:
                     SetLabelValue(TownDlg.PanelElement.RuneMaking_Label_RoleInfo1ValueCurrent, string.Format("{0:n0}", l_tbl.DataGroup[i].value));

@@ -185,7 +185,7 @@ public partial class TownDlg : UIForm
         if (!isMaxLevel)
         {
             // Readiness is checked against the current level's requirements, not the next level's.
-            bool canUpgrade = UiHelper.CheckRequirements(currentLevel.Requirements);
+            bool canUpgrade = UiHelper.CheckRequirements(currentLevel.Weight);
             SetVisible(PanelElement.RuneEnchant_Object_UpgradeAble, canUpgrade);
         }
     }
@@ -205,9 +205,9 @@ public partial class TownDlg : UIForm
 
         SetVisible(PanelElement.RuneEnchant_Object_NextRoleInfo, true);
         
-        for (int i = 0; i < currentLevel.StatCount; i++)
+        for (int i = 0; i < currentLevel.Limit; i++)
         {
-            if (currentLevel.Stats[i].StatType == BuildingStat.MaxRuneEnchant)
+            if (currentLevel.Stats[i].Kind == BuildingStat.MaxRuneEnchant)
             {
                 // The "{0:+#;-#;0}" format gives a zero change its own section, which prints "0".
                 // A change of 5 prints "+5" and a change of -2 prints "-2".
@@ -285,14 +285,14 @@ public partial class TownDlg : UIForm
         SetVisible(PanelElement.RuneEnchant_Object_CCUpgrade, false);
         SetVisible(PanelElement.RuneEnchant_Object_CCUpgradeMax, false);
 
-        bool canUpgrade = UiHelper.CheckRequirements(currentLevel.Requirements);
+        bool canUpgrade = UiHelper.CheckRequirements(currentLevel.Weight);
         SetVisible(PanelElement.RuneEnchant_Object_UpgradeAble, canUpgrade);
     }
     
     private void RefreshLevelList(Building building)
     {
         BuildingLevel currentLevel = Singleton<BuildingTable>.Instance.GetLevel(building.Data.BuildingType, building.Data.level);
-        UpgradeDescription description = Singleton<ItemDescTable>.Instance.Get(currentLevel.DescId);
+        UpgradeDescription description = Singleton<ItemDescTable>.Instance.Get(currentLevel.Flags);
 
         SetText(PanelElement.RuneEnchant_Label_BUDUpgradeDesc, description.Text);
         

@@ -111,7 +111,7 @@ public partial class TownDlg : UIForm
         FindChild<UIButton>(PanelElement.RuneMaking_Button_ChangeContent).isEnabled = !isMaxLevelCC;
         if (!isMaxLevelCC)
         {
-            bool isUpdateAble = UiHelper.IsAbleUpdateBuilding(levelData.needMinTownPoint);
+            bool isUpdateAble = UiHelper.IsAbleUpdateBuilding(levelData.Weight);
             SetObjEnable(PanelElement.RuneMaking_Object_UpgradeAble, isUpdateAble);
         }
     }
@@ -133,7 +133,7 @@ public partial class TownDlg : UIForm
         SetObjEnable(PanelElement.RuneMaking_Object_NextRoleInfo, true);
         // Next-level stats are read by the same index i as the current level's. This assumes both
         // levels list their stats in the same order.
-        for (int i = 0; i < currentLevelData.dataValueCount; i++)
+        for (int i = 0; i < currentLevelData.Limit; i++)
         {
             if (currentLevelData.dataValue[i].type == BuildingStat.RoleOpenStep)
             {
@@ -163,7 +163,7 @@ public partial class TownDlg : UIForm
         PanelElement ingredientNameGridUIEnum = PanelElement.RuneMaking_Label_Ingredient1Name;
         PanelElement ingredientAmountAbleGridUIEnum = PanelElement.RuneMaking_Label_Ingredient1AmountAble;
         PanelElement ingredientAmountUnableGridUIEnum = PanelElement.RuneMaking_Label_Ingredient1AmountUnable;
-        List<ItemMatcher> dataIngredientList = nextLevelData.consumeData.FindAll(x => x.ItemKind == RewardType.Ingredient);
+        List<ItemMatcher> dataIngredientList = nextLevelData.Rewards.FindAll(x => x.ItemKind == RewardType.Ingredient);
         ItemMatcher myData = null;
         // There are at most four ingredient widgets. Any cost entries beyond the fourth are not
         // shown.
@@ -194,7 +194,7 @@ public partial class TownDlg : UIForm
         }
         // Assumes the next level's cost includes a Money entry. Without one, rubyData is null and
         // the next line throws.
-        ItemMatcher rubyData = nextLevelData.consumeData.Find(x => x.ItemKind == RewardType.Money);
+        ItemMatcher rubyData = nextLevelData.Rewards.Find(x => x.ItemKind == RewardType.Money);
         bool isRubyAble = Singleton<UserData2>.Instance.IsAbleUseRubyCount(rubyData.ItemKind, rubyData.Id, rubyData.SecondaryId);
         SetObjEnable(PanelElement.RuneMaking_Object_RubyAble, isRubyAble);
         SetObjEnable(PanelElement.RuneMaking_Object_RubyUnable, !isRubyAble);
@@ -212,7 +212,7 @@ public partial class TownDlg : UIForm
         SetObjEnable(PanelElement.RuneMaking_Object_CCUpgrade, false);
         SetObjEnable(PanelElement.RuneMaking_Object_CCUpgradeMax, false);
 
-        bool isUpdateAble = UiHelper.IsAbleUpdateBuilding(currentLevelData.needMinTownPoint);
+        bool isUpdateAble = UiHelper.IsAbleUpdateBuilding(currentLevelData.Weight);
         SetObjEnable(PanelElement.RuneMaking_Object_UpgradeAble, isUpdateAble);
     }
 
@@ -220,7 +220,7 @@ public partial class TownDlg : UIForm
     {
         BuildingLevel levelData = Singleton<BuildingTable>.Instance.GetLevel(
                 building.data.level_data_key, building.data.level);
-        UpgradeDescription typeData = Singleton<ItemDescTable>.Instance.GetData(levelData.building_type_key);
+        UpgradeDescription typeData = Singleton<ItemDescTable>.Instance.GetData(levelData.Flags);
 
         SetText(PanelElement.RuneMaking_Label_BUDUpgradeDesc, typeData.build_desc);
         // Removes the rows the grid currently holds before the backing list is cleared. The count

@@ -1,3 +1,4 @@
+using 区 = TownDlg.TabType;
 using System.Collections.Generic;
 using ScrollGrid;
 
@@ -56,7 +57,7 @@ public partial class TownDlg : UIForm
     private List<object> entries = new List<object>();
     private List<object> pendingListEight = new List<object>();
     private List<object> companionMakingUpgradeItems = new List<object>();
-    private TownDlg.区 panelMode;
+    private 区 panelMode;
     private float UpgradeEndTime;
     private float GainEndTime;
     /// <summary>

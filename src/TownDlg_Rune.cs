@@ -1,3 +1,4 @@
+using 区 = TownDlg.TabType;
 using System.Collections.Generic;
 using PELRINEX.Libs;
 
@@ -249,7 +250,7 @@ public partial class TownDlg : UIForm
 
         BuildingLevel hero = Singleton<BuildingTable>.Instance.Get(building.Data.baseId, building.Data.level);
 
-        ClassRecord text = Singleton<ClassTable>.Instance.Get(hero.name);
+        ClassRecord text = Singleton<ClassTable>.Instance.Get(hero.Rank);
         SetLabel(PanelElement.RuneEnchant_Label_BuildingName, text.text);
 
         // The panel always opens in Role mode; both mode objects are set from the same value so
@@ -281,13 +282,13 @@ public partial class TownDlg : UIForm
 
     private void RefreshBuildingInfo2(Building building)
     {
-        int maxLevel = Singleton<BuildingTable>.Instance.GMax(building.Data.baseId).Count;
+        int maxLevel = Singleton<BuildingTable>.Instance.GetLevels(building.Data.baseId).Count;
         // The level count from GMax is treated as the top level, so a building at or above it
         // shows the max-level view and no level number.
         bool locked = building.Data.level >= maxLevel;
 
         BuildingLevel hero = Singleton<BuildingTable>.Instance.Get(building.Data.baseId, building.Data.level);
-        SetSprite(PanelElement.RuneEnchant_Sprite_BuildingImage, hero.picture);
+        SetSprite(PanelElement.RuneEnchant_Sprite_BuildingImage, hero.Icon);
 
         SetActive(PanelElement.RuneEnchant_Object_NotMaxLevel, !locked);
         SetActive(PanelElement.RuneEnchant_Object_MaxLevel, locked);
@@ -299,7 +300,7 @@ public partial class TownDlg : UIForm
 
         SetActive(PanelElement.RuneEnchant_Sprite_RI1CGaugeThumb, !locked);
 
-        for (int i = 0; i < hero.conditionCount; i++)
+        for (int i = 0; i < hero.Limit; i++)
         {
             if (hero.conditions[i].condition == BuildingStat.MaxRuneEnchant)
             {

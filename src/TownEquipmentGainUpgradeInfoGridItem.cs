@@ -71,13 +71,13 @@ public class TownEquipmentGainUpgradeInfoGridItem : InfinityGridItem
 		// Only StatCount entries of Stats are read; stats other than RoleStep and
 		// EquipmentGainSlotNum are ignored, and if none matches the description labels keep their
 		// previous text.
-		for (int i = 0; i < gainGridData.data.StatCount; i++)
+		for (int i = 0; i < gainGridData.data.Limit; i++)
 		{
-			if (gainGridData.data.Stats[i].StatType == BuildingStat.RoleStep)
+			if (gainGridData.data.Stats[i].Kind == BuildingStat.RoleStep)
 			{
 				SetText(descText1, String.Format("{0}", gainGridData.data.Stats[i].value));
 			}
-			else if (gainGridData.data.Stats[i].StatType == BuildingStat.EquipmentGainSlotNum)
+			else if (gainGridData.data.Stats[i].Kind == BuildingStat.EquipmentGainSlotNum)
 			{
 				SetText(descText2, String.Format("{0}", gainGridData.data.Stats[i].value));
 			}

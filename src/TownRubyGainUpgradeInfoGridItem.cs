@@ -81,7 +81,7 @@ public class TownRubyGainUpgradeInfoGridItem : InfinityGridItem {
 
 		// Stats other than output per hour and max storage are ignored; if one is missing, its
 		// label keeps the text from the last entry this recycled row showed.
-		for( int n = 0; n < this.mUpgradeInfo.data.ElementCount; n++ ) {
+		for( int n = 0; n < this.mUpgradeInfo.data.Limit; n++ ) {
 
 			if( this.mUpgradeInfo.data.elements[n].value_type == BuildingStat.OutputPerHour ) {
 

@@ -88,7 +88,7 @@ public class TownRuneEnchantInventoryGridItem : InfinityGridItem {
 
 		//Limit
 		Building rruneBuilding = Singleton<UserData2>.Instance.GetBulidingData( TownFacility.RuneEnchant );
-		BuildingLevel rInfo = Singleton<BuildingTable>.Instance.GetRuneBuildingLevelInfo( rruneBuilding.data.id, rruneBuilding.data.level );
+		BuildingLevel rInfo = Singleton<BuildingTable>.Instance.GetLevel( rruneBuilding.data.id, rruneBuilding.data.level );
 		LevelEffect maxRuneEnchant = rInfo.elements.Find( x => x.value_type == BuildingStat.MaxRuneEnchant );
 
 		// The limit shows when the next step exceeds the current building's cap, e.g. step 3 with
@@ -99,7 +99,7 @@ public class TownRuneEnchantInventoryGridItem : InfinityGridItem {
 
 			// Finds the first level in the list whose cap allows the next step; this assumes the
 			// list is ordered by rising level. If none does, the label keeps its old text.
-			List<BuildingLevel> list = Singleton<BuildingTable>.Instance.GetRuneBuildingListByID( rruneBuilding.data.id );
+			List<BuildingLevel> list = Singleton<BuildingTable>.Instance.GetLevels( rruneBuilding.data.id );
 			for( int n = 0; n < list.Count; n++ ) {
 
 				maxRuneEnchant = list[n].elements.Find( x => x.value_type == BuildingStat.MaxRuneEnchant );

@@ -78,7 +78,7 @@ public class TownRuneEnchantUpgradeInfoGridItem : InfinityGridItem {
 
 		// Only the max rune enchant stat is shown; without it the label keeps stale text from
 		// recycling.
-		for( int n = 0; n < this.mUpgradeInfo.data.ElementCount; n++ ) {
+		for( int n = 0; n < this.mUpgradeInfo.data.Limit; n++ ) {
 
 			if( this.mUpgradeInfo.data.elements[n].value_type == BuildingStat.MaxRuneEnchant ) {
 

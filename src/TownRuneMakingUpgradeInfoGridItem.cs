@@ -74,17 +74,17 @@ public class TownRuneMakingUpgradeInfoGridItem : InfinityGridItem
         nDesc2Obj = UiHelper.ParseEnumOrDefault<RuneMakingElement>( string.Format( "RuneMaking_Label_BUS{0}2DescText", ( this._runeUpgradeInfo.IsOpen ? "Able" : "Unable" ) ) );
 
         // GroupLevel 3 shows as LV.3.
-        this.SetText( nLevelObj, string.Format( "LV.{0}", this._runeUpgradeInfo.data.GroupLevel ) );
+        this.SetText( nLevelObj, string.Format( "LV.{0}", this._runeUpgradeInfo.data.Level ) );
 
         // Only the first ItemCount entries are read. If two share an OpenType the later one wins,
         // and with no match the label is left unchanged.
-        for ( int i = 0; i < this._runeUpgradeInfo.data.ItemCount; i++ )
+        for ( int i = 0; i < this._runeUpgradeInfo.data.Limit; i++ )
         {
-            if ( this._runeUpgradeInfo.data.Items[ i ].OpenType == BuildingStat.MakingSlotNum )
+            if ( this._runeUpgradeInfo.data.Items[ i ].Kind == BuildingStat.MakingSlotNum )
             {
                 this.SetText( nDesc1Obj, string.Format( "{0}", this._runeUpgradeInfo.data.Items[ i ].value ) );
             }
-            else if( this._runeUpgradeInfo.data.Items[ i ].OpenType == BuildingStat.RoleOpenStep )
+            else if( this._runeUpgradeInfo.data.Items[ i ].Kind == BuildingStat.RoleOpenStep )
             {
                 this.SetText( nDesc2Obj, string.Format( "{0}", this._runeUpgradeInfo.data.Items[ i ].value ) );
             }

@@ -48,6 +48,9 @@ public static class TransformHelper
         }
     }
 
+    public static void SetLayerRecursively(Transform transform, int layer) { SetLayer(transform, layer); }
+    public static void SetParent(Transform transform, int layer) { SetLayer(transform, layer); }
+
     public static void SetLayer(this Transform transform, int layer)
     {
         transform.gameObject.layer = layer;

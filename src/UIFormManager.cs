@@ -177,7 +177,7 @@ public class UIFormManager : MonoBehaviour
         prefabPath.Append(PREFABS_PATH);
         prefabPath.Append(objectName);
 
-        return null;
+        return Resources.Load<GameObject>(prefabPath.ToString());
     }
 
     /// <summary>
@@ -660,6 +660,11 @@ public class UIFormManager : MonoBehaviour
         return true;
     }
 
+	public void Reset()
+	{
+		ClearAllOpenForms();
+	}
+
 	public void ClearAllOpenForms()
 	{
 		if (m_forms_Open.Count == 0) return;
@@ -830,10 +835,10 @@ public class UIFormManager : MonoBehaviour
         // World-placed forms are moved to the Default layer.
         if (transform.gameObject.layer != LayerMask.NameToLayer("Default"))
         {
-            TransformHelper.SetLayer(transform, "Default");
+            TransformHelper.SetLayerByName(transform, "Default");
         }
 
-        Transform headUp = TransformHelper.FindChild(parent, "DM_Headup");
+        Transform headUp = TransformHelper.FindChildByName(parent, "DM_Headup");
 
         // Faces the same way as the main camera, so the form stays flat to the view.
         transform.forward = Camera.main.transform.forward;

@@ -134,7 +134,7 @@ public class UiHelper
                 return aIngredientData != null ? aIngredientData.Description : string.Empty;
             case RewardType.SpeedUp:
                 SpeedUpEntry aSpeedUpData = Singleton<ItemTable>.Instance.Get(aItemID);
-                return aSpeedUpData != null ? aSpeedUpData.image_path : string.Empty;
+                return aSpeedUpData != null ? aSpeedUpData.Description : string.Empty;
             case RewardType.RandomChest:
                 ItemRecord aRandomChestData = Singleton<ItemTable6>.Instance.FindByItem(aType, 0);
                 return aRandomChestData != null ? aRandomChestData.Label : string.Empty;
@@ -185,7 +185,7 @@ public class UiHelper
                 return aIngredientInfoData != null ? aIngredientInfoData.description : string.Empty;
             case RewardType.SpeedUp:
                 SpeedUpEntry aSpeedUpData = Singleton<ItemTable>.Instance.Get(aItemID);
-                ClassRecord aSpeedUpInfoData = Singleton<ClassTable>.Instance.Get(aSpeedUpData.item_info_id);
+                ClassRecord aSpeedUpInfoData = Singleton<ClassTable>.Instance.Get(aSpeedUpData.Grade);
                 return aSpeedUpInfoData != null ? aSpeedUpInfoData.description : string.Empty;
             case RewardType.RandomChest:
                 ItemRecord aRandomChestData = Singleton<ItemTable6>.Instance.FindByItem(aType, 0);
@@ -223,7 +223,7 @@ public class UiHelper
                 ConversionKind aConvertCardType = (ConversionKind)aType.Data.battleTypeId;
                 switch (aConvertCardType)
                 {
-                    case ConversionKind.Gain:
+                    case ConversionKind.ConversionCard:
                         aTreeData = Singleton<ItemTable4>.Instance.FindRowByType(UnlockContent2.ConversionCardGainCoolTime);
                         break;
                     default:
@@ -515,4 +515,59 @@ public class UiHelper
     {
         PELRINEXMonoSingleton<SoundManager>.Instance.PlaySoundEffectById(aSfxSoundId);
     }
+
+    #region 호출 이름
+    public static T ParseEnum<T>(string dataName) { return ParseEnumOrDefault<T>(dataName); }
+    public static T StringToEnum<T>(string dataName) { return ParseEnumOrDefault<T>(dataName); }
+    public static T GetEnum<T>(string dataName) { return ParseEnumOrDefault<T>(dataName); }
+    public static T AAAAAAAAAAAAAAbgw<T>(string dataName) { return ParseEnumOrDefault<T>(dataName); }
+    public static T String_TO_Enum<T>(string dataName) { return ParseEnumOrDefault<T>(dataName); }
+    public static T EnumParse<T>(string dataName) { return ParseEnumOrDefault<T>(dataName); }
+    public static T GetDlgWidgetEnum<T>(string dataName) { return ParseEnumOrDefault<T>(dataName); }
+    public static T GetSafeEnum<T>(string dataName) { return ParseEnumOrDefault<T>(dataName); }
+    public static float FrameToSeconds(int aFrameCount) { return FramesToSeconds(aFrameCount); }
+    public static float Frm2Sec(int aFrameCount) { return FramesToSeconds(aFrameCount); }
+    public static float AAAAAAAAAAAAAbgj(int aFrameCount) { return FramesToSeconds(aFrameCount); }
+    public static float WaitFrames(int aFrameCount) { return FramesToSeconds(aFrameCount); }
+    public static T GetDialog<T>() where T : UIForm, new() { return ShowUIForm<T>(); }
+    public static T FindDialog<T>() where T : UIForm, new() { return ShowUIForm<T>(); }
+    public static T GetForm<T>() where T : UIForm, new() { return ShowUIForm<T>(); }
+    public static T GetDlg<T>() where T : UIForm, new() { return ShowUIForm<T>(); }
+    public static T FindDlg<T>() where T : UIForm, new() { return ShowUIForm<T>(); }
+    public static T FindForm<T>() where T : UIForm, new() { return ShowUIForm<T>(); }
+    public static T Get<T>() where T : UIForm, new() { return ShowUIForm<T>(); }
+    public static T Show<T>() where T : UIForm, new() { return ShowUIForm<T>(); }
+    public static T GetDlgInstance<T>() where T : UIForm, new() { return ShowUIForm<T>(); }
+    public static T GetLowerDlg<T>() where T : UIForm, new() { return ShowUIForm<T>(); }
+    public static T OpenDlg<T>() where T : UIForm, new() { return OpenUIForm<T>(); }
+    public static T OpenDialog<T>() where T : UIForm, new() { return OpenUIForm<T>(); }
+    public static T Open<T>() where T : UIForm, new() { return OpenUIForm<T>(); }
+    public static T OpenForm<T>() where T : UIForm, new() { return OpenUIForm<T>(); }
+    public static AnimationLibrary.Animation FindAnimation(Spine.Unity.SkeletonAnimation spineObject, string animationName) { return FindSpineAnimation(spineObject, animationName); }
+    public static SkeletonContext FindSkin(Spine.Unity.SkeletonAnimation spineObject, string skinName) { return FindSpineSkin(spineObject, skinName); }
+    public static T LoadAsset<T>(string path) where T : UnityEngine.Object { return LoadResource<T>(path); }
+    public static T Load<T>(string path) where T : UnityEngine.Object { return LoadResource<T>(path); }
+    public static T LoadResourcesPrefab<T>(string path) where T : UnityEngine.Object { return LoadResource<T>(path); }
+    public static T AAAAAAAAAAAAAAbhb<T>(string path) where T : UnityEngine.Object { return LoadResource<T>(path); }
+    public static void PlaySe(int aSfxSoundId) { PlaySound(aSfxSoundId); }
+    public static void AAAAAAAAAAAAAAAAAAbgo(int aSfxSoundId) { PlaySound(aSfxSoundId); }
+    public static string GetItemIconName(RewardType aType, int aItemID) { return GetRewardValue(aType, aItemID); }
+    public static string GetItemIcon(RewardType aType, int aItemID) { return GetRewardValue(aType, aItemID); }
+    public static string GetSpriteName(RewardType aType, int aItemID) { return GetRewardValue(aType, aItemID); }
+    public static string GetItemName(RewardType aType, int aItemID) { return GetRewardDetail(aType, aItemID); }
+    public static string FormatTime(int seconds) { return FormatMinutesAsTime(seconds); }
+    public static string FormatTime(TimeSpan timeSpan) { return FormatTimeSpan(timeSpan); }
+    public static string FormatRemainTime(TimeSpan timeSpan) { return FormatTimeSpan(timeSpan); }
+    public static string AAAAAAAAAAAAAAAAAAbgm(TimeSpan timeSpan) { return FormatTimeSpan(timeSpan); }
+    public static void InitActorData(ref ActorData actorData, int actorTableID, int level, int[] aRuneIDs, BattleAIManager.CasterGroup group) { InitializeActor(ref actorData, actorTableID, level, aRuneIDs, group); }
+    public static bool CanAfford(List<ItemMatcher> pGameItemDataList) { return HasRequiredIngredients(pGameItemDataList); }
+    public static bool CheckShowRedDot(TownFacility aBuildingType) { return CanUpgradeBuilding(aBuildingType); }
+    public static string FormatPrice(int aPrice) { return GetMarketPriceLabel(aPrice.ToString()); }
+    public static void ShowToast(string aMessage, PopupDlg.PopupCallback doExitCallback = null) { ShowPopup(aMessage, doExitCallback); }
+    public static void ShowComingSoon() { ShowDevelopingPopup(); }
+    public static void Refresh() { ShowDevelopingPopup(); }
+    public static void ShowNotAvailable() { ShowDevelopingPopup(); }
+    public static void OpenNetworkErrorModal() { ShowDevelopingPopup(); }
+    public static void ClosePopup() { ShowDevelopingPopup(); }
+    #endregion
 }

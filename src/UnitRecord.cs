@@ -1,4 +1,3 @@
-using OPS.AntiCheat.Field;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
 using UnityEngine;

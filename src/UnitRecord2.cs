@@ -67,7 +67,7 @@ public class UnitRecord2 : IBattleEventListener
 		reader.Read(num++, out text);
 		RewardSlot.Reward = UiHelper.ParseEnumOrDefault<QuestEventType>(text);
 		reader.Read(num++, out text);
-		RewardSlot.CheckType = UiHelper.ParseEnumOrDefault<SystemCheck>(text);
+		RewardSlot.Config = UiHelper.ParseEnumOrDefault<SystemCheck>(text);
 		reader.Read(num++, out RewardSlot.Count);
 		reader.Read(num++, out RewardSlot.Limit);
 		reader.Read(num++, out RewardSlot.Level);

@@ -7,6 +7,7 @@ public class UpgradeListItem : ItemBase
 {
 	public BuildingLevel	data;
 	public bool					upgradeOpen;
+	public bool IsOpen => upgradeOpen;
 
 	public UpgradeListItem(BuildingLevel pPELRINEXBuildingData, bool pUpgradeOpen)
 	{

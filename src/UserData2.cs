@@ -281,6 +281,7 @@ public class UserData2 : Singleton<UserData2>
 		masterIconSlots.Clear();
 		accessReward = null;
 		reservations.Clear();
+		chestSlots.Clear();
 		storyStates.Clear();
 		elementStates.Clear();
 		subStoryStates.Clear();
@@ -534,7 +535,7 @@ public class UserData2 : Singleton<UserData2>
 		bool isRotationOpen = false;
 		if (currentRotationSet.Data.index != 0)
 		{
-			RotationSchedule schedule = Singleton<RotationScheduleTable>.Instance.GetData(currentRotationSet.Data.index);
+			RotationPlanData schedule = Singleton<RotationPlanTable>.Instance.GetData(currentRotationSet.Data.index);
 			// The schedule is open from StartDate inclusive to EndDate exclusive, compared in
 			// server time.
 			isRotationOpen = (DateTime.Parse(schedule.StartDate).Ticks <= now.Ticks && now.Ticks < DateTime.Parse(schedule.EndDate).Ticks);
@@ -584,7 +585,7 @@ public class UserData2 : Singleton<UserData2>
 				{
 					continue;
 				}
-				RotationSlot rotationSlot = currentRotationSet.Slots.Find((RotationSlot x) => x.index == tableIndex);
+				IndexTime rotationSlot = currentRotationSet.Slots.Find((IndexTime x) => x.index == tableIndex);
 				// The slot is skipped while its end time is still in the future. Only slots whose
 				// end time has passed are loaded.
 				if (rotationSlot == null || GetRemainTime(rotationSlot.endTime).TotalMilliseconds > 0.0)
@@ -2671,7 +2672,7 @@ public class UserData2 : Singleton<UserData2>
 	public void SetTutorial(Tutorial newTutorial)
 	{
 		tutorial = newTutorial;
-		PELRINEX.Libs.PELRINEXMonoSingleton<TutorialManager>.Instance.SetStep(newTutorial.Data.step + 1);
+		PELRINEX.Libs.PELRINEXMonoSingleton<TutorialManager>.Instance.SetStep(newTutorial.Data.Amount + 1);
 	}
 
 	public void SetRotationSetFromJson(Json.JSONNode rotationData)
@@ -2704,4 +2705,278 @@ public class UserData2 : Singleton<UserData2>
 	{
 		return UserData.GetServerTime();
 	}
+
+	public string accountId;
+
+	public string accountPassword;
+
+	public bool isLastBattleRequested;
+
+	public bool isDeckEdit;
+
+	public bool isDeckChange;
+
+	public bool battleDlgDisplay;
+
+	public bool isRetryBattle;
+
+	public bool isNextBattleGateSet;
+
+	public bool isNoneClearBattleGateCoroutine;
+
+	public bool keepLastPlayMode;
+
+	public bool deckSpeedEnabled;
+
+	private Dictionary<int, int> chestSlots = new Dictionary<int, int>();
+
+	public bool isPlayModeChanged { get => isModeChanged; set => isModeChanged = value; }
+
+	public bool IsAutoBattle => userBattleAutoActive;
+
+	public void InitializeTables()
+	{
+		LoadShopCompanions();
+	}
+
+	public void RefreshTableData()
+	{
+		LoadRunes();
+	}
+
+	public void SetBaseInfo(Json.JSONNode baseData)
+	{
+		SetUserLevel(baseData);
+	}
+
+	/// <summary>
+	/// Owned things go back to the table state (every companion disabled, every rune at 0) before
+	/// the inventory is applied.
+	/// </summary>
+	public void ClearInventory()
+	{
+		moneys.Clear();
+		enabledCompanions.Clear();
+		attractionTools.Clear();
+		runeGroups.Clear();
+		ingredients.Clear();
+		speedUps.Clear();
+		staminaCount = 0;
+		staminaLastFillTime = 0L;
+		InitializeTables();
+		RefreshTableData();
+	}
+
+	public void SetInventory(JsonArray inventory)
+	{
+		AddRewards(inventory);
+	}
+
+	public void RefreshInventory()
+	{
+		UpdateStaminaRecovery();
+	}
+
+	public void RefreshUserData()
+	{
+		LoadLastPlayMode();
+		LoadAllModeDecks();
+		LoadTypicalCompanion();
+	}
+
+	public bool CanPlayLastMode(ContentCategory modeType, int tableIndex)
+	{
+		return IsModeOpened(modeType, tableIndex);
+	}
+
+	/// <summary>
+	/// Each entry of the array holds a chest slot and the chest index in it; the slots not sent
+	/// are emptied.
+	/// </summary>
+	public void SetChest(Json.JSONNode chestData)
+	{
+		chestSlots.Clear();
+		JsonArray chestArray = chestData.AsArray;
+		for (int i = 0; i < chestArray.Count; i++)
+		{
+			SetChest(chestArray[i]["slot"].AsInt, chestArray[i]["idx"].AsInt);
+		}
+	}
+
+	public void SetChest(int slot, int chestIndex)
+	{
+		chestSlots[slot] = chestIndex;
+	}
+
+	public bool isUserChestSlot(int slot)
+	{
+		return chestSlots.ContainsKey(slot);
+	}
+
+	public int getSlotChestIndex(int slot)
+	{
+		chestSlots.TryGetValue(slot, out var value);
+		return value;
+	}
+
+	public void removeUserChestSlot(int slot)
+	{
+		chestSlots.Remove(slot);
+	}
+
+	public void AddChest(int slot, int chestIndex) => SetChest(slot, chestIndex);
+	public void SetChestSlot(int slot, int chestIndex) => SetChest(slot, chestIndex);
+	public void SetChestStatus(int slot, int chestIndex) => SetChest(slot, chestIndex);
+	public bool HasChestInSlot(int slot) => isUserChestSlot(slot);
+	public int GetChestIdInSlot(int slot) => getSlotChestIndex(slot);
+
+	public void SetMasterBase(Json.JSONNode levelData) => SetUserLevel(levelData);
+	public void ApplyPlayerExp(Json.JSONNode levelData) => SetUserLevel(levelData);
+	public void SetMasterIcon(Json.JSONNode iconData) => SetMasterIcons(iconData);
+	public void SetNickName(string displayName) => SetUserDisplayName(displayName);
+	public void SetAccessReward(Json.JSONNode rewardData) => SetAccessRewardFromJson(rewardData);
+	public void SetReservation(Json.JSONNode reservationData) => SetReservations(reservationData);
+	public void SetReservation(CraftingSlotData reservation) => AddReservation(reservation);
+	public void UpdateReservation(CraftingSlotData reservation) => AddReservation(reservation);
+	public void setChestSlotReservation(CraftingSlotData reservation) => AddReservation(reservation);
+	public void updateChestSlotReservation(CraftingSlotData reservation) => AddReservation(reservation);
+	public CraftingSlotData getUserChestSlot(CooldownSource type, int subTypeIndex, int slot) => GetReservation(type, subTypeIndex, slot);
+	public CraftingSlotData GetCraftingSlot(CooldownSource type, int subTypeIndex, int slot) => GetReservation(type, subTypeIndex, slot);
+	public CraftingSlotData GetMakingBuilding(CooldownSource type, int subTypeIndex, int slot) => GetReservation(type, subTypeIndex, slot);
+	public CraftingSlotData GetImmediateCompleteData(CooldownSource type, int subTypeIndex, int slot) => GetReservation(type, subTypeIndex, slot);
+	public void GetReservation(CraftingSlotData reservation) => RemoveReservation(reservation);
+	public CraftingSlotData GetOneMakingData(CooldownSource type, int subTypeIndex, int slot) => GetReservation(type, subTypeIndex, slot);
+	public bool hasChestSlotReservation(CooldownSource type, int subTypeIndex, int slot) => HasReservation(type, subTypeIndex, slot);
+	public bool IsTimerRunning(CooldownSource type, int subTypeIndex, int slot) => HasReservation(type, subTypeIndex, slot);
+	public bool IsCoolingDown(CooldownSource type, int subTypeIndex, int slot) => HasReservation(type, subTypeIndex, slot);
+	public List<CraftingSlotData> getUserChestSlots(CooldownSource type) => GetReservations(type);
+	public List<CraftingSlotData> GetCooldownSlots(CooldownSource type) => GetReservations(type);
+	public List<CraftingSlotData> AAAAAAAAAAAAAAAAAcdo(CooldownSource type) => GetReservations(type);
+	public int GetTimerCount() => GetReservationCount();
+	public void SetAdventure(Json.JSONNode progressData) => SetModeProgress(progressData);
+	public void ApplyAdventure(Json.JSONNode progressData) => SetModeProgress(progressData);
+	public void SetBuilding(Json.JSONNode buildingData) => SetBuildings(buildingData);
+	public void UpdateBuildings(Json.JSONNode buildingData) => UpdateBuilding(buildingData);
+	public void ApplyBuilding(Json.JSONNode buildingData) => UpdateBuilding(buildingData);
+	public Building GetUserBuilding(TownFacility facilityType) => GetBuilding(facilityType);
+	public Building FindBuilding(TownFacility facilityType) => GetBuilding(facilityType);
+	public Building GetBulidingData(TownFacility facilityType) => GetBuilding(facilityType);
+	public Building AAAAAAAAAAAAAAAAAAAsf(TownFacility facilityType) => GetBuilding(facilityType);
+	public void SetAttraction(Json.JSONNode attractionData) => SetAttractions(attractionData);
+	public void ApplyAttraction(Json.JSONNode attractionData) => SetAttractions(attractionData);
+	public void UpdateAttraction(Json.JSONNode attractionData) => SetAttractions(attractionData);
+	public void attractionEvent(Json.JSONNode attractionData) => SetAttractions(attractionData);
+	public void SetAttractionStatus(Json.JSONNode attractionData) => SetAttractions(attractionData);
+	public Attraction GetAttraction(int companionGroupIndex) => FindAttraction(companionGroupIndex);
+	public void SetAttractionRequest(Json.JSONNode requestData) => SetAttractionRequests(requestData);
+	public void SetAttractionCompanionGroup(Json.JSONNode requestData) => SetAttractionRequests(requestData);
+	public void SetReportAttractionStatus(Json.JSONNode requestData) => SetAttractionRequests(requestData);
+	public void SetShop(Json.JSONNode shopData) => SetShops(shopData);
+	public void ApplyShop(Json.JSONNode shopData) => SetShops(shopData);
+	public void UpdateShopData(ShopData shop) => UpdateShop(shop);
+	public List<ShopData> GetShopGroups(StageKind shopType, int groupIndex) => GetShopGroup(shopType, groupIndex);
+	public void SetOpenContents(Json.JSONNode contentData) => SetOpenedContents(contentData);
+	public void ApplyOpenContents(Json.JSONNode contentData) => SetOpenedContents(contentData);
+	public bool IsContentOpen(ContentShortcut contentType) => IsContentOpened(contentType);
+	public void SetTutorial(Json.JSONNode tutorialData) => SetTutorialFromJson(tutorialData);
+	public void SetRotation(Json.JSONNode rotationData) => SetRotationSetFromJson(rotationData);
+	public void SetRotationPlan(Json.JSONNode rotationData) => SetRotationSetFromJson(rotationData);
+	public void ApplyRotation(Json.JSONNode rotationData) => SetRotationSetFromJson(rotationData);
+	public DeckRotationSet GetRotationPlan() => GetCurrentEvent();
+	public DeckRotationSet GetCurrentRotationSet() => GetCurrentEvent();
+	public void SetEquipmentGain(Json.JSONNode dailyQuestData) => SetDailyQuests(dailyQuestData);
+	public List<DailyQuest> GetEnterableBanTypeList() => GetDailyQuests();
+	public bool CheckBanMaking() => IsDailyQuestResetTime();
+	public bool AAAAAAAAAAAAAAcdh() => IsDailyQuestResetTime();
+	public void SetQuest(Json.JSONNode questData) => SetQuests(questData);
+	public void SetCompanionQuest(Json.JSONNode questData) => SetQuests(questData);
+	public void SetQuestStatus(Json.JSONNode questData) => SetQuests(questData);
+	public void SetNavigationQuest(Json.JSONNode navigationQuestData) => SetNavigationQuests(navigationQuestData);
+	public void SetCompanionNavigationQuest(Json.JSONNode navigationQuestData) => SetNavigationQuests(navigationQuestData);
+	public NavigationQuest GetNavigationQuest(int navigationQuestIndex) => FindNavigationQuest(navigationQuestIndex);
+	public int GetCurrentQuestGroup() => GetNavigationQuestGroupIndex();
+	public int GetCurrentChapter() => GetNavigationQuestGroupIndex();
+	public int GetNavigationQuestStep() => GetNavigationQuestGroupIndex();
+	public void SetEvent(Json.JSONNode eventData) => SetGameEvents(eventData);
+	public void SetRuneShop(Json.JSONNode runeShopData) => SetRuneShops(runeShopData);
+	public void ApplyChange(Json.JSONNode rewardData) => UpdateRewards(rewardData);
+	public void ApplyChanges(Json.JSONNode rewardData) => UpdateRewards(rewardData);
+	public void ApplyChangeContent(Json.JSONNode rewardData) => UpdateRewards(rewardData);
+	public void ChangeUserData(Json.JSONNode rewardData) => UpdateRewards(rewardData);
+	public void ApplyStatusSlotInfo(Json.JSONNode rewardData) => UpdateRewards(rewardData);
+	public bool HasEnough(RewardType rewardType, int index, int count) => HasEnoughReward(rewardType, index, count);
+	public bool CheckCondition(RewardType rewardType, int index, int count) => HasEnoughReward(rewardType, index, count);
+	public bool CheckIsEnoughMoney(RewardType rewardType, int index, int count) => HasEnoughReward(rewardType, index, count);
+	public bool PossibleConsume(RewardType rewardType, int index, int count) => HasEnoughReward(rewardType, index, count);
+	public bool IsPriceSufficient(RewardType rewardType, int index, int count) => HasEnoughReward(rewardType, index, count);
+	public bool IsPossibleRequestTranceeData(RewardType rewardType, int index, int count) => HasEnoughReward(rewardType, index, count);
+	public bool IsMoneyAble(RewardType rewardType, int index, int count) => HasEnoughReward(rewardType, index, count);
+	public bool IsCountEnough(RewardType rewardType, int index, int count) => HasEnoughReward(rewardType, index, count);
+	public bool IsCanUsingGameItem(RewardType rewardType, int index, int count) => HasEnoughReward(rewardType, index, count);
+	public bool IsAbleUseRubyCount(RewardType rewardType, int index, int count) => HasEnoughReward(rewardType, index, count);
+	public bool HasEnoughItem(RewardType rewardType, int index, int count) => HasEnoughReward(rewardType, index, count);
+	public bool CheckItemSufficient(RewardType rewardType, int index, int count) => HasEnoughReward(rewardType, index, count);
+	public bool CheckIngredient(RewardType rewardType, int index, int count) => HasEnoughReward(rewardType, index, count);
+	public bool AAAAAAAAAAAAAAAAAAcae(RewardType rewardType, int index, int count) => HasEnoughReward(rewardType, index, count);
+	public int GetItemCount(RewardType rewardType, int index) => GetRewardCount(rewardType, index);
+	public int GetItemCount(int speedUpIndex) => GetSpeedUpCount(speedUpIndex);
+	public int GetOwnedCount(RewardType rewardType, int index) => GetRewardCount(rewardType, index);
+	public int GetOwned(RewardType rewardType, int index) => GetRewardCount(rewardType, index);
+	public int ItemCount(RewardType rewardType, int index) => GetRewardCount(rewardType, index);
+	public int GetPersonalInvenCount(RewardType rewardType, int index) => GetRewardCount(rewardType, index);
+	public int GetMyOwnItemCount(RewardType rewardType, int index) => GetRewardCount(rewardType, index);
+	public int GetItemViewValue(RewardType rewardType, int index) => GetRewardCount(rewardType, index);
+	public int GetCount(RewardType rewardType, int index) => GetRewardCount(rewardType, index);
+	public int GetCurrency(CurrencyKind currencyKind) => GetMoney(currencyKind);
+	public Companion GetCompanion(ToggleState toggleState, int companionIndex) => FindCompanion(toggleState, companionIndex);
+	public Companion GetCompanion(int companionIndex) => FindCompanion(companionIndex);
+	public Companion GetOwned(int companionIndex) => FindCompanion(ToggleState.Enable, companionIndex);
+	public List<Companion> GetCompanionList(ToggleState toggleState) => GetCompanions(toggleState);
+	public List<Companion> GetCurrentUserCompanions(ToggleState toggleState) => GetCompanions(toggleState);
+	public List<Companion> GetAllCompanion(ToggleState toggleState) => GetCompanions(toggleState);
+	public bool HasCompanion(int companionIndex) => IsCompanionEnabled(companionIndex);
+	public bool IsCardDataStorageInYn(int companionIndex) => IsCompanionEnabled(companionIndex);
+	public void SetRepresentCompanion(int companionIndex) => SetTypicalCompanion(companionIndex);
+	public List<Rune> AAAAAAAAAAAAAAAAAAvp(int runeGroup) => GetRuneGroup(runeGroup);
+	public DataList GetDeck(ContentCategory modeType) => GetModeDeck(modeType);
+	public DataList GetModeData(ContentCategory modeType) => GetModeDeck(modeType);
+	public DataList GetTeamData(ContentCategory modeType) => GetModeDeck(modeType);
+	public DataList GetDeckList(ContentCategory modeType) => GetModeDeck(modeType);
+	public int GetDeckCount(ContentCategory modeType) => GetDeckSlotCount(modeType);
+	public void SaveDeck(ContentCategory modeType, List<ItemData> deckItems) => SaveModeDeck(modeType, deckItems);
+	public void LoadDeck(ContentCategory modeType) => LoadModeDeck(modeType);
+	public bool IsStageOpened(ContentCategory modeType, int tableIndex) => IsModeOpened(modeType, tableIndex);
+	public bool IsStageReachable(ContentCategory modeType, int tableIndex) => IsModeOpened(modeType, tableIndex);
+	public bool IsCanOpenBattleGate(ContentCategory modeType, int tableIndex) => IsModeOpened(modeType, tableIndex);
+	public bool isOpen(ContentCategory modeType, int tableIndex) => IsModeOpened(modeType, tableIndex);
+	public bool IsStageCleared(ContentCategory modeType, int tableIndex) => IsModeCleared(modeType, tableIndex);
+	public void UnlockContent(ContentCategory modeType, int tableIndex) => SetModeOpened(modeType, tableIndex);
+	public void SetBattleGateInfoStage(ContentCategory modeType, int tableIndex) => SetSelectMode(modeType, tableIndex);
+	public void SetCurrentMode(ContentCategory modeType, int tableIndex) => SetSelectMode(modeType, tableIndex);
+	public void SetPlayMode(ContentCategory modeType, int tableIndex) => SetSelectMode(modeType, tableIndex);
+	public void SetLastStage(ContentCategory modeType, int tableIndex) => SetLastPlayMode(modeType, tableIndex);
+	public bool IsStorySeen(GameMode gameMode, int index) => HasStoryDisplayIndex(gameMode, index);
+	public bool HasStory(GameMode gameMode, int index) => HasStoryDisplayIndex(gameMode, index);
+	public void MarkStorySeen(GameMode gameMode, int index) => AddStoryDisplayIndex(gameMode, index);
+	public LocaleCode GetLocale() => GetUserLanguage();
+	public LocaleCode GetLanguage() => GetUserLanguage();
+	public void RefreshLocale() => LoadUserLanguage();
+	public void LoadLocale() => LoadUserLanguage();
+	public string GetLanguageText() => GetUserLanguageName();
+	public string GetSkinName() => GetUserLanguageName();
+	public void SetBattlePlaySpeedType(Multiplier playSpeed) => SetBattlePlaySpeed(playSpeed);
+	public void UpdateStamina() => UpdateStaminaRecovery();
+	public void CalculateStamina() => UpdateStaminaRecovery();
+	public void LoadData() => Reset();
+	public void Load() => Reset();
+	public void Init() => Reset();
+	public static DateTime GetNowDateTime() => GetServerTime();
+	public static DateTime AAAAAAAAAAAAAAAAAAAceh() => GetServerTime();
+	public static TimeSpan GetRemainingTime(long targetTime) => GetRemainTime(targetTime);
+	public static TimeSpan GetDestEndTime(long targetTime) => GetRemainTime(targetTime);
+	public static TimeSpan GetRemainTimeSpan(long targetTime) => GetRemainTime(targetTime);
+	public static TimeSpan GetStaminaUpdateTime(long targetTime) => GetRemainTime(targetTime);
+	public static TimeSpan GetMakingLeftTime(long targetTime) => GetRemainTime(targetTime);
+	public static TimeSpan GetMakingTime(long targetTime) => GetRemainTime(targetTime);
+	public static TimeSpan AAAAAAAAAAAAAAcdn(long targetTime) => GetRemainTime(targetTime);
 }

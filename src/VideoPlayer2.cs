@@ -74,6 +74,22 @@ public class VideoPlayer2
 		videoPlayer.isLooping = loop;
 	}
 
+	public void Stop()
+	{
+		if( videoPlayer != null )
+		{
+			videoPlayer.Stop();
+		}
+	}
+
+	public void SetLooping(bool loop)
+	{
+		if( videoPlayer != null )
+		{
+			videoPlayer.isLooping = loop;
+		}
+	}
+
 	public float GetLength()
 	{
 		if( videoPlayer == null )

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using PELRINEX.Libs;
-using I2.Loc;
 using UnityEngine;
 
 public class EffectData2 : IBattleEventListener
@@ -95,6 +94,8 @@ public class SkillTable2 : Singleton<SkillTable2>, IClearable
     /// <summary>
     /// A missing index is reported and null is returned.
     /// </summary>
+    public EffectData2 GetData(Int32 _index) => Get(_index);
+    public EffectData2 AAAAAAAAAAAAAAAAAAAAAhe(Int32 _index) => Get(_index);
     public EffectData2 Get(Int32 _index)
     {
         try

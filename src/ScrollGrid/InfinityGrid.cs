@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 using UnityEngine;
+using GridLayoutOptions = AAAAAAAAAAAAAAAAdn;
 
 
 namespace ScrollGrid
@@ -26,6 +27,8 @@ namespace ScrollGrid
         public GridLayoutOptions.SerializeInfo LayoutSettings;
 
         public DataSource _DataStorage;
+
+        public DataSource DataSource { get { return _DataStorage; } set { _DataStorage = value; } }
 
         public GridItemController ItemController;
 
@@ -133,7 +136,7 @@ namespace ScrollGrid
             ItemController = new GridItemController(this);
             _PanelEventor = new GridTouchHandler(this.gameObject);
             _CreateItem = new GridDataController(this);
-            ScrollBinder = GridScrollFactory.Create(this);
+            ScrollBinder = GridScrollFactory.Create2(this);
             // Caps how many rows or columns are relocated per Update, so a fast scroll spreads the
             // work over frames.
             _MaxCreatePerFrame = 10;
@@ -235,17 +238,17 @@ namespace ScrollGrid
             {
                 // With a center helper enabled, the view recenters once the spring stops so the
                 // target item ends up centered.
-                GridNavigator.MoveTo(this, iDataIndex, true, true, new SpringPanel.OnFinished(_CenterOnSpringFinish));
+                GridNavigator.JumpToIndex(this, iDataIndex, true, true, new SpringPanel.OnFinished(_CenterOnSpringFinish));
             }
             else
             {
-                GridNavigator.MoveTo(this, iDataIndex, true, false, null);
+                GridNavigator.JumpToIndex(this, iDataIndex, true, false, null);
             }
         }
 
         public void JumpToIndex(int iDataIndex)
         {
-            GridNavigator.MoveTo(this, iDataIndex, true, false, null);
+            GridNavigator.JumpToIndex(this, iDataIndex, true, false, null);
         }
 
         /// <summary>
@@ -256,7 +259,7 @@ namespace ScrollGrid
         /// <param name="timing">true=True는 Spring기능 사용 , false는 안 쓴다</param>
         public void SpringToIndex(int iDataIndex, bool timing = true)
         {
-            GridNavigator.SpringTo(this, iDataIndex, timing, true, new SpringPanel.OnFinished(_CenterOnSpringFinish));
+            GridNavigator.SpringScrollTo(this, iDataIndex, timing, true, new SpringPanel.OnFinished(_CenterOnSpringFinish));
         }
 
         /// <param name="start"> 이 위치에 데이터를 넣는다. </param>
@@ -273,7 +276,7 @@ namespace ScrollGrid
                 return;
             }
 
-            _DataStorage.InsertItems(start, gridData);
+            _DataStorage.InsertData(start, gridData);
             _CreateItem.AddData();
 
             // In snap mode the panel is hidden for one frame so the new items get bounds before
@@ -308,7 +311,7 @@ namespace ScrollGrid
             // Item state is saved before the data swap, because RemoveData rebinds the visible
             // items.
             _SaveRollGridItemState();
-            _DataStorage.MoveItem(leftIndex, rightIndex);
+            _DataStorage.RemoveData(leftIndex, rightIndex);
             _CreateItem.RemoveData();
         }
 
@@ -316,7 +319,7 @@ namespace ScrollGrid
         {
             for (int i = 0; i < RollingPanel.RollingObjList.Count; ++i)
             {
-                InfinityGridItem cloneObj = RollingPanel.RollingObjList[i].ItemObject.GetComponent<InfinityGridItem>();
+                InfinityGridItem cloneObj = RollingPanel.RollingObjList[i].Target.GetComponent<InfinityGridItem>();
                 if (cloneObj)
                 {
                     cloneObj._SaveState();
@@ -435,7 +438,7 @@ namespace ScrollGrid
                 return;
             }
 
-            bool isAffectedMemClear = _MemoryClear.GridMgrCheckMemoryCleanReCreate(_ScrollDirData._CurrentScrollDir, _ScrollDirData._PrevScrollDir);
+            bool isAffectedMemClear = _MemoryClear.Evaluate(_ScrollDirData._CurrentScrollDir, _ScrollDirData._PrevScrollDir);
             if (isAffectedMemClear == false)
             {
                 return;

@@ -1,0 +1,6 @@
+public class AccessReward
+{
+	public AccessReward(Json.JSONNode pJsonNode)
+	{
+	}
+}

@@ -1,0 +1,6 @@
+public class ChallengeBattleRecord
+{
+	public void Clear()
+	{
+	}
+}

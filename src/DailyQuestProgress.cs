@@ -1,0 +1,6 @@
+public class DailyQuestProgress
+{
+	public int current;
+	public int target;
+	public int state;
+}

@@ -1,0 +1,6 @@
+public class ElementState
+{
+	public int state;
+	public int groupIndex;
+	public int orderIndex;
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Base of the data objects that grids show.
+/// </summary>
+public class ItemBase
+{
+}

@@ -1,0 +1,9 @@
+namespace PELRINEX.Libs
+{
+    /// <summary>
+    /// Marks a singleton class.
+    /// </summary>
+    public interface ISingleton
+    {
+    }
+}
