@@ -3,7 +3,7 @@
 /// These names are static readonly, not const, so they cannot be used as switch case labels or
 /// attribute arguments.
 /// </summary>
-public class AnchorPoint
+public partial class AnchorPoint
 {
     /// <summary>
     /// Unlike most names here, this one and StateNode have no "Pos_" prefix.
@@ -67,6 +67,7 @@ public class AnchorPoint
     /// This holds the same value as SkillNameNodeA; they are still separate fields.
     /// </summary>
     public static readonly string SkillNameNodeB = "Pos_SkillName";
+    public static string[] SlotBones => TurnNodes;
 }
 #endregion
 

@@ -68,7 +68,7 @@ public abstract class ActionStaminaBaseComponent : ActorComponentBase
 			Vector3 anchorPosition = Vector3.zero;
 			// Parts follow this bone on the frame skeleton; if the bone is missing they follow the
 			// component's own transform instead.
-			var bone = currentSkeleton.skeleton.FindBone(AnchorPoint.AAAAAAAAAAAAAAAAAAbgg);
+			var bone = currentSkeleton.skeleton.FindBone(AnchorPoint.GaugeNodeB);
             if(bone != null)
             {
                 anchorPosition = transform.TransformPoint(new Vector3(bone.WorldX, bone.WorldY, 0f));
@@ -228,7 +228,7 @@ public abstract class ActionStaminaBaseComponent : ActorComponentBase
 		var instance = GameObject.Instantiate(prefab);
         instance.transform.SetParent(this.transform, false);
         var partSkeleton = instance.GetComponent<SkeletonAnimation>();
-		var partAnimation = UiHelper.FindAnimation(partSkeleton, EffectNames.Gauge);
+		var partAnimation = UiHelper.FindAnimation(partSkeleton, EffectNames.GaugeState);
 		skeletons.Add((int)part, partSkeleton);
 		animations.Add((int)part, partAnimation);
 		switch (part)
@@ -269,11 +269,11 @@ public abstract class ActionStaminaBaseComponent : ActorComponentBase
                     skeletons.TryGetValue((int)part, out currentSkeleton);
                     if (increase)
                     {
-                        currentAnimation = UiHelper.FindAnimation(currentSkeleton, EffectNames.FrameIncrease);
+                        currentAnimation = UiHelper.FindAnimation(currentSkeleton, EffectNames.IncreaseState);
                     }
                     else
                     {
-                        currentAnimation = UiHelper.FindAnimation(currentSkeleton, EffectNames.FrameDecrease);
+                        currentAnimation = UiHelper.FindAnimation(currentSkeleton, EffectNames.DecreaseState);
                     }
                     // The delay is the length of the one-shot frame animation; the idle loop is
                     // queued right after it.
@@ -320,22 +320,22 @@ public abstract class ActionStaminaBaseComponent : ActorComponentBase
 				skeletons.TryGetValue((int)part, out currentSkeleton);
 				if (increase)
 				{
-					currentSkeleton.skeleton.SetSkin(EffectNames.SkinIncrease);
+					currentSkeleton.skeleton.SetSkin(EffectNames.IncreaseAltState);
 				}
 				else
 				{
-					currentSkeleton.skeleton.SetSkin(EffectNames.SkinDecrease);
+					currentSkeleton.skeleton.SetSkin(EffectNames.DecreaseAltState);
 				}
 				break;
 			case GaugePart.InnerGauge:
 				skeletons.TryGetValue((int)part, out currentSkeleton);
 				if (increase)
 				{
-					currentSkeleton.skeleton.SetSkin(EffectNames.SkinIncrease);
+					currentSkeleton.skeleton.SetSkin(EffectNames.IncreaseAltState);
 				}
 				else
 				{
-					currentSkeleton.skeleton.SetSkin(EffectNames.SkinDecrease);
+					currentSkeleton.skeleton.SetSkin(EffectNames.DecreaseAltState);
 				}
 				break;
 		}
@@ -365,7 +365,7 @@ public abstract class ActionStaminaBaseComponent : ActorComponentBase
 		currentSkeleton = skeletons[0];
 		// appearTime is the appear animation's length, counted down in Update before the gauges
 		// become visible.
-		appearTime = currentSkeleton.state.SetAnimation(0, EffectNames.Appear, false).AnimationEnd;
+		appearTime = currentSkeleton.state.SetAnimation(0, EffectNames.AppearState, false).AnimationEnd;
 		currentSkeleton.state.AddAnimation(0, EffectNames.Idle, true, 0f);
 	}
 	public void SetGaugeImmediate(int current, int max)
@@ -435,7 +435,7 @@ public abstract class ActionStaminaBaseComponent : ActorComponentBase
 	}
 	public void PlayIdleAnimation(bool active)
 	{
-		string animationName = active ? EffectNames.IdleActive : EffectNames.Idle;
+		string animationName = active ? EffectNames.IdleActiveState : EffectNames.Idle;
 		if (skeletons.TryGetValue(0, out currentSkeleton))
 		{
 			currentSkeleton.state.SetAnimation(0, animationName, true);

@@ -28,6 +28,14 @@ public class ActiveEffect
 
 	public int casterIndex;
 
+	public int value { get => value1; set => value1 = value; }
+	public EffectCatalog.EffType effKind { get => effectType; set => effectType = value; }
+	public EffectCatalog.EffType effType { get => effectType; set => effectType = value; }
+	public SpellKind effCate { get => spellKind; set => spellKind = value; }
+	public SpellKind spellType { get => spellKind; set => spellKind = value; }
+	public EffectTiming effCondi { get => timing; set => timing = value; }
+	public int fieldSlotIndex { get => casterIndex; set => casterIndex = value; }
+
 	public ActiveEffect()
 	{
 	}

@@ -38,4 +38,12 @@ public abstract class ActorComponentBase : MonoBehaviour
 	{
 		gameObject.SetActive(false);
 	}
+
+	public virtual void OnSkillStartHook()
+	{
+	}
+
+	public virtual void OnRoundStartHook()
+	{
+	}
 }

@@ -160,6 +160,14 @@ public class ActorData
 		return count;
 	}
 	public int GetBuffAllEffCount(SpellKind pSpellKind, EffectDurationKind pKind) => CountEffects(pSpellKind, pKind);
+	public int CountEffects(EffectTiming pTiming, EffType pType, EffectDurationKind pKind)
+	{
+		int count = 0;
+		foreach (var list in Lists(pKind))
+			count += list.FindAll(e => e.timing == pTiming && e.effectType == pType).Count;
+		return count;
+	}
+	public int GetBuffAllEffCount(EffectTiming pTiming, EffType pType, EffectDurationKind pKind) => CountEffects(pTiming, pType, pKind);
 
 	public void ClearEffects(EffectDurationKind pKind, SpellKind pSpellKind)
 	{
@@ -177,6 +185,14 @@ public class ActorData
 			list.RemoveAll(e => e.timing == pTiming);
 	}
 	public void RemoveSpells(EffectTiming pTiming) => ClearEffect(pTiming);
+
+	/// <summary>Removes up to the given number of effects that last until the timing.</summary>
+	public void RemoveSpell(EffectTiming pTiming, int pCount)
+	{
+		foreach (var list in Lists(EffectDurationKind.All))
+			for (int i = list.Count - 1; i >= 0 && pCount > 0; i--)
+				if (list[i].timing == pTiming) { list.RemoveAt(i); pCount--; }
+	}
 	public void ApplyEffectTiming(EffectTiming pTiming) => ClearEffect(pTiming);
 	public void SetMainCondition(EffectTiming pTiming) => ClearEffect(pTiming);
 
@@ -195,6 +211,7 @@ public class ActorData
 	public void SetSubState(ActiveEffect pEffect, ActorData pCaster) => AddSpell(pEffect, pCaster);
 
 	/// <summary>Moves the effect at the index out of the set it sits in.</summary>
+	public bool SkillEffectConvert(List<ActiveEffect> pSet, SpellKind pSpellKind, ActorData pCaster) => pSet.RemoveAll(e => KindMatches(pSpellKind, e.spellKind)) > 0;
 	public void SkillEffectConvert(List<ActiveEffect> pSet, int pIndex, ActorData pCaster)
 	{
 		if (pIndex >= 0 && pIndex < pSet.Count) pSet.RemoveAt(pIndex);
@@ -279,11 +296,29 @@ public class ActorData
 	}
 	public bool ApplyPower(SkillFilter pKind, int pValue) => ApplyPower(SpellKind.None, pValue);
 	public bool ApplySpellPower(SpellKind pKind, int pValue) => ApplyPower(pKind, pValue);
-	public bool ApplySpellEffect(SpellKind pKind, int pValue) => ApplyPower(pKind, pValue);
-	public bool GainHpByHealth(SkillFilter pKind, int pValue) => ApplyPower(pKind, pValue);
+	/// <summary>Lengthens or shortens the timed spells of the kind; true when there was one.</summary>
+	public bool ApplySpellEffect(SpellKind pKind, int pValue)
+	{
+		var hit = spellDurationList.FindAll(e => KindMatches(pKind, e.spellKind));
+		foreach (var e in hit) e.duration += pValue;
+		spellDurationList.RemoveAll(e => e.duration <= 0);
+		return hit.Count > 0;
+	}
 
-	/// <summary>Takes the damage; true when it fells the actor.</summary>
-	public bool TakeDamage(int pValue) => !ApplyPower(SpellKind.None, -pValue);
+	/// <summary>Moves the cooldowns of the skills of the type by the signed amount.</summary>
+	public bool GainHpByHealth(SkillFilter pKind, int pValue)
+	{
+		foreach (var s in skillDataList)
+			if (pKind == SkillFilter.All || s.Definition == pKind) coolDowns[s.Level] = Mathf.Max(0, GetSkillCooldown(s.Level) + pValue);
+		return true;
+	}
+
+	/// <summary>Changes the action stamina by the signed amount.</summary>
+	public bool TakeDamage(int pValue)
+	{
+		ChangeStamina(pValue);
+		return true;
+	}
 
 	public void RefreshStatus()
 	{

@@ -5,6 +5,8 @@ public class ItemReference : ItemBase
 {
     public RewardType GameItemType;
     public int TableIndex;
+    public RewardType itemType => GameItemType;
+    public int Id => TableIndex;
 
     public ItemReference(RewardType pGameItemType, int pTableIndex)
     {

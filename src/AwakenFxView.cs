@@ -63,6 +63,9 @@ public class AwakenFxView
 		}
 	}
 
+	public void PlayAnimation(string animationName, bool loop) { SetAnimation(animationName, loop); }
+	public void ShowDisplay() { Show(); }
+
 	public void SetAnimation(string animationName, bool loop)
 	{
 		AnimationLibrary.Animation action = UiHelper.FindSpineAnimation(skeletonAnimation, animationName);

@@ -4,6 +4,8 @@ public class AwakenNameData : IBattleEventListener
 
 	public string Name;
 	public string Text => Name;
+	public string nameGrammer => Name;
+	public string text => Name;
 
 	/// <summary>
 	/// Reads columns by position: 0 is Id and 1 is Name.

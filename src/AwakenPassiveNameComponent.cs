@@ -43,20 +43,20 @@ public class AwakenPassiveNameComponent : MonoBehaviour
     public void ShowAwakenName(int inIndex)
     {
         // An unknown index leaves the previous icon, name and animation untouched.
-        var condition = Singleton<SkillTable3>.Instance.FindFromIndex(inIndex);
+        var condition = Singleton<SkillTable3>.Instance.Get(inIndex);
         if (condition == null)
             return;
 
-        var info = Singleton<SkillNameTable>.Instance.FindFromIndex(condition.SkillIndex);
+        var info = Singleton<SkillNameTable>.Instance.Get(condition.NameId);
         if (info == null)
             return;
 
         // The icon and name are assigned before the empty-name check, so an empty name still shows
         // and only logs.
-        m_SkillIconSprite.spriteName = condition.SkillIconSprite;
-        m_SkillName.text = info.SkillName;
+        m_SkillIconSprite.spriteName = condition.SkillIcon;
+        m_SkillName.text = info.Name;
 
-        if (string.IsNullOrEmpty(info.SkillName))
+        if (string.IsNullOrEmpty(info.Name))
         {
             Debug.LogError("이름 이름이 없습니다 (???)");
         }

@@ -39,11 +39,11 @@ public class AwakenUISkillIconComponent : MonoBehaviour
     public void SetIconById(bool inProc, int inIndex)
     {
         // A missing table row returns early, so the icon keeps its previous state and sprite.
-        var condition = Singleton<SkillTable3>.Instance.FindFromIndex(inIndex);
+        var condition = Singleton<SkillTable3>.Instance.Get(inIndex);
         if (condition == null)
             return;
 
-        SetIcon(inProc, condition.SkillIconSprite);
+        SetIcon(inProc, condition.SkillIcon);
     }
 
     /// <summary>

@@ -43,7 +43,7 @@ public class BattleActorAwakenFxManager : PELRINEXMonoSingleton<BattleActorAwake
 
         // Visibility is the free/used flag for this pool; a view hidden elsewhere becomes
         // acquirable again.
-        inGenerator.Hide();
+        inGenerator.Deactivate();
         inGenerator.SetParent(transform, false);
 
         // Views already in the list are not added twice; they are only hidden and reparented.
@@ -66,7 +66,7 @@ public class BattleActorAwakenFxManager : PELRINEXMonoSingleton<BattleActorAwake
         {
             if (m_ListAwakenFx[i].isActive == false)
             {
-                m_ListAwakenFx[i].Show();
+                m_ListAwakenFx[i].Activate();
                 // The view leaves this manager's hierarchy while in use and is reparented here
                 // again on Release.
                 m_ListAwakenFx[i].SetParent(null, false);

@@ -30,7 +30,7 @@ public class BattleActorAwakenManager : PELRINEXMonoSingleton<BattleActorAwakenM
         for (int ii = 0; ii < inMount; ii++)
         {
             var actor = new AwakenActorView();
-            actor.OnStart();
+            actor.Create();
             Release(actor);
         }
     }
@@ -42,7 +42,7 @@ public class BattleActorAwakenManager : PELRINEXMonoSingleton<BattleActorAwakenM
 
         // Hidden views count as free, so Hide must come before the view can be handed out again.
         inGenerator.Hide();
-        inGenerator.SetParentTransform(transform, false);
+        inGenerator.AttachTo(transform, false);
 
         for (int i = 0; i < m_ListAwaken.Count; i++)
         {
@@ -66,7 +66,7 @@ public class BattleActorAwakenManager : PELRINEXMonoSingleton<BattleActorAwakenM
                 m_ListAwaken[i].Show();
                 // The returned view is detached to the scene root; callers parent and position it
                 // themselves.
-                m_ListAwaken[i].SetParentTransform(null, false);
+                m_ListAwaken[i].AttachTo(null, false);
                 return m_ListAwaken[i];
             }
         }
@@ -86,7 +86,7 @@ public class BattleActorAwakenManager : PELRINEXMonoSingleton<BattleActorAwakenM
             {
                 // Every pooled view is destroyed, in use or not, so later Release calls add it
                 // back as a new entry.
-                m_ListAwaken[i].OnDestroy();
+                m_ListAwaken[i].Release();
                 m_ListAwaken[i] = null;
             }
 

@@ -41,7 +41,7 @@ public class BattleActorClassManager : PELRINEXMonoSingleton<BattleActorClassMan
 
         // Inactive means free: Acquire picks by isActive, so this Hide is what returns the view to
         // the pool.
-        inGenerator.Hide();
+        inGenerator.Deactivate();
         inGenerator.SetParent(transform, false);
 
         // Equals guards against listing one view twice when it is released more than once.
@@ -63,7 +63,7 @@ public class BattleActorClassManager : PELRINEXMonoSingleton<BattleActorClassMan
         {
             if (m_ListBattleActorClass[i].isActive == false)
             {
-                m_ListBattleActorClass[i].Show();
+                m_ListBattleActorClass[i].Activate();
                 // With null the view sits at the scene root until the caller reparents it.
                 m_ListBattleActorClass[i].SetParent(null, false);
                 return m_ListBattleActorClass[i];

@@ -29,7 +29,7 @@ public class BattleActorTargetManager : PELRINEXMonoSingleton<BattleActorTargetM
         for (int i = 0; i < count; ++i)
         {
             var target = new ElementAttack();
-            target.Load();
+            target.Spawn();
             RegisterTarget(target);
         }
     }
@@ -92,7 +92,7 @@ public class BattleActorTargetManager : PELRINEXMonoSingleton<BattleActorTargetM
             for (int i = 0; i < targets.Count; ++i)
             {
                 // Handed-out targets are unloaded as well as idle ones.
-                targets[i].Unload();
+                targets[i].Despawn();
             }
             targets.Clear();
         }

@@ -44,7 +44,7 @@ public class BattleActorUpgradeStepManager : PELRINEXMonoSingleton<BattleActorUp
             return;
         }
 
-        step.Hide();
+        step.Deactivate();
         step.SetParent(transform, false);
 
         // Steps already pooled are matched by Equals and not added again, but they are hidden and
@@ -71,7 +71,7 @@ public class BattleActorUpgradeStepManager : PELRINEXMonoSingleton<BattleActorUp
             // The first inactive step in list order is shown and detached to the scene root.
             if (!steps[i].isActive)
             {
-                steps[i].Show();
+                steps[i].Activate();
                 steps[i].SetParent(null, false);
                 return steps[i];
             }

@@ -1,3 +1,4 @@
+using BattleAwakenBuilder = UltimateSkillView;
 using System;
 using System.Collections.Generic;
 using PELRINEX.Libs;
@@ -27,9 +28,9 @@ public class BattleAwakenManager : PELRINEXMonoSingleton<BattleAwakenManager>
 	{
 		string skeletonName = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.CompanionAwakenSkillSpineDataName, awakenCharIndex);
 		BattleAwakenBuilder battleAwakenBuilder = new BattleAwakenBuilder();
-		battleAwakenBuilder.LoadSkeletonAnimation(skeletonName);
-		battleAwakenBuilder.SetParentTransform(base.transform, false);
-		battleAwakenBuilder.SetLayerSettingWithName(LayerUtility.LayerKind.UltimateSkill);
+		battleAwakenBuilder.Create(skeletonName);
+		battleAwakenBuilder.SetParent(base.transform, false);
+		battleAwakenBuilder.SetLayer(LayerUtility.LayerKind.UltimateSkill);
 		// Built hidden so GetAwakenSkill can tell a free entry by isActive being false.
 		battleAwakenBuilder.Hide();
 		_battleAwakenBuilders.Add(awakenCharIndex, battleAwakenBuilder);
@@ -48,7 +49,7 @@ public class BattleAwakenManager : PELRINEXMonoSingleton<BattleAwakenManager>
 				battleAwakenBuilder = enumerator.Current;
 				if (battleAwakenBuilder != null)
 				{
-					battleAwakenBuilder.ReleaseBattleAwakenAnimation();
+					battleAwakenBuilder.Release();
 				}
 			}
 			_battleAwakenBuilders.Clear();
@@ -78,8 +79,8 @@ public class BattleAwakenManager : PELRINEXMonoSingleton<BattleAwakenManager>
 	public BattleAwakenBuilder GetAwakenSkill(int firstCharacterIndex)
 	{
 		BattleAwakenBuilder result = null;
-		CompanionData2 companionTableData = Singleton<CompanionTable>.Instance.GetCompanionTableData(firstCharacterIndex);
-		string key = companionTableData.Char_Eng;
+		CompanionData2 companionTableData = Singleton<CompanionTable>.Instance.Get(firstCharacterIndex);
+		string key = companionTableData.Label;
 		if (_battleAwakenBuilders.TryGetValue(key, out result))
 		{
 			if (!result.isActive)

@@ -30,7 +30,7 @@ public class BattleAwakenPassiveNameManager : PELRINEXMonoSingleton<BattleAwaken
 			PELRINEXMonoSingleton<ErrorProcessManager>.Instance.CriticalErrorHandling(ErrorProcessManager.ErrorCategory.ResourceLoad, output, 1);
 			return;
 		}
-		GameObject gameObject = UiHelper.LoadResourceObject<GameObject>(awakenSkillNamePath);
+		GameObject gameObject = UiHelper.LoadResource<GameObject>(awakenSkillNamePath);
 		for (int i = 0; i < preload; i++)
 		{
 			GameObject gameObject2 = Object.Instantiate(gameObject);

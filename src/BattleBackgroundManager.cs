@@ -47,10 +47,10 @@ public class BattleBackgroundManager : PELRINEXMonoSingleton<BattleBackgroundMan
 		string empty = string.Empty;
 		GameObject original = null;
 		// A stage listing more than two background indices overflows the two-slot array.
-		for (int i = 0; i < stageClearData.backgroundIndex.Count; i++)
+		for (int i = 0; i < stageClearData.Tags.Count; i++)
 		{
-			empty = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.BattleBackground, stageClearData.backgroundIndex[i]);
-			original = UiHelper.LoadResourceObject<GameObject>(empty);
+			empty = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.BattleBackground, stageClearData.Tags[i]);
+			original = UiHelper.LoadResource<GameObject>(empty);
 			skeletonAnimation[i] = UnityEngine.Object.Instantiate(original).GetComponent<SkeletonAnimation>();
 			skeletonAnimation[i].transform.SetParent(base.transform, false);
 			// Pushes layers back in depth, 0.01 closer per index: index 0 at z+10, index 1 at

@@ -35,7 +35,7 @@ public class BattleBossCardFrameManager : PELRINEXMonoSingleton<BattleBossCardFr
 	{
 		if (!(loadedBackground == null))
 		{
-			loadedBackground.Hide();
+			loadedBackground.Deactivate();
 			loadedBackground.SetParent(base.transform, false);
 			// Keyed by the frame's own cardFrameType, which SetCardFrame set during creation.
 			if (_battleBossBackgroundAndType.TryGetValue(loadedBackground.cardFrameType, out _battleBossBackgrounds))
@@ -68,7 +68,7 @@ public class BattleBossCardFrameManager : PELRINEXMonoSingleton<BattleBossCardFr
 			{
 				if (!_battleBossBackgrounds[i].isActive)
 				{
-					_battleBossBackgrounds[i].Show();
+					_battleBossBackgrounds[i].Activate();
 					// Unparented while in use; give it back through RegisterCardFrame to hide it
 					// and reattach it to the manager.
 					_battleBossBackgrounds[i].SetParent(null, false);

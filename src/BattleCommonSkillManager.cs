@@ -69,24 +69,24 @@ public class BattleCommonSkillManager : PELRINEXMonoSingleton<BattleCommonSkillM
     {
         // A missing table row is not checked here, so ApplySkillRecord depends on the table
         // returning a row for every id that reaches it.
-        SkillData table = Singleton<SkillTable3>.Instance.GetTableData_SkillTable(iSkillTableIdx);
+        SkillData table = Singleton<SkillTable3>.Instance.GetRecord(iSkillTableIdx);
 
-        targetData.skillType = table.SkillType;
+        targetData.skillType = table.Offset;
 
-        targetData.skillActiveSystemEventType = table.SkillActiveSystemEventType;  // 체크 타이밍
-        targetData.skillActiveOptionEventType = table.SkillActiveOptionEventType;  // 감지조건
-        targetData.skillActiveOptionSeachTarget = table.SkillActiveOptionSeachTarget; // 판정 대상 조건
-        targetData.skillActiveOptionNumVal = table.SkillActiveOptionNumVal;         // 감지 대상과의 사거리 판정 너비
-        targetData.skillActiveOptionVariableType = table.SkillActiveOptionVariableType;
-        targetData.skillActiveProb = table.SkillActiveProb;             // 발동확률
-        targetData.skillCost = table.SkillCost;         //스킬 코스트
-        targetData.skillCoolDownTurn = table.SkillCoolDownTurn;         // 무한 발동체크 안함으로 한것
+        targetData.skillActiveSystemEventType = table.Shape;  // 체크 타이밍
+        targetData.skillActiveOptionEventType = table.Weight;  // 감지조건
+        targetData.skillActiveOptionSeachTarget = table.Status; // 판정 대상 조건
+        targetData.skillActiveOptionNumVal = table.Kind;         // 감지 대상과의 사거리 판정 너비
+        targetData.skillActiveOptionVariableType = table.Mode;
+        targetData.skillActiveProb = table.Param1;             // 발동확률
+        targetData.skillCost = table.Speed;         //스킬 코스트
+        targetData.skillCoolDownTurn = table.Range;         // 무한 발동체크 안함으로 한것
 
         // Per the table's own notes, the active count starts at 1 and grows by one after each
         // activation, and a max active count of 0 means there is no limit.
-        targetData.skillEffCurActiveCount = table.SkillEffCurActiveCount;  // 1시작, 최초 스킬 발동 카운트..발동후 1증가
-        targetData.skillEffMaxActiveCount = table.SkillEffMaxActiveCount;  // 0은 무한발동가능
-        targetData.skillRepeatCount = table.SkillRepeatCount;  // 반복 횟수
+        targetData.skillEffCurActiveCount = table.Param2;  // 1시작, 최초 스킬 발동 카운트..발동후 1증가
+        targetData.skillEffMaxActiveCount = table.EffectCount;  // 0은 무한발동가능
+        targetData.skillRepeatCount = table.Priority;  // 반복 횟수
 
         
         // One EffectData is appended per table effect entry, in table order. SetOptionValue later
@@ -99,75 +99,75 @@ public class BattleCommonSkillManager : PELRINEXMonoSingleton<BattleCommonSkillM
             // reference type, the list already holds the object that the following lines populate.
             targetData.effectDataList.Add(seedData);
             //스킬 발동 체크 발동 타입
-            seedData.skillActiveOptionEventType = table.AffectEffList[i].EffActiveOptionEventType;
+            seedData.skillActiveOptionEventType = table.AffectEffList[i].TargetType;
 
             //스킬 발동 체크 대상
-            seedData.skillActiveOptionSeachTarget = table.AffectEffList[i].EffActiveOptionSeachTarget;
+            seedData.skillActiveOptionSeachTarget = table.AffectEffList[i].SourceType;
 
             //스킬 발동에 필요한 체크 밸류
-            seedData.skillActiveOptionNumVal = table.AffectEffList[i].EffActiveOptionNumVal;
+            seedData.skillActiveOptionNumVal = table.AffectEffList[i].Duration;
 
             //스킬 발동 체크 변수 타입
-            seedData.skillActiveOptionVariableType = table.AffectEffList[i].EffActiveOptionVariableType;
+            seedData.skillActiveOptionVariableType = table.AffectEffList[i].Value;
 
             //스킬 발동 조건 발동 체크 (최대 100)
-            seedData.skillEffActiveCondProb = table.AffectEffList[i].EffActiveCondProb;
+            seedData.skillEffActiveCondProb = table.AffectEffList[i].Stacks;
 
             //효과 타입
-            seedData.skillEffectType = table.AffectEffList[i].EffType;
+            seedData.skillEffectType = table.AffectEffList[i].EffectType;
 
             //발동 패턴
-            seedData.skillEffPatten = table.AffectEffList[i].EffPattern;
+            seedData.skillEffPatten = table.AffectEffList[i].Timing;
             //효과 타겟
-            seedData.skillEffTargetType = table.AffectEffList[i].EffTargetType;
+            seedData.skillEffTargetType = table.AffectEffList[i].Target;
 
             //유지 턴수
-            seedData.skillEff_CurKeepTurn = table.AffectEffList[i].EffCurKeepTurn;
+            seedData.skillEff_CurKeepTurn = table.AffectEffList[i].MinRange;
             //성공했을때 유지 턴수
-            seedData.skillEff_SucceedKeepTurn = table.AffectEffList[i].EffSucceedKeepTurn;
+            seedData.skillEff_SucceedKeepTurn = table.AffectEffList[i].MaxRange;
             //소환할 스킬 인덱스
-            seedData.spellCaIlingSkillIndex = table.AffectEffList[i].EffSpellCallingSkillIndex;
+            seedData.spellCaIlingSkillIndex = table.AffectEffList[i].Radius;
             //효과 기본 밸류
-            seedData.skillEffPowerValue = table.AffectEffList[i].EffPowerVal;
+            seedData.skillEffPowerValue = table.AffectEffList[i].Delay;
 
             //추가 스킬효과 기준  참조 유닛 수치(기본 공격력, 기본 방어력, 던전 레벨, 최대 생명, 방어력, 마법저항, 추가 공격력)
-            seedData.AddSkillEffReferValType = table.AffectEffList[i].EffAddedReferValueType;
+            seedData.AddSkillEffReferValType = table.AffectEffList[i].Trigger;
 
             //추가 스킬효과 대상자 판정 (본인, 남의 클론)
-            seedData.AddSkillEffReferActorsType = table.AffectEffList[i].EffAddedReferActorsType;
+            seedData.AddSkillEffReferActorsType = table.AffectEffList[i].Origin;
 
             //추가 스킬 효과 대상자 정보(파티원 수, 파티원 직업별 마패, 파티원 스킬별 마패)
-            seedData.AddSkillEffReferActorsInfos = table.AffectEffList[i].EffAddedReferActorsInfos;
+            seedData.AddSkillEffReferActorsInfos = table.AffectEffList[i].Stat;
 
             //추가 스킬효과 파워에 계산해줄 기준 수치
-            seedData.AddSkillEffReferCoef = table.AffectEffList[i].EffAddedReferCoef;
+            seedData.AddSkillEffReferCoef = table.AffectEffList[i].Priority;
             //추가 스킬효과의 참조수치 수치 한계 설정
-            seedData.AddSkillEffReferLimitVal = table.AffectEffList[i].EffAddedReferLimitVal;
+            seedData.AddSkillEffReferLimitVal = table.AffectEffList[i].Cost;
 
             //AI 우선도 줄여줄 이벤트 타입들 ---ob Mob
-            seedData.addPriorityEventTypeM = table.AffectEffList[i].EffAIAddPriorityEventTypeM;
+            seedData.addPriorityEventTypeM = table.AffectEffList[i].Kind;
             //AI 우선도 줄여줄 대상 타입 ( < <= >= >   or ==)  --- Var1
-            seedData.aiAddPriorityInequalityCondTypeA = table.AffectEffList[i].EffAIInequalityCondTypeA;
+            seedData.aiAddPriorityInequalityCondTypeA = table.AffectEffList[i].StartCheck;
             //AI 우선도 줄여줄 이벤트 타입들 ---ob
-            seedData.addPriorityEventTypeA = table.AffectEffList[i].EffAIAddPriorityEventTypeA;
+            seedData.addPriorityEventTypeA = table.AffectEffList[i].AltKind;
             //AI 우선도 줄여줄 대상 타입 ( < <= >= > ) --- Var2
-            seedData.aiAddPriorityInequalityCondTypeB = table.AffectEffList[i].EffAIInequalityCondTypeB;
+            seedData.aiAddPriorityInequalityCondTypeB = table.AffectEffList[i].EndCheck;
             //AI 우선도 줄여줄 이벤트 비교대상 값  --- Var1 Var2
-            seedData.addPriorityEventCondVal = table.AffectEffList[i].EffAIAddPriorityEventCondValB;
+            seedData.addPriorityEventCondVal = table.AffectEffList[i].Rank;
             //AI 우선도 줄여줄 값  --- Var1 Var2
-            seedData.addPriorityEventAddVal = table.AffectEffList[i].EffAIAddPriorityEventAddVal;
+            seedData.addPriorityEventAddVal = table.AffectEffList[i].Threshold;
         }
         //스킬 시드 데이터중 스킬 업그레이드 해줄 데이터
-        if (targetData.upgradeStep > 0 && table.SkillUpgrCount>0)
+        if (targetData.upgradeStep > 0 && table.TotalEntries>0)
         {
             // Upgrade entries apply cumulatively from index 0 up to the requested step, capped by
             // the table's upgrade count. For example, step 5 with SkillUpgrCount 3 applies entries
             // 0, 1 and 2, so every step above 3 yields the same values as step 3. Later entries
             // overwrite earlier ones when they target the same field.
-            int iLimitVal = Mathf.Min(targetData.upgradeStep,table.SkillUpgrCount);
+            int iLimitVal = Mathf.Min(targetData.upgradeStep,table.TotalEntries);
             for (int i = 0; i < iLimitVal; i++)
             {
-                SlotPair info = table.SkillUpgrList[i];
+                SlotPair info = table.Items[i];
                 // Only the Primary field, Secondary item and Count of each entry are passed on,
                 // and SetOptionValue ignores the Secondary item, so an entry's effect depends only
                 // on its field and its count.
@@ -178,10 +178,10 @@ public class BattleCommonSkillManager : PELRINEXMonoSingleton<BattleCommonSkillM
         // The frame, fx start and shot lists are copied with ToList, so edits to a seed's lists do
         // not reach back into the table rows. These copies run after the upgrade loop, so no
         // upgrade field can change them.
-        targetData.SkillRepeatActionIntervalFrameList = table.SkillRepeatActionIntervalFrameList.ToList();
-        targetData.fireFxTargetEffNum = table.FireFxTargetEffNum;
-        targetData.fireFxStartFrameList= table.FireFxStartFrameList.ToList();
-        targetData.effShotDataList = table.EffShotDataList.ToList();
+        targetData.SkillRepeatActionIntervalFrameList = table.Values.ToList();
+        targetData.fireFxTargetEffNum = table.Depth;
+        targetData.fireFxStartFrameList= table.Tags.ToList();
+        targetData.effShotDataList = table.Slots.ToList();
 
      }
 
@@ -415,7 +415,7 @@ public class BattleCommonSkillManager : PELRINEXMonoSingleton<BattleCommonSkillM
                 string strError = string.Format("{0}의 {1} 설정이 되어 있지않습니다", type.GetType().Name, type);
                 // Unhandled fields are only reported, not thrown, so the seed is still returned
                 // and cached without that override.
-                ErrorProcessManager.Instance.ErrorMessageBoxAdd(ErrorProcessManager.ErrorCategory.EnumSetting, strError, 1);
+                ErrorProcessManager.Instance.ReportError(ErrorProcessManager.ErrorCategory.EnumSetting, strError, 1);
                 break;
         }
     }

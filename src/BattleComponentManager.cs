@@ -174,7 +174,7 @@ public class BattleComponentManager : PELRINEXMonoSingleton<BattleComponentManag
             // of throwing.
             default:
                 string message = string.Format("{0}의 {1} 설정이 되어 있지않습니다", componentType.GetType().Name, componentType);
-                ErrorProcessManager.Instance.AddErrorMessage(ErrorProcessManager.ErrorCategory.EnumSetting, message, 1);
+                ErrorProcessManager.Instance.ReportError(ErrorProcessManager.ErrorCategory.EnumSetting, message, 1);
                 break;
         }
     }
@@ -232,7 +232,7 @@ public class BattleComponentManager : PELRINEXMonoSingleton<BattleComponentManag
             // The count in the message is the full pool size, e.g. 5 when all five widgets are in
             // use.
             string message = string.Format("{0} 에서 {1} 카운트를 초과 하였습니다", componentType, m_TempList.Count);
-            ErrorProcessManager.Instance.AddErrorMessage(ErrorProcessManager.ErrorCategory.Unknown, message, 1);
+            ErrorProcessManager.Instance.ReportError(ErrorProcessManager.ErrorCategory.Unknown, message, 1);
         }
         return null;
     }

@@ -113,7 +113,7 @@ public class BattleEffectManager : PELRINEX.Libs.PELRINEXMonoSingleton<BattleEff
             return;
         }
 
-        comp.SetReset();
+        comp.Stop();
         comp.SetParent(transform, false);
         switch (comp.effectType)
         {
@@ -212,12 +212,12 @@ public class BattleEffectManager : PELRINEX.Libs.PELRINEXMonoSingleton<BattleEff
                 // when every pooled copy is active.
                 if (compo[i].isActive == false)
                 {
-                    compo[i].StartEffect();
+                    compo[i].Show();
                     // When isPlayStart is false the effect is started but its Play state is not
                     // set. The caller is expected to set it.
                     if (isPlayStart == true)
                     {
-                        compo[i].SetState(EffectNames.Play, false, 0);
+                        compo[i].PlayAnimation(EffectNames.AnimationKey, false, 0);
                     }
                     return compo[i];
                 }
@@ -273,7 +273,7 @@ public class BattleEffectManager : PELRINEX.Libs.PELRINEXMonoSingleton<BattleEff
             SettingEffectData(effectComponet, ref targetList);
             if (isPlayStart == true)
             {
-                effectComponet.SetState(EffectNames.Play, false, 0);
+                effectComponet.PlayAnimation(EffectNames.AnimationKey, false, 0);
             }
             return effectComponet;
         }

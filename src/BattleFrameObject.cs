@@ -136,7 +136,7 @@ public class BattleFrameObject
     {
         // One skin covers three levels through integer division: levels 0 to 2 use skin 0, and
         // levels 3 to 5 use skin 1.
-        SkeletonContext skin = UiHelper.FindSkin(skeletonAnimation, string.Format(EffectNames.FrameSkinFormat, pLevel / 3));
+        SkeletonContext skin = UiHelper.FindSkin(skeletonAnimation, string.Format(EffectNames.TierFormat, pLevel / 3));
         if(skin != null)
         {
             skeletonAnimation.Skeleton.SetSkin(skin);

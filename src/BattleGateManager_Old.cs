@@ -118,7 +118,7 @@ public class BattleGateManager_Old : PELRINEXMonoSingleton<BattleGateManager_Old
 
 		Singleton<UserData2>.Instance.SetCurrentMode(modeCommonType, modeTableIndex);
 
-		RequestModeStart(modeCommonType, modeTableIndex);
+		StartCoroutine(PlayStageStory(modeCommonType, modeTableIndex));
 	}
 
 	public void RequestModeStart(ContentCategory modeCommonType, int modeTableIndex)
@@ -427,6 +427,8 @@ public class BattleGateManager_Old : PELRINEXMonoSingleton<BattleGateManager_Old
 					yield return null;
 			}
 		}
+
+		RequestModeStart(modeCommonType, modeTableIndex);
 	}
 
 	IEnumerator LerpProgress(float fromValue, float toValue)

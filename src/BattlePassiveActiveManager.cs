@@ -62,8 +62,8 @@ public class BattlePassiveActiveManager : PELRINEXMonoSingleton<BattlePassiveAct
 
         // Registering also returns a banner to the pool: it is hidden and put back under this
         // manager before the duplicate check.
-        component.Disable();
-        component.SetParent(this.transform, false);
+        component.Hide();
+        component.AttachTo(this.transform, false);
 
         // A banner already in the list is not added again, so returning one twice is harmless.
         for (int i = 0; i < heroNameList.Count; i++)
@@ -90,8 +90,8 @@ public class BattlePassiveActiveManager : PELRINEXMonoSingleton<BattlePassiveAct
         {
             if (heroNameList[i].isActive == false)
             {
-                heroNameList[i].ActivateSelf();
-                heroNameList[i].SetPassiveName(encounterMonsterGroup);
+                heroNameList[i].Show();
+                heroNameList[i].ShowSkill(encounterMonsterGroup);
                 return heroNameList[i];
             }
         }

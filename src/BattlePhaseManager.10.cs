@@ -1,3 +1,5 @@
+using TargetData = BattlePhaseManager.TargetResult;
+using CharacterAction = CompanionActor.UltimateSkillState;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -77,7 +79,7 @@ public partial class BattlePhaseManager : PELRINEX.Libs.PELRINEXMonoSingleton<Ba
                 }
                 // Spell info appears only when the table holds data for this spell kind and level;
                 // otherwise spellData stays null and the later wait on the spell info is skipped.
-                spellData = Singleton<SpellTable>.Instance.GetData(pTargetData.spellKind, pTargetData.spellLevel);
+                spellData = Singleton<SpellTable>.Instance.Get(pTargetData.spellKind, pTargetData.spellLevel);
                 if (spellData != null)
                 {
                     spellInfoComponent = pTargetActor.GetSpellInfoComponent();
@@ -284,7 +286,7 @@ public partial class BattlePhaseManager : PELRINEX.Libs.PELRINEXMonoSingleton<Ba
                 pTargetActor.GetCurrentData().experience = Mathf.Min(99, pTargetActor.GetCurrentData().experience + pApplyPowerVal);
                 // The flag passed is true when the target sits in the same total slot as this
                 // manager's companionActor.
-                pTargetActor.RefreshExpGauge(this.companionActor.GetOriginalData().totalSlotIndex == pTargetActor.GetOriginalData().totalSlotIndex);
+                pTargetActor.UpdateAwakenStep(this.companionActor.GetOriginalData().totalSlotIndex == pTargetActor.GetOriginalData().totalSlotIndex);
                 // The completion effect depends on the actor's isAwakenUpgradeComplete flag, read
                 // right after the gauge refresh.
                 if (pTargetActor.isAwakenUpgradeComplete)
@@ -306,7 +308,7 @@ public partial class BattlePhaseManager : PELRINEX.Libs.PELRINEXMonoSingleton<Ba
         else if (pTargetActor.GetCurrentData().experience > 0)
         {
             pTargetActor.GetCurrentData().experience = Mathf.Max(0, pTargetActor.GetCurrentData().experience + pApplyPowerVal);
-            pTargetActor.RefreshExpGauge(this.companionActor.GetOriginalData().totalSlotIndex == pTargetActor.GetOriginalData().totalSlotIndex);
+            pTargetActor.UpdateAwakenStep(this.companionActor.GetOriginalData().totalSlotIndex == pTargetActor.GetOriginalData().totalSlotIndex);
         }
 
 

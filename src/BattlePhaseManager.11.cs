@@ -1,3 +1,4 @@
+using TargetData = BattlePhaseManager.TargetResult;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -209,7 +210,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
         {
             // Stricter than the wait in ShowJudge: it holds through every ultimate-skill state
             // until the caster is back to None, not only through the start motion.
-            while (pCasterActor.currentUltimateSkillState != DataScript.UltimateSkillState.None)
+            while (pCasterActor.currentUltimateSkillState != CompanionActor.UltimateSkillState.None)
             {
                 yield return null;
             }
@@ -345,7 +346,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 
         // The value is applied only after the effects have started. The HP bar then shows the new
         // value while the effects are still playing.
-        PELRINEXMonoSingleton<BattleSkillManager>.Instance.ApplyPower(pTargetActor.GetCurrentData(), pApplyPowerVal);
+        pTargetActor.GetCurrentData().ApplyPower(SpellKind.None, pApplyPowerVal);
         pTargetActor.ShowHpBar();
 
         //次のエフェクトの処理準備完了までまつ
@@ -488,7 +489,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 
         // Applied after all effect waits, so the HP change lands once the judgement effect has had
         // its waitFrame pause.
-        PELRINEXMonoSingleton<BattleSkillManager>.Instance.ApplyPower(pTargetActor.GetCurrentData(), pApplyPowerVal);
+        pTargetActor.GetCurrentData().ApplyPower(SpellKind.None, pApplyPowerVal);
         pTargetActor.ShowHpBar();
 
         while (pTargetActor.isHealActionMotion)

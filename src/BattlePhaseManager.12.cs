@@ -1,3 +1,4 @@
+using 卒 = BattlePhaseManager.TargetResult;
 using PELRINEX.Libs;
 using System;
 using System.Collections;
@@ -147,7 +148,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 					// Grading thresholds are taken as fractions of the target's current HP before
 					// this hit is applied. HighPowerThreshold is worked out but is not used by the
 					// grading below.
-					ComboStep = pTargetActor.GetCurrentData().AAAAAAAAAAAAAAAAAbac(StatType.CurHp, EffectDurationKind.All, false, true);
+					ComboStep = pTargetActor.GetCurrentData().GetStat(StatType.CurHp, EffectDurationKind.All, false, true);
 					HealAmount = ComboStep * PercentLimit / PercentMax;
 					HpDelta = ComboStep * PercentTwoThirds / PercentMax;
 					HighPowerThreshold = ComboStep * PercentMax / PercentMax;
@@ -194,7 +195,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 					DamageAmount = pTargetActor.GetOriginalData().partySlotIndex - pCasterActor.GetOriginalData().partySlotIndex;
 					// Player targets and other targets use different directional effect names for
 					// the same sign.
-					if (pTargetActor.actorType == AAAAAAAAAAAAAAAAAAAAAgy.Player)
+					if (pTargetActor.actorType == CompanionActor.ActorType.Ally)
 					{
 						if (DamageAmount == 0)
 						{
@@ -272,14 +273,14 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 					// The result decides how the target's judge motion is played.
 					IsFinished = Owner.CanAttackInDirectionAlt(pCasterActor, pTargetActor);
 					pTargetActor.PlayJudgeMotion(pJudgeType, IsFinished);
-					PlayDialog = UiHelper.AAAAAAAAAAAAAAAAAAes<BattlePlayDlg>();
+					PlayDialog = UiHelper.GetUIForm<BattlePlayDlg>();
 					PlayDialog.PlayShotEffect(pTargetActor.isAlly, pTargetActor.displaySlotIndex);
 					// Neighbours of the target are marked: ally neighbours get OnDeselectPassive,
 					// while only Common-type enemy neighbours get OnSelectPassive.
 					IndexList = Owner.GetAdjacentSlots(pTargetActor);
-					if (pTargetActor.actorType == AAAAAAAAAAAAAAAAAAAAAgy.Player)
+					if (pTargetActor.actorType == CompanionActor.ActorType.Ally)
 					{
-						int allyCount = Owner.allyGroup.AAAAAAAAAAAAAbmx();
+						int allyCount = Owner.allyGroup.GetSpawnCount();
 						for (int j = 0; j < IndexList.Count; j++)
 						{
 							for (int k = 0; k < allyCount; k++)
@@ -293,7 +294,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 					}
 					else
 					{
-						int enemyCount = Owner.enemyGroup.AAAAAAAAAAAAAbmx();
+						int enemyCount = Owner.enemyGroup.GetSpawnCount();
 						for (int l = 0; l < IndexList.Count; l++)
 						{
 							for (int m = 0; m < enemyCount; m++)
@@ -412,8 +413,8 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 			{
 				if (!pTargetActor.GetCurrentData().isAlive)
 				{
-					pTargetActor.GetCurrentData().AAAAAAAAAAAAAAAAAAzy(EffectDurationKind.Duration, SpellKind.AllSpell);
-					pTargetActor.GetCurrentData().AAAAAAAAAAAAAAAAAAzy(EffectDurationKind.Temp, SpellKind.AllSpell);
+					pTargetActor.GetCurrentData().ClearEffects(EffectDurationKind.Duration, SpellKind.AllSpell);
+					pTargetActor.GetCurrentData().ClearEffects(EffectDurationKind.Temp, SpellKind.AllSpell);
 				}
 			}
 			// Each wait block below is entered once at its first pass and then re-entered from its
@@ -519,49 +520,4 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 		}
 	}
 
-	private sealed partial class PhaseState : IEnumerator, IDisposable, IEnumerator<object>
-	{
-		internal EffectData2 ShotSkillInfo;
-
-		internal BattleScriptable BattleData;
-
-		internal CompanionActor pCasterActor;
-
-		internal int pFrame;
-
-		internal int pSkillShotDisplayIndex;
-
-		internal EffectComponent ShotEffect;
-
-		internal JudgeComponent Judge;
-
-		internal SpellData SpellCastState;
-
-		internal SpellGetComponent SpellGetHandle;
-
-		internal SpellInfoComponent SpellInfoHandle;
-
-		internal int pApplyPowerVal;
-
-		internal CompanionActor pTargetActor;
-
-		internal CombatJudgement pJudgeType;
-
-		internal 卒 pTargetData;
-
-		internal int FxIndex;
-
-		internal BattlePhaseManager Owner;
-
-		internal object CurrentYield;
-
-		internal bool Disposed;
-
-		internal int State;
-
-		[System.Diagnostics.DebuggerHidden]
-		public PhaseState()
-		{
-		}
-	}
 }

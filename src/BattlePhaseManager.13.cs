@@ -1,3 +1,4 @@
+using TargetData = BattlePhaseManager.TargetResult;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -78,7 +79,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 					EffectData2 skillEffectActorDB = Singleton<SkillTable2>.Instance.GetData(num);
 					// Global effects are requested with pIsDontDestroyOnLoad, unlike the shot
 					// effect above.
-					EffectComponent effectComponent = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(skillEffectActorDB.effectName, EffectComponent.EffectKind.Global, pIsDontDestroyOnLoad: true);
+					EffectComponent effectComponent = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(skillEffectActorDB.effectName, EffectComponent.EffectKind.Global, true);
 					effectComponent.SetPosition(pTargetActor.GetAnchorPosition(AnchorPoint.Body) + new Vector3(0f, 0f, -0.01f));
 					effectComponent.SetScale(pTargetActor.transform.localScale);
 					if (skillEffectActorDB.soundIndex != 0)
@@ -87,7 +88,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 					}
 				}
 			}
-			spellData = Singleton<SpellTable>.Instance.GetSpell(pTargetData.spellKind, pTargetData.effType);
+			spellData = Singleton<SpellTable>.Instance.Get(pTargetData.spellKind, pTargetData.effType);
 			// Spell info is shown, and later waited on, only when the table has a spell for this
 			// spellKind and effType pair.
 			if (spellData != null)
@@ -139,7 +140,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 			if (num2 != 0)
 			{
 				EffectData2 skillEffectActorDB2 = Singleton<SkillTable2>.Instance.GetData(num2);
-				EffectComponent effectComponent2 = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(skillEffectActorDB2.effectName, EffectComponent.EffectKind.Global, pIsDontDestroyOnLoad: true);
+				EffectComponent effectComponent2 = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(skillEffectActorDB2.effectName, EffectComponent.EffectKind.Global, true);
 				effectComponent2.SetPosition(pTargetActor.GetAnchorPosition(AnchorPoint.Body) + new Vector3(0f, 0f, -0.01f));
 				effectComponent2.SetScale(pTargetActor.transform.localScale);
 				if (skillEffectActorDB2.soundIndex != 0)
@@ -232,7 +233,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 				if (num != 0)
 				{
 					EffectData2 skillEffectActorDB = Singleton<SkillTable2>.Instance.GetData(num);
-					EffectComponent effectComponent = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(skillEffectActorDB.effectName, EffectComponent.EffectKind.Global, pIsDontDestroyOnLoad: true);
+					EffectComponent effectComponent = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(skillEffectActorDB.effectName, EffectComponent.EffectKind.Global, true);
 					effectComponent.SetPosition(pTargetActor.GetAnchorPosition(AnchorPoint.Body) + new Vector3(0f, 0f, -0.01f));
 					effectComponent.SetScale(pTargetActor.transform.localScale);
 					if (skillEffectActorDB.soundIndex != 0)
@@ -241,7 +242,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 					}
 				}
 			}
-			spellData = Singleton<SpellTable>.Instance.GetSpell(pTargetData.spellKind, pTargetData.effType);
+			spellData = Singleton<SpellTable>.Instance.Get(pTargetData.spellKind, pTargetData.effType);
 			if (spellData != null)
 			{
 				spellInfoComponent = pTargetActor.GetSpellInfoComponent();
@@ -289,7 +290,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 			if (num2 != 0)
 			{
 				EffectData2 skillEffectActorDB2 = Singleton<SkillTable2>.Instance.GetData(num2);
-				EffectComponent effectComponent2 = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(skillEffectActorDB2.effectName, EffectComponent.EffectKind.Global, pIsDontDestroyOnLoad: true);
+				EffectComponent effectComponent2 = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(skillEffectActorDB2.effectName, EffectComponent.EffectKind.Global, true);
 				effectComponent2.SetPosition(pTargetActor.GetAnchorPosition(AnchorPoint.Body) + new Vector3(0f, 0f, -0.01f));
 				effectComponent2.SetScale(pTargetActor.transform.localScale);
 				if (skillEffectActorDB2.soundIndex != 0)

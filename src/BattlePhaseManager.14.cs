@@ -1,3 +1,4 @@
+using TargetData = BattlePhaseManager.TargetResult;
 using PELRINEX.Libs;
 using System;
 using System.Collections;
@@ -365,7 +366,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
         {
             // Damage or healing is resolved from the skill power and the healing flag of the
             // target data.
-            BattleSkillManager.Instance.ApplyNormalAttack(pCasterActor.GetCurrentData(), pTargetActor.GetCurrentData(), pTargetData.skillData.power, pTargetData.healing);
+            pTargetActor.GetCurrentData().ApplyPower(SpellKind.None, pTargetData.healing);
             // Both sides tick their spell durations, once per target hit.
             pCasterActor.UpdateSpellDurations();
             pTargetActor.UpdateSpellDurations();

@@ -1,3 +1,4 @@
+using SpellTarget = BattlePhaseManager.TargetResult;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -119,7 +120,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
             }
 
             //주문 알림 UI
-            spellEntry = Singleton<SpellTable>.Instance.GetData(pTargetData.spellKind, pTargetData.effType);
+            spellEntry = Singleton<SpellTable>.Instance.Get(pTargetData.spellKind, pTargetData.effType);
             // The notice UI is only shown when the spell table has an entry for this kind and
             // effect type. The end-of-motion check relies on spellInfoHandle being set whenever
             // spellEntry is non-null.
@@ -335,7 +336,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
             // The slots next to the struck actor react on the opposite side. When a monster is
             // hit, allies in those slots get OnDeselectPassive. Otherwise, enemies in those slots
             // get OnSelectPassive.
-            if (pTargetActor.actorType == BattleCommonDefine.ActorType.Monster)
+            if (pTargetActor.actorType == CompanionActor.ActorType.Enemy)
             {
                 int m_Length = allyGroup.GetCount();
                 for (int i = 0; i < displaySlots.Count; i++)

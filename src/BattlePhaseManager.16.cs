@@ -1,3 +1,4 @@
+using AAAAAAAAAAAAAAAAAAAbgt = EffectCatalog;
 using PELRINEX.Libs;
 using System;
 using System.Collections;
@@ -14,7 +15,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
     /// <summary>
     /// 결과 데이터
     /// </summary>
-    private class TargetResult
+    public class TargetResult
     {
         #region Variables
 
@@ -44,6 +45,8 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
         /// 상태 효과 이펙트 타입
         /// </summary>
         public AAAAAAAAAAAAAAAAAAAbgt.EffType effType;
+        public AAAAAAAAAAAAAAAAAAAbgt.EffType spellId => effType;
+        public AAAAAAAAAAAAAAAAAAAbgt.EffType spellLevel => effType;
 
         public int duration;
 
@@ -73,7 +76,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
     /// <summary>
     /// 페이즈 정보
     /// </summary>
-    private class PhaseInfo
+    public class PhaseInfo
     {
         #region Variables
 
@@ -117,13 +120,14 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
     /// <summary>
     /// 타입 정보
     /// </summary>
-    private class TargetOrder
+    public class TargetOrder
     {
         #region Variables
 
         public int slotIndex = -1;
 
         public bool isUnique;
+        public bool isApplied { get => isUnique; set => isUnique = value; }
 
         public int order = -1;
 
@@ -133,7 +137,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
     /// <summary>
     /// 단계별 행동 데이터
     /// </summary>
-    private enum PhaseStep
+    public enum PhaseStep
     {
         ActionStaminaUpdate,
         TurnStart,
@@ -141,13 +145,14 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
         TurnEnd
     }
 
-    private class LinkData
+    public class LinkData
     {
         #region Variables
 
         public int turn;
 
         public int value;
+        public int power { get => this.value; set => this.value = value; }
 
         public int priority;
 
@@ -160,7 +165,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
         #endregion Variables
     }
 
-    private class ShotIndexPair
+    public class ShotIndexPair
     {
         #region Variables
 
@@ -310,7 +315,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 
                 // A null record means this effect kind has no status icon, and the wait on
                 // spellInfoEffect further down is skipped.
-                spellRecord = Singleton<SpellTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(pTargetData.spellKind, pTargetData.effType);
+                spellRecord = Singleton<SpellTable>.Instance.Get(pTargetData.spellKind, pTargetData.effType);
                 if (spellRecord != null)
                 {
                     spellInfoEffect = pTargetActor.GetSpellInfoComponent();
@@ -354,7 +359,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
                 // Runs only with a caster, after the visuals start but before the waits, so the
                 // skill result is applied during the effect rather than after it. Uses skillData
                 // and healing from the target result.
-                PELRINEXMonoSingleton<BattleSkillManager>.Instance.AAAAAAAAAAAAAbly(pCasterActor.GetCurrentData(), pTargetActor.GetCurrentData(), pTargetData.skillData.AAAAAAAAAAAAAAAAbgg, pTargetData.healing);
+                pTargetActor.GetCurrentData().ApplyPower(SpellKind.None, pTargetData.healing);
                 // Both sides refresh their spell durations, because the skill call above may have
                 // added or removed effects on either actor.
                 pCasterActor.UpdateSpellDurations();
@@ -507,48 +512,48 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
             }
             else
             {
-                enemyTalkRecord = Singleton<AAAAAAAAAAAAAAtb>.Instance.AAAAAAAAAAAAAAAAsc(companionRecord.AAAAAAAAAAAAAAAAAAAqy);
+                enemyTalkRecord = Singleton<RecordTable3>.Instance.GetByCompanionIndex(companionRecord.Id);
             }
 
             switch (pSpeechType)
             {
                 case BattleLogType.Encounter_Normal:
-                    talkIndex = isCommon ? commonTalkRecord.AAAAAAAAAAAAAAAAAArl : enemyTalkRecord.AAAAAAAAAAAAAAAAAua;
+                    talkIndex = isCommon ? commonTalkRecord.Hp : enemyTalkRecord.Attack;
                     break;
                 case BattleLogType.Encounter_Ally_Link:
                     // Ally link, enemy link and Stay lines exist only for common companions;
                     // others get -1 and show nothing.
-                    talkIndex = isCommon ? commonTalkRecord.AAAAAAAAAAAAAAArk : -1;
+                    talkIndex = isCommon ? commonTalkRecord.Attack : -1;
                     break;
                 case BattleLogType.Encounter_Enemy_Link:
-                    talkIndex = isCommon ? commonTalkRecord.AAAAAAAAAAAAAAAAAtp : -1;
+                    talkIndex = isCommon ? commonTalkRecord.Defense : -1;
                     break;
                 case BattleLogType.Victory:
-                    talkIndex = isCommon ? commonTalkRecord.AAAAAAAAAAAAAAAAri : enemyTalkRecord.AAAAAAAAAAAAAAAAri;
+                    talkIndex = isCommon ? commonTalkRecord.Speed : enemyTalkRecord.Defense;
                     break;
                 case BattleLogType.Defeat:
-                    talkIndex = isCommon ? commonTalkRecord.AAAAAAAAAAAAAAArl : enemyTalkRecord.AAAAAAAAAAAAAAArl;
+                    talkIndex = isCommon ? commonTalkRecord.MaxHp : enemyTalkRecord.Speed;
                     break;
                 case BattleLogType.Stay:
-                    talkIndex = isCommon ? commonTalkRecord.AAAAAAAAAAAAAAAAAAAAAsa : -1;
+                    talkIndex = isCommon ? commonTalkRecord.Critical : -1;
                     break;
                 case BattleLogType.Activate_Eff:
-                    talkIndex = isCommon ? commonTalkRecord.AAAAAAAAAAAAAAAArj : enemyTalkRecord.AAAAAAAAAAAAAAAArj;
+                    talkIndex = isCommon ? commonTalkRecord.Evasion : enemyTalkRecord.Luck;
                     break;
                 case BattleLogType.AwakenExp_Up:
-                    talkIndex = isCommon ? commonTalkRecord.AAAAAAAAAAAAAAAAAtq : enemyTalkRecord.AAAAAAAAAAAAAAAAAtq;
+                    talkIndex = isCommon ? commonTalkRecord.Accuracy : enemyTalkRecord.Critical;
                     break;
                 case BattleLogType.DieAlly:
-                    talkIndex = isCommon ? commonTalkRecord.AAAAAAAAAAAAAAAAAAAAsp : enemyTalkRecord.AAAAAAAAAAAAAAAAAAAAsp;
+                    talkIndex = isCommon ? commonTalkRecord.Luck : enemyTalkRecord.Evasion;
                     break;
                 case BattleLogType.DieEnemy:
-                    talkIndex = isCommon ? commonTalkRecord.AAAAAAAAAAAAAAAAAAAAAsb : enemyTalkRecord.AAAAAAAAAAAAAAAAAAAAAsb;
+                    talkIndex = isCommon ? commonTalkRecord.Resistance : enemyTalkRecord.Cooldown;
                     break;
                 case BattleLogType.DeadlyAttack:
-                    talkIndex = isCommon ? commonTalkRecord.AAAAAAAAAAAAAAAAAArm : enemyTalkRecord.AAAAAAAAAAAAAAAAAArm;
+                    talkIndex = isCommon ? commonTalkRecord.Weight : enemyTalkRecord.Range;
                     break;
                 case BattleLogType.DeadlyShot:
-                    talkIndex = isCommon ? commonTalkRecord.AAAAAAAAAAAAAAAAAAAAsq : enemyTalkRecord.AAAAAAAAAAAAAAAAAAAAsq;
+                    talkIndex = isCommon ? commonTalkRecord.Rank : enemyTalkRecord.Duration;
                     break;
                 // An unhandled log type warns and ends without a bubble instead of showing a wrong
                 // line.

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using PHASE = BattlePhaseManager.PhaseStep;
 using UnityEngine;
 using PELRINEX.Libs;
 
@@ -32,7 +33,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
             // advance and the next call meets the same phase again.
             default:
                 string sErrorMsg = string.Format("{0}의 {1} 설정이 되어 있지않습니다", phases[phaseIndex2].GetType(), phases[phaseIndex2]);
-                ErrorProcessManager.Instance.ShowSystemError(ErrorProcessManager.ErrorCategory.EnumSetting, sErrorMsg, 1);
+                ErrorProcessManager.Instance.ReportError(ErrorProcessManager.ErrorCategory.EnumSetting, sErrorMsg, 1);
                 return;
         }
 
@@ -75,7 +76,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
         BattleTeamManager.BattleTeam team = BattleTeamManager.Instance.GetSecondTeam();
         // initCountB is the spawn cursor passed for the second team. The team is pending while its
         // spawn is not complete at that cursor.
-        return !team.IsSpawnComplete(initCountB);
+        return !team.IsValidIndex(initCountB);
     }
 
     public bool HasFirstTeamPending()
@@ -87,7 +88,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 
         BattleTeamManager.BattleTeam team = BattleTeamManager.Instance.GetFirstTeam();
         // This mirrors HasSecondTeamPending, using firstSpawnCursor for the first team.
-        return !team.IsSpawnComplete(firstSpawnCursor);
+        return !team.IsValidIndex(firstSpawnCursor);
     }
 
     public BattleSpawnListManager.CompanionGroup GetFirstSpawnGroup()
@@ -283,11 +284,11 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
         {
             companionActor.SetSkillCostState(CompanionActor.SkillCostState.NormalSkill);
 
-            UltimateSkillAbleFxComponent companionUltimateEffect = BattleUltimateSkillManager.Instance.GetCurrentSkillEffectLoader();
+            UltimateSkillAbleFxComponent companionUltimateEffect = BattleUltimateSkillManager.Instance.GetSkillFx();
 
             if (companionUltimateEffect.isActive)
             {
-                companionUltimateEffect.Release();
+                companionUltimateEffect.Hide();
             }
 
             BattlePlayDlg button = UiHelper.FindDlg<BattlePlayDlg>();
@@ -326,7 +327,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
         {
             companionActor.SetSkillCostState(CompanionActor.SkillCostState.UltimateSkill);
 
-            UltimateSkillAbleFxComponent companionUltimateEffect = BattleUltimateSkillManager.Instance.GetCurrentSkillEffectLoader();
+            UltimateSkillAbleFxComponent companionUltimateEffect = BattleUltimateSkillManager.Instance.GetSkillFx();
 
             BattlePlayDlg button = UiHelper.FindDlg<BattlePlayDlg>();
 
@@ -334,14 +335,14 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
             // isUseUltimateSkill is set. Otherwise any leftover effect is released.
             if (companionActor.isUseUltimateSkill)
             {
-                companionUltimateEffect.DisableActiveObject();
+                companionUltimateEffect.Show();
                 companionUltimateEffect.SetPosition(companionActor.GetAnchorPosition(AnchorPoint.Effect));
-                companionUltimateEffect.PlayEffectNodeAni("UltimateAble_Start", false, 0f);
-                companionUltimateEffect.PlayEffectNodeAniLoop("UltimateAble_Idle", true);
+                companionUltimateEffect.PlayAnimation("UltimateAble_Start", false, 0f);
+                companionUltimateEffect.QueueAnimation("UltimateAble_Idle", true);
             }
             else
             {
-                companionUltimateEffect.Release();
+                companionUltimateEffect.Hide();
             }
 
             button.SetAwakenPassiveState(companionActor.currentSkillCostState == CompanionActor.SkillCostState.NormalSkill);
@@ -545,8 +546,8 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
     {
         BattleTeamManager.BattleTeam firstTeam = BattleTeamManager.Instance.GetFirstTeam();
         BattleTeamManager.BattleTeam secondTeam = BattleTeamManager.Instance.GetSecondTeam();
-        BattleTeamManager.TeamCompanion firstCompanion = firstTeam.GetCompanion(0);
-        BattleTeamManager.TeamCompanion secondCompanion = secondTeam.GetCompanion(0);
+        BattleTeamManager.TeamCompanion firstCompanion = firstTeam.GetRow(0);
+        BattleTeamManager.TeamCompanion secondCompanion = secondTeam.GetRow(0);
 
         // IsSecondSideFirst is set to true before the groups and indexes below are derived, so
         // every offset here uses its true branch.

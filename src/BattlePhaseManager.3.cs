@@ -46,8 +46,8 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 
     public void InitializeBattle()
     {
-        var firstPartySpawnBattleHandle = PELRINEXMonoSingleton<BattleTeamManager>.Instance.GetMyTeamHandle();
-        var secondPartySpawnBattleHandle = PELRINEXMonoSingleton<BattleTeamManager>.Instance.GetOppositeTeamHandle();
+        var firstPartySpawnBattleHandle = PELRINEXMonoSingleton<BattleTeamManager>.Instance.GetFirstTeam();
+        var secondPartySpawnBattleHandle = PELRINEXMonoSingleton<BattleTeamManager>.Instance.GetSecondTeam();
         bool firstPartyIsFirst = true;
         bool secPartyIsFirst = true;
         // These counters advance on every initialization and serve as the spawn cursors for the
@@ -108,11 +108,11 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
         ActorData spawnedActorData = null;
         allActiveSkillSlots.Clear();
         // Only the spawner at index 0 of each handle is read.
-        for (int i = 0; i < firstSpawner.GetSpawner(0).mSpawnList.Count; i++)
+        for (int i = 0; i < firstSpawner.GetRow(0).actors.Count; i++)
         {
             var spawnData = new ActiveSkillSlot();
             spawnData.spawnListIndex = i;
-            spawnData.Init(firstSpawner.GetSpawner(0).mSpawnList[i], ActiveSkillSlot.PartyType.Ally);
+            spawnData.Initialize(firstSpawner.GetRow(0).actors[i], ActiveSkillSlot.ActorType.Ally);
             allActiveSkillSlots.Add(spawnData);
 
             spawnedActorData = spawnData.GetOriginalData();
@@ -126,11 +126,11 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
             // caster group.
             spawnData.GetCurrentData().casterGroup = spawnedActorData.casterGroup;
         }
-        for (int i = 0; i < secondSpawner.GetSpawner(0).mSpawnList.Count; i++)
+        for (int i = 0; i < secondSpawner.GetRow(0).actors.Count; i++)
         {
             var spawnData = new ActiveSkillSlot();
             spawnData.spawnListIndex = i;
-            spawnData.Init(secondSpawner.GetSpawner(0).mSpawnList[i], ActiveSkillSlot.PartyType.Enemy);
+            spawnData.Initialize(secondSpawner.GetRow(0).actors[i], ActiveSkillSlot.ActorType.Enemy);
             allActiveSkillSlots.Add(spawnData);
 
             spawnedActorData = spawnData.GetOriginalData();
@@ -218,9 +218,9 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
         }
         // A party with no one alive is defeated only if its spawn handle has no further spawn at
         // this cursor.
-        var spawnHandle = PELRINEXMonoSingleton<BattleTeamManager>.Instance.GetOppositeTeamHandle();
+        var spawnHandle = PELRINEXMonoSingleton<BattleTeamManager>.Instance.GetSecondTeam();
 
-        var result = !spawnHandle.HasNextSpawn(initCountB);
+        var result = !spawnHandle.IsValidIndex(initCountB);
 
         return result;
     }
@@ -233,9 +233,9 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
                 return false;
             }
         }
-        var spawnHandle = PELRINEXMonoSingleton<BattleTeamManager>.Instance.GetMyTeamHandle();
+        var spawnHandle = PELRINEXMonoSingleton<BattleTeamManager>.Instance.GetFirstTeam();
 
-        var result = !spawnHandle.HasNextSpawn(firstSpawnCursor);
+        var result = !spawnHandle.IsValidIndex(firstSpawnCursor);
 
         return result;
     }
@@ -307,7 +307,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
                     if (!allActiveSkillSlots[i].isAlive)
                         continue;
 
-                    allActiveSkillSlots[i].AddStaminaBySpeed();
+                    allActiveSkillSlots[i].AccumulateActionStamina();
                 }
                 activeSkillSlots = PELRINEXMonoSingleton<BattleRoundOrderListManager>.Instance.GetFirstReadyBattleActor();
                 if (activeSkillSlots != null && activeSkillSlots.isMaxActionStamina)
@@ -355,7 +355,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
         // turn. With an interval of 3, turns 3, 6 and 9 refill.
         if (totalTurnCount % UltimateTurnInterval == 0)
         {
-            PELRINEXMonoSingleton<BattleUltimateSkillManager>.Instance.RefillUltSkillGauge(ActiveSide, 1);
+            PELRINEXMonoSingleton<BattleUltimateSkillManager>.Instance.OnAiActionStarted(ActiveSide, 1);
         }
         if (totalTurnCount % AwakenTurnInterval == 0)
         {
@@ -370,7 +370,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
         for (int i = 0; i < ownedManagerSkill.Count; i++)
         {
             var activeSkillData = Singleton<SkillTable3>.Instance.GetSkill(ownedManagerSkill[i].skillId);
-            if (activeSkillData.activeType == SkillFilter.ManagerSkill)
+            if (activeSkillData.SkillType == SkillFilter.ManagerSkill)
             {
                 PELRINEXMonoSingleton<BattleActiveSkillListManager>.Instance.AddSkill(BattleActiveSkillListManager.SkillListPhase.PhaseTurnManager, ownedManagerSkill[i]);
             }
@@ -401,7 +401,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
         {
             var AwakenSkillData = Singleton<SkillTable3>.Instance.GetSkill(OwnedCasterSkill[i].skillId);
             // Only awaken passive skills of the acting caster are queued at turn start.
-            if (AwakenSkillData.activeType == SkillFilter.AwakenPassiveSkill)
+            if (AwakenSkillData.SkillType == SkillFilter.AwakenPassiveSkill)
             {
                 PELRINEXMonoSingleton<BattleActiveSkillListManager>.Instance.AddSkill(BattleActiveSkillListManager.SkillListPhase.PhaseTurnCaster, OwnedCasterSkill[i]);
             }
@@ -409,8 +409,8 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
         ActiveSkills = PELRINEXMonoSingleton<BattleActiveSkillListManager>.Instance.GetSkills(BattleActiveSkillListManager.SkillListPhase.PhaseTurnCaster);
         // Effects are applied to both the original and the current data of the slot, so the two
         // stay in step.
-        ApplyActorEffects(activeSkillSlots.GetOriginalData());
-        ApplyActorEffects(activeSkillSlots.GetCurrentData());
+        activeSkillSlots.GetOriginalData().ApplyPassives();
+        activeSkillSlots.GetCurrentData().ApplyPassives();
         PELRINEXMonoSingleton<BattleAIManager>.Instance.PlanBattleActions(ActiveSkills, currentSkillInput, BattleId, activeSkillSlots.GetOriginalData().totalSlotIndex);
         var overrideAddedQueue2 = PELRINEXMonoSingleton<BattleSkillManager>.Instance.SkillEntries;
         LogPhaseState(overrideAddedQueue2);
@@ -424,7 +424,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
         }
         // Stamina is reset even when the actor is dead, so a dead slot never stays at maximum and
         // is not picked again.
-        activeSkillSlots.ResetStamina();
+        activeSkillSlots.ResetActionStamina();
     }
 
     void EndTurn()
@@ -450,7 +450,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 
     private void ProcessCasterAction()
     {
-        var inputType = (IsFirstSide) ? BattleActiveSkillListManager.SkillListPhase.PhaseCasterSkillFirstParty : BattleActiveSkillListManager.SkillListPhase.PhaseCasterSkillSecondParty;
+        var inputType = (IsFirstSide) ? BattleActiveSkillListManager.SkillListPhase.PhaseTurnSkillFirstParty : BattleActiveSkillListManager.SkillListPhase.PhaseTurnSkillSecondParty;
         PELRINEXMonoSingleton<BattleActiveSkillListManager>.Instance.ClearList(inputType);
         List<CombatSlot> tempSkills = null;
         ActiveSide = (IsFirstSide) ? BattleAIManager.CasterGroup.FirstParty : BattleAIManager.CasterGroup.SecondParty;

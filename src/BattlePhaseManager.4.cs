@@ -1,3 +1,4 @@
+using StageSkillSlot = BattlePhaseManager.ShotIndexPair;
 using PELRINEX.Libs;
 using System;
 using System.Collections;
@@ -20,7 +21,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 		}
 		// In the same slot, a Player in slot 4 is refused, while an Enemy or Boss in slot 0 is
 		// refused. Every other shared slot is allowed.
-		if (caster.actorType == CompanionActor.ActorType.Player)
+		if (caster.actorType == CompanionActor.ActorType.Ally)
 		{
 			if (displaySlotIndex2 == 4 && displaySlotIndex == 4)
 			{
@@ -61,7 +62,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 		{
 			return displaySlotIndex - displaySlotIndex2 < 0;
 		}
-		if (caster.actorType == CompanionActor.ActorType.Player)
+		if (caster.actorType == CompanionActor.ActorType.Ally)
 		{
 			if (displaySlotIndex2 == 4 && displaySlotIndex == 4)
 			{
@@ -130,7 +131,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 		Func<int> func = () =>
 		{
 			// Player against Player is always neutral, whatever the elements.
-			if (pCasterActor.actorType == CompanionActor.ActorType.Player && pTargetActor.actorType == CompanionActor.ActorType.Player)
+			if (pCasterActor.actorType == CompanionActor.ActorType.Ally && pTargetActor.actorType == CompanionActor.ActorType.Ally)
 			{
 				return 0;
 			}
@@ -192,7 +193,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 		int num = func();
 		// A normal attack maps to the Random variants, and every other targeting mode maps to the
 		// fixed ones.
-		if (targetingMode == TargetingMode.NormalAttack)
+		if (targetingMode == TargetingMode.EnemyTargeting)
 		{
 			if (num == 1)
 			{
@@ -282,7 +283,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 			if (battleLogList.Count != 0)
 			{
 				BattleRouteManager.RouteData routeData = new BattleRouteManager.RouteData();
-				routeData.SkillLogs.AddRange(battleLogList);
+				routeData.Effects.AddRange(battleLogList);
 				routeData.Buffs.AddRange(fireFxLogList);
 				yield return CreateRouteRoutine(routeData);
 			}
@@ -297,8 +298,8 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 			// Random.Range on ints excludes the upper bound, so any StageIds entry can be picked.
 			int index = UnityEngine.Random.Range(0, PELRINEXMonoSingleton<BattleStageManager>.Instance.StageIds.Count);
 			SkillData data = Singleton<SkillTable3>.Instance.GetSkill(PELRINEXMonoSingleton<BattleStageManager>.Instance.StageIds[index]);
-			item.primaryIndex = data.keyID;
-			item.secondaryIndex = data.cooldown;
+			item.primaryIndex = data.Index;
+			item.secondaryIndex = data.CoolDown;
 		}
 		yield return null;
 	}
@@ -409,7 +410,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 		// Incremented before the interval checks, so the first turn is 1. With an interval of 3,
 		// points are granted on turns 3, 6 and 9. Both intervals must be nonzero for the modulo.
 		totalTurnCount++;
-		IsFirstSide = companionActor.GetOriginalData().totalSlotIndex < ActiveSpawnList.GetFirstPartyCount();
+		IsFirstSide = companionActor.GetOriginalData().totalSlotIndex < ActiveSpawnList.GetSpawnCount();
 		if (IsFirstSide)
 		{
 			firstTurnCount++;
@@ -423,7 +424,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 		ActiveSide = ((!IsFirstSide) ? BattleAIManager.CasterGroup.SecondParty : BattleAIManager.CasterGroup.FirstParty);
 		if (totalTurnCount % UltimateTurnInterval == 0)
 		{
-			PELRINEXMonoSingleton<BattleUltimateSkillManager>.Instance.SetUltimateCount(ActiveSide, 1);
+			PELRINEXMonoSingleton<BattleUltimateSkillManager>.Instance.OnAiActionStarted(ActiveSide, 1);
 		}
 		if (totalTurnCount % AwakenTurnInterval == 0)
 		{
@@ -436,7 +437,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 		foreach (CombatSlot item in PlaceholderActor.GetSkillSlots(BattleEventType.TurnStartManager))
 		{
 			SkillData selectedSkillData = Singleton<SkillTable3>.Instance.GetSkill(item.skillId);
-			if (selectedSkillData.passiveType == SkillFilter.ManagerSkill)
+			if (selectedSkillData.SkillType == SkillFilter.ManagerSkill)
 			{
 				PELRINEXMonoSingleton<BattleActiveSkillListManager>.Instance.AddSkill(BattleActiveSkillListManager.SkillListPhase.PhaseTurnManager, item);
 			}
@@ -466,7 +467,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 				CombatSlot current2 = enumerator2.Current;
 				SkillData selectedSkillData2 = Singleton<SkillTable3>.Instance.GetSkill(current2.skillId);
 				// Only awaken passive skills of this fighter run at turn start.
-				if (selectedSkillData2.passiveType == SkillFilter.AwakenPassiveSkill)
+				if (selectedSkillData2.SkillType == SkillFilter.AwakenPassiveSkill)
 				{
 					PELRINEXMonoSingleton<BattleActiveSkillListManager>.Instance.AddSkill(BattleActiveSkillListManager.SkillListPhase.PhaseTurnCaster, current2);
 				}
@@ -475,8 +476,8 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 		ActiveSkills = PELRINEXMonoSingleton<BattleActiveSkillListManager>.Instance.GetSkills(BattleActiveSkillListManager.SkillListPhase.PhaseTurnCaster);
 		// Passive effects are applied to both the original and the current data before the caster
 		// skills are planned.
-		ApplyPassiveEffects(companionActor.GetOriginalData());
-		ApplyPassiveEffects(companionActor.GetCurrentData());
+		companionActor.GetOriginalData().ApplyPassives();
+		companionActor.GetCurrentData().ApplyPassives();
 		PELRINEXMonoSingleton<BattleAIManager>.Instance.PlanBattleActions(ActiveSkills, currentSkillInput, BattleId, companionActor.GetOriginalData().totalSlotIndex);
 		List<BattleSkillManager.EffectParams> battleLogList = PELRINEXMonoSingleton<BattleSkillManager>.Instance.SkillEntries;
 		List<BattleSkillManager.EffectSummary> fireFxLogList = PELRINEXMonoSingleton<BattleSkillManager>.Instance.SkillRecords;

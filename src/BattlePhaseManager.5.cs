@@ -24,7 +24,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
             // skip; every other turn goes straight to the AI choice.
             if (currentIsAllyTurn && !useAutoPlay && !useTurnSkip)
             {
-                BattlePlayDlg battlePlayDlg = UiHelper.GetCommonDialogUI<BattlePlayDlg>();
+                BattlePlayDlg battlePlayDlg = UiHelper.GetUIForm<BattlePlayDlg>();
                 battlePlayDlg.SetSkillIcons(companionActor.GetCurrentDataCopy());
                 battlePlayDlg.SetUltimateCoolDown(companionActor.GetUltimateSkillCost());
                 battlePlayDlg.UpdateAwakenPassiveSlots(companionActor.GetCurrentDataCopy().experience);
@@ -48,7 +48,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
                 yield return ChooseAiSkill();
             }
             
-            companionActor.FinishTurn();
+            companionActor.EndTurnStart();
             
             // On a skip, stamina is filled to max and the skip flag is cleared. The coroutine then
             // waits for the order list to finish re-sorting before the next turn reads it.
@@ -114,10 +114,10 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 
     private IEnumerator WaitForPlayerInput()
     {
-        BattlePlayDlg battlePlayDlg = UiHelper.GetCommonDialogUI<BattlePlayDlg>();
+        BattlePlayDlg battlePlayDlg = UiHelper.GetUIForm<BattlePlayDlg>();
         battlePlayDlg.SetUltimateSkillEnabled(true);
         battlePlayDlg.SetTurnSkipButtonEnabled(true);
-        battlePlayDlg.SetSkillDescription(companionActor.currentSkillCostState == CompanionActor.SkillCostState.NormalSkill);
+        battlePlayDlg.ShowSkillSpines(companionActor.currentSkillCostState == CompanionActor.SkillCostState.NormalSkill);
         battlePlayDlg.ShowAwakenExpGauge();
         
         BattleInputManager.Instance.SetInputState(BattleInputManager.InputState.Tap);
@@ -149,10 +149,10 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
                 companionActors[i].StopTargetViewCoroutines();
             }
             
-            UltimateSkillAbleFxComponent ultimateFxComponent = BattleUltimateSkillManager.Instance.GetAbleFxComponent();
+            UltimateSkillAbleFxComponent ultimateFxComponent = BattleUltimateSkillManager.Instance.GetSkillFx();
             if (ultimateFxComponent.isActive)
             {
-                ultimateFxComponent.Stop();
+                ultimateFxComponent.Hide();
             }
         }
         
@@ -176,7 +176,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
         }
         
         battlePlayDlg.HideSkillSpines();
-        battlePlayDlg.HideSkillPanel();
+        battlePlayDlg.HideAwakenExpGauge();
     }
 
     private IEnumerator SelectNormalSkill()
@@ -187,7 +187,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
         
         {
             BattleActiveSkillListManager.SkillListPhase activeSkillType = IsFirstSide ? 
-                BattleActiveSkillListManager.SkillListPhase.First_Normal : BattleActiveSkillListManager.SkillListPhase.Second_Normal;
+                BattleActiveSkillListManager.SkillListPhase.PhaseNormalSkillFirstParty : BattleActiveSkillListManager.SkillListPhase.PhaseNormalSkillSecondParty;
             
             BattleActiveSkillListManager.Instance.ClearList(activeSkillType);
             List<CombatSlot> skillDataItemList = 
@@ -242,15 +242,15 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
     {
         BattleInputManager.Instance.SetInputState(BattleInputManager.InputState.None);
         
-        UltimateSkillAbleFxComponent ultimateFxComponent = BattleUltimateSkillManager.Instance.GetAbleFxComponent();
+        UltimateSkillAbleFxComponent ultimateFxComponent = BattleUltimateSkillManager.Instance.GetSkillFx();
         if (ultimateFxComponent.isActive)
         {
-            ultimateFxComponent.Stop();
+            ultimateFxComponent.Hide();
         }
         
         {
             BattleActiveSkillListManager.SkillListPhase activeSkillType = IsFirstSide ? 
-                BattleActiveSkillListManager.SkillListPhase.First_Ultimate : BattleActiveSkillListManager.SkillListPhase.Second_Ultimate;
+                BattleActiveSkillListManager.SkillListPhase.PhaseUltimateSkillFirstParty : BattleActiveSkillListManager.SkillListPhase.PhaseUltimateSkillSecondParty;
             
             BattleActiveSkillListManager.Instance.ClearList(activeSkillType);
             List<CombatSlot> skillDataItemList = 
@@ -304,7 +304,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
     private IEnumerator ChooseAiSkill()
     {
         BattleActiveSkillListManager.SkillListPhase activeSkillType = IsFirstSide ? 
-                BattleActiveSkillListManager.SkillListPhase.First_Skill : BattleActiveSkillListManager.SkillListPhase.Second_Skill;
+                BattleActiveSkillListManager.SkillListPhase.PhaseTurnSkillFirstParty : BattleActiveSkillListManager.SkillListPhase.PhaseTurnSkillSecondParty;
         
         BattleActiveSkillListManager.Instance.ClearList(activeSkillType);
         List<CombatSlot> skillDataItemList = null;
@@ -497,7 +497,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
         // own snapshot even though the skill manager's shared lists are cleared and refilled on
         // the next planning pass.
         BattleRouteManager.RouteData newRouteInfo = new BattleRouteManager.RouteData();
-        newRouteInfo.ActionLogs.AddRange(battleLogList);
+        newRouteInfo.Effects.AddRange(battleLogList);
         newRouteInfo.Buffs.AddRange(fireFxLogList);
         BattlePlayManager.Instance.EnqueueCoroutine(CreateRouteRoutine(newRouteInfo));
     }

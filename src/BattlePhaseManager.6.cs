@@ -134,27 +134,9 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
     /// </summary>
     private IEnumerator CreateSpawnCoroutine(BattleSpawnListManager.CompanionGroup allySpawnData, BattleSpawnListManager.CompanionGroup enemySpawnData)
     {
-        return new EmptyEnumerator
-        {
-            pAllySpawnData = allySpawnData,
-            pEnemySpawnData = enemySpawnData,
-            owner = this
-        };
+        return AppearInactiveCompanions(allySpawnData, enemySpawnData);
     }
 
-    /// <summary>
-    /// The appear sequence for one actor is run by AppearIterator. The delay is passed through so
-    /// that entrances can be staggered.
-    /// </summary>
-    private IEnumerator CreateAppearCoroutine(CompanionActor companionActor, float appearDelayTime)
-    {
-        return new AppearIterator
-        {
-            pAppearDelayTime = appearDelayTime,
-            pCompanionActor = companionActor,
-            owner = this
-        };
-    }
 
     /// <summary>
     /// Starts the quest appear sequence, then yields every frame until the motion flag clears, so
@@ -242,7 +224,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
             CompanionData2 companionData = Singleton<CompanionTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(allyActorDataList[speakerIndex].baseData.index);
             BattleTalkRecord talkRecord = Singleton<TalkTable2>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(companionData.AAAAAAAAAAAAAAAAAAAAAsj);
 
-            TalkComponent talkComponent = PELRINEXMonoSingleton<BattleTalkManager>.Instance.GetTalk(talkRecord.AAAAAAAAAAAAAAAAAArl, true);
+            TalkComponent talkComponent = PELRINEXMonoSingleton<BattleTalkManager>.Instance.GetTalk(talkRecord.Hp, true);
             // The bubble is anchored to the actor in allyGroup at the same slot index as the list
             // entry that was chosen.
             talkComponent.SetPosition(allyGroup.AAAAAAAAAAAAAAbnz(speakerIndex).GetAnchorPosition(AnchorPoint.AAAAAAAAAAAAAAAbgf));
@@ -284,7 +266,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
                     }
 
                     CompanionGroup youGroup = Singleton<CompanionGroupTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(youData.CompanionGroupIndex);
-                    if (meGroup.AAAAAAAAAAAAAAAAse != youGroup.AAAAAAAAAAAAAAAAAAAqy)
+                    if (meGroup.Category != youGroup.Id)
                     {
                         continue;
                     }
@@ -292,11 +274,11 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
                     // The speaker's line is added once the one-way group match holds. The partner
                     // line below is added only when the match also holds in reverse, so the
                     // exchange can be a single line or two.
-                    talkDictionary.Add(allyGroup.AAAAAAAAAAAAAAbnz(me), Singleton<TalkTable2>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(meData.AAAAAAAAAAAAAAAAAAAAAsj).AAAAAAAAAAAAAAArk);
+                    talkDictionary.Add(allyGroup.AAAAAAAAAAAAAAbnz(me), Singleton<TalkTable2>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(meData.AAAAAAAAAAAAAAAAAAAAAsj).Attack);
 
-                    if (meGroup.AAAAAAAAAAAAAAAAAAAqy == youGroup.AAAAAAAAAAAAAAAAse)
+                    if (meGroup.Id == youGroup.Category)
                     {
-                        talkDictionary.Add(allyGroup.AAAAAAAAAAAAAAbnz(you), Singleton<TalkTable2>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(youData.AAAAAAAAAAAAAAAAAAAAAsj).AAAAAAAAAAAAAAArk);
+                        talkDictionary.Add(allyGroup.AAAAAAAAAAAAAAbnz(you), Singleton<TalkTable2>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(youData.AAAAAAAAAAAAAAAAAAAAAsj).Attack);
                     }
                     // Break after the first match, so each speaker pairs with at most one partner.
                     // The outer condition then ends the search.
@@ -351,19 +333,19 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
                     CompanionGroup youGroup = Singleton<CompanionGroupTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(youData.CompanionGroupIndex);
                     // This compares a different pair of group fields than the ally link does, so
                     // ally and enemy links are set up separately in the group table.
-                    if (meGroup.AAAAAAAAAAAAAAAAAuc != youGroup.AAAAAAAAAAAAAAAAAAAqy)
+                    if (meGroup.Rank != youGroup.Id)
                     {
                         continue;
                     }
 
-                    talkDictionary.Add(allyGroup.AAAAAAAAAAAAAAbnz(me), Singleton<TalkTable2>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(meData.AAAAAAAAAAAAAAAAAAAAAsj).AAAAAAAAAAAAAAAAAtp);
+                    talkDictionary.Add(allyGroup.AAAAAAAAAAAAAAbnz(me), Singleton<TalkTable2>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(meData.AAAAAAAAAAAAAAAAAAAAAsj).Defense);
 
-                    if (meGroup.AAAAAAAAAAAAAAAAAAAqy == youGroup.AAAAAAAAAAAAAAAAAuc)
+                    if (meGroup.Id == youGroup.Rank)
                     {
                         // The enemy partner's actor comes from enemyGroup by its slot in the enemy
                         // list. That is why the two lists must index the same slots as their
                         // groups.
-                        talkDictionary.Add(enemyGroup.AAAAAAAAAAAAAAbnz(you), Singleton<TalkTable2>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(youData.AAAAAAAAAAAAAAAAAAAAAsj).AAAAAAAAAAAAAAAAAtp);
+                        talkDictionary.Add(enemyGroup.AAAAAAAAAAAAAAbnz(you), Singleton<TalkTable2>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(youData.AAAAAAAAAAAAAAAAAAAAAsj).Defense);
                     }
                     break;
                 }
@@ -435,10 +417,6 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
     /// </summary>
     private IEnumerator CreateRouteRoutine(BattleRouteManager.RouteData routePacket)
     {
-        return new ActionPhaseEnumerator
-        {
-            pRoutePacket = routePacket,
-            owner = this
-        };
+        return ProcessActionPhase(routePacket);
     }
 }

@@ -1,3 +1,4 @@
+using 卒 = BattlePhaseManager.TargetResult;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
@@ -320,30 +321,12 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 	/// </summary>
 	private IEnumerator Co_SpellToOneDamageTriggerToShotData(int frame, int skillShotFxIndex, CombatJudgement judgeType, CompanionActor casterActor, CompanionActor targetActor, 卒 targetData, int applyPowerVal, int displayPowerVal)
 	{
-		DamageEffectSequence routine = new DamageEffectSequence();
-		routine.pCasterActor = casterActor;
-		routine.pFrame = frame;
-		routine.pSkillShotFxIndex = skillShotFxIndex;
-		routine.pApplyPowerVal = applyPowerVal;
-		routine.pTargetActor = targetActor;
-		routine.pJudgeType = judgeType;
-		routine.pDisplayPowerVal = displayPowerVal;
-		routine.owner = this;
-		return routine;
+		return PlayDamageEffect(casterActor, frame, skillShotFxIndex, judgeType, targetActor, applyPowerVal, displayPowerVal);
 	}
 
 	private IEnumerator Co_OneToOneHealTriggerToShotData(int frame, int skillShotDisplayIndex, CombatJudgement judgeType, CompanionActor casterActor, CompanionActor targetActor, 卒 targetData, int applyPowerVal, int displayPowerVal)
 	{
-		DamageTextIterator routine = new DamageTextIterator();
-		routine.pCasterActor = casterActor;
-		routine.pFrame = frame;
-		routine.pSkillShotDisplayIndex = skillShotDisplayIndex;
-		routine.pApplyPowerVal = applyPowerVal;
-		routine.pTargetActor = targetActor;
-		routine.pJudgeType = judgeType;
-		routine.pDisplayPowerVal = displayPowerVal;
-		routine.Owner = this;
-		return routine;
+		return ShowDamageText(casterActor, targetActor, frame, skillShotDisplayIndex, applyPowerVal, judgeType, displayPowerVal);
 	}
 
 	/// <summary>
@@ -352,15 +335,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 	/// </summary>
 	private IEnumerator Co_OneToOneCallNormalSkillTrigger(int frame, int skillShotDisplayIndex, CombatJudgement judgeType, 卒 targetData, CompanionActor casterActor, CompanionActor targetActor)
 	{
-		JudgeDisplayIterator routine = new JudgeDisplayIterator();
-		routine.pCasterActor = casterActor;
-		routine.pFrame = frame;
-		routine.pSkillShotDisplayIndex = skillShotDisplayIndex;
-		routine.pJudgeType = judgeType;
-		routine.pTargetActor = targetActor;
-		routine.pTargetData = targetData;
-		routine.Owner = this;
-		return routine;
+		return ShowJudge(casterActor, targetActor, frame, skillShotDisplayIndex, judgeType, targetData);
 	}
 
 	/// <summary>
@@ -369,16 +344,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 	/// </summary>
 	private IEnumerator Co_OneToOneReviveTriggerToShotData(int frame, int skillShotDisplayIndex, CombatJudgement judgeType, 卒 targetData, CompanionActor casterActor, CompanionActor targetActor, int applyPowerVal, int displayPowerVal)
 	{
-		PhaseState routine = new PhaseState();
-		routine.pCasterActor = casterActor;
-		routine.pFrame = frame;
-		routine.pSkillShotDisplayIndex = skillShotDisplayIndex;
-		routine.pApplyPowerVal = applyPowerVal;
-		routine.pTargetActor = targetActor;
-		routine.pJudgeType = judgeType;
-		routine.pTargetData = targetData;
-		routine.Owner = this;
-		return routine;
+		return ReviveTargetPhase(judgeType, skillShotDisplayIndex, applyPowerVal, targetActor, casterActor, frame, targetData);
 	}
 
 	/// <summary>
@@ -386,13 +352,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 	/// </summary>
 	private IEnumerator Co_OneToOneSimpleCall(int frame, int skillShotDisplayIndex, CompanionActor casterActor, CompanionActor targetActor)
 	{
-		SimpleCallState routine = new SimpleCallState();
-		routine.pCasterActor = casterActor;
-		routine.pFrame = frame;
-		routine.pSkillShotDisplayIndex = skillShotDisplayIndex;
-		routine.pTargetActor = targetActor;
-		routine.owner = this;
-		return routine;
+		return PlayStunEffect(casterActor, frame, skillShotDisplayIndex, targetActor);
 	}
 
 	/// <summary>
@@ -401,17 +361,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 	/// </summary>
 	private IEnumerator Co_OneToOne_AddBuffAndDebuffTurnToShotData(int frame, int skillShotDisplayIndex, 卒 targetData, CompanionActor casterActor, CompanionActor targetActor, CombatJudgement judgeType, SpellKind spellType, int applyPowerVal)
 	{
-		GroupEffectState routine = new GroupEffectState();
-		routine.pCasterActor = casterActor;
-		routine.pFrame = frame;
-		routine.pSkillShotDisplayIndex = skillShotDisplayIndex;
-		routine.pJudgeType = judgeType;
-		routine.pTargetActor = targetActor;
-		routine.pTargetData = targetData;
-		routine.pSpellType = spellType;
-		routine.pApplyPowerVal = applyPowerVal;
-		routine.PhaseManager = this;
-		return routine;
+		return PlaySpellEffect(casterActor, frame, skillShotDisplayIndex, judgeType, targetActor, targetData, spellType, applyPowerVal);
 	}
 
 	/// <summary>
@@ -420,30 +370,12 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 	/// </summary>
 	private IEnumerator Co_OneToOne_AddSkillCoolDownTurnToShotData(int frame, int skillShotDisplayIndex, 卒 targetData, CompanionActor casterActor, CompanionActor targetActor, CombatJudgement judgeType, SkillFilter skillType, int applyPowerVal)
 	{
-		ShotPhaseRoutine routine = new ShotPhaseRoutine();
-		routine.pCasterActor = casterActor;
-		routine.pFrame = frame;
-		routine.pSkillShotDisplayIndex = skillShotDisplayIndex;
-		routine.pJudgeType = judgeType;
-		routine.pTargetActor = targetActor;
-		routine.pTargetData = targetData;
-		routine.pSkillType = skillType;
-		routine.pApplyPowerVal = applyPowerVal;
-		routine.Owner = this;
-		return routine;
+		return _MulUltimateSkillCustomize(skillShotDisplayIndex, frame, casterActor, judgeType, targetActor, targetData, skillType, applyPowerVal);
 	}
 
 	private IEnumerator Co_OneToOne_AdjustAwakenExpToShotData(int frame, int skillShotDisplayIndex, 卒 targetData, CompanionActor casterActor, CompanionActor targetActor, CombatJudgement judgeType, int applyPowerVal)
 	{
-		AwakenExpState routine = new AwakenExpState();
-		routine.pCasterActor = casterActor;
-		routine.pFrame = frame;
-		routine.pSkillShotDisplayIndex = skillShotDisplayIndex;
-		routine.pJudgeType = judgeType;
-		routine.pTargetActor = targetActor;
-		routine.pApplyPowerVal = applyPowerVal;
-		routine.Owner = this;
-		return routine;
+		return QuestApplyEffect(casterActor, frame, skillShotDisplayIndex, judgeType, targetActor, applyPowerVal);
 	}
 
 	private IEnumerator Co_OneToOne_ThrowEffectToShotData(int frame, int skillShotDisplayIndex, 卒 targetData, CompanionActor casterActor, CompanionActor targetActor, CombatJudgement judgeType)
@@ -461,15 +393,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 
 	private IEnumerator Co_OneToOne_SnatchEffectToShotData(int frame, int skillShotDisplayIndex, 卒 targetData, CompanionActor casterActor, CompanionActor targetActor, CombatJudgement judgeType)
 	{
-		SnatchState routine = new SnatchState();
-		routine.pCasterActor = casterActor;
-		routine.pFrame = frame;
-		routine.pSkillShotDisplayIndex = skillShotDisplayIndex;
-		routine.pJudgeType = judgeType;
-		routine.pTargetActor = targetActor;
-		routine.pTargetData = targetData;
-		routine.PhaseManager = this;
-		return routine;
+		return _MulNormalAttackCustomize(skillShotDisplayIndex, frame, casterActor, judgeType, targetActor, targetData);
 	}
 
 	/// <summary>
@@ -477,16 +401,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 	/// </summary>
 	private IEnumerator Co_OneToOneSameRatioCurHp(int frame, int skillShotDisplayIndex, CombatJudgement judgeType, CompanionActor casterActor, CompanionActor targetActor, 卒 targetData, int applyPowerVal, int displayPowerVal)
 	{
-		SameRatioHpState routine = new SameRatioHpState();
-		routine.pCasterActor = casterActor;
-		routine.pFrame = frame;
-		routine.pSkillShotDisplayIndex = skillShotDisplayIndex;
-		routine.pApplyPowerVal = applyPowerVal;
-		routine.pTargetActor = targetActor;
-		routine.pJudgeType = judgeType;
-		routine.pTargetData = targetData;
-		routine.Owner = this;
-		return routine;
+		return SameRatioHpPhase(judgeType, skillShotDisplayIndex, applyPowerVal, targetActor, casterActor, frame, targetData);
 	}
 
 	/// <summary>
@@ -495,16 +410,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 	/// </summary>
 	private IEnumerator Co_OneToOne_CustomizeCurHp(int frame, int skillShotDisplayIndex, CombatJudgement judgeType, CompanionActor casterActor, CompanionActor targetActor, 卒 targetData, int applyPowerVal, int displayPowerVal)
 	{
-		ApplyPowerIterator routine = new ApplyPowerIterator();
-		routine.pCasterActor = casterActor;
-		routine.pFrame = frame;
-		routine.pSkillShotDisplayIndex = skillShotDisplayIndex;
-		routine.pApplyPowerVal = applyPowerVal;
-		routine.pTargetActor = targetActor;
-		routine.pJudgeType = judgeType;
-		routine.pTargetData = targetData;
-		routine.Owner = this;
-		return routine;
+		return ShowApplyPower(casterActor, targetActor, frame, skillShotDisplayIndex, applyPowerVal, judgeType, targetData);
 	}
 
 	/// <summary>
@@ -512,16 +418,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 	/// </summary>
 	private IEnumerator Co_OneToOneActionStamina(int frame, int skillShotDisplayIndex, 卒 targetData, CompanionActor casterActor, CompanionActor targetActor, CombatJudgement judgeType, int applyPowerVal)
 	{
-		JudgeSequenceState routine = new JudgeSequenceState();
-		routine.pCasterActor = casterActor;
-		routine.pFrame = frame;
-		routine.pSkillShotDisplayIndex = skillShotDisplayIndex;
-		routine.pApplyPowerVal = applyPowerVal;
-		routine.pTargetActor = targetActor;
-		routine.pJudgeType = judgeType;
-		routine.pTargetData = targetData;
-		routine.Owner = this;
-		return routine;
+		return QuestCompleteEffect(casterActor, frame, skillShotDisplayIndex, applyPowerVal, targetActor, judgeType, targetData);
 	}
 
 	/// <summary>
@@ -529,14 +426,6 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 	/// </summary>
 	private IEnumerator Co_OnlySound(int frame, int skillShotDisplayIndex, 卒 targetData, CompanionActor casterActor, CompanionActor targetActor, CombatJudgement judgeType)
 	{
-		JudgeSequenceIterator routine = new JudgeSequenceIterator();
-		routine.pCasterActor = casterActor;
-		routine.pFrame = frame;
-		routine.pSkillShotDisplayIndex = skillShotDisplayIndex;
-		routine.pJudgeType = judgeType;
-		routine.pTargetActor = targetActor;
-		routine.pTargetData = targetData;
-		routine.owner = this;
-		return routine;
+		return PlayJudgeSequence(casterActor, targetActor, skillShotDisplayIndex, judgeType, frame, targetData);
 	}
 }

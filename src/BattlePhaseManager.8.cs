@@ -1,3 +1,7 @@
+using SkillEffectInfo = BattlePhaseManager.TargetResult;
+using ActionProcessData = BattlePhaseManager.PhaseInfo;
+using TargetInfo = BattlePhaseManager.LinkData;
+using CorrectionInfo = BattlePhaseManager.TargetOrder;
 using System;
 using UnityEngine;
 using System.Collections;
@@ -16,7 +20,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
         yield return null;
 
         //1. 먼저 패킷에서 그룹별로 묶는다.
-        List<BattleSkillManager.EffectParams> skillActions = pRoutePacket.Actions;
+        List<BattleSkillManager.EffectParams> skillActions = pRoutePacket.Effects;
         BattleSkillManager.EffectParams currentSkillAction = null;
         List<BattleSkillManager.EffectSummary> routeEntries = pRoutePacket.Buffs;
         BattleSkillManager.EffectSummary currentRouteEntry = null;
@@ -269,12 +273,12 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
                     {
                         // Started without waiting. The loops below wait on the shared counters and
                         // flags that this routine is expected to release.
-                        StartCoroutine(CreateMultiTargetState(actionProcessData.sequence, actor, targetActor, targetActorList, allyList)); //굴러라.
+                        StartCoroutine(Co_SkillFireToTargets(actionProcessData.sequence, actor, targetActor, targetActorList, allyList)); //굴러라.
                     }
                 }
                 else
                 {
-                    StartCoroutine(CreateMultiTargetState(actionProcessData.sequence, null, null, null, null)); //굴러라.
+                    StartCoroutine(Co_SkillFireToTargets(actionProcessData.sequence, null, null, null, null)); //굴러라.
                 }
             }
 
@@ -286,7 +290,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
                 case EffectTiming.Instant:
                     {
                         //즉시 발동하는 경우.
-                        ApplyEffect(skill.SkillKind, actionProcessData.targetList[i], actionProcessData.caster, actionProcessData.sequence);
+                        TriggerEffect(skill.SkillKind, actionProcessData.targetList[i], actionProcessData.caster, actionProcessData.sequence);
                         break;
                     }
                 case EffectTiming.Spell_Turn_Keep:
@@ -299,7 +303,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
                 case EffectTiming.Dispel_Eternal:
                     {
                         //라운드 효과, 지속 효과정보로 기록.
-                        StartPassiveEffect(actionProcessData.targetList[i], actionProcessData.caster);
+                        TriggerOnlySoundEffect(actionProcessData.targetList[i], actionProcessData.caster);
                         break;
                     }
                 default:
@@ -319,7 +323,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
             //울트라 스킬 직전 품숙임 해제.
             if (skill.SkillKind == SkillFilter.UltimateSkill && actor.isUltimateSkillAppearWait == true)
             {
-                actor.ReleaseUltimateWait();
+                actor.ClearUltimateAppearWait();
             }
 
             yield return null;

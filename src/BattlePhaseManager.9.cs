@@ -1,3 +1,4 @@
+using TargetData = BattlePhaseManager.TargetResult;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -6,14 +7,6 @@ using UnityEngine;
 
 public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManager>
 {
-	private sealed partial class EmptyEnumerator : IEnumerator, IDisposable, IEnumerator<object>
-	{
-		public void Reset()
-		{
-			throw new NotSupportedException();
-		}
-	}
-
 	private sealed class SkillPhaseEnumerator : IEnumerator, IDisposable, IEnumerator<object>
 	{
 		internal MiseensceneScreenComponent screenComponent;
@@ -169,9 +162,9 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 			effectData = null;
 			// A castEffectIndex of 0 means no cast effect. effectData is reused below for the fire
 			// effect.
-			if (skillData.castEffectIndex != 0)
+			if (skillData.Width != 0)
 			{
-				effectData = Singleton<SkillTable2>.Instance.GetData(skillData.castEffectIndex);
+				effectData = Singleton<SkillTable2>.Instance.GetData(skillData.Width);
 			}
 			if (effectData != null)
 			{
@@ -180,7 +173,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 				{
 					UiHelper.PlaySound(effectData.soundIndex);
 				}
-				switch (skillData.castPlaybackMode)
+				switch (skillData.Cost)
 				{
 					case PlaybackMode.Once:
 						// If castDurationFrames is 0 or less, the cast effect plays once with a
@@ -219,11 +212,11 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 			// Every fire effect is collected here so ContinueEffectCheck can wait until all of
 			// them are inactive.
 			spawnedEffects = new List<EffectComponent>();
-			if (skillData.fireEffectIndex == 0)
+			if (skillData.ScaleX == 0)
 			{
 				return StartEffectCheck();
 			}
-			effectData = Singleton<SkillTable2>.Instance.GetData(skillData.fireEffectIndex);
+			effectData = Singleton<SkillTable2>.Instance.GetData(skillData.ScaleX);
 			// Any display mode other than Fire_Target uses the skill's own fireFrameList.
 			// Fire_Target uses the per-target frame list passed in.
 			if (effectData.displayMode != EffectDisplayMode.Fire_Target)
@@ -284,9 +277,9 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 				int variant = UnityEngine.Random.Range(0, effectData.angleVariantCount) + 1;
 				// pTargetActorList is indexed by fireIndex. When angleTableIndex is set, it must
 				// have at least as many entries as pTargetFireFrameList.
-				EffectSpec spec = Singleton<EffectTable>.Instance.GetSpec(effectData.angleTableIndex, PELRINEXMonoSingleton<BattleStageManager>.Instance.currentModeCommonType, owner.GetDisplaySlot(pCasterActor) + 1, owner.GetDisplaySlot(pTargetActorList[fireIndex]) + 1, variant);
-				targetClosure.effectComponent.transform.rotation = Quaternion.AngleAxis(spec.angle, Vector3.back);
-				targetClosure.effectComponent.PlayAnimation(spec.animationName, false, 0f);
+				EffectSpec spec = Singleton<EffectTable>.Instance.Find(effectData.angleTableIndex, PELRINEXMonoSingleton<BattleStageManager>.Instance.currentModeCommonType, owner.GetDisplaySlot(pCasterActor) + 1, owner.GetDisplaySlot(pTargetActorList[fireIndex]) + 1, variant);
+				targetClosure.effectComponent.transform.rotation = Quaternion.AngleAxis(spec.Ratio, Vector3.back);
+				targetClosure.effectComponent.PlayAnimation(spec.Label, false, 0f);
 			}
 		}
 
@@ -329,9 +322,9 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 				int variant = UnityEngine.Random.Range(0, effectData.angleVariantCount) + 1;
 				// pTargetActorList is indexed by shotIndex. It must be at least as long as
 				// fireFrameList whenever angleTableIndex is set.
-				EffectSpec spec = Singleton<EffectTable>.Instance.GetSpec(effectData.angleTableIndex, PELRINEXMonoSingleton<BattleStageManager>.Instance.currentModeCommonType, owner.GetDisplaySlot(pCasterActor) + 1, owner.GetDisplaySlot(pTargetActorList[shotIndex]) + 1, variant);
-				shotClosure.effectComponent.transform.rotation = Quaternion.AngleAxis(spec.angle, Vector3.back);
-				PlayShotAnimation(spec.animationName);
+				EffectSpec spec = Singleton<EffectTable>.Instance.Find(effectData.angleTableIndex, PELRINEXMonoSingleton<BattleStageManager>.Instance.currentModeCommonType, owner.GetDisplaySlot(pCasterActor) + 1, owner.GetDisplaySlot(pTargetActorList[shotIndex]) + 1, variant);
+				shotClosure.effectComponent.transform.rotation = Quaternion.AngleAxis(spec.Ratio, Vector3.back);
+				PlayShotAnimation(spec.Label);
 				return;
 			}
 			// Rotation is reset to 0 here, which clears any angle left from an earlier use of this
@@ -355,9 +348,9 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 		{
 			// A non-empty endFrameList must line up with fireFrameList by index. With end 50 and
 			// fire 30, the animation loops for 20 frames. An empty list plays the animation once.
-			if (skillData.endFrameList.Count > 0)
+			if (skillData.Keys.Count > 0)
 			{
-				int holdFrames = skillData.endFrameList[shotIndex] - skillData.fireFrameList[shotIndex];
+				int holdFrames = skillData.Keys[shotIndex] - skillData.fireFrameList[shotIndex];
 				shotClosure.effectComponent.PlayAnimation(animationName, true, UiHelper.FramesToSeconds(holdFrames));
 			}
 			else
@@ -484,31 +477,4 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 		}
 	}
 
-	private sealed partial class JudgeSequenceIterator : IEnumerator, IDisposable, IEnumerator<object>
-	{
-		internal EffectData2 effectData;
-		internal CompanionActor pCasterActor;
-		internal int pFrame;
-		internal int pSkillShotDisplayIndex;
-		internal EffectComponent effectComponent2;
-		internal JudgeComponent judgeComponent;
-		internal SpellData spellData;
-		internal SpellGetComponent spellGetComponent;
-		internal SpellInfoComponent spellInfoComponent;
-		internal BattleScriptable battleScriptable;
-		internal CombatJudgement pJudgeType;
-		internal CompanionActor pTargetActor;
-		internal BattlePhaseManager.TargetData pTargetData;
-		internal int fxIndex;
-		internal int hitCount;
-		internal int removeLimit;
-		internal BattlePhaseManager owner;
-		internal object current;
-		internal bool disposed;
-		internal int state;
-
-		public JudgeSequenceIterator()
-		{
-		}
-	}
 }

@@ -1,8 +1,10 @@
+using TargetData = BattlePhaseManager.TargetResult;
+using AAAAAAAAAAAAAAAAAAAbgt = EffectCatalog;
+using EffectCatalog;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using PELRINEX.Libs;
-using AAAAAAAAAAAAAAAAAAAbgt;
 
 public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManager> {
 	public IEnumerator PlayJudgeSequence(
@@ -11,7 +13,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 		int pSkillShotDisplayIndex,
 		CombatJudgement pJudgeType,
 		int pFrame,
-		BattlePhaseManager.TargetData pTargetData) {
+		TargetData pTargetData) {
 		// Counted up here and down at the end, so other code can see that a judge sequence is
 		// still running. An early exit from the coroutine would leave it raised.
 		this.secondPartySlotCount ++;
@@ -59,7 +61,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 			SkillShot = BattleEffectManager.Instance.GetEffect(
 				TblSkillShot.effectName,
 				EffectComponent.EffectKind.Shot, false);
-			SkillShot.Play(SkillShotKey, false, 0.0f);
+			SkillShot.PlayAnimation(SkillShotKey, false, 0.0f);
 			// The small negative z puts the effect just in front of the target so it is not hidden
 			// behind it.
 			SkillShot.SetPosition(pTargetActor.GetAnchorPosition(AnchorPoint.Body)
@@ -103,7 +105,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 			//==============================================
 			//特定の付与スペルをつけた時にEffectを再生する
 			//==============================================
-			SpellEffect = Singleton<SpellTable>.Instance.GetSpellData(pTargetData.spellKind, pTargetData.effType);
+			SpellEffect = Singleton<SpellTable>.Instance.Get(pTargetData.spellKind, pTargetData.effType);
 			if( SpellEffect != null ){
 				SpellInfoEffect = pTargetActor.GetSpellInfoComponent();
 				SpellInfoEffect.SetPosition(pTargetActor.GetAnchorPosition(
@@ -163,7 +165,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 				    (pTargetData.spellKind == EffectTiming.Spell_Turn_After_Keep) ||
 				    (pTargetData.spellKind == EffectTiming.Spell_Turn_After_Instant) ){
 					if( null != pTargetData.skillData ){
-						if(pTargetData.skillData.turns > 0){
+						if(pTargetData.skillData.duration > 0){
 							// The caster is passed so that later damage from this spell is
 							// credited to the caster. pCasterActor must not be null on this path,
 							// although the wait above allows a null caster.
@@ -208,14 +210,14 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 							// visit unchanged; a forward loop would skip the entry that slides
 							// into a removed slot.
 							for(int i = specList.Count - 1; i >= 0; i --){
-								if(specList[i].spellKind == EffectTiming.Spell_Turn_Repeat_Instant && specList[i].effType == EffType.Damage){
+								if(specList[i].timing == EffectTiming.Spell_Turn_Repeat_Instant && specList[i].effType == EffType.Damage){
 									pTargetActor.GetCurrentData().RemoveSpell(EffOwnerType, i);
 								}
 							}
 							break;
 						case EffType.All_After_Instant_Damage:
 							for(int i = specList.Count - 1; i >= 0; i --){
-								if(specList[i].spellKind == EffectTiming.Spell_Turn_After_Instant && specList[i].effType == EffType.Damage){
+								if(specList[i].timing == EffectTiming.Spell_Turn_After_Instant && specList[i].effType == EffType.Damage){
 									pTargetActor.GetCurrentData().RemoveSpell(EffOwnerType, i);
 								}
 							}
@@ -241,7 +243,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 								}
 								// Only Buff entries count toward the limit, so non-matching
 								// entries are passed over without using up the count.
-								if(specList[i].kind == SpellKind.Buff){
+								if(specList[i].spellKind == SpellKind.Buff){
 									pTargetActor.GetCurrentData().RemoveSpell(EffOwnerType, i);
 									wkCount ++;
 								}
@@ -253,7 +255,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 								if(wkCount == wkMax){
 									break;
 								}
-								if(specList[i].kind == SpellKind.Debuff){
+								if(specList[i].spellKind == SpellKind.Debuff){
 									pTargetActor.GetCurrentData().RemoveSpell(EffOwnerType, i);
 									wkCount ++;
 								}

@@ -1,3 +1,5 @@
+using SkillSlotRecord = BattlePhaseManager.ShotIndexPair;
+using TurnStep = BattlePhaseManager.PhaseStep;
 using System;
 using System.Collections.Generic;
 using PELRINEX.Libs;
@@ -57,6 +59,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
     private const int PercentMax = 100;
 
     private List<CompanionActor> companionActors = new List<CompanionActor>();
+    private List<CompanionActor> _frontTextTriggerCompanionList => companionActors;
     private List<ActiveSkillSlot> allActiveSkillSlots = new List<ActiveSkillSlot>();
 
     private bool IsFirstSide = true;
@@ -255,8 +258,8 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 
     public void SetupPhaseActors()
     {
-        var loc1 = PELRINEXMonoSingleton<BattleTeamManager>.Instance.GetAllyTeam();
-        var loc2 = PELRINEXMonoSingleton<BattleTeamManager>.Instance.GetEnemyTeam();
+        var loc1 = PELRINEXMonoSingleton<BattleTeamManager>.Instance.GetFirstTeam();
+        var loc2 = PELRINEXMonoSingleton<BattleTeamManager>.Instance.GetSecondTeam();
         BattleTeamManager.TeamCompanion loc3 = null;
 
         if (allyGroup == null) allyGroup = PELRINEXMonoSingleton<BattleSpawnListManager>.Instance.GetAllyGroup();
@@ -267,20 +270,20 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
         // Each call spawns at most one ally companion, and only while the group is unfinished and
         // the team still has an entry at the cursor; once either fails the side keeps its current
         // group.
-        if (!allyGroup.IsSpawnFinished() && loc1.HasCompanion(firstSpawnCursor))
+        if (allyGroup.IsAllDead() && loc1.IsValidIndex(firstSpawnCursor))
         {
-            loc3 = loc1.GetCompanion(firstSpawnCursor);
-            PELRINEXMonoSingleton<BattleSpawnListManager>.Instance.SpawnAllies(loc3.members.ToArray(), loc3.userLevel, loc3.subCompanionIndex);
+            loc3 = loc1.GetRow(firstSpawnCursor);
+            PELRINEXMonoSingleton<BattleSpawnListManager>.Instance.SpawnAllies(loc3.actors.ToArray(), loc3.level, loc3.subCompanionIndex);
             firstSpawnCursor++;
             loc4 = true;
         }
 
         // The enemy spawn cursor is initCountB, which is also exposed as phaseIndex, so the phase
         // number counts enemy companions spawned rather than calls to StartPhase.
-        if (!enemyGroup.IsSpawnFinished() && loc2.HasCompanion(initCountB))
+        if (enemyGroup.IsAllDead() && loc2.IsValidIndex(initCountB))
         {
-            loc3 = loc2.GetCompanion(initCountB);
-            PELRINEXMonoSingleton<BattleSpawnListManager>.Instance.SpawnEnemies(loc3.members.ToArray(), loc3.userLevel, loc3.subCompanionIndex);
+            loc3 = loc2.GetRow(initCountB);
+            PELRINEXMonoSingleton<BattleSpawnListManager>.Instance.SpawnEnemies(loc3.actors.ToArray(), loc3.level, loc3.subCompanionIndex);
             initCountB++;
             loc5 = true;
         }
@@ -393,13 +396,13 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
         {
             int[] equipSlotRuneIndex = null;
             firstPartyActor = new ActorData();
-            UiHelper.InitActorData(ref firstPartyActor, ActiveSpawnList.subCompanionIndex, ActiveSpawnList.userLevel, equipSlotRuneIndex, BattleAIManager.CasterGroup.FirstParty);
+            UiHelper.InitActorData(ref firstPartyActor, ActiveSpawnList.subCompanionIndex, ActiveSpawnList.mainCompanionIndex, equipSlotRuneIndex, BattleAIManager.CasterGroup.FirstParty);
         }
         if (secondPartyActor == null)
         {
             int[] equipSlotRuneIndex = null;
             secondPartyActor = new ActorData();
-            UiHelper.InitActorData(ref secondPartyActor, inactiveGroup.subCompanionIndex, inactiveGroup.userLevel, null, BattleAIManager.CasterGroup.SecondParty);
+            UiHelper.InitActorData(ref secondPartyActor, inactiveGroup.subCompanionIndex, inactiveGroup.mainCompanionIndex, null, BattleAIManager.CasterGroup.SecondParty);
         }
 
         RegisterPartySkills();
@@ -476,8 +479,8 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
     {
         // Groups reset only when they report a need to, before every remaining actor is hidden and
         // has its stamina reset for the next phase.
-        if (allyGroup.NeedsReset()) allyGroup.Reset();
-        if (enemyGroup.NeedsReset()) enemyGroup.Reset();
+        if (allyGroup.IsAllDead()) allyGroup.Reset();
+        if (enemyGroup.IsAllDead()) enemyGroup.Reset();
 
         for (int i = 0; i < allyGroup.GetCount(); ++i)
         {

@@ -24,7 +24,7 @@ public class BattlePlayCompanionInfo_SpellEternalKeepGridItem : InfinityGridItem
     /// <summary>
     /// 컴페니온 데이터
     /// </summary>
-    private AAAAAAAAAAAAAAAAAcab companionData;
+    private SpellEternalKeepData companionData;
 
     private BattlePlayDlg battlePlayDlg;
 
@@ -59,7 +59,7 @@ public class BattlePlayCompanionInfo_SpellEternalKeepGridItem : InfinityGridItem
 
         // Element 1 of the grid data holds the companion data; if it is missing or another type,
         // the field becomes null and the row is left as it was.
-        companionData = obj[1] as AAAAAAAAAAAAAAAAAcab;
+        companionData = obj[1] as SpellEternalKeepData;
 
         RefreshSlot();
     }
@@ -82,22 +82,22 @@ public class BattlePlayCompanionInfo_SpellEternalKeepGridItem : InfinityGridItem
         if (companionData == null) { return; }
 
         // Found once and cached for later refreshes.
-        if (battlePlayDlg == null) { battlePlayDlg = UiHelper.AAAAAAAAAAAAAAAAAAes<BattlePlayDlg>(); }
+        if (battlePlayDlg == null) { battlePlayDlg = UiHelper.GetUIForm<BattlePlayDlg>(); }
 
         // The spell is looked up by the same two values the battle code uses for spell kind and
         // effect type. No matching record leaves every slot as the last item drawn, which matters
         // when grid items are reused.
-        var spellData = Singleton<SpellTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(companionData.data.AAAAAAAAAAAAAAAAAAAAbel, companionData.data.AAAAAAAAAAAAAAAbeu);
+        var spellData = Singleton<SpellTable>.Instance.Get(companionData.data.timing, companionData.data.effectType);
         if (spellData == null) { return; }
 
         // 배경
-        AAAAAAAAAAAAAAAAdr(SpellKeepSlot.CompanionInfo_Sprite_SEKSpellType, string.Format("SpellBack_{0}", spellData.AAAAAAAAAAAAAAAAAss));
+        AAAAAAAAAAAAAAAAdr(SpellKeepSlot.CompanionInfo_Sprite_SEKSpellType, string.Format("SpellBack_{0}", spellData.Shape));
         // 아이콘
-        AAAAAAAAAAAAAAAAdr(SpellKeepSlot.CompanionInfo_Sprite_SEKSpellIcon, spellData.AAAAAAAAAAAAAAAAqn);
+        AAAAAAAAAAAAAAAAdr(SpellKeepSlot.CompanionInfo_Sprite_SEKSpellIcon, spellData.IconPath);
         // 이미지텍스트
-        AAAAAAAAAAAAAAAAdr(SpellKeepSlot.CompanionInfo_Sprite_SEKSpellImageText, spellData.AAAAAAAAAAAAAAAAAAArf);
+        AAAAAAAAAAAAAAAAdr(SpellKeepSlot.CompanionInfo_Sprite_SEKSpellImageText, spellData.Tag);
 
-        var spellKind = companionData.data.AAAAAAAAAAAAAAAAAAAAbel;
+        var spellKind = companionData.data.timing;
 
         // Only the eternal keep kind shows "E" in the turn label; any other kind shows "?" because
         // no turn count is shown here.
@@ -119,9 +119,9 @@ public class BattlePlayCompanionInfo_SpellEternalKeepGridItem : InfinityGridItem
         }
 
         // 영구 소환사 이름 텍스트
-        AAAAAAAAAAAAAAAAAAAAcl(SpellKeepSlot.CompanionInfo_Label_SEKSpellText, spellData.AAAAAAAAAAAAAAAAqj);
+        AAAAAAAAAAAAAAAAAAAAcl(SpellKeepSlot.CompanionInfo_Label_SEKSpellText, spellData.Name);
         // 영구 소환사 설명 텍스트
-        AAAAAAAAAAAAAAAAAAAAcl(SpellKeepSlot.CompanionInfo_Label_SEKSpellDescText, spellData.AAAAAAAAAAAAAAAAAAAAArg);
+        AAAAAAAAAAAAAAAAAAAAcl(SpellKeepSlot.CompanionInfo_Label_SEKSpellDescText, spellData.Description);
     }
 
     #endregion Methods

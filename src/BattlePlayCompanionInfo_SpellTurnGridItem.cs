@@ -62,17 +62,17 @@ public class BattlePlayCompanionInfo_SpellTurnGridItem : InfinityGridItem
 
         // The record is keyed by timing and level together; when no record matches, nothing is
         // updated and the entry keeps whatever it showed before.
-        SpellData spellData = Singleton<SpellTable>.Instance.GetSpellData(spellTurn.data.Timing, spellTurn.data.Level);
+        SpellData spellData = Singleton<SpellTable>.Instance.Get(spellTurn.data.timing, spellTurn.data.effectType);
         if (spellData == null)
             return;
 
         // Background sprite name is built from the element type, e.g. an ElementType of Fire gives
         // "SpellBack_Fire".
-        SetSprite(SpellTurnElement.CompanionInfo_Sprite_STSpellType, string.Format("SpellBack_{0}", spellData.ElementType));
-        SetSprite(SpellTurnElement.CompanionInfo_Sprite_STSpellIcon, spellData.SpellImage);
-        SetSprite(SpellTurnElement.CompanionInfo_Sprite_STSpellImageText, spellData.ImageText);
+        SetSprite(SpellTurnElement.CompanionInfo_Sprite_STSpellType, string.Format("SpellBack_{0}", spellData.Shape));
+        SetSprite(SpellTurnElement.CompanionInfo_Sprite_STSpellIcon, spellData.IconPath);
+        SetSprite(SpellTurnElement.CompanionInfo_Sprite_STSpellImageText, spellData.Tag);
 
-        EffectTiming timing = spellTurn.data.Timing;
+        EffectTiming timing = spellTurn.data.timing;
         switch (timing)
         {
             // Current-phase spells show "P" instead of a turn count.
@@ -80,11 +80,11 @@ public class BattlePlayCompanionInfo_SpellTurnGridItem : InfinityGridItem
                 SetLabel(SpellTurnElement.CompanionInfo_Label_STSpellTurn, string.Format("{0}", "P"));
                 break;
             default:
-                SetLabel(SpellTurnElement.CompanionInfo_Label_STSpellTurn, string.Format("{0}", spellTurn.data.Turn));
+                SetLabel(SpellTurnElement.CompanionInfo_Label_STSpellTurn, string.Format("{0}", spellTurn.data.duration));
                 break;
         }
 
-        SetLabel(SpellTurnElement.CompanionInfo_Label_STSpellText, spellData.SpellText);
-        SetLabel(SpellTurnElement.CompanionInfo_Label_STSpellDescText, spellData.DescText);
+        SetLabel(SpellTurnElement.CompanionInfo_Label_STSpellText, spellData.Name);
+        SetLabel(SpellTurnElement.CompanionInfo_Label_STSpellDescText, spellData.Description);
     }
 }

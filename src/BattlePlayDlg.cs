@@ -417,8 +417,8 @@ public class BattlePlayDlg : UIForm
         {
             case ContentCategory.Story:
                 {
-                    StoryStageData strItem = Singleton<StageRepository>.Instance.GetRow(stageData);
-                    if (strItem.No < Singleton<StageRepository>.Instance.GetStageList().Count)
+                    StoryStageData strItem = Singleton<StageRepository>.Instance.Get(stageData);
+                    if (strItem.No < Singleton<StageRepository>.Instance.GetAll().Count)
                     {
                         findNextStage = Singleton<UserData2>.Instance.IsCanOpenBattleGate(stageType, strItem.No + 1);
                         if (findNextStage)
@@ -432,16 +432,16 @@ public class BattlePlayDlg : UIForm
             case ContentCategory.Element:
                 {
                     ElementStageData elItem = Singleton<ElementTable2>.Instance.GetRow(stageData);
-                    List<ElementStageData> itemList = Singleton<ElementTable2>.Instance.GetStagesByGroup(elItem.Group);
+                    List<ElementStageData> itemList = Singleton<ElementTable2>.Instance.GetRowsByGroup(elItem.Element);
                     for (int i = 0; i < itemList.Count; i++)
                     {
                         if (elItem.Index + 1 == itemList[i].Index)
                         {
-                            findNextStage = Singleton<UserData2>.Instance.IsCanOpenBattleGate(stageType, itemList[i].No);
+                            findNextStage = Singleton<UserData2>.Instance.IsCanOpenBattleGate(stageType, itemList[i].Id);
                             if (findNextStage)
                             {
                                 Singleton<UserData2>.Instance.isNextBattleGateSet = true;
-                                Singleton<UserData2>.Instance.SetBattleGateInfoStage(stageType, itemList[i].No);
+                                Singleton<UserData2>.Instance.SetBattleGateInfoStage(stageType, itemList[i].Id);
                             }
                             break;
                         }
@@ -450,17 +450,17 @@ public class BattlePlayDlg : UIForm
                 break;
             case ContentCategory.AncientGod:
                 {
-                    AncientGodStageData angItem = Singleton<AncientGodStageTable>.Instance.GetRow(stageData);
-                    List<AncientGodStageData> angList = Singleton<AncientGodStageTable>.Instance.GetStagesByGroup(angItem.Group);
+                    AncientGodStageData angItem = Singleton<AncientGodStageTable>.Instance.Get(stageData);
+                    List<AncientGodStageData> angList = Singleton<AncientGodStageTable>.Instance.GetByKind(angItem.Kind);
                     for (int i = 0; i < angList.Count; i++)
                     {
-                        if (angItem.Index + 1 == angList[i].Index)
+                        if (angItem.Sort + 1 == angList[i].Sort)
                         {
-                            findNextStage = Singleton<UserData2>.Instance.IsCanOpenBattleGate(stageType, angList[i].No);
+                            findNextStage = Singleton<UserData2>.Instance.IsCanOpenBattleGate(stageType, angList[i].Id);
                             if (findNextStage)
                             {
                                 Singleton<UserData2>.Instance.isNextBattleGateSet = true;
-                                Singleton<UserData2>.Instance.SetBattleGateInfoStage(stageType, angList[i].No);
+                                Singleton<UserData2>.Instance.SetBattleGateInfoStage(stageType, angList[i].Id);
                             }
                             break;
                         }
@@ -469,8 +469,8 @@ public class BattlePlayDlg : UIForm
                 break;
             case ContentCategory.SubStory:
                 {
-                    SaveRecord subItem = Singleton<SubStoryTable>.Instance.GetRow(stageData);
-                    List<SaveRecord> subList = Singleton<SubStoryTable>.Instance.GetStagesByGroup(subItem.Format);
+                    SaveRecord subItem = Singleton<SubStoryTable>.Instance.Get(stageData);
+                    List<SaveRecord> subList = Singleton<SubStoryTable>.Instance.FindByGroup(subItem.Format);
                     for (int i = 0; i < subList.Count; i++)
                     {
                         if (subItem.Format == subList[i].Format
@@ -551,7 +551,7 @@ public class BattlePlayDlg : UIForm
         if (!PELRINEXMonoSingleton<BattlePhaseManager>.Instance.useTurnSkip)
         {
             PELRINEXMonoSingleton<BattlePhaseManager>.Instance.SetTurnSkip(true);
-            _spine_TurnSkip.PlayAnimation(EffectNames.TurnSkipOn, false);
+            _spine_TurnSkip.PlayAnimation(EffectNames.TurnSkipState, false);
         }
     }
     private void OnToggle_Button_CompanionInfoExit()
@@ -821,16 +821,16 @@ public class BattlePlayDlg : UIForm
         PELRINEXMonoSingleton<BattlePhaseManager>.Instance.SetAutoPlay(isAuto);
         if (isAuto)
         {
-            _spine_Pause.PlayAnimation(EffectNames.PauseTouch, false);
+            _spine_Pause.PlayAnimation(EffectNames.SelectState, false);
             _spine_Pause.QueueAnimation(EffectNames.On, true);
-            _spine_Auto.PlayAnimation(EffectNames.AutoTouch, false);
+            _spine_Auto.PlayAnimation(EffectNames.SelectState, false);
             _spine_Auto.QueueAnimation(EffectNames.On, true);
         }
         else
         {
-            _spine_Pause.PlayAnimation(EffectNames.PauseTouch, false);
+            _spine_Pause.PlayAnimation(EffectNames.SelectState, false);
             _spine_Pause.QueueAnimation(EffectNames.Off, true);
-            _spine_Auto.PlayAnimation(EffectNames.AutoTouch, false);
+            _spine_Auto.PlayAnimation(EffectNames.SelectState, false);
             _spine_Auto.QueueAnimation(EffectNames.Off, true);
         }
     }
@@ -840,7 +840,7 @@ public class BattlePlayDlg : UIForm
         {
             // Cooldown skins go up to 9 at most, so 12 turns shows the skin for 9, and 0 or a
             // negative value shows the default skin.
-            _spine_UltimateSkillStatus.ApplySkin(string.Format(EffectNames.CoolDownSkinFormat, coolDownTurn < 9 ? coolDownTurn : 9));
+            _spine_UltimateSkillStatus.ApplySkin(string.Format(EffectNames.CoolDownTurnFormat, coolDownTurn < 9 ? coolDownTurn : 9));
         }
         else
         {
@@ -870,8 +870,8 @@ public class BattlePlayDlg : UIForm
 
         SetActive_Panel_CompanionInfo(true);
 
-        CompanionData2 item = Singleton<CompanionTable>.Instance.GetRow(companion.baseData.index);
-        ClassRecord item_Name = Singleton<ClassTable>.Instance.GetRow(item.NameKey);
+        CompanionData2 item = Singleton<CompanionTable>.Instance.Get(companion.baseData.index);
+        ClassRecord item_Name = Singleton<ClassTable>.Instance.GetRow(item.Category);
         SetLabel(UiElement.CompanionInfo_Label_CompanionName, item_Name.Text);
 
         // Sets the current tab to something other than Stat, so the SelectStat call below passes
@@ -1059,7 +1059,7 @@ public class BattlePlayDlg : UIForm
         // The three normal skill layers are moved from the shared anchor to the NormalSkill bone
         // of the skill frame, so they follow the frame art's layout. This only works after
         // _spine_SkillFrame has been created.
-        spinePosition = _spine_SkillFrame.GetBonePosition(AnchorPoint.NormalSkill);
+        spinePosition = _spine_SkillFrame.GetBonePosition(AnchorPoint.NormalSkillNode);
         _spine_NormalSkillIconBG.SetPosition(spinePosition);
         _spine_NormalSkillIconFrame.SetPosition(spinePosition);
         _spine_NormalSkillStatus.SetPosition(spinePosition);
@@ -1071,7 +1071,7 @@ public class BattlePlayDlg : UIForm
         _spine_UltimateSkillIconFrame.ApplySkin(SkillFilter.UltimateSkill.ToString());
         _spine_UltimateSkillStatus.ApplySkin(EffectNames.DefaultSkin);
 
-        spinePosition = _spine_SkillFrame.GetBonePosition(AnchorPoint.UltimateSkill);
+        spinePosition = _spine_SkillFrame.GetBonePosition(AnchorPoint.UltimateSkillNode);
         _spine_UltimateSkillIconBG.SetPosition(spinePosition);
         _spine_UltimateSkillIconFrame.SetPosition(spinePosition);
         _spine_UltimateSkillStatus.SetPosition(spinePosition);
@@ -1117,9 +1117,9 @@ public class BattlePlayDlg : UIForm
             }
             // Pushed 0.01 toward negative z from the icon bone so the icon is placed in front of
             // the spine background.
-            spinePosition = _spine_NormalSkillIconBG.GetBonePosition(AnchorPoint.Icon) + new Vector3(0f, 0f, -0.01f);
+            spinePosition = _spine_NormalSkillIconBG.GetBonePosition(AnchorPoint.SkillIconNode) + new Vector3(0f, 0f, -0.01f);
             _buttonSkillIcon_Normal.SetParentTransform(spineFloor.transform, false);
-            _buttonSkillIcon_Normal.SetPosition(spinePosition);
+            _buttonSkillIcon_Normal.SetWorldPosition(spinePosition);
             _buttonSkillIcon_Normal.Hide();
         }
         if (_buttonSkillIcon_Ultimate == null)
@@ -1132,9 +1132,9 @@ public class BattlePlayDlg : UIForm
             {
                 _buttonSkillIcon_Ultimate = skillUltimateIcon.AddComponent<ButtonSkillIconComponent>();
             }
-            spinePosition = _spine_UltimateSkillIconBG.GetBonePosition(AnchorPoint.Icon) + new Vector3(0f, 0f, -0.01f);
+            spinePosition = _spine_UltimateSkillIconBG.GetBonePosition(AnchorPoint.SkillIconNode) + new Vector3(0f, 0f, -0.01f);
             _buttonSkillIcon_Ultimate.SetParentTransform(spineFloor.transform, false);
-            _buttonSkillIcon_Ultimate.SetPosition(spinePosition);
+            _buttonSkillIcon_Ultimate.SetWorldPosition(spinePosition);
             _buttonSkillIcon_Ultimate.Hide();
         }
 
@@ -1475,7 +1475,7 @@ public class BattlePlayDlg : UIForm
                     {
                         // Cooldown skins go up to 9 at most. A cooldown of 12 turns shows the skin
                         // for 9.
-                        _spineList_AwakenSkillFrame[i].ApplySkin(string.Format(EffectNames.CoolDownSkinFormat, curCoolDownTurn < 9 ? curCoolDownTurn : 9));
+                        _spineList_AwakenSkillFrame[i].ApplySkin(string.Format(EffectNames.CoolDownTurnFormat, curCoolDownTurn < 9 ? curCoolDownTurn : 9));
                         // The icon is hidden while the skill is on cooldown. When it comes back it
                         // is shown and its sprite is set again.
                         if (_iconList_Awaken[i].isActive)
@@ -1505,7 +1505,7 @@ public class BattlePlayDlg : UIForm
             }
             else
             {
-                _spineList_AwakenSkillFrame[i].ApplySkin(EffectNames.LockedSkin);
+                _spineList_AwakenSkillFrame[i].ApplySkin(EffectNames.UnableState);
                 if (_iconList_Awaken[i].isActive)
                 {
                     _iconList_Awaken[i].Hide();
@@ -1525,15 +1525,15 @@ public class BattlePlayDlg : UIForm
             if (i * 33 <= value && value < (i + 1) * 33)
             {
                 float fillTimeScale = (value - i * 33f) / 33f;
-                _spineList_AwakenGaugeBar[i].ApplySetupPose(EffectNames.Fill, fillTimeScale);
+                _spineList_AwakenGaugeBar[i].ApplySetupPose(EffectNames.GaugeState, fillTimeScale);
             }
             else if (value >= (i + 1) * 33)
             {
-                _spineList_AwakenGaugeBar[i].PlayAnimation(EffectNames.Full, true);
+                _spineList_AwakenGaugeBar[i].PlayAnimation(EffectNames.IdleMaxState, true);
             }
             else
             {
-                _spineList_AwakenGaugeBar[i].ApplySetupPose(EffectNames.Fill, 0f);
+                _spineList_AwakenGaugeBar[i].ApplySetupPose(EffectNames.GaugeState, 0f);
             }
         }
     }
@@ -1684,8 +1684,8 @@ public class BattlePlayDlg : UIForm
                 case ContentCategory.Story:
                     {
                         bool findNextStage = false;
-                        StoryStageData strItem = Singleton<StageRepository>.Instance.GetRow(stageData);
-                        if (strItem.No < Singleton<StageRepository>.Instance.GetStageList().Count)
+                        StoryStageData strItem = Singleton<StageRepository>.Instance.Get(stageData);
+                        if (strItem.No < Singleton<StageRepository>.Instance.GetAll().Count)
                         {
                             findNextStage = Singleton<UserData2>.Instance.IsCanOpenBattleGate(stageType, strItem.No + 1);
                         }
@@ -1696,12 +1696,12 @@ public class BattlePlayDlg : UIForm
                     {
                         bool findNextStage = false;
                         ElementStageData elItem = Singleton<ElementTable2>.Instance.GetRow(stageData);
-                        List<ElementStageData> itemList = Singleton<ElementTable2>.Instance.GetStagesByGroup(elItem.Group);
+                        List<ElementStageData> itemList = Singleton<ElementTable2>.Instance.GetRowsByGroup(elItem.Element);
                         for (int i = 0; i < itemList.Count; i++)
                         {
                             if (elItem.Index + 1 == itemList[i].Index)
                             {
-                                findNextStage = Singleton<UserData2>.Instance.IsCanOpenBattleGate(stageType, itemList[i].No);
+                                findNextStage = Singleton<UserData2>.Instance.IsCanOpenBattleGate(stageType, itemList[i].Id);
                                 break;
                             }
                         }
@@ -1711,13 +1711,13 @@ public class BattlePlayDlg : UIForm
                 case ContentCategory.AncientGod:
                     {
                         bool findNextStage = false;
-                        AncientGodStageData angItem = Singleton<AncientGodStageTable>.Instance.GetRow(stageData);
-                        List<AncientGodStageData> angList = Singleton<AncientGodStageTable>.Instance.GetStagesByGroup(angItem.Group);
+                        AncientGodStageData angItem = Singleton<AncientGodStageTable>.Instance.Get(stageData);
+                        List<AncientGodStageData> angList = Singleton<AncientGodStageTable>.Instance.GetByKind(angItem.Kind);
                         for (int i = 0; i < angList.Count; i++)
                         {
-                            if (angItem.Index + 1 == angList[i].Index)
+                            if (angItem.Sort + 1 == angList[i].Sort)
                             {
-                                findNextStage = Singleton<UserData2>.Instance.IsCanOpenBattleGate(stageType, angList[i].No);
+                                findNextStage = Singleton<UserData2>.Instance.IsCanOpenBattleGate(stageType, angList[i].Id);
                                 break;
                             }
                         }
@@ -1727,8 +1727,8 @@ public class BattlePlayDlg : UIForm
                 case ContentCategory.SubStory:
                     {
                         bool findNextStage = false;
-                        SaveRecord subItem = Singleton<SubStoryTable>.Instance.GetRow(stageData);
-                        List<SaveRecord> subList = Singleton<SubStoryTable>.Instance.GetStagesByGroup(subItem.Format);
+                        SaveRecord subItem = Singleton<SubStoryTable>.Instance.Get(stageData);
+                        List<SaveRecord> subList = Singleton<SubStoryTable>.Instance.FindByGroup(subItem.Format);
                         for (int i = 0; i < subList.Count; i++)
                         {
                             if (subItem.Format == subList[i].Format
@@ -1757,7 +1757,7 @@ public class BattlePlayDlg : UIForm
                 case ContentCategory.SubStory:
                 {
                     BattleRewardManager.RewardEntry rd_1 = null;
-                    List<BattleRewardManager.RewardEntry> rd2List = PELRINEXMonoSingleton<BattleRewardManager>.Instance.RewardClearList;
+                    List<BattleRewardManager.RewardEntry> rd2List = PELRINEXMonoSingleton<BattleRewardManager>.Instance.Rewards;
                     // Exactly two clear-reward slots. Entries past the second are not shown, and
                     // unused slots are hidden in both the item and companion forms.
                     for (int i = 0; i < 2; ++i)
@@ -1765,7 +1765,7 @@ public class BattlePlayDlg : UIForm
                         if (i < rd2List.Count)
                         {
                             rd_1 = rd2List[i];
-                            SetRewardItemIcon(rd_1.itemType, rd_1.itemID, rd_1.itemValue, "StoryVictory", i + 1);
+                            SetRewardItemIcon(rd_1.Type, rd_1.Index, rd_1.Value, "StoryVictory", i + 1);
                         }
                         else
                         {
@@ -1779,7 +1779,7 @@ public class BattlePlayDlg : UIForm
                     if (PELRINEXMonoSingleton<BattleRewardManager>.Instance.FirstClearRewards.Count != 0)
                     {
                         rd_1 = PELRINEXMonoSingleton<BattleRewardManager>.Instance.FirstClearRewards[0];
-                        SetRewardFirstItemIcon(rd_1.itemType, rd_1.itemID, rd_1.itemValue);
+                        SetRewardFirstItemIcon(rd_1.Type, rd_1.Index, rd_1.Value);
                     }
                     else
                     {
@@ -1790,7 +1790,7 @@ public class BattlePlayDlg : UIForm
                     if (PELRINEXMonoSingleton<BattleRewardManager>.Instance.RandomRewards.Count != 0)
                     {
                         rd_1 = PELRINEXMonoSingleton<BattleRewardManager>.Instance.RandomRewards[0];
-                        SetRewardRndItemIcon(rd_1.itemType, rd_1.itemID, rd_1.itemValue);
+                        SetRewardRndItemIcon(rd_1.Type, rd_1.Index, rd_1.Value);
                     }
                     else
                     {
@@ -1870,17 +1870,17 @@ public class BattlePlayDlg : UIForm
     }
     private void SetRewardMoneyItemIcon(UiElement iconID, UiElement valueID, UiElement nameID, int itemID, int itemValue)
     {
-        RewardItemData item = Singleton<RewardItemTable>.Instance.GetRow(RewardType.Money, itemID);
-        ClassRecord nameItem = Singleton<ClassTable>.Instance.GetRow(item.NameKey);
-        SetSprite(iconID, item.IconName);
+        ItemRecord item = Singleton<ItemTable6>.Instance.FindByItem(RewardType.Money, itemID);
+        ClassRecord nameItem = Singleton<ClassTable>.Instance.Get(item.Level);
+        SetSprite(iconID, item.Label);
         SetLabel(valueID, string.Format("x{0}", itemValue));
         SetLabel(nameID, nameItem.Text);
     }
     private void SetRewardCompanionItemIcon(UiElement compThumbnailID, UiElement elementBGID, UiElement valueID, UiElement nameID, int itemID, int itemValue)
     {
-        CompanionData2 item = Singleton<CompanionTable>.Instance.GetRow(itemID);
-        ClassRecord nameItem = Singleton<ClassTable>.Instance.GetRow(item.NameKey);
-        string spritePath = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.CompanionThumbnail, Companion.GetCompanionThumbnail(item.No));
+        CompanionData2 item = Singleton<CompanionTable>.Instance.Get(itemID);
+        ClassRecord nameItem = Singleton<ClassTable>.Instance.Get(item.Category);
+        string spritePath = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.CompanionThumbnail, Companion.GetCompanionThumbnail(item.Index));
         // Loads the thumbnail into a UI2DSprite, and OnHide later clears it.
         GetComponent<UI2DSprite>(compThumbnailID).sprite2D = UiHelper.LoadResource<Sprite>(spritePath);
         SetLabel(valueID, string.Format("x{0}", itemValue));
@@ -1890,48 +1890,48 @@ public class BattlePlayDlg : UIForm
     {
         // Random boxes and stamina always use the row with index 0 of their reward type. itemID is
         // ignored, and only itemValue is shown.
-        RewardItemData item = Singleton<RewardItemTable>.Instance.GetRow(RewardType.RandomBox, 0);
-        ClassRecord nameItem = Singleton<ClassTable>.Instance.GetRow(item.NameKey);
-        SetSprite(iconID, item.IconName);
+        ItemRecord item = Singleton<ItemTable6>.Instance.FindByItem(RewardType.RandomBox, 0);
+        ClassRecord nameItem = Singleton<ClassTable>.Instance.Get(item.Level);
+        SetSprite(iconID, item.Label);
         SetLabel(valueID, string.Format("x{0}", itemValue));
         SetLabel(nameID, nameItem.Text);
     }
     private void SetRewardAttractionToolItemIcon(UiElement iconID, UiElement valueID, UiElement nameID, int itemID, int itemValue)
     {
-        AttractionToolData item = Singleton<AttractionToolDataTable>.Instance.GetRow(itemID);
-        ClassRecord nameItem = Singleton<ClassTable>.Instance.GetRow(item.NameKey);
-        SetSprite(iconID, item.IconName);
+        AttractionToolData item = Singleton<AttractionToolDataTable>.Instance.Get(itemID);
+        ClassRecord nameItem = Singleton<ClassTable>.Instance.Get(item.Level);
+        SetSprite(iconID, item.image_path);
         SetLabel(valueID, string.Format("x{0}", itemValue));
         SetLabel(nameID, nameItem.Text);
     }
     private void SetRewardRuneItemIcon(UiElement iconID, UiElement valueID, UiElement nameID, int itemID, int itemValue)
     {
-        RuneData2 item = Singleton<RuneTable>.Instance.GetRow(itemID);
-        ClassRecord nameItem = Singleton<ClassTable>.Instance.GetRow(item.NameKey);
-        SetSprite(iconID, item.IconName);
+        RuneData2 item = Singleton<RuneTable>.Instance.GetRecord(itemID);
+        ClassRecord nameItem = Singleton<ClassTable>.Instance.Get(item.Rarity);
+        SetSprite(iconID, item.Description);
         SetLabel(valueID, string.Format("x{0}", itemValue));
         SetLabel(nameID, nameItem.Text);
     }
     private void SetRewardStaminaItemIcon(UiElement iconID, UiElement valueID, UiElement nameID, int itemID, int itemValue)
     {
-        RewardItemData item = Singleton<RewardItemTable>.Instance.GetRow(RewardType.Stamina, 0);
-        ClassRecord nameItem = Singleton<ClassTable>.Instance.GetRow(item.NameKey);
-        SetSprite(iconID, item.IconName);
+        ItemRecord item = Singleton<ItemTable6>.Instance.FindByItem(RewardType.Stamina, 0);
+        ClassRecord nameItem = Singleton<ClassTable>.Instance.Get(item.Level);
+        SetSprite(iconID, item.Label);
         SetLabel(valueID, string.Format("x{0}", itemValue));
         SetLabel(nameID, nameItem.Text);
     }
     private void SetRewardIngredientItemIcon(UiElement iconID, UiElement valueID, UiElement nameID, int itemID, int itemValue)
     {
-        EntryWidget item = Singleton<IngredientDataTable>.Instance.GetRow(itemID);
-        ClassRecord nameItem = Singleton<ClassTable>.Instance.GetRow(item.NameKey);
-        SetSprite(iconID, item.IconName);
+        EntryWidget item = Singleton<IngredientDataTable>.Instance.Get(itemID);
+        ClassRecord nameItem = Singleton<ClassTable>.Instance.Get(item.Goal);
+        SetSprite(iconID, item.Description);
         SetLabel(valueID, string.Format("x{0}", itemValue));
         SetLabel(nameID, nameItem.Text);
     }
     private void SetRewardChestItemIcon(UiElement iconID, UiElement valueID, UiElement nameID, int itemID, int itemValue)
     {
         ChestInfo item = Singleton<ChestDataTable>.Instance.GetRow(itemID);
-        ClassRecord nameItem = Singleton<ClassTable>.Instance.GetRow(item.NameKey);
+        ClassRecord nameItem = Singleton<ClassTable>.Instance.Get(item.Cost);
         SetSprite(iconID, item.IconName);
         SetLabel(valueID, string.Format("x{0}", itemValue));
         SetLabel(nameID, nameItem.Text);
@@ -2078,7 +2078,7 @@ public class BattlePlayDlg : UIForm
                 return;
         }
         _spine_Speed.ApplySkin(skinName);
-        _spine_Speed.PlayAnimation(EffectNames.SpeedChange, false);
+        _spine_Speed.PlayAnimation(EffectNames.ChangeSpeedState, false);
         _spine_Speed.QueueAnimation(EffectNames.Idle, true);
         // The stored speed is what SetExitPanelActive and OnToggle_Button_Speed read back, so it
         // is written only once the change has been applied.

@@ -554,6 +554,9 @@ public class BattlePlayManager : PELRINEXMonoSingleton<BattlePlayManager>
     private System.Collections.IEnumerator                      PlaybackTutorialRoutine()
     {
         yield return null;
+        PELRINEXMonoSingleton<PlaybackTutorialManager>.Instance.StartTutorial(currentModeCommonType, stageIndex);
+        while (PELRINEXMonoSingleton<PlaybackTutorialManager>.Instance.IsStepStarted())
+            yield return null;
         currentPhase = PlayPhase.InitProduce;
     }
 
@@ -845,7 +848,7 @@ public class BattlePlayManager : PELRINEXMonoSingleton<BattlePlayManager>
 
                 // Common enemies get card models, while element and ancient god bosses get full
                 // character models. Any other category is only reported and creates no model.
-                switch (companionData.category)
+                switch (companionData.Group)
                 {
                     case NoticeCategory.Common:
                         PELRINEXMonoSingleton<BattleActorModelCardManager>.Instance.AddCard(spawnCountMax, CompanionActor.ActorType.Enemy);
@@ -857,7 +860,7 @@ public class BattlePlayManager : PELRINEXMonoSingleton<BattlePlayManager>
                         PELRINEXMonoSingleton<BattleActorModelCharacterManager>.Instance.AddCharacter(spawnCountMax, CompanionActor.ActorType.Boss);
                         break;
                     default:
-                        string state = string.Format("CompanionIndex {0}의 {1} 설정이 되어 있지 않습니다", spawnCountMax, companionData.category);
+                        string state = string.Format("CompanionIndex {0}의 {1} 설정이 되어 있지 않습니다", spawnCountMax, companionData.Group);
                         PELRINEXMonoSingleton<ErrorProcessManager>.Instance.ReportError(ErrorProcessManager.ErrorCategory.EnumSetting, state, 1);
                         break;
                 }
@@ -1476,12 +1479,12 @@ public class BattlePlayManager : PELRINEXMonoSingleton<BattlePlayManager>
         {
             case ContentCategory.Story:
                 StoryStageData storyData = Singleton<StageRepository>.Instance.GetData(stageIndex);
-                backgroundIndex = storyData.Tag;
+                backgroundIndex = storyData.Flags;
                 break;
 
             case ContentCategory.Element:
                 ElementStageData elementData = Singleton<ElementTable2>.Instance.GetData(stageIndex);
-                backgroundIndex = elementData.Tag;
+                backgroundIndex = elementData.Rarity;
                 break;
 
             case ContentCategory.AncientGod:
@@ -1495,8 +1498,8 @@ public class BattlePlayManager : PELRINEXMonoSingleton<BattlePlayManager>
                 break;
 
             case ContentCategory.Arena:
-                ArenaStageData arenaData = Singleton<ArenaStageTable>.Instance.GetData(stageIndex);
-                backgroundIndex = arenaData.Tag;
+                ArenaStageData arenaData = Singleton<ArenaStageTable>.Instance.Get(stageIndex);
+                backgroundIndex = arenaData.Slots;
                 break;
 
             case ContentCategory.SubStory:
@@ -1535,9 +1538,9 @@ public class BattlePlayManager : PELRINEXMonoSingleton<BattlePlayManager>
         System.Action<SkillData> loop_CreateSkillFx = (actionPELRINEXSkillData) =>
         {
             // 캐스팅 데이터 여부 ====================
-            if (actionPELRINEXSkillData.castingFxDataIndex != 0)
+            if (actionPELRINEXSkillData.Width != 0)
             {
-                pelrinexSkillFxData = Singleton<SkillTable2>.Instance.GetData(actionPELRINEXSkillData.castingFxDataIndex);
+                pelrinexSkillFxData = Singleton<SkillTable2>.Instance.GetData(actionPELRINEXSkillData.Width);
                 // Cast fx names are de-duplicated and each gets one instance.
                 if (castFxDataNameList.FindIndex(x => x == pelrinexSkillFxData.skillFxCode) == -1)
                 {
@@ -1546,9 +1549,9 @@ public class BattlePlayManager : PELRINEXMonoSingleton<BattlePlayManager>
             }
 
             // 발동 데이터 여부 ====================
-            if (actionPELRINEXSkillData.fireFxDataIndex != 0)
+            if (actionPELRINEXSkillData.ScaleX != 0)
             {
-                pelrinexSkillFxData = Singleton<SkillTable2>.Instance.GetData(actionPELRINEXSkillData.fireFxDataIndex);
+                pelrinexSkillFxData = Singleton<SkillTable2>.Instance.GetData(actionPELRINEXSkillData.ScaleX);
                 // Fire fx keep the largest fire frame count seen for that code. For example,
                 // skills with 2 and 5 fire frames using the same fx preload 5.
                 if (fireFxDataNameDic.TryGetValue(pelrinexSkillFxData.skillFxCode, out frameCount))
@@ -1587,11 +1590,11 @@ public class BattlePlayManager : PELRINEXMonoSingleton<BattlePlayManager>
             }
 
             // 발동리스트 있으면 찾아서 샷만 넣어주기 ====================
-            for (int indexPA = 0; indexPA < actionPELRINEXSkillData.activeInfoList.Count; ++indexPA)
+            for (int indexPA = 0; indexPA < actionPELRINEXSkillData.ItemIds.Count; ++indexPA)
             {
-                if (actionPELRINEXSkillData.activeInfoList[indexPA].activeSkillIndex != 0)
+                if (actionPELRINEXSkillData.ItemIds[indexPA] != 0)
                 {
-                    SkillData activeSkillData = Singleton<SkillTable3>.Instance.GetData(actionPELRINEXSkillData.activeInfoList[indexPA].activeSkillIndex);
+                    SkillData activeSkillData = Singleton<SkillTable3>.Instance.GetData(actionPELRINEXSkillData.ItemIds[indexPA]);
                     for (int indexShot = 0; indexShot < activeSkillData.shotEffectList.Count; ++indexShot)
                     {
                         skillEffectData = activeSkillData.shotEffectList[indexShot];
@@ -1629,7 +1632,7 @@ public class BattlePlayManager : PELRINEXMonoSingleton<BattlePlayManager>
                 // 스킬, 어빌 등등의 Fx를 찾고 미리 로딩시킨다.
                 for (int indexSkill = 0; indexSkill < actorData.skillDataList.Count; ++indexSkill)
                 {
-                    pelrinexSkillData = Singleton<SkillTable3>.Instance.GetData(actorData.skillDataList[indexSkill].skillId);
+                    pelrinexSkillData = Singleton<SkillTable3>.Instance.GetData(actorData.skillDataList[indexSkill].Level);
                     loop_CreateSkillFx(pelrinexSkillData);
                 }
             }
@@ -1647,7 +1650,7 @@ public class BattlePlayManager : PELRINEXMonoSingleton<BattlePlayManager>
                 // 스킬, 어빌 등등의 Fx를 찾고 미리 로딩시킨다.
                 for (int indexSkill = 0; indexSkill < actorData.skillDataList.Count; ++indexSkill)
                 {
-                    pelrinexSkillData = Singleton<SkillTable3>.Instance.GetData(actorData.skillDataList[indexSkill].skillId);
+                    pelrinexSkillData = Singleton<SkillTable3>.Instance.GetData(actorData.skillDataList[indexSkill].Level);
                     loop_CreateSkillFx(pelrinexSkillData);
                 }
             }
@@ -1690,7 +1693,7 @@ public class BattlePlayManager : PELRINEXMonoSingleton<BattlePlayManager>
         EffectData2 pelrinexSkillFxData = null;
         // Every fx row in the table is scanned, so global fx are preloaded regardless of which
         // skills the teams use.
-        var enumerator = Singleton<SkillTable2>.Instance.GetDataDictionary().Values.GetEnumerator();
+        var enumerator = Singleton<SkillTable2>.Instance.GetRows().Values.GetEnumerator();
         while(enumerator.MoveNext())
         {
             pelrinexSkillFxData = (EffectData2)enumerator.Current;
@@ -1801,7 +1804,7 @@ public class BattlePlayManager : PELRINEXMonoSingleton<BattlePlayManager>
     {
         BattleScriptable battleScriptable = PELRINEXMonoSingleton<PELRINEXScriptableManager>.Instance.GetBattleScriptable();
         // The spell get pool is sized from ElementFxCount.
-        PELRINEXMonoSingleton<BattleSpellGetManager>.Instance.CreatePool(battleScriptable.ElementFxCount);
+        PELRINEXMonoSingleton<BattleSpellGetManager>.Instance.CreateSpellGetList(battleScriptable.ElementFxCount);
     }
 
     //==============================================================================
@@ -1820,7 +1823,7 @@ public class BattlePlayManager : PELRINEXMonoSingleton<BattlePlayManager>
     {
         BattleScriptable battleScriptable = PELRINEXMonoSingleton<PELRINEXScriptableManager>.Instance.GetBattleScriptable();
         // One skill name entry is created per skill slot.
-        PELRINEXMonoSingleton<BattleSkillNameManager>.Instance.CreateSkillNames(battleScriptable.SkillSlotCount);
+        PELRINEXMonoSingleton<BattleSkillNameManager>.Instance.Init(battleScriptable.SkillSlotCount);
     }
 
     //==============================================================================
@@ -1840,7 +1843,7 @@ public class BattlePlayManager : PELRINEXMonoSingleton<BattlePlayManager>
     {
         BattleScriptable battleScriptable = PELRINEXMonoSingleton<PELRINEXScriptableManager>.Instance.GetBattleScriptable();
         // The passive active pool is sized from InitialTurnCount.
-        PELRINEXMonoSingleton<BattlePassiveActiveManager>.Instance.CreatePassives(battleScriptable.InitialTurnCount);
+        PELRINEXMonoSingleton<BattlePassiveActiveManager>.Instance.CreatePassiveActive(battleScriptable.InitialTurnCount);
     }
 
     //==============================================================================
@@ -1897,12 +1900,12 @@ public class BattlePlayManager : PELRINEXMonoSingleton<BattlePlayManager>
             for (int y = 0; y < teamData.pActorList.Count; ++y)
             {
                 companionData = Singleton<CompanionTable>.Instance.GetData(teamData.pActorList[y].baseData.index);
-                for (int z = 0; z < companionData.skillIdList.Count; z++)
+                for (int z = 0; z < companionData.Tags.Count; z++)
                 {
                     // Each skill id is added once with value 1, however many actors share it.
-                    if (useSkillDic.ContainsKey(companionData.skillIdList[z]) == false)
+                    if (useSkillDic.ContainsKey(companionData.Tags[z]) == false)
                     {
-                        useSkillDic.Add(companionData.skillIdList[z], 1);
+                        useSkillDic.Add(companionData.Tags[z], 1);
                     }
                 }
             }
@@ -1915,23 +1918,23 @@ public class BattlePlayManager : PELRINEXMonoSingleton<BattlePlayManager>
             for (int y = 0; y < teamData.pActorList.Count; ++y)
             {
                 companionData = Singleton<CompanionTable>.Instance.GetData(teamData.pActorList[y].baseData.index);
-                for (int z = 0; z < companionData.skillIdList.Count; z++)
+                for (int z = 0; z < companionData.Tags.Count; z++)
                 {
-                    if (useSkillDic.ContainsKey(companionData.skillIdList[z]) == false)
+                    if (useSkillDic.ContainsKey(companionData.Tags[z]) == false)
                     {
-                        useSkillDic.Add(companionData.skillIdList[z], 1);
+                        useSkillDic.Add(companionData.Tags[z], 1);
                     }
                 }
             }
         }
 
         // Skills are added between BeginSetup and EndSetup.
-        PELRINEXMonoSingleton<BattleUltimateSkillManager>.Instance.BeginSetup();
+        PELRINEXMonoSingleton<BattleUltimateSkillManager>.Instance.DestroyCompanionUltimateSkill();
         foreach (var iter in useSkillDic)
         {
             PELRINEXMonoSingleton<BattleUltimateSkillManager>.Instance.AddSkill(iter.Key, iter.Value);
         }
-        PELRINEXMonoSingleton<BattleUltimateSkillManager>.Instance.EndSetup();
+        PELRINEXMonoSingleton<BattleUltimateSkillManager>.Instance.SpawnSkillEffect();
     }
 
     private void                        SetupCooldown()
@@ -1966,34 +1969,34 @@ public class BattlePlayManager : PELRINEXMonoSingleton<BattlePlayManager>
                 StoryStageData storyData = Singleton<StageRepository>.Instance.GetData(stageIndex);
                 // The phase index is treated as one-based, so the first phase reads Groups[0]. An
                 // index of zero or one past the group count would go out of range.
-                findValue = storyData.Groups[pPhaseIndex-1].bgmId;
+                findValue = storyData.Rewards[pPhaseIndex-1].Current;
                 break;
 
             case ContentCategory.Element:
                 ElementStageData elementData = Singleton<ElementTable2>.Instance.GetData(stageIndex);
-                findValue = elementData.Groups[pPhaseIndex-1].bgmId;
+                findValue = elementData.Upgrades[pPhaseIndex-1].Current;
                 break;
 
             case ContentCategory.AncientGod:
                 AncientGodStageData ancientGodData = Singleton<AncientGodStageTable>.Instance.GetData(stageIndex);
-                findValue = ancientGodData.Groups[pPhaseIndex-1].bgmId;
+                findValue = ancientGodData.Skills[pPhaseIndex-1].Current;
                 break;
 
             case ContentCategory.Challenge:
                 ChallengeStageData challengeData = Singleton<ChallengeStageTable>.Instance.GetData(stageIndex);
-                findValue = challengeData.Groups[pPhaseIndex-1].bgmId;               
+                findValue = challengeData.Skills[pPhaseIndex-1].Current;               
                 break;
 
             case ContentCategory.Arena:
-                ArenaStageData arenaData = Singleton<ArenaStageTable>.Instance.GetData(stageIndex);
+                ArenaStageData arenaData = Singleton<ArenaStageTable>.Instance.Get(stageIndex);
                 // Arena stages use a single bgm id for every phase, so pPhaseIndex is not used
                 // here.
-                findValue = arenaData.phaseCountData.bgmId;
+                findValue = arenaData.Extra.Current;
                 break;
 
             case ContentCategory.SubStory:
                 SaveRecord subStoryData = Singleton<SubStoryTable>.Instance.GetData(stageIndex);
-                findValue = subStoryData.Groups[pPhaseIndex-1].bgmId;
+                findValue = subStoryData.Groups[pPhaseIndex-1].Current;
                 break;
 
             default:

@@ -39,33 +39,33 @@ public class BattleQuestManager : PELRINEXMonoSingleton<BattleQuestManager>
                 StoryStageData storyMode = Singleton<StageRepository>.Instance.GetData(modeTableIndex);
                 // A zero impact index means the stage has no battle quests, and the list is then
                 // left empty.
-                if (storyMode.battleQuestImpact != 0)
+                if (storyMode.Cooldown != 0)
                 {
-                    questInfo = Singleton<ModeDataTable>.Instance.GetData(storyMode.battleQuestImpact);
+                    questInfo = Singleton<ModeDataTable>.Instance.GetData(storyMode.Cooldown);
                 }
                 break;
             
             case ContentCategory.Element:
                 ElementStageData elementMode = Singleton<ElementTable2>.Instance.GetData(modeTableIndex);
-                if (elementMode.battleQuestImpact != 0)
+                if (elementMode.Armor != 0)
                 {
-                    questInfo = Singleton<ModeDataTable>.Instance.GetData(elementMode.battleQuestImpact);
+                    questInfo = Singleton<ModeDataTable>.Instance.GetData(elementMode.Armor);
                 }
                 break;
             
             case ContentCategory.AncientGod:
                 AncientGodStageData ancientGodMode = Singleton<AncientGodStageTable>.Instance.GetData(modeTableIndex);
-                if (ancientGodMode.battleQuestImpact != 0)
+                if (ancientGodMode.Armor != 0)
                 {
-                    questInfo = Singleton<ModeDataTable>.Instance.GetData(ancientGodMode.battleQuestImpact);
+                    questInfo = Singleton<ModeDataTable>.Instance.GetData(ancientGodMode.Armor);
                 }
                 break;
             
             case ContentCategory.Challenge:
                 ChallengeStageData challengeMode = Singleton<ChallengeStageTable>.Instance.GetData(modeTableIndex);
-                if (challengeMode.battleQuestImpact != 0)
+                if (challengeMode.Armor != 0)
                 {
-                    questInfo = Singleton<ModeDataTable>.Instance.GetData(challengeMode.battleQuestImpact);
+                    questInfo = Singleton<ModeDataTable>.Instance.GetData(challengeMode.Armor);
                 }
                 break;
             
@@ -89,7 +89,7 @@ public class BattleQuestManager : PELRINEXMonoSingleton<BattleQuestManager>
         if (questInfo != null)
         {
             //리스트 복사
-            _skillQuestInfoList.AddRange(questInfo.questList);
+            _skillQuestInfoList.AddRange(questInfo.Items);
         }
 
         this.currentModeCommonType = skillQuestImpact;

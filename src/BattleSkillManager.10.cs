@@ -58,7 +58,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
         int shotJudgeConditionEffectValue = 100;
         // Awakening experience skills skip the resist check and always count as Hit, so the immune
         // and resist branches below never apply to them.
-        CombatJudgement battleShotJudge = (skillType == SkillFilter.AwakenExpSkill) ? CombatJudgement.Hit : JudgeInfectResist(attacker, defencer, skillType, shotJudgeConditionEffType, ref shotJudgeConditionEffectValue, ref shotJudgeConditionEffectType);
+        CombatJudgement battleShotJudge = (skillType == SkillFilter.AwakenExpSkill) ? CombatJudgement.Normal : JudgeInfectResist(attacker, defencer, skillType, shotJudgeConditionEffType, ref shotJudgeConditionEffectValue, ref shotJudgeConditionEffectType);
 
         // A full gauge of 99 ignores any gain or zero change. This returns before shotJudge is
         // written and before any event is added, so the caller's judge keeps its previous value.

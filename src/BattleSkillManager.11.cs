@@ -61,7 +61,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
         // The category (buff, debuff and so on) is derived here and used both for the resist
         // judgement and for the stored effect's effCate.
         SpellKind spellKind = GetEffectCategory(subSkillKind, effKind, casterActorData, targetActorData);
-        CombatJudgement tmpEffState = JudgeEffectResist(casterActorData, targetActorData, spellKind, subSkillKind, ref chanceRate, ref operationFactor);
+        CombatJudgement tmpEffState = JudgeSpellResist(casterActorData, targetActorData, spellKind, subSkillKind, ref chanceRate, ref operationFactor);
         EffectDurationKind durationType = GetSpellDurationType(subSkillKind);
 
         effState = tmpEffState;
@@ -97,20 +97,20 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
         EffectCatalog.EffType subEffKind = (effKind != EffectCatalog.EffType.Provoke ? effKind : EffectCatalog.EffType.Provoke_Suffer);
 
         ActiveEffect subState = new ActiveEffect {
-            turnNumber = BattlePhaseManager.GetTotalTurnCount(),
-            skillId = BattleSkillId,
+            level = BattlePhaseManager.GetTotalTurnCount(),
+            spellId = BattleSkillId,
             effCondi = subSkillKind,
             effKind = subEffKind,
             effCate = spellKind,
-            durationType = durationType,
+            durationKind = durationType,
             value = addtiveEffectValue,
-            turn = addtiveEffectTurn,
-            tickValue = tickValue,
-            originalSkillId = BattleSkillId,
+            duration = addtiveEffectTurn,
+            value2 = tickValue,
+            value3 = BattleSkillId,
             fieldSlotIndex = casterActorData.totalSlotIndex,
-            fieldGroup = casterActorData.casterGroup,
-            targetSlotIndex = targetActorData.totalSlotIndex,
-            instantValue = value
+            casterGroup = casterActorData.casterGroup,
+            ownerIndex = targetActorData.totalSlotIndex,
+            value4 = value
         };
 
         // This must run before the MaxHp_Down check below, because the new max HP read there has
@@ -158,7 +158,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
 
         // Set ActiveEffect Data
         SpellKind spellKind = GetEffectCategory(subSkillKind, effKind, casterActorData, targetActorData);
-        CombatJudgement tmpEffState = JudgeRemovalResist(casterActorData, targetActorData, spellKind, ref chanceRate, ref operationFactor);
+        CombatJudgement tmpEffState = JudgeTriggerEffectResist(casterActorData, targetActorData, spellKind, ref chanceRate, ref operationFactor);
         bool getSkillResult = false;
         effState = tmpEffState;
         if (tmpEffState == CombatJudgement.Resist) {

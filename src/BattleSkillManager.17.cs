@@ -63,6 +63,16 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
         public bool                             IsAlive;
         public bool                             IsForced;
         public int                              Order = -1;
+        public int Frame => RandomRatio;
+        public int TargetSlot => MaxValue;
+        public int EffectPower => SkillSlot;
+        public int EffectDuration => RandomRatio;
+        public int Heal => ReferEffIdx;
+        public int StaminaCost => SkillLink;
+        public int TurnCount => Damage;
+        public int StackCount => SkillIdx;
+        public ActiveEffect EffectData => SourceEffect;
+        public bool HasCorrection => IsRandom;
     }
 
     public class EffectSummary
@@ -96,9 +106,9 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
         {
             for (var i = 0; i < targetData.skillDataList.Count; ++i)
             {
-                if (targetData.skillDataList[i].skillType == skillType)
+                if (targetData.skillDataList[i].Definition == skillType)
                 {
-                    skillLink = targetData.skillDataList[i].skillIdx;
+                    skillLink = targetData.skillDataList[i].Level;
                     break;
                 }
             }
@@ -123,7 +133,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
         else if (skillType == SkillFilter.UltimateSkill)
             skillEffType = EffType.Call_UltimateSkill;
 
-        AddPrevBattleSkillEffData(casterData.totalSlotIndex,
+        RegistCallSkill(casterData.totalSlotIndex,
             targetData.totalSlotIndex,
             ActionType.Normal,
             -1,

@@ -23,13 +23,13 @@ public partial class BattleSkillManager : PELRINEX.Libs.PELRINEXMonoSingleton<Ba
             }
             var effData = seedData.effectDataList[i];
             global::EffectTiming timing = effData.Timing;
-            EffType effType = effData.SkillEvent;
-            TargetSelector targetTeam = effData.TargetTeam;
-            TriggerCondition triggerType = effData.TriggerType;
-            int triggerValue = effData.TriggerValue;
-            TargetSelector triggerTarget = effData.TriggerTarget;
-            SkillTargetFilter triggerFilter = effData.TriggerFilter;
-            int activeRate = effData.ActiveRate;
+            EffType effType = effData.EffectType;
+            TargetSelector targetTeam = effData.Target;
+            TriggerCondition triggerType = effData.TargetType;
+            int triggerValue = effData.Duration;
+            TargetSelector triggerTarget = effData.SourceType;
+            SkillTargetFilter triggerFilter = effData.Value;
+            int activeRate = effData.Stacks;
             ShiftSkillCounters(caster);
             RefreshSkillList(caster);
             if (!CheckSkillCondition(triggerType, triggerValue, triggerTarget, triggerFilter, caster, actorList, enemyActors, allyActors, SelectedSkillIndex))
@@ -41,7 +41,7 @@ public partial class BattleSkillManager : PELRINEX.Libs.PELRINEXMonoSingleton<Ba
             }
             
             currentEffectIndex = i;
-            isLocked = seedData.effShotDataList[i].lockTarget;
+            isLocked = seedData.effShotDataList[i].isPinned;
             targetIds.Clear();
             // Target priority: an explicit parent slot first, then the actor that provoked the
             // caster, and only then the AI choice.
@@ -51,7 +51,7 @@ public partial class BattleSkillManager : PELRINEX.Libs.PELRINEXMonoSingleton<Ba
             }
             else if (caster.HasEffect(EffType.Provoke_Suffer, EffectDurationKind.All))
             {
-                targetIds.Add(caster.GetEffect(EffType.Provoke_Suffer).sourceActorIndex);
+                targetIds.Add(caster.GetEffect(EffType.Provoke_Suffer).casterIndex);
             }
             else
             {
@@ -114,25 +114,25 @@ public partial class BattleSkillManager : PELRINEX.Libs.PELRINEXMonoSingleton<Ba
                     if (timing != global::EffectTiming.Instant 
                         || effType != EffType.Revive)
                     {
-                        AddEffectLog(caster.totalSlotIndex, targetSoltIndex, ActionType.Normal, -1, timing, effType, CombatJudgement.None, 0, 0, 0, 0, 0, null, -1, targetSoltIndex, null);
+                        RegistCallSkill(caster.totalSlotIndex, targetSoltIndex, ActionType.Normal, -1, timing, effType, CombatJudgement.None, 0, 0, 0, 0, 0, null, -1, targetSoltIndex, null);
                         continue;
                     }
                 }
 
-                UpdateSkillTarget(caster, targetActor, seedData.skillType);
+                AddSkillUsingLogForBattleLog(caster, targetActor, seedData.skillType);
                 
                 int changeHPVal = 0, changeHPDiff = 0;
-                TargetSelector preEffFilterType = effData.PreEffFilterType;
-                StatType2 filterType = effData.FilterType;
-                int actorCoef = effData.ActorCoef;
-                int actorCountMax = effData.ActorCountMax;
-                EffectValueKind increaseType = effData.IncreaseType;
+                TargetSelector preEffFilterType = effData.Origin;
+                StatType2 filterType = effData.Stat;
+                int actorCoef = effData.Priority;
+                int actorCountMax = effData.Cost;
+                EffectValueKind increaseType = effData.Trigger;
                 // A positive request damage replaces EffArg1, so a caller can force the first
                 // argument. Zero or negative keeps the configured value.
-                int effArg1 = request.Damage <= 0 ? effData.EffArg1 : request.Damage;
-                int effArg2 = effData.EffArg2;
-                int effArg3 = effData.EffArg3;
-                int powerVal = request.SourceSlot + effData.AdditionalCountCoef;
+                int effArg1 = request.Damage <= 0 ? effData.MinRange : request.Damage;
+                int effArg2 = effData.MaxRange;
+                int effArg3 = effData.Radius;
+                int powerVal = request.SourceSlot + effData.Delay;
                 int preEffActorCount = 0;
                 CombatJudgement preProportionEffGroup = CombatJudgement.None;
                 // LoadShotData must run before the switch below, because it fills actionIds, which
@@ -219,10 +219,10 @@ public partial class BattleSkillManager : PELRINEX.Libs.PELRINEXMonoSingleton<Ba
                         executeEffSuccess = ApplySpellEffect(caster, targetActor, seedData.skillType, timing, effType, effArg1, effArg2, effArg3, powerVal, ref preProportionEffGroup);
                         break;
                     case global::EffectTiming.Dispel_Duration:
-                        executeEffSuccess = DispelSpellEffects(caster, targetActor, timing, effType, powerVal, targetActor.spellDurationList, ref preProportionEffGroup);
+                        executeEffSuccess = CheckRuleAndRuleCalculation(caster, targetActor, timing, effType, powerVal, targetActor.spellDurationList, ref preProportionEffGroup);
                         break;
                     case global::EffectTiming.Dispel_Eternal:
-                        executeEffSuccess = DispelSpellEffects(caster, targetActor, timing, effType, powerVal, targetActor.spellEternalList, ref preProportionEffGroup);
+                        executeEffSuccess = CheckRuleAndRuleCalculation(caster, targetActor, timing, effType, powerVal, targetActor.spellEternalList, ref preProportionEffGroup);
                         break;
                 }
                 
@@ -328,8 +328,8 @@ public partial class BattleSkillManager : PELRINEX.Libs.PELRINEXMonoSingleton<Ba
     {
         shotFrameList.Clear();
         castSkillIds.Clear();
-        shotFrameList = seedData.effShotDataList[effectIndex].hitFrameList.ToList();
-        castSkillIds = seedData.effShotDataList[effectIndex].secondHitFrameList.ToList();
+        shotFrameList = seedData.effShotDataList[effectIndex].primaryIds.ToList();
+        castSkillIds = seedData.effShotDataList[effectIndex].secondaryIds.ToList();
         hasShotData = false;
         actionIds.Clear();
         activeSecondaryFrames.Clear();

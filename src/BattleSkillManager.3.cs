@@ -49,19 +49,19 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
 
                     // This case passes when the target meets the seed skill check for the filter.
                     // The next case uses the negated check.
-                    if (CheckByCustomPassiveInfo_SeedSkill(partyActors[targetV], AddStat))
+                    if (IsUseSeedSkillMatched(partyActors[targetV], AddStat))
                         ringIds.Add(partyActors[targetV].totalSlotIndex);
                     break;
                 case TriggerCondition.S_SeedSkill_V_Cant_Apply:
 
-                    if (!CheckByCustomPassiveInfo_SeedSkill(partyActors[targetV], AddStat))
+                    if (!IsUseSeedSkillMatched(partyActors[targetV], AddStat))
                         ringIds.Add(partyActors[targetV].totalSlotIndex);
                     break;
                 case TriggerCondition.SeedSkill_Apply_V_Target_S:
 
                     // This case checks, from the target's side, whether the seed skill for the
                     // filter was applied to it.
-                    if (CheckByCustomPassiveInfo_Target_SeedSkill(partyActors[targetV], AddStat))
+                    if (IsTargetSeedSkillMatched(partyActors[targetV], AddStat))
                         ringIds.Add(partyActors[targetV].totalSlotIndex);
                     break;
                 case TriggerCondition.S_SeedSkill_Shot_Die:

@@ -19,7 +19,7 @@ public partial class BattleSkillManager : PELRINEX.Libs.PELRINEXMonoSingleton<Ba
                 // A CallSpell apply type goes to ApplyCallSpellDamage, which takes no
                 // additionalTargets list, so damage from a called spell cannot queue further
                 // targets.
-                bValid = (applyType != SkillFilter.CallSpell) ? ApplyDamage(actorData, targetActorData, turn, bMagic, ref flow, ref additionalTargets, true) : ApplyCallSpellDamage(actorData, targetActorData, turn, bMagic, ref flow);
+                bValid = (applyType != SkillFilter.CallSpell) ? ApplyDamage(actorData, targetActorData, turn, bMagic, ref flow, ref additionalTargets, true) : RunDamage(actorData, targetActorData, turn, bMagic, ref flow);
                 break;
             case EffectCatalog.EffType.Heal:
                 bValid = pendingTrigger(actorData, targetActorData, turn, bMagic, ref flow);
@@ -27,13 +27,13 @@ public partial class BattleSkillManager : PELRINEX.Libs.PELRINEXMonoSingleton<Ba
             // The normal and ultimate call cases make identical calls and differ only by the
             // effType passed through. These are the only cases that use perc.
             case EffectCatalog.EffType.Call_NormalSkill:
-                bValid = ApplyCallSkill(actorData, targetActorData, applyType, effTiming, effType, SpellKind.Buff, perc, turn, ref flow, ref additionalTargets);
+                bValid = RunAction(actorData, targetActorData, applyType, effTiming, effType, SpellKind.Buff, perc, turn, ref flow, ref additionalTargets);
                 break;
             case EffectCatalog.EffType.Call_UltimateSkill:
-                bValid = ApplyCallSkill(actorData, targetActorData, applyType, effTiming, effType, SpellKind.Buff, perc, turn, ref flow, ref additionalTargets);
+                bValid = RunAction(actorData, targetActorData, applyType, effTiming, effType, SpellKind.Buff, perc, turn, ref flow, ref additionalTargets);
                 break;
             case EffectCatalog.EffType.Revive:
-                bValid = ApplyRevive(actorData, targetActorData, effTiming, effType, turn, ref flow);
+                bValid = RunRevive(actorData, targetActorData, effTiming, effType, turn, ref flow);
                 break;
             case EffectCatalog.EffType.All_Spell_Turn_Up:
                 bValid = ApplyAccumulator(actorData, targetActorData, applyType, effTiming, effType, SpellKind.Neutral, turn, SpellKind.AllSpell, ref flow);
@@ -133,18 +133,18 @@ public partial class BattleSkillManager : PELRINEX.Libs.PELRINEXMonoSingleton<Ba
             case EffectCatalog.EffType.SameRatio_CurHp:
                 // Only SameRatio_CurHp reads val. Customize_CurHp passes duration instead, so the
                 // two HP effects take their amount from different skill fields.
-                bValid = ApplyCurHpSetValue(actorData, targetActorData, applyType, effTiming, effType, SpellKind.Buff, val, ref flow);
+                bValid = IsCheckBattleAwakenResurrectionSkill(actorData, targetActorData, applyType, effTiming, effType, SpellKind.Buff, val, ref flow);
                 break;
             case EffectCatalog.EffType.Customize_CurHp:
-                bValid = ApplyCurHpSetValue(actorData, targetActorData, applyType, effTiming, effType, SpellKind.Buff, turn, ref flow);
+                bValid = IsCheckBattleAwakenResurrectionSkill(actorData, targetActorData, applyType, effTiming, effType, SpellKind.Buff, turn, ref flow);
                 break;
             case EffectCatalog.EffType.Action_Stamina_Up:
                 // Both stamina cases are classed as Buff, so the sign of the amount alone decides
                 // the direction.
-                bValid = ApplyActionStamina(actorData, targetActorData, applyType, effTiming, effType, SpellKind.Buff, turn, ref flow);
+                bValid = CheckRuleAndRuleCalculation(actorData, targetActorData, applyType, effTiming, effType, SpellKind.Buff, turn, ref flow);
                 break;
             case EffectCatalog.EffType.Action_Stamina_Down:
-                bValid = ApplyActionStamina(actorData, targetActorData, applyType, effTiming, effType, SpellKind.Buff, -turn, ref flow);
+                bValid = CheckRuleAndRuleCalculation(actorData, targetActorData, applyType, effTiming, effType, SpellKind.Buff, -turn, ref flow);
                 break;
         }
         // Stays false for any effType not listed above.

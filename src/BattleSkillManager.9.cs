@@ -90,7 +90,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
                     AddBattleData(caster.totalSlotIndex, target.totalSlotIndex, ActionType.RemoveSpell,
                         valueExistTag, effectInfo.timing, effectInfo.effectType, CombatJudgement.None, 0,
                         0, 0, 0, 0, null, -1, caster.totalSlotIndex, protection);
-                    target.RemoveSpell(effectInfo.spellInfoIndex, valueExistTag);
+                    target.RemoveSpell(effectInfo.durationKind, valueExistTag);
                     hitType = hittype;
                     target.battleInfo.absorbedDamage += damage;
                     return false;
@@ -105,7 +105,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
                     // cap and HP checks. hittype stays Absorb, so later damage and kill entries
                     // carry Absorb too.
                     damage -= remainder;
-                    target.RemoveSpell(effectInfo.spellInfoIndex, valueExistTag);
+                    target.RemoveSpell(effectInfo.durationKind, valueExistTag);
                     hitType = hittype;
                     // This runs after the subtraction, so it adds the damage that got through the
                     // shield, not the amount the shield took.

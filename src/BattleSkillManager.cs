@@ -277,7 +277,7 @@ public partial class BattleSkillManager : PELRINEX.Libs.PELRINEXMonoSingleton<Ba
         actionIndex = skillBattleParameter.SkillId;
         TotalDamageDealt = skillBattleParameter.Level;
 
-        BattleAIManager.CreateActorDataListAll(
+        BattleAIManager.ProcessAI_SetAllLists(
             ref actorList,
             ref enemyActors,
             ref allyActors,
@@ -538,5 +538,19 @@ public partial class BattleSkillManager : PELRINEX.Libs.PELRINEXMonoSingleton<Ba
         nextHitIndex = 0;
         hasPendingBuffs = false;
     }
+    private void SetStateChagneMesg(int a, int b, ActionType c, int d, EffectTiming e, EffectCatalog.EffType f, CombatJudgement g, int h, int i, int j, int k, int l, ActiveEffect m, int n, int o, ActiveEffect p) => RegistCallSkill(a, b, c, d, e, f, g, h, i, j, k, l, m, n, o, p);
+    private void AddBattleData(int a, int b, ActionType c, int d, EffectTiming e, EffectCatalog.EffType f, CombatJudgement g, int h, int i, int j, int k, int l, ActiveEffect m, int n, int o, ActiveEffect p) => RegistCallSkill(a, b, c, d, e, f, g, h, i, j, k, l, m, n, o, p);
+    private void AddResultBattleEventInfo(int a, int b, ActionType c, int d, EffectTiming e, EffectCatalog.EffType f, CombatJudgement g, int h, int i, int j, int k, int l, ActiveEffect m, int n, int o, ActiveEffect p) => RegistCallSkill(a, b, c, d, e, f, g, h, i, j, k, l, m, n, o, p);
+    private void AddActionLog(int a, int b, ActionType c, int d, EffectTiming e, EffectCatalog.EffType f, CombatJudgement g, int h, int i, int j, int k, int l, ActiveEffect m, int n, int o, ActiveEffect p) => RegistCallSkill(a, b, c, d, e, f, g, h, i, j, k, l, m, n, o, p);
+    private List<ActorData> AAAAAAAAAAAAAAAAAblm => actorList;
+    private bool ApplyAccumulator(ActorData a, ActorData b, SkillFilter c, EffectTiming d, EffectCatalog.EffType e, SpellKind f, int g, SpellKind h, ref CombatJudgement i) => RunSpellEffect(a, b, c, d, e, f, g, h, ref i);
+    private bool ApplyThrow(ActorData a, ActorData b, SkillFilter c, EffectTiming d, EffectCatalog.EffType e, SpellKind f, int g, SpellKind h, ref CombatJudgement i) => CheckBattleBuffSkill(a, b, c, d, e, f, g, h, ref i);
+    private bool ApplySnatch(ActorData a, ActorData b, SkillFilter c, EffectTiming d, EffectCatalog.EffType e, SpellKind f, int g, SpellKind h, ref CombatJudgement i) => CheckBattleStealSpellSkill(a, b, c, d, e, f, g, h, ref i);
+    private bool ApplySkillCoolDownTurn(ActorData a, ActorData b, EffectTiming c, EffectCatalog.EffType d, SpellKind e, int f, SkillFilter g, ref CombatJudgement h) => CheckBattleHitSkill(a, b, c, d, e, f, g, ref h);
+    private bool AwakenExpEffect(ActorData a, ActorData b, List<ActorData> c, EffectTiming d, EffectCatalog.EffType e, SpellKind f, int g, SkillFilter h, ref CombatJudgement i) => CheckBattleExpSkill(a, b, c, d, e, f, g, h, ref i);
+    private bool ApplySpellEffect(ActorData a, ActorData b, SkillFilter c, EffectTiming d, EffectCatalog.EffType e, int f, int g, int h, int i, ref CombatJudgement j) => CheckRuleAndRuleCalculation(a, b, c, d, e, f, g, h, i, ref j);
+    private int CheckByCustomPassiveInfo_ActorHave(ActorData a, SkillTargetFilter b, int c) => CountStatusEffects(a, b, c);
+    private static bool CheckProb(int a, int b, int c) => IsResistJudge(a, b, c);
+    public void ApplySameRatioHp(ActorData a, int b) => ChangeHpValueByPercent_Battle(a, b);
     #endregion
 }

@@ -35,7 +35,7 @@ public class BattleSkillNameManager : PELRINEXMonoSingleton<BattleSkillNameManag
         {
             string message = string.Format("리소스 경로가 없습니다");
 
-            PELRINEXMonoSingleton<ErrorProcessManager>.Instance.OnErrorProcess(
+            PELRINEXMonoSingleton<ErrorProcessManager>.Instance.ReportError(
                 ErrorProcessManager.ErrorCategory.ResourceLoad,
                 message,
                 1
@@ -97,7 +97,7 @@ public class BattleSkillNameManager : PELRINEXMonoSingleton<BattleSkillNameManag
 
         string message = string.Format("Skill Name {0} 카운트를 초과 하였습니다", _skillNameCompList.Count);
 
-        PELRINEXMonoSingleton<ErrorProcessManager>.Instance.OnErrorProcess(
+        PELRINEXMonoSingleton<ErrorProcessManager>.Instance.ReportError(
             ErrorProcessManager.ErrorCategory.Unknown,
             message,
             1

@@ -105,7 +105,7 @@ public class BattleSpawnListManager : PELRINEXMonoSingleton<BattleSpawnListManag
             PELRINEXMonoSingleton<ErrorProcessManager>.Instance.SetError(ErrorProcessManager.ErrorCategory.ResourceLoad, pBuilderLog);
             return;
         }
-        var pObjBaseCompanion = UiHelper.LoadResources<GameObject>(pCompanionResPath);
+        var pObjBaseCompanion = UiHelper.LoadResource<GameObject>(pCompanionResPath);
         
         // On a failed load the old pool is already gone and no new pool is made, so later spawns
         // of this kind log and return null.
@@ -118,7 +118,7 @@ public class BattleSpawnListManager : PELRINEXMonoSingleton<BattleSpawnListManag
         for (var i = 0; i < pSpawnCount; i++)
         {
             var pNewObject = Instantiate(pObjBaseCompanion);
-            TransformHelper.SetAnchor(pNewObject.transform, LayerUtility.GetAnchorData(LayerUtility.LayerKind.CompanionActor));
+            TransformHelper.SetLayer(pNewObject.transform, LayerUtility.GetLayerIndex(LayerUtility.LayerKind.CompanionActor));
             CompanionActor pNewCompanionActor = pNewObject.GetComponent<CompanionActor>();
             // Prefabs without a CompanionActor still work because one is added at runtime.
             if (pNewCompanionActor == null)
@@ -332,7 +332,7 @@ public class BattleSpawnListManager : PELRINEXMonoSingleton<BattleSpawnListManag
         else
         {
             //발생할 수 없는 타입이다. pCompanionActorType 데이터 체크 할 것.
-            if (pCompanionActorType == NoticeCategory.None)
+            if (pCompanionActorType == NoticeCategory.System)
             {
                 //명시적 예외
                 string pBuilderLog = string.Format("{0}의 {1}이면 처리를 할 수 없습니다", pCompanionActorType.GetType().Name, pCompanionActorType);
@@ -577,6 +577,16 @@ public class BattleSpawnListManager : PELRINEXMonoSingleton<BattleSpawnListManag
         {
             return spawnList.Count;
         }
+
+        public int GetCount() => GetSpawnCount();
+
+        public bool HasActiveTurn() => IsAllDead();
+
+        public CompanionActor GetActor(int pIndex) => GetCompanionActor(pIndex);
+
+        public CompanionActor GetCompanion(int pIndex) => GetCompanionActor(pIndex);
+
+        public CompanionActor AAAAAAAAAAAAAAbnz(int pIndex) => GetCompanionActor(pIndex);
 
         public CompanionActor GetCompanionActor(int pIndex)
         {

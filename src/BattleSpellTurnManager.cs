@@ -64,7 +64,7 @@ public class BattleSpellTurnManager : PELRINEXMonoSingleton<BattleSpellTurnManag
             return;
         }
 
-        GameObject bundle = UiHelper.LoadResourcesData<GameObject>(path);
+        GameObject bundle = UiHelper.LoadResource<GameObject>(path);
         // Each call adds to the existing pool, so calling twice with 3 leaves 6 items for that
         // side.
         for (int i = 0; i < _generateCount; ++i)

@@ -43,31 +43,31 @@ public class BattleStageManager : PELRINEXMonoSingleton<BattleStageManager>
         {
             case ContentCategory.Story:
                 StoryStageData stageData = Singleton<StageRepository>.Instance.GetData(_index);
-                this.aiIntelligence = stageData.Alignment;
-                this.managerCompanionIndex = stageData.Padding;
-                this.managerUserLevel = stageData.Stride;
-                wavekey = stageData.Serial;
+                this.aiIntelligence = stageData.Speed;
+                this.managerCompanionIndex = stageData.Width;
+                this.managerUserLevel = stageData.Height;
+                wavekey = stageData.Mode;
                 break;
             case ContentCategory.Element:
                 ElementStageData elementData = Singleton<ElementTable2>.Instance.GetData(_index);
-                this.aiIntelligence = elementData.Alignment;
-                this.managerCompanionIndex = elementData.Padding;
-                this.managerUserLevel = elementData.Stride;
-                wavekey = elementData.Serial;
+                this.aiIntelligence = elementData.Morale;
+                this.managerCompanionIndex = elementData.Gold;
+                this.managerUserLevel = elementData.Experience;
+                wavekey = elementData.SortOrder;
                 break;
             case ContentCategory.AncientGod:
                 AncientGodStageData ancientGodData = Singleton<AncientGodStageTable>.Instance.GetData(_index);
-                this.aiIntelligence = ancientGodData.Alignment;
-                this.managerCompanionIndex = ancientGodData.Padding;
-                this.managerUserLevel = ancientGodData.Stride;
-                wavekey = ancientGodData.Serial;
+                this.aiIntelligence = ancientGodData.Attack;
+                this.managerCompanionIndex = ancientGodData.MaxLevel;
+                this.managerUserLevel = ancientGodData.Experience;
+                wavekey = ancientGodData.Luck;
                 break;
             case ContentCategory.Challenge:
                 ChallengeStageData stageDataElite = Singleton<ChallengeStageTable>.Instance.GetData(_index);
-                this.aiIntelligence = stageDataElite.Alignment;
-                this.managerCompanionIndex = stageDataElite.Padding;
-                this.managerUserLevel = stageDataElite.Stride;
-                wavekey = stageDataElite.Serial;
+                this.aiIntelligence = stageDataElite.Attack;
+                this.managerCompanionIndex = stageDataElite.MaxLevel;
+                this.managerUserLevel = stageDataElite.Experience;
+                wavekey = stageDataElite.Luck;
                 break;
             case ContentCategory.SubStory:
                 SaveRecord substoryDara = Singleton<SubStoryTable>.Instance.GetData(_index);
@@ -89,10 +89,10 @@ public class BattleStageManager : PELRINEXMonoSingleton<BattleStageManager>
         // read.
         if (wavekey != 0)
         {
-            StageMonsterData waveData = Singleton<StageMonsterTable>.Instance.GetData(wavekey);
-            for (int i = 0; i < waveData.BossWaveElement.Count; ++i)
+            StageMonsterData waveData = Singleton<StageMonsterTable>.Instance.Get(wavekey);
+            for (int i = 0; i < waveData.Values.Count; ++i)
             {
-                this.StageIds.Add(waveData.BossWaveElement[i]);
+                this.StageIds.Add(waveData.Values[i]);
             }
         }
 

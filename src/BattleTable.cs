@@ -14,6 +14,7 @@ public class BattleTable : IBattleEventListener
 
 	//Data
 	public List<TestSkillScene.TestCompanionData> CompanionData;
+	public List<TestSkillScene.TestCompanionData> companionDataList => CompanionData;
 
 	/// <summary>
 	/// Count decides how many 24-column companion groups follow the first three columns. Count 2

@@ -30,7 +30,7 @@ public class BattleTalkManager : PELRINEXMonoSingleton<BattleTalkManager>
             ErrorProcessManager.Instance.OnErrorExceptionProcess(ErrorProcessManager.ErrorCategory.ResourceLoad, stemp);
             return;
         }
-        GameObject bundle = UiHelper.LoadResourcesData<GameObject>(path);
+        GameObject bundle = UiHelper.LoadResource<GameObject>(path);
 
         for (int i = 0; i < _generateCount; ++i)
         {

@@ -45,6 +45,10 @@ public class BattleTeamManager : PELRINEXMonoSingleton<BattleTeamManager> {
             return companions.Count;
         }
 
+        public int GetCount() => GetRowCount();
+
+        public BattleTeamManager.TeamCompanion GetTeam(int index) => GetRow(index);
+
         private void ParseEntries(JsonArray entries, JsonArray phases) {
             // Reparsing replaces the groups rather than appending to them.
             companions.Clear();
@@ -174,6 +178,10 @@ public class BattleTeamManager : PELRINEXMonoSingleton<BattleTeamManager> {
         public int subCompanionIndex;
 
         public List<ActorData> actors = new List<ActorData>();
+
+        public List<ActorData> pActorList => actors;
+
+        public List<ActorData> Members => actors;
     }
 
     protected override void OnSingletonDestroy() {
@@ -197,6 +205,10 @@ public class BattleTeamManager : PELRINEXMonoSingleton<BattleTeamManager> {
     public BattleTeam GetFirstTeam() {
         return firstTeam;
     }
+
+    public BattleTeam GetAllyTeams() => GetFirstTeam();
+
+    public BattleTeam GetEnemyTeams() => GetSecondTeam();
 
     public BattleTeam GetSecondTeam() {
         return secondTeam;

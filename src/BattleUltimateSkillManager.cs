@@ -43,7 +43,7 @@ public class BattleUltimateSkillManager : PELRINEXMonoSingleton<BattleUltimateSk
     {
         string ultimateSkillSpineDataName = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.CompanionUltimateSkillSpineDataName, pCompanionName);
         UltimateSkillView ultimateSkillComponent = new UltimateSkillView();
-        ultimateSkillComponent.Load(ultimateSkillSpineDataName);
+        ultimateSkillComponent.Create(ultimateSkillSpineDataName);
         ultimateSkillComponent.SetParent(transform, false);
         ultimateSkillComponent.SetLayer(LayerUtility.LayerKind.UltimateSkill);
         // Views start hidden. GetReadySkills treats a view whose isActive is false as free and
@@ -66,7 +66,7 @@ public class BattleUltimateSkillManager : PELRINEXMonoSingleton<BattleUltimateSk
 
         BattleScriptable battleScriptable = PELRINEXScriptableManager.Instance.GetBattleScriptable();
 
-        GameObject battleEffectPrefab = UiHelper.LoadPrefabs<GameObject>(battleScriptable.UltimateFxPath);
+        GameObject battleEffectPrefab = UiHelper.LoadResource<GameObject>(battleScriptable.UltimateFxPath);
         GameObject battleEffectGameObject = Instantiate(battleEffectPrefab);
         // The prefab may lack the component. It is added here so the field holds a component
         // whenever the prefab instantiates.
@@ -77,8 +77,8 @@ public class BattleUltimateSkillManager : PELRINEXMonoSingleton<BattleUltimateSk
         }
         // The sorting group is applied to every child, so the whole effect draws in the
         // BattleEffect group.
-        TransformHelper.RecursionChangeSortingGroup(m_battleEffectComponent.transform, LayerUtility.GetSortingGroup(LayerUtility.LayerKind.BattleEffect));
-        m_battleEffectComponent.SetParent(transform, false);
+        TransformHelper.SetLayer(m_battleEffectComponent.transform, LayerUtility.GetLayerIndex(LayerUtility.LayerKind.BattleEffect));
+        m_battleEffectComponent.AttachTo(transform, false);
         // The effect starts hidden. Callers reach it through GetSkillFx to show it.
         m_battleEffectComponent.Hide();
     }
@@ -163,9 +163,9 @@ public class BattleUltimateSkillManager : PELRINEXMonoSingleton<BattleUltimateSk
         // never null.
         CompanionData2 companionData = Singleton<CompanionTable>.Instance.GetData(pCompanionIndex);
         string ultimateSkillName = string.Empty;
-        for (int i = 0; i < companionData.ultimateSkillNames.Count; i++)
+        for (int i = 0; i < companionData.Tags.Count; i++)
         {
-            ultimateSkillName = companionData.ultimateSkillNames[i];
+            ultimateSkillName = companionData.Tags[i];
             if (m_companionUltimateSkillDictioinary.TryGetValue(ultimateSkillName, out ultimateSkillSpine))
             {
                 // A view that is already active is in use and is not handed out again.

@@ -39,7 +39,7 @@ public class BattleUpgradeNameManager : PELRINEXMonoSingleton<BattleUpgradeNameM
             return;
         }
 
-        GameObject upgradeNameComponentPrefab = UiHelper.LoadPrefabs<GameObject>(resourcePath);
+        GameObject upgradeNameComponentPrefab = UiHelper.LoadResource<GameObject>(resourcePath);
         UpgradeNameComponent upgradeNameComponent = null;
         GameObject placementGameObject = null;
         for (int i = 0; i < pMaxCount; i++)
@@ -68,7 +68,7 @@ public class BattleUpgradeNameManager : PELRINEXMonoSingleton<BattleUpgradeNameM
         // Hiding and reparenting run before the duplicate check, so registering a label that is
         // already pooled returns it to the free state.
         pUpgradeNameComponent.Hide();
-        pUpgradeNameComponent.SetParent(transform, false);
+        pUpgradeNameComponent.AttachTo(transform, false);
 
         // The Equals check keeps each component in the list only once.
         for (int i = 0; i < m_upgradeNameComponentList.Count; i++)
@@ -96,7 +96,7 @@ public class BattleUpgradeNameManager : PELRINEXMonoSingleton<BattleUpgradeNameM
             if (m_upgradeNameComponentList[i].isActive == false)
             {
                 m_upgradeNameComponentList[i].Show();
-                m_upgradeNameComponentList[i].RearrangeUpgradeName(pGroupName, pName);
+                m_upgradeNameComponentList[i].SetUpgradeText(pGroupName, pName);
                 return m_upgradeNameComponentList[i];
             }
         }

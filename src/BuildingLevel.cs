@@ -50,7 +50,7 @@ public class BuildingLevel : IBattleEventListener
 	public int need_building_level => Level;
 	public int unit => Level;
 	public int ClassId => Rank;
-	public int UpgradeCondition => Weight;
+	public TownFacility UpgradeCondition => Category;
 	public string SkinName => Title;
 
 	public void OnEvent(TableReader.IRecordReader row)

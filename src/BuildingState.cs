@@ -15,5 +15,5 @@ public class BuildingState
 	public TownFacility param => BuildingType;
 	public TownFacility id => BuildingType;
 	public TownFacility AAAAAAAAAAAAAAAAAAAccd => BuildingType;
-	public int index => (int)BuildingType;
+	public TownFacility index => BuildingType;
 }

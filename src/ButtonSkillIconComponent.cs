@@ -40,7 +40,7 @@ public class ButtonSkillIconComponent : MonoBehaviour
             // An unknown skill index leaves the current sprite unchanged.
             return;
         }
-        SetIcon(skillData.m_skillIconName);
+        SetIcon(skillData.IconName);
     }
 
     /// <summary>

@@ -99,10 +99,10 @@ public class ShopData
         // Times arrive as strings; long.Parse throws FormatException on non-numeric text.
         Info.GroupId = groupIndex;
         Info.time = long.Parse((string)pJsonNode["periodTime"]);
-        Info.Config = carShop.Config;//配置表数据
-        Info.Category = carShop.Category;
-        Info.Level = carShop.Level;
-        Info.Flag = carShop.Flag;
+        Info.Config = carShop.Check;//配置表数据
+        Info.Category = carShop.Kind;
+        Info.Level = carShop.Order;
+        Info.Flag = carShop.Priority;
         // 商品数据
         JsonArray datas = pJsonNode["datas"].AsArray;
         // Missing or empty data leaves Items empty rather than failing.

@@ -122,7 +122,7 @@ public class CardFrameView
     /// </summary>
     public void ApplySkin(int number)
     {
-        SkeletonContext skin = UiHelper.FindSkin(skeletonAnimation, string.Format(EffectNames.CardFrameNumberFormat, number / 3 * 3));
+        SkeletonContext skin = UiHelper.FindSkin(skeletonAnimation, string.Format(EffectNames.TierFormat, number / 3 * 3));
         // An unknown skin name leaves the current skin unchanged.
         if (skin != null)
         {

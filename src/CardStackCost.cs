@@ -11,6 +11,7 @@ public class CardStackCost : IBattleEventListener {
     public int ObjCount;
 
     public List<ItemMatcher> Objs;
+    public List<ItemMatcher> materialCondition => Objs;
     
     /// <summary>
     /// Columns are read in fixed order: Id, type, rarity, dungeon level, gold, count, then ObjCount

@@ -978,8 +978,8 @@ public class ChestDlg : UIForm
         Json.JSONNode jsonNode = data["speedUp"];
 
         SpeedUpResultDlg dlg = UiHelper.OpenDlg<SpeedUpResultDlg>();
-        SpeedUpEntry speedUp = Singleton<ItemTable>.Instance.FindById(jsonNode["idx"].AsInt);
-        dlg.ShowResult(speedUp.value * jsonNode["count"].AsInt);
+        SpeedUpEntry speedUp = Singleton<ItemTable>.Instance.Get(jsonNode["idx"].AsInt);
+        dlg.ShowResult(speedUp.ReduceMinutes * jsonNode["count"].AsInt);
 
         Json.JSONNode reservation = data["reservation"];
         bool isComplete = data["complete"].AsBool;
@@ -1013,7 +1013,7 @@ public class ChestDlg : UIForm
             SpeedUpDlg speedUpDlg = UiHelper.GetDlg<SpeedUpDlg>();
             
             if (speedUpDlg.Visible)
-                speedUpDlg.SetDataAndUpdateTimer(chestSlot);
+                speedUpDlg.SetTimerSlot(chestSlot);
         }
     }
 
@@ -1050,7 +1050,7 @@ public class ChestDlg : UIForm
             LevelData nextChestSlotBase = null;
 
             // 현재 계정을 건너 띄는 레벨 테이블을 조회하여 제한
-            for (int i = Singleton<LevelTable>.Instance.GetAll().Count, nextIndex = chestSlotBase.level + 1; nextIndex < i; ++nextIndex)
+            for (int i = Singleton<LevelTable>.Instance.GetAll().Count, nextIndex = chestSlotBase.Id + 1; nextIndex < i; ++nextIndex)
             {
                 // Rows are read by id as if the id equals the level. The label shows the first
                 // later level whose slot count is greater than this index. For example, a user on
@@ -1060,7 +1060,7 @@ public class ChestDlg : UIForm
 
                 if (_selectSlot < nextChestSlotBase.slot)
                 {
-                    SetLabelText(UiHelper.StringToEnum<ChestViewElement>(string.Format("Chest_Label_NeedMasterLevel{0}", _selectSlot + 1)), string.Format("{0}", nextChestSlotBase.level));
+                    SetLabelText(UiHelper.StringToEnum<ChestViewElement>(string.Format("Chest_Label_NeedMasterLevel{0}", _selectSlot + 1)), string.Format("{0}", nextChestSlotBase.Id));
                     break;
                 }
             }
@@ -1270,11 +1270,11 @@ public class ChestDlg : UIForm
         {
             // 스피드업 팝업.
             SpeedUpDlg dlg = UiHelper.OpenDlg<SpeedUpDlg>();
-            dlg.SetDataAndUpdateTimer(Singleton<UserData2>.Instance.getUserChestSlot(CooldownSource.Chest, 0, _chestIndex));
+            dlg.SetTimerSlot(Singleton<UserData2>.Instance.getUserChestSlot(CooldownSource.Chest, 0, _chestIndex));
         }
         else
         {
-            UiHelper.ShowNotice();
+            UiHelper.ShowDevelopingPopup();
 
             return;
         }
@@ -1310,20 +1310,20 @@ public class ChestDlg : UIForm
         {
             objUi = UiHelper.StringToEnum<ChestViewElement>(string.Format("ChestOpen_Object_ChestInfo{0}", i + 1));
 
-            if (i < chestData.rewardCount)
+            if (i < chestData.ExtraCount)
             {
-                rewardInfo = chestData.rewards[i];
+                rewardInfo = chestData.Extras[i];
 
                 iconUi = UiHelper.StringToEnum<ChestViewElement>(string.Format("ChestOpen_Icon_ChestInfoIcon{0}", i + 1));
                 nameUi = UiHelper.StringToEnum<ChestViewElement>(string.Format("ChestOpen_Label_ChestInfoName{0}", i + 1));
                 valueUi = UiHelper.StringToEnum<ChestViewElement>(string.Format("ChestOpen_Label_ChestInfoValue{0}", i + 1));
 
-                gameItemGroupData = Singleton<ClassTable>.Instance.FindById(rewardInfo.group);
+                gameItemGroupData = Singleton<ClassTable>.Instance.FindById(rewardInfo.Rank);
                 SetActive(objUi, true);
-                SetSprite(iconUi, rewardInfo.iconPath);
+                SetSprite(iconUi, rewardInfo.Label);
                 SetLabelText(nameUi, gameItemGroupData.name);
                 // The value is shown as a minimum, so 10 reads "10+".
-                SetLabelText(valueUi, string.Format("{0}+", rewardInfo.value));
+                SetLabelText(valueUi, string.Format("{0}+", rewardInfo.Score));
             }
             else
             {
@@ -1481,7 +1481,7 @@ public class ChestDlg : UIForm
             // object at that position stays hidden from the reset above.
             if (gainItemData.ItemKind == RewardType.Companion)
             {
-                CompanionData2 companion = Singleton<CompanionTable>.Instance.FindById(gainItemData.Id);
+                CompanionData2 companion = Singleton<CompanionTable>.Instance.Get(gainItemData.Id);
 
                 objUi = UiHelper.StringToEnum<ChestViewElement>(string.Format("ChestResult8_Object_ChestInfoCompanion{0}", i + 1));
                 SetActive(objUi, true);
@@ -1492,14 +1492,14 @@ public class ChestDlg : UIForm
                 cicElementUi = UiHelper.StringToEnum<ChestViewElement>(string.Format("ChestResult8_Sprite_CICElement{0}", i + 1));
                 cicClassUi = UiHelper.StringToEnum<ChestViewElement>(string.Format("ChestResult8_Sprite_CICClass{0}", i + 1));
 
-                ClassRecord companionRecord = Singleton<ClassTable>.Instance.FindById(companion.group);
+                ClassRecord companionRecord = Singleton<ClassTable>.Instance.FindById(companion.Category);
                 SetLabelText(nameUi, companionRecord.name);
                 string texturePath = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.CompanionThumbnail, companion.Thumbnail);
                 UI2DSprite thumbnail = GetWidget<UI2DSprite>(thumbnailUi);
                 thumbnail.sprite2D = UiHelper.LoadAsset<Sprite>(texturePath);
-                SetSprite(frameGradeUi, Companion.GetGradeIconPath(companion.frameGrade));
-                SetSprite(cicElementUi, Companion.GetElementFramePath(companion.element));
-                SetSprite(cicClassUi, Companion.GetClassIconPath(companion.role));
+                SetSprite(frameGradeUi, Companion.GetGradeIconPath(companion.Grade));
+                SetSprite(cicElementUi, Companion.GetElementFramePath(companion.Element));
+                SetSprite(cicClassUi, Companion.GetClassIconPath(companion.ClassType));
             }
             else
             {
@@ -1510,7 +1510,7 @@ public class ChestDlg : UIForm
                 nameUi = UiHelper.StringToEnum<ChestViewElement>(string.Format("ChestResult8_Label_ChestInfoName{0}", i + 1));
                 valueUi = UiHelper.StringToEnum<ChestViewElement>(string.Format("ChestResult8_Label_ChestInfoValue{0}", i + 1));
 
-                SetSprite(iconUi, UiHelper.GetItemIconPath(gainItemData.ItemKind, gainItemData.Id));
+                SetSprite(iconUi, UiHelper.GetItemIconName(gainItemData.ItemKind, gainItemData.Id));
                 SetLabelText(nameUi, UiHelper.GetItemName(gainItemData.ItemKind, gainItemData.Id));
                 // SecondaryId carries the gain's "value" field and is shown as the amount.
                 SetLabelText(valueUi, string.Format("{0}", gainItemData.SecondaryId));
@@ -1579,7 +1579,7 @@ public class ChestDlg : UIForm
 
             if (gainItemData.ItemKind == RewardType.Companion)
             {
-                CompanionData2 companion = Singleton<CompanionTable>.Instance.FindById(gainItemData.Id);
+                CompanionData2 companion = Singleton<CompanionTable>.Instance.Get(gainItemData.Id);
 
                 objUi = UiHelper.StringToEnum<ChestViewElement>(string.Format("ChestResultMore8_Object_ChestInfoCompanion{0}", i + 1));
                 SetActive(objUi, true);
@@ -1590,14 +1590,14 @@ public class ChestDlg : UIForm
                 cicElementUi = UiHelper.StringToEnum<ChestViewElement>(string.Format("ChestResultMore8_Sprite_CICElement{0}", i + 1));
                 cicClassUi = UiHelper.StringToEnum<ChestViewElement>(string.Format("ChestResultMore8_Sprite_CICClass{0}", i + 1));
 
-                ClassRecord companionRecord = Singleton<ClassTable>.Instance.FindById(companion.group);
+                ClassRecord companionRecord = Singleton<ClassTable>.Instance.FindById(companion.Category);
                 SetLabelText(nameUi, companionRecord.name);
                 string texturePath = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.CompanionThumbnail, companion.Thumbnail);
                 UI2DSprite thumbnail = GetWidget<UI2DSprite>(thumbnailUi);
                 thumbnail.sprite2D = UiHelper.LoadAsset<Sprite>(texturePath);
-                SetSprite(frameGradeUi, Companion.GetGradeIconPath(companion.frameGrade));
-                SetSprite(cicElementUi, Companion.GetElementFramePath(companion.element));
-                SetSprite(cicClassUi, Companion.GetClassIconPath(companion.role));
+                SetSprite(frameGradeUi, Companion.GetGradeIconPath(companion.Grade));
+                SetSprite(cicElementUi, Companion.GetElementFramePath(companion.Element));
+                SetSprite(cicClassUi, Companion.GetClassIconPath(companion.ClassType));
             }
             else
             {
@@ -1608,7 +1608,7 @@ public class ChestDlg : UIForm
                 nameUi = UiHelper.StringToEnum<ChestViewElement>(string.Format("ChestResultMore8_Label_ChestInfoName{0}", i + 1));
                 valueUi = UiHelper.StringToEnum<ChestViewElement>(string.Format("ChestResultMore8_Label_ChestInfoValue{0}", i + 1));
 
-                SetSprite(iconUi, UiHelper.GetItemIconPath(gainItemData.ItemKind, gainItemData.Id));
+                SetSprite(iconUi, UiHelper.GetItemIconName(gainItemData.ItemKind, gainItemData.Id));
                 SetLabelText(nameUi, UiHelper.GetItemName(gainItemData.ItemKind, gainItemData.Id));
                 SetLabelText(valueUi, string.Format("{0}", gainItemData.SecondaryId));
             }

@@ -6,6 +6,7 @@ public class ChestInfo : IBattleEventListener
 	public string Title;
 	public int Cost;
 	public int Grade;
+	public int group => Grade;
 	public string Name;
 	public string IconName => Name;
 	public string thumbnail => Name;

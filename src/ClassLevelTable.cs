@@ -16,6 +16,7 @@ public class ClassLevelTable : IBattleEventListener
 	public int EnemyCount => EntryCount;
 	public List<ClassLevelEntry> Entries; // 슬롯 정보 - 0~4
 	public List<ClassLevelEntry> Enemies => Entries;
+	public int Count => Entries.Count;
 
 	public ClassLevelTable()
 	{

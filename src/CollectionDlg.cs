@@ -778,7 +778,7 @@ public class CollectionDlg : UIForm
         UIPanel spineTargetUIPanel = GetWidget<UIPanel>(UiElement.Information_Floor_UISpine);
         Vector3 spinePosition = GetTransform(UiElement.Information_SpinePosition_UISpine).position;
         Vector3 spineScale = GetTransform(UiElement.Information_SpinePosition_UISpine).localScale;
-        string tempDataPath = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.CompanionUISpineDataName, selectedUserCompanion.Label);
+        string tempDataPath = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.CompanionUISpineDataName, selectedUserCompanion.Description);
         // The figure is created from this companion's spine data on the floor panel. It is placed
         // and scaled to the marker widget, then loops its idle animation.
         userCompanionSpine.Create(tempDataPath, spineTargetUIPanel, spineTargetUIPanel.gameObject);

@@ -29,7 +29,7 @@ public class Companion
         Info.grade                            = pPELRINEXCompanionData.Grade;
         Info.element                          = pPELRINEXCompanionData.Element;
         Info.companionClass                   = pPELRINEXCompanionData.Class;
-        Info.role                             = pPELRINEXCompanionData.Role;
+        Info.role                             = pPELRINEXCompanionData.Rarity;
         Info.speed                            = pPELRINEXCompanionData.Speed;
         // Companions built from table data always start at level 50, the Legend cap, so their base
         // stats equal the full table values (see CalculateStat).
@@ -60,7 +60,7 @@ public class Companion
             // Each skill entry stores the skill table index in Level and the skill category in
             // Definition. The JSON constructor later looks skills up by Definition.
             skill.Level   = skillData.Index;
-            skill.Definition = skillData.Category;
+            skill.Definition = skillData.SkillType;
         }
 
         Equipment.equipIndex                = pPELRINEXCompanionData.EquipStepIndex;
@@ -81,7 +81,7 @@ public class Companion
         Info.baseGrade = data.Grade;
         Info.element = data.Element;
         Info.companionClass = data.Class;
-        Info.role = data.Role;
+        Info.role = data.Rarity;
         Info.group = data.CompanionGroupIndex;
         Info.speed = data.Speed;
 
@@ -105,7 +105,7 @@ public class Companion
             Skills.Add(skill);
 
             skill.Level = skillData.Index;
-            skill.Definition = skillData.Category;
+            skill.Definition = skillData.SkillType;
         }
 
         Json.JSONNode skill_node = pJsonNode["skill"];
@@ -155,12 +155,12 @@ public class Companion
             // ScaleCritical 100 and a row Critical of 25: floor(100 * (25 / 50.0)) = 50. The 50.0f
             // keeps the division in floating point, so small row values still count.
             float rate_sum = 50.0f;
-            int critical = UnityEngine.Mathf.FloorToInt(data.ScaleCritical * (stat_data.Critical / rate_sum));
-            int critical_damage = UnityEngine.Mathf.FloorToInt(data.ScaleCriticalDamage * (stat_data.CriticalDamage / rate_sum));
-            int defence = UnityEngine.Mathf.FloorToInt(data.ScaleDefence * (stat_data.Defence / rate_sum));
-            int damage_reduce = UnityEngine.Mathf.FloorToInt(data.ScaleDamageReduce * (stat_data.DamageReduce / rate_sum));
-            int infect = UnityEngine.Mathf.FloorToInt(data.ScaleInfect * (stat_data.Infect / rate_sum));
-            int resist = UnityEngine.Mathf.FloorToInt(data.ScaleResist * (stat_data.Resist / rate_sum));
+            int critical = UnityEngine.Mathf.FloorToInt(data.Luck * (stat_data.Critical / rate_sum));
+            int critical_damage = UnityEngine.Mathf.FloorToInt(data.Evasion * (stat_data.CriticalDamage / rate_sum));
+            int defence = UnityEngine.Mathf.FloorToInt(data.Weight * (stat_data.Defence / rate_sum));
+            int damage_reduce = UnityEngine.Mathf.FloorToInt(data.Size * (stat_data.DamageReduce / rate_sum));
+            int infect = UnityEngine.Mathf.FloorToInt(data.CritChance * (stat_data.Infect / rate_sum));
+            int resist = UnityEngine.Mathf.FloorToInt(data.Bonus * (stat_data.Resist / rate_sum));
 
             Equipment.stats.critical = critical;
             Equipment.stats.criticalDamage = critical_damage;
@@ -201,7 +201,7 @@ public class Companion
             // Every group a rune points to must exist in RuneGroupTable, because the result is
             // read here without a null check.
             group = Singleton<RuneGroupTable>.Instance.Get(item.Key);
-            if(item.Value >= group.RequiredCount)
+            if(item.Value >= group.Weight)
             {
                 CompletedGroups.Add(item.Key);
             }
@@ -424,14 +424,14 @@ public class Companion
         float stat = 0;
         switch(pType)
         {
-            case CharacterStat.MaxHP: stat = data.MaxHP; break;
-            case CharacterStat.Atk: stat = data.Atk; break;
-            case CharacterStat.Critical: stat = data.Critical; break;
-            case CharacterStat.CriticalDamage: stat = data.CriticalDamage; break;
-            case CharacterStat.Defence: stat = data.Defence; break;
-            case CharacterStat.DamageReduce: stat = data.DamageReduce; break;
-            case CharacterStat.Infect: stat = data.Infect; break;
-            case CharacterStat.Resist: stat = data.Resist; break;
+            case CharacterStat.MaxHP: stat = data.Power; break;
+            case CharacterStat.Atk: stat = data.Health; break;
+            case CharacterStat.Critical: stat = data.Defense; break;
+            case CharacterStat.CriticalDamage: stat = data.Range; break;
+            case CharacterStat.Defence: stat = data.Stamina; break;
+            case CharacterStat.DamageReduce: stat = data.Armor; break;
+            case CharacterStat.Infect: stat = data.Attack; break;
+            case CharacterStat.Resist: stat = data.Agility; break;
             default:
                 string msg = string.Format(" {0}의 {1} 설정이 되어 있지 않습니다", pType.GetType(), pType);
                 PELRINEXMonoSingleton<ErrorProcessManager>.Instance.ProcessError(ErrorProcessManager.ErrorCategory.EnumSetting, msg, 1);
@@ -462,12 +462,12 @@ public class Companion
         {
             case CharacterStat.MaxHP:
             case CharacterStat.Atk: rate = 0f; break;
-            case CharacterStat.Critical: rate = data.ScaleCritical; break;
-            case CharacterStat.CriticalDamage: rate = data.ScaleCriticalDamage; break;
-            case CharacterStat.Defence: rate = data.ScaleDefence; break;
-            case CharacterStat.DamageReduce: rate = data.ScaleDamageReduce; break;
-            case CharacterStat.Infect: rate = data.ScaleInfect; break;
-            case CharacterStat.Resist: rate = data.ScaleResist; break;
+            case CharacterStat.Critical: rate = data.Luck; break;
+            case CharacterStat.CriticalDamage: rate = data.Evasion; break;
+            case CharacterStat.Defence: rate = data.Weight; break;
+            case CharacterStat.DamageReduce: rate = data.Size; break;
+            case CharacterStat.Infect: rate = data.CritChance; break;
+            case CharacterStat.Resist: rate = data.Bonus; break;
             default:
                 string msg = string.Format(" {0}의 {1} 설정이 되어 있지 않습니다", pType.GetType(), pType);
                 PELRINEXMonoSingleton<ErrorProcessManager>.Instance.ProcessError(ErrorProcessManager.ErrorCategory.EnumSetting, msg, 1);
@@ -757,7 +757,7 @@ public class Companion
     {
         // This returns icon address names taken from the scriptable configuration, not loaded
         // assets.
-        DlgScriptable.CompanionStatIconNameData iconData = PELRINEXMonoSingleton<PELRINEXScriptableManager>.Instance.GetDlgScriptable().companionStatIconNames;
+        DlgScriptable.CompanionStatIconNameData iconData = PELRINEXMonoSingleton<PELRINEXScriptableManager>.Instance.GetDlgScriptable().CompanionStatIconNames;
         switch(pType)
         {
             case CharacterStat.MaxHP: return iconData.maxHP;
@@ -800,7 +800,7 @@ public class Companion
         // The companion index must exist in CompanionTable; the row is read without a null check.
         // The same holds for the helpers below.
         CompanionData2 data = Singleton<CompanionTable>.Instance.Get(pCompanionIndex);
-        return data.Name;
+        return data.Label;
     }
 
     /// <summary>
@@ -859,6 +859,6 @@ public class Companion
         // The group index comes from the companion's row, so both tables must contain matching
         // entries.
         CompanionGroup group = Singleton<CompanionGroupTable>.Instance.Get(data.CompanionGroupIndex);
-        return group.Value;
+        return group.Power;
     }
 }

@@ -9,6 +9,7 @@ public class Companion2 :
     public int Extra;
     public string Text;
     public string Description;
+    public int iIdxNum => Id;
     public Companion2()
     {
     }

@@ -1,3 +1,6 @@
+using TurnView = ActionTurn;
+using UltimateSkillModel = UltimateSkillView;
+using BattleActorInfoFlag = UpgradeStep;
 using PELRINEX.Libs;
 using System;
 using System.Collections;
@@ -256,7 +259,7 @@ public class CompanionActor : MonoBehaviour
             // The boss kind must be set before Appear, because it chooses which HP, stamina and
             // spell turn prefabs are taken.
             CompanionData2 companionData = Singleton<CompanionTable>.Instance.Get(pActorData.baseData.index);
-            bossParts.bossType = companionData.companionType;
+            bossParts.bossType = companionData.Group;
         }
         else
         {
@@ -316,7 +319,7 @@ public class CompanionActor : MonoBehaviour
         {
             if (bossParts.infoFlag != null)
             {
-                bossParts.infoFlag.SetStep(0);
+                bossParts.infoFlag.SetStepSkin(0);
             }
         }
         else
@@ -331,7 +334,7 @@ public class CompanionActor : MonoBehaviour
     {
         // Overwrites all battle changes, such as HP and effects, with the values captured at
         // setup.
-        originalData.CopyTo(currentData);
+        currentData.CopyFrom(originalData);
     }
 
     public ActorData GetOriginalData()
@@ -544,7 +547,7 @@ public class CompanionActor : MonoBehaviour
     {
         if (targetView != null)
         {
-            targetView.SetElement(pElement);
+            targetView.SetElementSkin(pElement);
         }
     }
 
@@ -633,14 +636,14 @@ public class CompanionActor : MonoBehaviour
         {
             if (bossParts.hpBar != null)
             {
-                bossParts.hpBar.RefreshHp(actorData.statData.curHP, maxHp, actorType);
+                bossParts.hpBar.SetGaugeImmediate(actorData.statData.curHP, maxHp, actorType);
             }
         }
         else
         {
             if (companionParts.hpBar != null)
             {
-                companionParts.hpBar.RefreshHp(actorData.statData.curHP, maxHp, actorType);
+                companionParts.hpBar.SetGaugeImmediate(actorData.statData.curHP, maxHp, actorType);
             }
         }
     }
@@ -919,8 +922,8 @@ public class CompanionActor : MonoBehaviour
                 turnView.ShowDisplay();
             }
 
-            turnView.PlayAnimation(EffectNames.TargetTurnStart, false);
-            turnView.QueueAnimation(EffectNames.TargetTurnLoop, true);
+            turnView.PlayAnimation(EffectNames.StartState, false);
+            turnView.QueueAnimation(EffectNames.LoopState, true);
         }
     }
 
@@ -928,7 +931,7 @@ public class CompanionActor : MonoBehaviour
     {
         if ((turnView != null) && (turnView.isDisplay))
         {
-            turnView.QueueAnimation(EffectNames.TargetTurnEnd, false);
+            turnView.QueueAnimation(EffectNames.EndState, false);
         }
     }
 
@@ -1040,7 +1043,7 @@ public class CompanionActor : MonoBehaviour
         {
             if (companionParts.awakenExp != null)
             {
-                companionParts.awakenExp.SetExperience(isAlly, GetCurrentDataCopy().experience);
+                companionParts.awakenExp.SetExp(isAlly, GetCurrentDataCopy().experience);
             }
         }
 
@@ -1283,10 +1286,10 @@ public class CompanionActor : MonoBehaviour
         PlayEnemyAppearSound();
 
         {
-            List<UltimateSkillModel> ultimateSkillSpineModelList = PELRINEXMonoSingleton<BattleUltimateSkillManager>.Instance.GetUltimateSkillModels(GetCurrentDataCopy().baseData.index);
+            List<UltimateSkillModel> ultimateSkillSpineModelList = PELRINEXMonoSingleton<BattleUltimateSkillManager>.Instance.GetReadySkills(GetCurrentDataCopy().baseData.index);
             for (int i = 0; i < ultimateSkillSpineModelList.Count; i++)
             {
-                ultimateSkillSpineModelList[i].PlayAnimation(EffectNames.UltimateSkillAppear, false);
+                ultimateSkillSpineModelList[i].SetAnimation(EffectNames.AppearState, false);
             }
 
             // The wait is timed from the first model only. This assumes the list is not empty and
@@ -1358,7 +1361,7 @@ public class CompanionActor : MonoBehaviour
 
                 if (bossParts.infoFlag != null)
                 {
-                    bossParts.infoFlag.SetStep(pCurrentUpdateStep);
+                    bossParts.infoFlag.SetStepSkin(pCurrentUpdateStep);
                     waitTime = bossParts.infoFlag.GetAnimationEnd();
                 }
 
@@ -1386,7 +1389,7 @@ public class CompanionActor : MonoBehaviour
             {
                 if (bossParts.infoFlag != null)
                 {
-                    bossParts.infoFlag.SetStep(pCurrentUpdateStep);
+                    bossParts.infoFlag.SetStepSkin(pCurrentUpdateStep);
                     waitTime = bossParts.infoFlag.GetAnimationEnd();
                 }
             }
@@ -1516,8 +1519,8 @@ public class CompanionActor : MonoBehaviour
 
                 companionParts.awakenFx.PlayAnimation(ActorMotion.Appear.ToString(), false);
             }
-            companionParts.awakenExp.ShowDisplay();
-            companionParts.classView.ShowDisplay();
+            companionParts.awakenExp.ShowDisplayOnly();
+            companionParts.classView.Show();
             companionParts.actionStamina.ShowDisplay();
             companionParts.hpBar.ShowDisplay();
             companionParts.actionStamina.PlayAppear();
@@ -1544,12 +1547,12 @@ public class CompanionActor : MonoBehaviour
         int maxHp = actorData.GetStat(StatType.MaxHp, EffectDurationKind.All, true, true);
         if (actorType == ActorType.Boss)
         {
-            bossParts.hpBar.PlayDamage(actorData.statData.curHP, maxHp, pShotAnimationNumber, actorType);
+            bossParts.hpBar.BeginDecrease(actorData.statData.curHP, maxHp, pShotAnimationNumber, actorType);
             bossParts.actionStamina.PlaySkillShot(pShotAnimationNumber);
         }
         else
         {
-            companionParts.hpBar.PlayDamage(actorData.statData.curHP, maxHp, pShotAnimationNumber, actorType);
+            companionParts.hpBar.BeginDecrease(actorData.statData.curHP, maxHp, pShotAnimationNumber, actorType);
             companionParts.actionStamina.PlaySkillShot(pShotAnimationNumber);
         }
 
@@ -1731,7 +1734,7 @@ public class CompanionActor : MonoBehaviour
     private IEnumerator DeactiveSelectRoutine()
     {
         targetView.QueueAnimation(SelectState.Deactive_Select.ToString(), false);
-        while (targetView.IsAnimating())
+        while (targetView.HasRunningAnimation())
         {
             yield return null;
         }
@@ -1741,7 +1744,7 @@ public class CompanionActor : MonoBehaviour
     private IEnumerator DeactiveNotSelectRoutine()
     {
         targetView.QueueAnimation(SelectState.Deactive_NotSelect.ToString(), false);
-        while (targetView.IsAnimating())
+        while (targetView.HasRunningAnimation())
         {
             yield return null;
         }
@@ -1900,7 +1903,7 @@ public class CompanionActor : MonoBehaviour
             case SelectState.Active:
                 if (!targetView.isDisplay)
                 {
-                    targetView.ShowDisplay();
+                    targetView.EnableDisplay();
                 }
 
                 targetView.PlayAnimation(pState.ToString(), false);
@@ -2009,12 +2012,12 @@ public class CompanionActor : MonoBehaviour
             if (companionParts.awakenExp == null)
             {
                 companionParts.awakenExp = PELRINEXMonoSingleton<BattleActorAwakenExpManager>.Instance.Acquire();
-                companionParts.awakenExp.SetParent(base.transform, false);
-                companionParts.awakenExp.SetLocalOffset(GetAnchorPosition(AnchorPoint.AwakenExp));
+                companionParts.awakenExp.AttachTo(base.transform, false);
+                companionParts.awakenExp.MoveTo(GetAnchorPosition(AnchorPoint.AwakenExp));
                 // The experience display always starts at 0. UpdateAwakenStep sets the real value
                 // later.
-                companionParts.awakenExp.SetExperience(actorType == ActorType.Ally, 0);
-                companionParts.awakenExp.HideDisplay();
+                companionParts.awakenExp.SetExp(actorType == ActorType.Ally, 0);
+                companionParts.awakenExp.HideDisplayOnly();
             }
 
             if (companionParts.classView == null)
@@ -2031,16 +2034,16 @@ public class CompanionActor : MonoBehaviour
                     companionParts.classView.SetParent(GetModelRoot(), false);
                 }
 
-                companionParts.classView.SetLocalOffset(GetAnchorPosition(AnchorPoint.ClassIcon));
-                companionParts.classView.SetClass(pActorData.baseData.classType, pActorData.baseData.elementType);
-                companionParts.classView.HideDisplay();
+                companionParts.classView.SetPosition(GetAnchorPosition(AnchorPoint.ClassIcon));
+                companionParts.classView.SetRole(pActorData.baseData.classType, pActorData.baseData.elementType);
+                companionParts.classView.Hide();
             }
 
             if (companionParts.awakenFx == null)
             {
                 companionParts.awakenFx = PELRINEXMonoSingleton<BattleActorAwakenFxManager>.Instance.Acquire();
                 companionParts.awakenFx.SetParent(GetModelRoot(), false);
-                companionParts.awakenFx.HideDisplay();
+                companionParts.awakenFx.Hide();
 
             }
             if (companionParts.hpBar == null)
@@ -2056,7 +2059,7 @@ public class CompanionActor : MonoBehaviour
 
                 companionParts.hpBar.AttachTo(base.transform, false);
                 companionParts.hpBar.SetPosition(GetAnchorPosition(AnchorPoint.HpBar) + HpBarOffset);
-                companionParts.hpBar.InitHp(currentData.statData.curHP, currentData.statData.maxHP, actorType);
+                companionParts.hpBar.ResetGauge(currentData.statData.curHP, currentData.statData.maxHP, actorType);
                 companionParts.hpBar.HideDisplay();
             }
             if (companionParts.actionStamina == null)
@@ -2091,8 +2094,8 @@ public class CompanionActor : MonoBehaviour
         {
             targetView = PELRINEXMonoSingleton<BattleActorTargetManager>.Instance.TakeInactiveTarget();
             targetView.SetParent(base.transform, false);
-            targetView.SetLocalOffset(GetAnchorPosition(AnchorPoint.Target));
-            targetView.SetElement(ElementAttack.Element2.Element_Common);
+            targetView.SetPosition(GetAnchorPosition(AnchorPoint.Target));
+            targetView.SetElementSkin(ElementAttack.Element2.Element_Common);
             targetView.HideDisplay();
         }
 

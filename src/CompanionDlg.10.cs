@@ -271,8 +271,8 @@ public partial class CompanionDlg : UIForm
         // A locked feature shows its unlock condition and sends no request.
         if (!Singleton<UserData2>.Instance.IsContentOpen(ContentShortcut.Town_RuneEnchant))
         {
-            ModeUnlockRow unlockRow = Singleton<ModeUnlockTable>.Instance.Get(ContentShortcut.Town_RuneEnchant);
-            UiHelper.ShowUnlockCondition(unlockRow.UnlockCondition);
+            ModeUnlockRow unlockRow = Singleton<ModeUnlockTable>.Instance.GetByItemType(ContentShortcut.Town_RuneEnchant);
+            UiHelper.ShowMenuLockPopup(unlockRow.Level);
             return;
         }
         Building building = Singleton<UserData2>.Instance.GetBuilding(TownFacility.RuneEnchant);
@@ -323,7 +323,7 @@ public partial class CompanionDlg : UIForm
         // and TalkLarge must all exist.
         CompanionUiElement talkLabel = UiHelper.ParseEnum<CompanionUiElement>(string.Format("Companion_Label_Talk{0}", talkSize));
         SetText(talkLabel, pPELRINEXTalkData.Text);
-        PELRINEXMonoSingleton<SoundManager>.Instance.PlayVoiceById(pPELRINEXTalkData.VoiceId);
+        PELRINEXMonoSingleton<SoundManager>.Instance.PlayVoiceById(pPELRINEXTalkData.Amount);
         // The routine waits one frame at a time until the voice stops. EndTalk therefore runs only
         // after playback has ended.
         while (PELRINEXMonoSingleton<SoundManager>.Instance.IsVoicePlaying())

@@ -80,7 +80,7 @@ public partial class CompanionDlg : UIForm
 
     private void OpenLobby()
     {
-        LobbyDlg.ShowPanel(LobbyDlg.LobbyPanel.LobbyDlg);
+        LobbyDlg.OpenDlg(LobbyDlg.LobbyPanel.LobbyDlg);
     }
 
     private void OnCloseClicked()
@@ -623,12 +623,12 @@ public partial class CompanionDlg : UIForm
         ItemAcquireDlg dialog = UiHelper.GetDialog<ItemAcquireDlg>();
         // Looks up the rewards for the next level (level + 1). Only the first Ingredient reward
         // opens the acquire dialog.
-        LevelUpData levelUp = Singleton<LevelUpTable>.Instance.GetLevelUp(selectedCompanion.Info.levelUpType, selectedCompanion.Info.level + 1);
-        for (int i = 0; i < levelUp.rewardCount; i++)
+        LevelUpData levelUp = Singleton<LevelUpTable>.Instance.GetLevelUpData(selectedCompanion.Info.levelUpType, selectedCompanion.Info.level + 1);
+        for (int i = 0; i < levelUp.EntryCount; i++)
         {
-            if (levelUp.rewards[i].rewardType == RewardType.Ingredient)
+            if (levelUp.Entries[i].ItemKind == RewardType.Ingredient)
             {
-                dialog.ShowAcquire(levelUp.rewards[i].rewardIndex);
+                dialog.ShowAcquire(levelUp.Entries[i].Id);
                 break;
             }
         }
@@ -681,12 +681,12 @@ public partial class CompanionDlg : UIForm
     {
         ItemAcquireDlg dialog = UiHelper.GetDialog<ItemAcquireDlg>();
         // Uses the current evolution stage's entry. Only the first Ingredient reward is shown.
-        EvolutionStage stage = Singleton<EvolutionTable>.Instance.GetStage(selectedCompanion.Info.evolutionGroup, (int)selectedCompanion.Info.evolutionStage);
-        for (int i = 0; i < stage.rewardCount; i++)
+        EvolutionStage stage = Singleton<EvolutionTable>.Instance.Get(selectedCompanion.Info.evolutionGroup, (int)selectedCompanion.Info.evolutionStage);
+        for (int i = 0; i < stage.DropCount; i++)
         {
-            if (stage.rewards[i].rewardType == RewardType.Ingredient)
+            if (stage.Drops[i].ItemKind == RewardType.Ingredient)
             {
-                dialog.ShowAcquire(stage.rewards[i].rewardIndex);
+                dialog.ShowAcquire(stage.Drops[i].Id);
                 break;
             }
         }

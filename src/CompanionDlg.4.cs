@@ -14,11 +14,11 @@ public partial class CompanionDlg : UIForm
     private void ShowIngredientAcquire()
     {
         ItemAcquireDlg popup_item = UiHelper.GetDialog<ItemAcquireDlg>();
-        CompanionStatRow package_data = Singleton<EquipStepTable>.Instance.GetStepRow(selectedCompanion.Equipment.tableId, selectedCompanion.Equipment.equipStep + 1);
+        CompanionStatRow package_data = Singleton<EquipStepTable>.Instance.GetStep(selectedCompanion.Equipment.tableId, selectedCompanion.Equipment.equipStep + 1);
 
-        for (int i = 0; i < package_data.rewardCount; i++) {
-            if (package_data.rewards[i].type.Equals(RewardType.Ingredient)) {
-                popup_item.ShowAcquire(package_data.rewards[i].itemIndex);
+        for (int i = 0; i < package_data.Count; i++) {
+            if (package_data.Rewards[i].ItemKind.Equals(RewardType.Ingredient)) {
+                popup_item.ShowAcquire(package_data.Rewards[i].Id);
                 break;
             }
         }
@@ -117,9 +117,9 @@ public partial class CompanionDlg : UIForm
         ItemAcquireDlg popup_item = UiHelper.GetDialog<ItemAcquireDlg>();
         CardStackCost package_data = Singleton<CardStackCostManager>.Instance.GetCost(ConsumeItemType.UseIngredient, selectedCompanion.Info.grade);
 
-        for (int i = 0; i < package_data.rewardCount; i++) {
-            if (package_data.rewards[i].type == RewardType.Ingredient) {
-                popup_item.ShowAcquire(package_data.rewards[i].itemIndex);
+        for (int i = 0; i < package_data.ObjCount; i++) {
+            if (package_data.Objs[i].ItemKind == RewardType.Ingredient) {
+                popup_item.ShowAcquire(package_data.Objs[i].Id);
                 break;
             }
         }

@@ -356,7 +356,7 @@ public partial class CompanionDlg : UIForm
         sortState.SetPosition(spinePosition + new Vector3(0f, 0f, 0.001f));
         sortState.SetScale(spineScale);
         sortState.PlayAnimation(EffectNames.
-            DefaultAnimation, true);
+            IdleState, true);
     }
 
     private void ClearSpine()
@@ -368,24 +368,24 @@ public partial class CompanionDlg : UIForm
     #region Private Method
     private void ShowCompanionInfo2(Companion pPlayableSpeaker)
     {
-        CompanionData2 companionRecord = Singleton<CompanionTable>.Instance.GetRecord(pPlayableSpeaker.Info.index);
+        CompanionData2 companionRecord = Singleton<CompanionTable>.Instance.Get(pPlayableSpeaker.Info.index);
 
         // Two-digit zero padding: a step of 7 shows as "07", and 123 shows as "123".
         SetLabel(CompanionUiElement.Companion_Label_Level, string.
             Format("{0:D2}", pPlayableSpeaker.Info.step));
 
-        ClassRecord classRecord = Singleton<ClassTable>.Instance.GetRecord(companionRecord.classIndex);
+        ClassRecord classRecord = Singleton<ClassTable>.Instance.GetRecord(companionRecord.Category);
 
         SetLabel(CompanionUiElement.Companion_Label_Name, classRecord.className);
 
         SetSprite(CompanionUiElement.Companion_Sprite_Element, Companion.
-            GetElementIconPath(companionRecord.elementType));
+            GetElementIconPath(companionRecord.Element));
 
         SetSprite(CompanionUiElement.Companion_Icon_Class, Companion.
-            GetClassIconPath(companionRecord.companionClassType));
+            GetClassIconPath(companionRecord.ClassType));
 
         SetLabel(CompanionUiElement.Companion_Label_Class, Companion.
-            GetClassText(companionRecord.companionClassType));
+            GetClassText(companionRecord.ClassType));
 
         string thumbnailPath = ResourcePathResolver.
             GetResourcePath(ResourcePathResolver.
@@ -409,13 +409,13 @@ public partial class CompanionDlg : UIForm
 
         // The operate skill icon is found through two lookups: the companion record's group, then
         // that group's operateSkillIndex.
-        CompanionGroup companionGroup = Singleton<CompanionGroupTable>.Instance.GetRecord(companionRecord.CompanionGroupIndex);
+        CompanionGroup companionGroup = Singleton<CompanionGroupTable>.Instance.Get(companionRecord.CompanionGroupIndex);
 
-        OperateSkill operateSkill = Singleton<OperateSkillTable>.Instance.GetRecord(companionGroup.operateSkillIndex);
+        OperateSkill operateSkill = Singleton<OperateSkillTable>.Instance.Get(companionGroup.Rank);
 
         // 액티브 스킬이미지
         SetSprite(CompanionUiElement.Companion_Icon_OperateSkill, operateSkill.
-            skillIcon);
+            Name);
     }
 
     private void StopTalk()
@@ -446,15 +446,15 @@ public partial class CompanionDlg : UIForm
     /// </summary>
     private void PlayRandomTalk()
     {
-        CompanionGroup companionGroup = Singleton<CompanionGroupTable>.Instance.GetRecord(selectedCompanion.Info.group);
+        CompanionGroup companionGroup = Singleton<CompanionGroupTable>.Instance.Get(selectedCompanion.Info.group);
 
-        TalkGroupData talkGroup = Singleton<TalkGroupTable>.Instance.GetRecord(companionGroup.talkGroupIndex);
+        TalkGroupData talkGroup = Singleton<TalkGroupTable>.Instance.GetRecord(companionGroup.Category);
 
         // The int overload of Random.Range excludes the upper bound, so talkIndex is in [0,
         // Count).
         int talkIndex = UnityEngine.Random.Range(0, talkGroup.talkIndexes.Count);
 
-        TalkRecord talk = Singleton<TalkTable>.Instance.GetRecord(talkGroup.talkIndexes[talkIndex]);
+        TalkRecord talk = Singleton<TalkTable>.Instance.Get(talkGroup.talkIndexes[talkIndex]);
 
         // Only one talk coroutine runs at a time. A new talk replaces the previous one.
         if (pendingSteps != null)

@@ -185,7 +185,7 @@ public partial class CompanionDlg : UIForm
                 levelUpData = Singleton<LevelUpTable>.Instance.GetLevelUpData(selectedCompanion.Info.levelUpGroup, i);
                 // Iterates ConsumeCount entries, and ConsumeList is indexed directly, so
                 // ConsumeCount must not exceed the list's length.
-                for (int j = 0; j < levelUpData.ConsumeCount; j++)
+                for (int j = 0; j < levelUpData.EntryCount; j++)
                 {
                     consumeData = levelUpData.ConsumeList[j];
                     total = totalList.Find(x => x.ItemKind == consumeData.ItemKind && x.Id == consumeData.Id);

@@ -57,7 +57,7 @@ public partial class CompanionDlg : UIForm
 			// The consume loop above leaves these null when a stage has no Ingredient or Money
 			// entry. If two entries share a kind, the later one wins.
 			bool hasIngredient = Singleton<UserData2>.Instance.HasEnough(ingredient.ItemKind, ingredient.Id, ingredient.SecondaryId);
-			SetElementSprite(CompanionUiElement.Evolution_Icon_Ingredient, UiHelper.GetItemSprite(ingredient.ItemKind, ingredient.Id));
+			SetElementSprite(CompanionUiElement.Evolution_Icon_Ingredient, UiHelper.GetItemIconName(ingredient.ItemKind, ingredient.Id));
 			SetElementActive(CompanionUiElement.Evolution_Label_IngredientConsumeValueAble, hasIngredient);
 			SetElementActive(CompanionUiElement.Evolution_Label_IngredientConsumeValueUnable, !hasIngredient);
 			if(true == hasIngredient)
@@ -139,7 +139,7 @@ public partial class CompanionDlg : UIForm
 				evolutionStage = Singleton<EvolutionTable>.Instance.Get(
 					selectedCompanion.Info.EvolutionId, i);
 
-				for(int j = 0; j < evolutionStage.ConsumeCount; ++j)
+				for(int j = 0; j < evolutionStage.DropCount; ++j)
 				{
 					consumeData = evolutionStage.Consumes[j];
 
@@ -228,10 +228,10 @@ public partial class CompanionDlg : UIForm
 		SetElementActive(CompanionUiElement.Equipment_Label_ResistQuestion, true);
 
 		CompanionData2 companionData = Singleton<CompanionTable>.Instance.Get(companion.Info.index);
-		List<CompanionStatRow> equipSteps = Singleton<EquipStepTable>.Instance.GetSteps(companionData.EquipStepGroup);
+		List<CompanionStatRow> equipSteps = Singleton<EquipStepTable>.Instance.GetGroup(companionData.EquipStepIndex);
 		// The last row's Step is taken as the cap, so the step list is expected to be ordered by
 		// Step. An empty list would fail on this index.
-		bool isMaxStep = companion.Equipment.equipStep == equipSteps[equipSteps.Count-1].Step;
+		bool isMaxStep = companion.Equipment.equipStep == equipSteps[equipSteps.Count-1].Cost;
 
 		//Evolution
 		SetElementActive(CompanionUiElement.Equipment_Object_Proceeding, !isMaxStep);
@@ -247,7 +247,7 @@ public partial class CompanionDlg : UIForm
 			ItemMatcher ingredient = null; //고유의뢰서
 			ItemMatcher money = null; //루비
 
-			for (int index = 0; index < nextStep.ConsumeCount; ++index)
+			for (int index = 0; index < nextStep.Count; ++index)
 			{
 				if (nextStep.Consumes[index].ItemKind.Equals(RewardType.Ingredient))
 				{
@@ -260,7 +260,7 @@ public partial class CompanionDlg : UIForm
 			}
 
 			bool hasIngredient = Singleton<UserData2>.Instance.HasEnough(ingredient.ItemKind, ingredient.Id, ingredient.SecondaryId);
-			SetElementSprite(CompanionUiElement.Equipment_Icon_Ingredient, UiHelper.GetItemSprite(ingredient.ItemKind, ingredient.Id));
+			SetElementSprite(CompanionUiElement.Equipment_Icon_Ingredient, UiHelper.GetItemIconName(ingredient.ItemKind, ingredient.Id));
 			SetElementActive(CompanionUiElement.Equipment_Label_IngredientConsumeValueAble, hasIngredient);
 			SetElementActive(CompanionUiElement.Equipment_Label_IngredientConsumeValueUnable, !hasIngredient);
 			if(true == hasIngredient)
@@ -307,9 +307,9 @@ public partial class CompanionDlg : UIForm
 
 			CompanionData2 companionData = Singleton<CompanionTable>.Instance.Get(
 				selectedCompanion.Info.index);
-			List<CompanionStatRow> equipSteps = Singleton<EquipStepTable>.Instance.GetSteps(companionData.EquipStepGroup);
+			List<CompanionStatRow> equipSteps = Singleton<EquipStepTable>.Instance.GetGroup(companionData.EquipStepIndex);
 
-			int idEquipStepMax = equipSteps[equipSteps.Count-1].Step;
+			int idEquipStepMax = equipSteps[equipSteps.Count-1].Cost;
 
 			CompanionStatRow equipStepRow = null;
 			ItemMatcher consumeData = null; //Ingredient, Money
@@ -322,7 +322,7 @@ public partial class CompanionDlg : UIForm
 				equipStepRow = Singleton<EquipStepTable>.Instance.GetStep(
 					selectedCompanion.Equipment.EquipGroupId, i);
 
-				for(int j = 0; j < equipStepRow.ConsumeCount; ++j)
+				for(int j = 0; j < equipStepRow.Count; ++j)
 				{
 					consumeData = equipStepRow.Consumes[j];
 

@@ -136,18 +136,18 @@ public partial class CompanionDlg : UIForm
             {
                 return;
             }
-            CardStackCost compIngCost = Singleton<CardStackCostManager>.Instance.GetData(ConsumeItemType.UseCardStack, selectedCompanion.Info.companionID);
+            CardStackCost compIngCost = Singleton<CardStackCostManager>.Instance.GetCost(ConsumeItemType.UseCardStack, selectedCompanion.Info.companionID);
             // Experience is tried first. Ingredients are only counted when exp cannot pay for even
             // one step.
-            if (selectedCompanion.Info.exp >= compIngCost.amount)
+            if (selectedCompanion.Info.exp >= compIngCost.DungeonLevel)
             {
                 SelectedSkillEnchantStep = 3 - item.upgradeStep;
                 // Integer division caps the count by what experience pays for. With upgradeStep 1,
                 // exp 250 and amount 100, this gives Min(2, 2) = 2 steps.
-                SelectedSkillEnchantStep = Mathf.Min(SelectedSkillEnchantStep, selectedCompanion.Info.exp / compIngCost.amount);
+                SelectedSkillEnchantStep = Mathf.Min(SelectedSkillEnchantStep, selectedCompanion.Info.exp / compIngCost.DungeonLevel);
                 return;
             }
-            compIngCost = Singleton<CardStackCostManager>.Instance.GetData(ConsumeItemType.UseIngredient, selectedCompanion.Info.companionID);
+            compIngCost = Singleton<CardStackCostManager>.Instance.GetCost(ConsumeItemType.UseIngredient, selectedCompanion.Info.companionID);
             int num = 3 - item.upgradeStep;
             ItemMatcher data = null;
             List<ItemMatcher> list4 = new List<ItemMatcher>();
@@ -157,9 +157,9 @@ public partial class CompanionDlg : UIForm
             // cannot cover.
             for (int i = 0; i < num; i++)
             {
-                for (int j = 0; j < compIngCost.needMaterials; j++)
+                for (int j = 0; j < compIngCost.ObjCount; j++)
                 {
-                    data = compIngCost.needMaterialsData[j];
+                    data = compIngCost.Objs[j];
                     itemCostData = list4.Find((ItemMatcher x) => x.ItemKind == data.ItemKind && x.Id == data.Id);
                     if (itemCostData == null)
                     {

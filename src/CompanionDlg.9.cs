@@ -250,10 +250,10 @@ public partial class CompanionDlg : UIForm
     {
         // The working list gets a copy of the current filter, so toggles change the copy and leave
         // the source list as it was.
-        this.AAAAAAAAAAAAAAAAAbsh.Clear();
-        this.AAAAAAAAAAAAAAAAAbsh.AddRange(this.AAAAAAAAAAAAAAAAAbsg);
+        this.awakenList.Clear();
+        this.awakenList.AddRange(this.displayedStats);
         this.SetRuneFilterVisible(true);
-        this.RefreshRuneFilterSelection(this.AAAAAAAAAAAAAAAAAbsg);
+        this.RefreshRuneFilterSelection(this.displayedStats);
     }
 
     private void RefreshRuneFilterSelection(List<CharacterStat> pFilterList)
@@ -337,7 +337,7 @@ public partial class CompanionDlg : UIForm
         var enchantInfo = Singleton<RuneEnchantCostTable>.Instance.Get(rune.Power);
         // Only the first cost entry is checked and shown. SecondaryId serves as the displayed
         // amount, grouped with thousands separators.
-        var enchantCost = enchantInfo.AAAAAAAAAAAAAAAArl[0];
+        var enchantCost = enchantInfo.Entries[0];
         var costCheck = Singleton<UserData2>.Instance.AAAAAAAAAAAAAAAAAAcae(enchantCost.ItemKind, enchantCost.Id, enchantCost.SecondaryId);
 
         AAAAAAAAAAAAAAAdp(CompanionUiElement.RuneInfo_Label_ConsumeValueAble, costCheck);
@@ -353,7 +353,7 @@ public partial class CompanionDlg : UIForm
 
         // The result of the cost check is kept in a field so later steps can use it without
         // checking the stock again.
-        this.AAAAAAAAAAAAAAAAbth = costCheck;
+        this.hasMoney = costCheck;
         var runeInfoList = Singleton<RuneTable>.Instance.GetGroup(rune.RuneGroup);
         // The last entry of the group's list is taken as the top step, so this relies on that list
         // ending with its highest step.
@@ -371,7 +371,7 @@ public partial class CompanionDlg : UIForm
     {
         // The stored slot starts at 1 while rune data counts slots from 0. Slot 1 looks up
         // Data.slot 0.
-        var rune = this.AAAAAAAAAAAAAAAAAbsi.Runes.Find(x => x.Data.slot == this.AAAAAAAAAAAAAbro - 1);
+        var rune = this.selectedCompanion.Runes.Find(x => x.Data.slot == this.AAAAAAAAAAAAAbro - 1);
         this.SetRuneEnchantVisible(true);
         this.RefreshRuneEnchant(rune, this.AAAAAAAAAAAAAbro);
     }

@@ -43,7 +43,7 @@ public partial class CompanionDlg : UIForm
         SkillData pSkillEnchantTable = Singleton<SkillTable3>.Instance.Get(pSkillData.Level);
         AwakenNameData pSkillNameData = Singleton<SkillNameTable>.Instance.Get(pSkillEnchantTable.NameId);
         SetLabel(CompanionDlg.CompanionUiElement.SkillEnchant_Label_SelectName, pSkillNameData.Text);
-        SkillDescriptionRecord pSkillDescData = Singleton<SkillDescriptionTable>.Instance.Get(pSkillEnchantTable.DescriptionId);
+        SkillDescriptionRecord pSkillDescData = Singleton<SkillDescriptionTable>.Instance.GetRow(pSkillEnchantTable.Index);
         SetLabel(CompanionDlg.CompanionUiElement.SkillEnchant_Label_SelectDesc, pSkillDescData.Text);
 
         CompanionDlg.CompanionUiElement pNotEnchantObject = CompanionDlg.CompanionUiElement.SkillEnchant_Object_SelectStep1NotEnchant;
@@ -67,19 +67,19 @@ public partial class CompanionDlg : UIForm
 
             SetVisible(pEnchantObject, i < pSkillData.upgradeStep);
 
-            pEnchantStep = Singleton<SkillEnchantEntry>.Instance.Get(pSkillEnchantTable.EnchantStepIds[i]);
+            pEnchantStep = Singleton<SkillEnchantEntry>.Instance.Get(pSkillEnchantTable.Tags[i]);
 
             // The effect text is the same either way; only the target label differs (ESelectStep
             // for reached steps, NESelectStep for pending ones).
             if (i < pSkillData.upgradeStep)
             {
                 pEffectLabel = UiHelper.ParseEnum<CompanionDlg.CompanionUiElement>(string.Format("SkillEnchant_Label_ESelectStep{0}Eff", (i + 1)));
-                SetLabel(pEffectLabel, string.Format("{0} {1}", pEnchantStep.Text, (pSkillEnchantTable.EnchantStepValues[i])));
+                SetLabel(pEffectLabel, string.Format("{0} {1}", pEnchantStep.Description, (pSkillEnchantTable.Keys[i])));
             }
             else
             {
                 pEffectLabel = UiHelper.ParseEnum<CompanionDlg.CompanionUiElement>(string.Format("SkillEnchant_Label_NESelectStep{0}Eff", (i + 1)));
-                SetLabel(pEffectLabel, string.Format("{0} {1}", pEnchantStep.Text, (pSkillEnchantTable.EnchantStepValues[i])));
+                SetLabel(pEffectLabel, string.Format("{0} {1}", pEnchantStep.Description, (pSkillEnchantTable.Keys[i])));
             }
         }
 
@@ -112,7 +112,7 @@ public partial class CompanionDlg : UIForm
             // The card-stack cost is looked up first only to read RequiredCardCount; if the
             // companion's exp reaches it, cards are spent, otherwise ingredients.
             var pSEGStep = Singleton<CardStackCostManager>.Instance.GetCost(ConsumeItemType.UseCardStack, pCompanion.Info.Grade);
-            this.companionModel = pCompanion.Info.exp >= pSEGStep.RequiredCardCount ? ConsumeItemType.UseCardStack : ConsumeItemType.UseIngredient;
+            this.companionModel = pCompanion.Info.exp >= pSEGStep.DungeonLevel ? ConsumeItemType.UseCardStack : ConsumeItemType.UseIngredient;
 
             SetVisible(CompanionDlg.CompanionUiElement.SkillEnchant_Object_UseCardStack, this.companionModel == ConsumeItemType.UseCardStack);
             SetVisible(CompanionDlg.CompanionUiElement.SkillEnchant_Object_UseIngredient, this.companionModel == ConsumeItemType.UseIngredient);
@@ -129,7 +129,7 @@ public partial class CompanionDlg : UIForm
                     string pSpritePath = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.CompanionThumbnail, Companion.GetCompanionThumbnail(pCompanion.Info.index));
                     UI2DSprite pUI2DSprite = this.FindControl<UI2DSprite>(CompanionDlg.CompanionUiElement.SkillEnchant_UI2DSprite_CardThumbnail);
                     pUI2DSprite.sprite2D = UiHelper.LoadResource<Sprite>(pSpritePath);
-                    SetLabel(CompanionDlg.CompanionUiElement.SkillEnchant_Label_UseCardNum, string.Format("{0}", pSEGStep.RequiredCardCount));
+                    SetLabel(CompanionDlg.CompanionUiElement.SkillEnchant_Label_UseCardNum, string.Format("{0}", pSEGStep.DungeonLevel));
                     SetIcon(CompanionDlg.CompanionUiElement.SkillEnchant_Sprite_OriginGrade, Companion.GetGradeIconPath(pCompanion.Info.Grade));
 
                     // Card stack mode is treated as always affordable, because the mode is chosen
@@ -139,7 +139,7 @@ public partial class CompanionDlg : UIForm
                 case ConsumeItemType.UseIngredient:
                     // SecondaryId of a cost entry holds the amount needed, passed to HasEnough and
                     // shown as the consume value.
-                    ItemMatcher pSEGProvideHad = pSEGStep.Costs.Find(x => x.ItemKind == RewardType.Ingredient);
+                    ItemMatcher pSEGProvideHad = pSEGStep.Objs.Find(x => x.ItemKind == RewardType.Ingredient);
                     SetIcon(CompanionDlg.CompanionUiElement.SkillEnchant_Icon_Ingredient, UiHelper.GetItemIcon(pSEGProvideHad.ItemKind, pSEGProvideHad.Id));
                     // Only one ingredient entry is checked; Find returns the first Ingredient cost
                     // in the list.
@@ -165,7 +165,7 @@ public partial class CompanionDlg : UIForm
             }
             
             // Every cost row must include a Money entry, in both modes.
-            ItemMatcher pSEGProvideGold = pSEGStep.Costs.Find(x => x.ItemKind == RewardType.Money);
+            ItemMatcher pSEGProvideGold = pSEGStep.Objs.Find(x => x.ItemKind == RewardType.Money);
             bool pMoneyResult = Singleton<UserData2>.Instance.HasEnough(pSEGProvideGold.ItemKind, pSEGProvideGold.Id, pSEGProvideGold.SecondaryId);
 
             // The able/unable pair follows the card-or-ingredient check only; money has its own
@@ -367,4 +367,16 @@ public partial class CompanionDlg : UIForm
         // Runs after RefreshRuneGrid so it sees any selection the grid may set.
         ShowRuneInventoryInfo(pUISlotNumber, selectedRune);
     }
+
+    private Rune AAAAAAAAAAAAAAAAbtf { get { return selectedRune; } set { selectedRune = value; } }
+    private List<object> AAAAAAAAAAAAAAAbrz => gridItems;
+    private ScrollGrid.InfinityGrid AAAAAAAAAAAAAAAbry => runeGrid;
+    private int AAAAAAAAAAAAAbro => SelectedRuneSlot;
+    private void execute_upgrade(int pUISlotNumber, Companion pCompanion) => SelectRuneSlot(pUISlotNumber, pCompanion);
+    private void SelectSkillType(Companion pCompanion, AwakenSkillSlot pSlot) => ShowSkillEnchantInfo(pCompanion, pSlot);
+    private void ReloadSkillInfo(bool pRepeat) => SetRepeat(pRepeat);
+    private void ToggleStatFilter(ref List<CharacterStat> pFilterList, CharacterStat pType) => ToggleRuneFilter(ref pFilterList, pType);
+    private void RefreshRuneGrid(int pSlot, List<CharacterStat> pStatTypes, RuneInventoryOrder pSortType) => RefreshRuneInventory(pSlot, pStatTypes, pSortType);
+    private void ShowRuneInventoryInfo(int pSlot, Rune pSelected) => ShowInventoryRuneInfo(pSlot, pSelected);
+    private void RefreshRuneInfo(Companion pCompanion) => RefreshRunePanel(pCompanion);
 };

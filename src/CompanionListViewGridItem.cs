@@ -90,7 +90,7 @@ public class CompanionListViewGridItem : InfinityGridItem {
 
         // The parent dialog is looked up once and kept. If it is not found, taps do nothing.
         if (_parentGUI == null) {
-            _parentGUI = UiHelper.GetGUI<CompanionDlg>();
+            _parentGUI = UiHelper.GetUIForm<CompanionDlg>();
         }
 
         // Selection is written back into the data item, so a reused card shows the state of the
@@ -134,7 +134,7 @@ public class CompanionListViewGridItem : InfinityGridItem {
             LevelUpData dataLevelup = Singleton<LevelUpTable>.Instance.GetLevelUpData(_infoData.data.Info.rarity, _infoData.data.Info.level + 1);
             // Only the first Ingredient condition for the next level is tested. Other material
             // kinds in the row are ignored.
-            ItemMatcher dataLvupMatCondition = dataLevelup.materialCondition.Find(x => x.ItemKind == RewardType.Ingredient);
+            ItemMatcher dataLvupMatCondition = dataLevelup.Entries.Find(x => x.ItemKind == RewardType.Ingredient);
 
             // 기본 재료 조건 부합
             if (Singleton<UserData2>.Instance.CheckCondition(dataLvupMatCondition.ItemKind, dataLvupMatCondition.Id, dataLvupMatCondition.SecondaryId) == true) {
@@ -148,7 +148,7 @@ public class CompanionListViewGridItem : InfinityGridItem {
             // The promotion row is keyed by element and the current grade as an int, not the next
             // grade.
             EvolutionStage levelupAwake = Singleton<EvolutionTable>.Instance.Get(_infoData.data.Info.element, (int)_infoData.data.Info.grade);
-            ItemMatcher item = levelupAwake.materialCondition.Find(x => x.ItemKind == RewardType.Ingredient);
+            ItemMatcher item = levelupAwake.Drops.Find(x => x.ItemKind == RewardType.Ingredient);
 
             if (Singleton<UserData2>.Instance.CheckCondition(item.ItemKind, item.Id, item.SecondaryId) == true) {
                 return true;
@@ -164,7 +164,7 @@ public class CompanionListViewGridItem : InfinityGridItem {
             CompanionData2 data = Singleton<CompanionTable>.Instance.Get(_infoData.data.Info.index);
             // Looks up the step one above the current equipment step. Every Ingredient entry in
             // that row is tried, and any single one owned is enough.
-            CompanionStatRow stepData = Singleton<EquipStepTable>.Instance.GetStep(data.equipType, _infoData.data.Equipment.equipStep + 1);
+            CompanionStatRow stepData = Singleton<EquipStepTable>.Instance.GetStep(data.EquipStepIndex, _infoData.data.Equipment.equipStep + 1);
             for (int i = 0; i < stepData.materialCondition.Count; i++) {
                 if (stepData.materialCondition[i].ItemKind != RewardType.Ingredient) {
                     continue;
@@ -223,7 +223,7 @@ public class CompanionListViewGridItem : InfinityGridItem {
             CardStackCost sData = Singleton<CardStackCostManager>.Instance.GetCost(ConsumeItemType.UseCardStack, _infoData.data.Info.rarity);
             // Skill enhancement by cards compares the companion's exp with the stack count
             // required for its rarity.
-            if (_infoData.data.Info.exp >= sData.requiredCount) {
+            if (_infoData.data.Info.exp >= sData.DungeonLevel) {
                 return true;
             }
             #endregion

@@ -13,6 +13,7 @@ public class CompanionMakingData :
     public List<int> Entries;
     public int Rank;
     public int Weight;
+    public int SlotIndex => Rank;
     public CompanionMakingData()
     {
     }

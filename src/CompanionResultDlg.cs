@@ -219,14 +219,14 @@ public class CompanionResultDlg : UIForm
 			equipStep = equipStepPrevious + 1;
 
             // 강화 수치 추출(이전 강화, 현재 강화)
-			CompanionStatRow equipStepData = Singleton<EquipStepTable>.Instance.GetEquipStepData( eCompanion.Equipment.equipStepTableIndex, equipStep );
+			CompanionStatRow equipStepData = Singleton<EquipStepTable>.Instance.GetStep( eCompanion.Equipment.equipStepTableIndex, equipStep );
 
-			int max_Cri = equipStepData.max_Cri;
-            int max_CriDmg = equipStepData.max_CriDmg;
-            int max_Defence = equipStepData.max_Defence;
-            int max_DamageReduce = equipStepData.max_DamageReduce;
-            int max_Infect = equipStepData.max_Infect;
-            int max_Resist = equipStepData.max_Resist;
+			int max_Cri = equipStepData.Critical;
+            int max_CriDmg = equipStepData.CriticalDamage;
+            int max_Defence = equipStepData.Defence;
+            int max_DamageReduce = equipStepData.DamageReduce;
+            int max_Infect = equipStepData.Infect;
+            int max_Resist = equipStepData.Resist;
 
             
             int prevMax_Cri = 0;
@@ -241,14 +241,14 @@ public class CompanionResultDlg : UIForm
 			if (equipStep > 1)
 			{
 				// 이전 강화 수치의 추출
-				CompanionStatRow prevEquipStepData = Singleton<EquipStepTable>.Instance.GetEquipStepData( eCompanion.Equipment.equipStepTableIndex, equipStepPrevious );
+				CompanionStatRow prevEquipStepData = Singleton<EquipStepTable>.Instance.GetStep( eCompanion.Equipment.equipStepTableIndex, equipStepPrevious );
 
-				prevMax_Cri = prevEquipStepData.max_Cri;
-                prevMax_CriDmg = prevEquipStepData.max_CriDmg;
-                prevMax_Defence = prevEquipStepData.max_Defence;
-                prevMax_DamageReduce = prevEquipStepData.max_DamageReduce;
-                prevMax_Infect = prevEquipStepData.max_Infect;
-                prevMax_Resist = prevEquipStepData.max_Resist;
+				prevMax_Cri = prevEquipStepData.Critical;
+                prevMax_CriDmg = prevEquipStepData.CriticalDamage;
+                prevMax_Defence = prevEquipStepData.Defence;
+                prevMax_DamageReduce = prevEquipStepData.DamageReduce;
+                prevMax_Infect = prevEquipStepData.Infect;
+                prevMax_Resist = prevEquipStepData.Resist;
 			}
 
             // 상승한 수치의 추출 및 표시
@@ -358,28 +358,28 @@ public class CompanionResultDlg : UIForm
 				// An unmapped slot reports an error and leaves compSkill null, so the table lookup
 				// below would fail on it.
 				string skilTypelString = string.Format("{0}의 {1} 설정이 되어 있지않습니다", pSkillEnchantDataType.GetType().Name, pSkillEnchantDataType);
-				PELRINEX.Libs.PELRINEXMonoSingleton<ErrorProcessManager>.Instance.StopForErrorProcess(ErrorProcessManager.ErrorCategory.EnumSetting, skilTypelString, 1);
+				PELRINEX.Libs.PELRINEXMonoSingleton<ErrorProcessManager>.Instance.ReportError(ErrorProcessManager.ErrorCategory.EnumSetting, skilTypelString, 1);
 				break;
 			}
 
-			SkillData skillTable = Singleton<SkillTable3>.Instance.GetTableData(compSkill.Level);
+			SkillData skillTable = Singleton<SkillTable3>.Instance.Get(compSkill.Level);
 
-			SetObject(CompanionResultElement.CompanionResult_Object_NormalSkill, skillTable.eType == SkillFilter.NormalSkill);
-			SetObject(CompanionResultElement.CompanionResult_Object_UltimateSkill, skillTable.eType == SkillFilter.UltimateSkill);
-			SetObject(CompanionResultElement.CompanionResult_Object_AwakenPassiveSkill, skillTable.eType == SkillFilter.AwakenPassiveSkill);
+			SetObject(CompanionResultElement.CompanionResult_Object_NormalSkill, skillTable.SkillType == SkillFilter.NormalSkill);
+			SetObject(CompanionResultElement.CompanionResult_Object_UltimateSkill, skillTable.SkillType == SkillFilter.UltimateSkill);
+			SetObject(CompanionResultElement.CompanionResult_Object_AwakenPassiveSkill, skillTable.SkillType == SkillFilter.AwakenPassiveSkill);
 
 			// The icon element is found by name, so the SkillEnchant_Icon_ enum members must match
 			// the SkillFilter names exactly.
-			CompanionResultElement skillIcon = UiHelper.GetEnumByString<CompanionResultElement>(string.Format("SkillEnchant_Icon_{0}", skillTable.eType));
-			SetSprite(skillIcon, skillTable.nIcon);
+			CompanionResultElement skillIcon = UiHelper.ParseEnumOrDefault<CompanionResultElement>(string.Format("SkillEnchant_Icon_{0}", skillTable.SkillType));
+			SetSprite(skillIcon, skillTable.IconName);
 
-			AwakenNameData skilInfo = Singleton<SkillNameTable>.Instance.GetTableData(skillTable.nSkillTableIndex);
-			SetLabel(CompanionResultElement.SkillEnchant_Label_SkillName, skilInfo._name);
+			AwakenNameData skilInfo = Singleton<SkillNameTable>.Instance.Get(skillTable.Index);
+			SetLabel(CompanionResultElement.SkillEnchant_Label_SkillName, skilInfo.Name);
 			SetLabel(CompanionResultElement.SkillEnchant_Label_UpgradeStep, string.Format("+{0}", step));
 			// The per-step arrays are indexed from zero while steps count from 1, so step 1 reads
 			// index 0; step must not exceed the array lengths.
-			EnchantStepRecord skillEnchantTable = Singleton<SkillEnchantEntry>.Instance.GetTableData(skillTable.nSkillEnchantTableIndex[step - 1]);
-			SetLabel(CompanionResultElement.SkillEnchant_Label_UpgradeStepEff, string.Format("{0} {1}", skillEnchantTable._name, skillTable.fValueCoef[step - 1]));
+			EnchantStepRecord skillEnchantTable = Singleton<SkillEnchantEntry>.Instance.Get(skillTable.Tags[step - 1]);
+			SetLabel(CompanionResultElement.SkillEnchant_Label_UpgradeStepEff, string.Format("{0} {1}", skillEnchantTable.Description, skillTable.Keys[step - 1]));
 
 			_skillEnchant.Rebind();
 			_skillEnchant.Play( "Animation_CompResultSkillEnchant" );

@@ -14,6 +14,13 @@ public class CompanionStatRow : IBattleEventListener
     public int Count;
     public List<ItemMatcher> Rewards;
     public List<ItemMatcher> Consumes => Rewards;
+    public List<ItemMatcher> materialCondition => Rewards;
+    public int Critical => Power;
+    public int CriticalDamage => MapTime;
+    public int Defence => BossMapTime;
+    public int DamageReduce => MapHp;
+    public int Infect => HeroAttack;
+    public int Resist => HeroSkillEffect;
 
     public CompanionStatRow()
     {

@@ -164,7 +164,7 @@ public class CompanionView
     {
         // Integer division groups levels by three: levels 0 to 2 give 0, 3 to 5 give 1, 7 gives 2.
         var skinLevel = level / 3;
-        var skinName = string.Format(EffectNames.LevelSkinFormat, skinLevel);
+        var skinName = string.Format(EffectNames.TierFormat, skinLevel);
 
         var skin = UiHelper.FindSkin(skeletonAnimation, skinName);
         // An unknown skin name leaves the current skin unchanged.

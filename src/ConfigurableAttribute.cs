@@ -1,3 +1,4 @@
+global using MarkerAttribute = ConfigurableAttribute;
 using System;
 
 /// <summary>

@@ -181,7 +181,7 @@ public class DAPUIBattleModeStoryEpiosde : UIForm {
             // The name record is only fetched when a label is shown. With None, record keeps the
             // previous slot's value, but it is not read.
             if (position != StageNamePosition.None) {
-                record = Singleton<ClassTable>.Instance.GetRecord(stage.Rank);
+                record = Singleton<ClassTable>.Instance.GetRecord(stage.Cost);
             }
             switch (position) {
                 case StageNamePosition.Top:

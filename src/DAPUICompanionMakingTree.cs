@@ -237,7 +237,7 @@ public class DAPUICompanionMakingTree : UIForm
         // state.
         if (span.TotalMilliseconds > 0)
         {
-            SetLabelText(labelId, UiHelper.FormatRemainingTime(span));
+            SetLabelText(labelId, UiHelper.FormatTimeSpan(span));
         }
         else
         {
@@ -266,7 +266,7 @@ public class DAPUICompanionMakingTree : UIForm
             if (UserData2.GetRemainingTime(binfo.Data.deliverTime).TotalMilliseconds > 0)
             {
                 var dlg = UiHelper.OpenDialog<SpeedUpDlg>();
-                dlg.SetSlot(binfo);
+                dlg.SetTimerSlot(binfo);
             }
             else
             {
@@ -278,7 +278,7 @@ public class DAPUICompanionMakingTree : UIForm
             // Any other entry starts a new craft. Entries can reach this point only while the slot
             // is empty, because RefreshSlots marks every non-matching entry as blocked whenever
             // the slot is occupied.
-            mTownDlg.RequestMaking(PlayerBuildingDataId);
+            mTownDlg.SetCompanionMakingSlot(PlayerBuildingDataId);
         }
     }
 
@@ -302,7 +302,7 @@ public class DAPUICompanionMakingTree : UIForm
         var tdata = Singleton<CompanionDatabase>.Instance.Get(customId);
         // The list is replaced on every refresh, so the click handlers always resolve slots
         // against the most recent group.
-        mPelrinexCompanionMakingData = Singleton<CompanionMakingGroupManager>.Instance.GetMakingList(tdata.MakingGroup);
+        mPelrinexCompanionMakingData = Singleton<CompanionMakingGroupManager>.Instance.GetByLevel(tdata.Id);
 
         var tinfo = Singleton<UserData2>.Instance.GetCraftingSlot(CooldownSource.Making, 1, 0);
 
@@ -323,7 +323,7 @@ public class DAPUICompanionMakingTree : UIForm
 
             companionData = Singleton<CompanionTable>.Instance.Get(makingData.CompanionIndex);
             labelCompanionNameId = UiHelper.ParseEnum<MakingTreeElement>(string.Format("CompanionMakingTree_Label_CompanionName{0}", i + 1));
-            rProperty = Singleton<ClassTable>.Instance.Get(companionData.NameIndex);
+            rProperty = Singleton<ClassTable>.Instance.Get(companionData.Category);
             SetLabelText(labelCompanionNameId, rProperty.Name);
             spriteGradeId = UiHelper.ParseEnum<MakingTreeElement>(string.Format("CompanionMakingTree_Sprite_Grade{0}", i + 1));
             SetSpriteName(spriteGradeId, Companion.GetGradeIconPath(companionData.Grade));
@@ -355,7 +355,7 @@ public class DAPUICompanionMakingTree : UIForm
             {
                 // An entry with a NeedCount of zero or less counts as makeable without looking at
                 // NeedCompanionIndexes.
-                if (makingData.NeedCount <= 0)
+                if (makingData.EntryCount <= 0)
                 {
                     SetObjectActive(objectCanMakingId, true);
                     SetObjectActive(objectCantMakingId, false);
@@ -368,9 +368,9 @@ public class DAPUICompanionMakingTree : UIForm
                     // positive NeedCount leaves the entry makeable.
                     var needIdx = 0;
 
-                    while (needIdx < makingData.NeedCompanionIndexes.Count)
+                    while (needIdx < makingData.Entries.Count)
                     {
-                        var id = makingData.NeedCompanionIndexes[needIdx];
+                        var id = makingData.Entries[needIdx];
                         var needCompanion = companionList.Find((Companion x) => { return x.Info.index == id; });
 
                         if (needCompanion == null)

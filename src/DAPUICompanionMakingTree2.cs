@@ -263,7 +263,7 @@ public class DAPUICompanionMakingTree2 : UIForm
 		// hidden. The index is not cleared, so this check keeps running each frame.
 		if ( t.TotalMilliseconds > 0 )
 		{
-			SetText( PELRINEXObj, UiHelper.ConvertTimeToString(t) );
+			SetText( PELRINEXObj, UiHelper.FormatTimeSpan(t) );
 		}
 		else
 		{
@@ -284,7 +284,7 @@ public class DAPUICompanionMakingTree2 : UIForm
 		// TownDlg is looked up on the first tap and cached, so later taps skip the search.
 		if (m_TownDlg == null)
 		{
-			m_TownDlg = UiHelper.FindObject<TownDlg>();
+			m_TownDlg = UiHelper.GetUIForm<TownDlg>();
 		}
 
 		UserData2 mng = Singleton<UserData2>.Instance;
@@ -296,7 +296,7 @@ public class DAPUICompanionMakingTree2 : UIForm
 			if (UserData2.GetDestEndTime(data.Data.EventTime).TotalMilliseconds > 0)
 			{
 				SpeedUpDlg speedUpDlg = UiHelper.FindDialog<SpeedUpDlg>();
-				speedUpDlg.InitData(data);
+				speedUpDlg.SetTimerSlot(data);
 			}
 			else
 			{
@@ -305,7 +305,7 @@ public class DAPUICompanionMakingTree2 : UIForm
 		}
 		else
 		{
-			m_TownDlg.OpenCompanionMarking(nItemIndex);
+			m_TownDlg.SetCompanionMakingSlot(nItemIndex);
 		}
 	}
 
@@ -328,7 +328,7 @@ public class DAPUICompanionMakingTree2 : UIForm
 		CompanionMakingTreeWidget obj_Progress = CompanionMakingTreeWidget.CompanionMakingTree_Object_Progress1;
 
 		Companion2 companion = Singleton<CompanionDatabase>.Instance.GetData(index);
-		m_ImmediateCompleteIndex = Singleton<CompanionMakingGroupManager>.Instance.GetImmediateCompleteIndex(companion.index);
+		m_CompanionMakingData = Singleton<CompanionMakingGroupManager>.Instance.GetByLevel(companion.Id);
 
 		UserData2 mng = Singleton<UserData2>.Instance;
 		// A single crafting entry is read once for the whole pass. While it exists, every row
@@ -356,24 +356,24 @@ public class DAPUICompanionMakingTree2 : UIForm
 
 			obj_Label_CompanionName = UiHelper.GetEnum<CompanionMakingTreeWidget>(
 				string.Format("CompanionMakingTree_Label_CompanionName{0}", (i + 1)));
-			classTable = Singleton<ClassTable>.Instance.GetData(table.companionClassTableIndex);
+			classTable = Singleton<ClassTable>.Instance.GetData(table.Category);
 			SetText(obj_Label_CompanionName, classTable.CompanionClassName);
 
 			obj_Sprite_Grade = UiHelper.GetEnum<CompanionMakingTreeWidget>(
 				string.Format("CompanionMakingTree_Sprite_Grade{0}", (i + 1)));
-			SetSpriteName(obj_Sprite_Grade, Companion.GetGradeIconPath( table.rank ));
+			SetSpriteName(obj_Sprite_Grade, Companion.GetGradeIconPath( table.Target ));
 
 			obj_Sprite_Element = UiHelper.GetEnum<CompanionMakingTreeWidget>(
 				string.Format("CompanionMakingTree_Sprite_Element{0}", (i + 1)));
-			SetSpriteName(obj_Sprite_Element, Companion.GetElementIconPath( table.elementType ));
+			SetSpriteName(obj_Sprite_Element, Companion.GetElementIconPath( table.Element ));
 
 			obj_Icon_Class = UiHelper.GetEnum<CompanionMakingTreeWidget>(
 				string.Format("CompanionMakingTree_Icon_Class{0}", (i + 1)));
 			
 			obj_Label_ClassName = UiHelper.GetEnum<CompanionMakingTreeWidget>(
 				string.Format("CompanionMakingTree_Label_ClassName{0}", (i + 1)));
-			SetSpriteName(obj_Icon_Class, Companion.GetClassIconPath( table.companionType ));
-			SetText(obj_Label_ClassName, Companion.GetClassText( table.companionType ));
+			SetSpriteName(obj_Icon_Class, Companion.GetClassIconPath( table.Cost ));
+			SetText(obj_Label_ClassName, Companion.GetClassText( table.Cost ));
 			
 			obj_UI2DSprite_Thumbnail = UiHelper.GetEnum<CompanionMakingTreeWidget>(
 				string.Format("CompanionMakingTree_UI2DSprite_Thumbnail{0}", (i + 1)));
@@ -402,7 +402,7 @@ public class DAPUICompanionMakingTree2 : UIForm
 			{
 				// A zero or negative NeedCompanionCount means there are no prerequisites. Such a
 				// row is available without looking at ListNeedCompanions.
-				if (data.NeedCompanionCount <= 0)
+				if (data.EntryCount <= 0)
 				{
 					SetActive(obj_Able, true);
 					SetActive(obj_Unable, false);
@@ -416,9 +416,9 @@ public class DAPUICompanionMakingTree2 : UIForm
 					// stops at the first one that is missing. A duplicate index is satisfied by
 					// the same single companion. For example, a list of {5, 5} passes if one
 					// companion with index 5 is owned.
-					while (needIdx < data.ListNeedCompanions.Count)
+					while (needIdx < data.Entries.Count)
 					{
-						int companionIdx = data.ListNeedCompanions[needIdx];
+						int companionIdx = data.Entries[needIdx];
 						Companion findComp = cList.Find(
 							delegate(Companion x)
 						{

@@ -166,7 +166,7 @@ public class DAPUINavigationQuestTree : UIForm
         QuestTreeElement tempCompleteKey = QuestTreeElement.NavigationQuestTree_Object_Complete1;
 
         // Stored in the field so the click handlers can map a slot back to its quest index.
-        questList = Singleton<QuestTable>.Instance.GetQuestList(page);
+        questList = Singleton<QuestTable>.Instance.GetByGroup(page);
         System.Collections.Generic.List<NavigationQuest> tempNavigationQuestList = Singleton<UserData2>.Instance.GetNavigationQuests();
         QuestData questData = null;
         NavigationQuest navigationQuest = null;
@@ -189,7 +189,7 @@ public class DAPUINavigationQuestTree : UIForm
             // Indexes up to 9 without checking the count, so the page list must hold at least ten
             // quests.
             questData = questList[i];
-            ClassRecord tempNavigationQuestExcel = Singleton<ClassTable>.Instance.GetRecord(questData.ClassId);
+            ClassRecord tempNavigationQuestExcel = Singleton<ClassTable>.Instance.GetRecord(questData.Tier);
             
             // The shown name comes from the class record of the quest, not from the quest data
             // itself.

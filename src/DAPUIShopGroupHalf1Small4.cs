@@ -263,13 +263,13 @@ public class DAPUIShopGroupHalf1Small4 : UIForm
                 // Only the first item of the product is shown. ItemIds, and the item's Rewards
                 // list, each need at least one entry here.
                 int itemId = o.ItemIds[0];
-                ItemData2 n = Singleton<ItemCatalog>.Instance.Get(itemId);
-                ClassRecord e = Singleton<ClassTable>.Instance.Get(n.ClassId);
+                ItemData2 n = Singleton<ItemCatalog>.Instance.GetRecord(itemId);
+                ClassRecord e = Singleton<ClassTable>.Instance.Get(n.Power);
                 SetLabel(productName2Lable, e.Name);
-                SetSpriteName(P2ItemSprte, n.IconName);
+                SetSpriteName(P2ItemSprte, n.AssetPath);
                 // The quantity text is "X" followed by the first reward's SecondaryId. A value of
                 // 10 shows as "X10".
-                SetLabel(productValue2Lable, string.Format("X{0}", n.Rewards[0].SecondaryId));
+                SetLabel(productValue2Lable, string.Format("X{0}", n.Skills[0].SecondaryId));
             }
             else
             {
@@ -292,7 +292,7 @@ public class DAPUIShopGroupHalf1Small4 : UIForm
             else if (o.Costs.Count > 0)//只有在定价系列表时来确定余额是否足够
             {
                 ItemMatcher pg = o.Costs[0];
-                SetSpriteName(consumeType, UiHelper.GetCurrencyIconName(pg.ItemKind, pg.Id));
+                SetSpriteName(consumeType, UiHelper.GetItemIconName(pg.ItemKind, pg.Id));
                 // The "n0" format adds group separators and no decimals. A cost of 12500 shows as
                 // "12,500" under an invariant-style culture.
                 SetLabel(consumeValueLabel, string.Format("{0:n0}", pg.SecondaryId));

@@ -285,7 +285,7 @@ public class DAPUIShopGroupMid4 : UIForm
             SetWidgetActive(buyAbleObj, true); //购买可以提示
             // Unlike the 2x2 layout, every slot here shows a name, looked up from the product's
             // own ClassId rather than from an item's.
-            ClassRecord record = Singleton<ClassTable>.Instance.Get(o.ClassId);
+            ClassRecord record = Singleton<ClassTable>.Instance.Get(o.TextId);
             SetLabel(productName1Lable, record.Name);
 
             // Each product can show up to three items. Item j of product i maps to names such as
@@ -297,11 +297,11 @@ public class DAPUIShopGroupMid4 : UIForm
                 // earlier Populate's content.
                 P1ItemSprte = UiHelper.ParseEnum<ShopMidWidget>(string.Format("ShopGroup_Icon_P{0}ItemIcon{1}", i + 1, j + 1));
                 P1ItemValue1Label = UiHelper.ParseEnum<ShopMidWidget>(string.Format("ShopGroup_Label_P{0}ItemValue{1}", i + 1, j + 1));
-                ItemData2 n = Singleton<ItemCatalog>.Instance.Get(o.ItemIds[j]);
-                SetSpriteName(P1ItemSprte, n.IconName);
+                ItemData2 n = Singleton<ItemCatalog>.Instance.GetRecord(o.ItemIds[j]);
+                SetSpriteName(P1ItemSprte, n.AssetPath);
                 // The quantity text is "X" followed by the first reward's SecondaryId of each
                 // item. Every item needs at least one entry in Rewards.
-                SetLabel(P1ItemValue1Label, string.Format("X{0}", n.Rewards[0].SecondaryId));
+                SetLabel(P1ItemValue1Label, string.Format("X{0}", n.Skills[0].SecondaryId));
             }
             // The currency icon is shown only for cost-based products, those whose PriceKind is
             // None.
@@ -314,7 +314,7 @@ public class DAPUIShopGroupMid4 : UIForm
             else if (o.Costs.Count > 0)//只有在定价系列表时来确定余额是否足够
             {
                 ItemMatcher pg = o.Costs[0];
-                SetSpriteName(consumeType, UiHelper.GetCurrencyIconName(pg.ItemKind, pg.Id));
+                SetSpriteName(consumeType, UiHelper.GetItemIconName(pg.ItemKind, pg.Id));
                 // The "n0" format shows whole numbers with group separators. A cost of 3000 shows
                 // as "3,000" under an invariant-style culture.
                 SetLabel(consumeValueLabel, string.Format("{0:n0}", pg.SecondaryId));

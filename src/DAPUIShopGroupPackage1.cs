@@ -77,7 +77,7 @@ public class DAPUIShopGroupPackage1 : UIForm
         // Slot number is i + 1, so product 0 fills the elements ending in 1.
         for (int i = 0; i < group.ProductList.Count; i++)
         {
-            var Product = Singleton<ProductDatabase>.Instance.GetData(group.ProductList[i].ProductId);
+            var Product = Singleton<ProductDatabase>.Instance.Get(group.ProductList[i].ProductId);
             icon = UiHelper.String_TO_Enum<DAPUIShopGroupPackage1.PackageElement>(string.Format("ShopGroup_Icon_ConsumeType{0}", i + 1));
             label = UiHelper.String_TO_Enum<DAPUIShopGroupPackage1.PackageElement>(string.Format("ShopGroup_Label_ConsumeValue{0}", i + 1));
             Maxlimit = UiHelper.String_TO_Enum<DAPUIShopGroupPackage1.PackageElement>(string.Format("ShopGroup_Object_BuyAble{0}", i + 1));
@@ -90,7 +90,7 @@ public class DAPUIShopGroupPackage1 : UIForm
             {
                 // Store-priced products show the formatted price and always hide the affordability
                 // marker.
-                SetChildValue_Text(label, UiHelper.GetProductInfo(Product.Price));
+                SetChildValue_Text(label, UiHelper.FormatPrice(Product.Price));
                 SetChildActive(Money, false);
             }
             else
@@ -99,7 +99,7 @@ public class DAPUIShopGroupPackage1 : UIForm
                 if (Product.RewardList.Count > 0)
                 {
                     var item = Product.RewardList[0];
-                    SetChildValue_Image_Image(icon, UiHelper.GetItem_Icon(item.ItemKind, item.Id));
+                    SetChildValue_Image_Image(icon, UiHelper.GetItemIconName(item.ItemKind, item.Id));
                     // Formats the amount with group separators, e.g. 12000 shows as "12,000".
                     SetChildValue_Text(label, string.Format("{0:n0}", item.SecondaryId));
                     bool isEnough2 = Singleton<UserData2>.Instance.CheckIsEnoughMoney(item.ItemKind, item.Id, item.SecondaryId);

@@ -166,7 +166,7 @@ public class DAPUIShopGroupSmall8 : UIForm
         // Slot number is i + 1, so product 0 fills the elements ending in 1.
         for (int i = 0; i < group.ProductList.Count; i++)
         {
-            product = Singleton<ProductDatabase>.Instance.GetData(group.ProductList[i].ProductId);
+            product = Singleton<ProductDatabase>.Instance.Get(group.ProductList[i].ProductId);
             itemName = UiHelper.String_TO_Enum<DAPUIShopGroupSmall8.SmallElement>(string.Format("ShopGroup_Label_ItemName{0}", i + 1));
             itemicon = UiHelper.String_TO_Enum<DAPUIShopGroupSmall8.SmallElement>(string.Format("ShopGroup_Icon_ItemIcon{0}", i + 1));
             itemValue = UiHelper.String_TO_Enum<DAPUIShopGroupSmall8.SmallElement>(string.Format("ShopGroup_Label_ItemValue{0}", i + 1));
@@ -176,14 +176,14 @@ public class DAPUIShopGroupSmall8 : UIForm
             Money = UiHelper.String_TO_Enum<DAPUIShopGroupSmall8.SmallElement>(string.Format("ShopGroup_Object_MoneyAble{0}", i + 1));
             SetChildActive(Maxlimit, true);
             // Only the first resource item is shown; an empty ResourceItemIDList throws here.
-            int itemid = product.ResourceItemIDList[0];
-            ItemData2 item = Singleton<ItemCatalog>.Instance.GetData(itemid);
+            int itemid = product.ItemIds[0];
+            ItemData2 item = Singleton<ItemCatalog>.Instance.GetRecord(itemid);
             // The display name comes from a second table keyed by the item's commodity id.
-            ClassRecord ItemData = Singleton<ClassTable>.Instance.GetData(item.ItemCommodityID);
+            ClassRecord ItemData = Singleton<ClassTable>.Instance.GetData(item.Power);
             SetChildValue_Text(itemName, ItemData.ItemName);
-            SetChildValue_Image_Image(itemicon, item.AtlasIcon);
+            SetChildValue_Image_Image(itemicon, item.AssetPath);
             // Shows the quantity of the first product-number entry, e.g. 5 shows as "X5".
-            SetChildValue_Text(itemValue, string.Format("X{0}", item.ProductNumberList[0].SecondaryId));
+            SetChildValue_Text(itemValue, string.Format("X{0}", item.Skills[0].SecondaryId));
 
             // The currency icon only shows for products priced in an item rather than a store
             // currency.
@@ -192,7 +192,7 @@ public class DAPUIShopGroupSmall8 : UIForm
             {
                 // Store-priced products show the formatted price and always hide the affordability
                 // marker.
-                SetChildValue_Text(label, UiHelper.GetProductInfo(product.Price));
+                SetChildValue_Text(label, UiHelper.FormatPrice(product.Price));
                 SetChildActive(Money, false);
             }
             else
@@ -201,7 +201,7 @@ public class DAPUIShopGroupSmall8 : UIForm
                 if (product.RewardList.Count > 0)
                 {
                     var Reward = product.RewardList[0];
-                    SetChildValue_Image_Image(icon, UiHelper.GetItem_Icon(Reward.ItemKind, Reward.Id));
+                    SetChildValue_Image_Image(icon, UiHelper.GetItemIconName(Reward.ItemKind, Reward.Id));
 
                     // Formats the amount with group separators, e.g. 12000 shows as "12,000".
                     SetChildValue_Text(label, string.Format("{0:n0}", Reward.SecondaryId));

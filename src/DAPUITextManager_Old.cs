@@ -293,14 +293,14 @@ public class DAPUITextManager_Old : PELRINEX.Libs.PELRINEXMonoSingleton<DAPUITex
         // The index is cleared first and then refilled from the current text table, so calling
         // this again after the table reloads replaces every mapping instead of mixing old and new
         // entries.
-        foreach (KeyValuePair<int, TextRecord> item in Singleton<GameData>.Instance.AAAAAAAAAAAAAAAAAsk())
+        foreach (KeyValuePair<int, TextRecord> item in Singleton<GameData>.Instance.GetAll())
         {
             TextRecord sD = item.Value;
 
             // Dictionary.Add throws on a duplicate key, so two text records with the same game key
             // make the rebuild throw partway, leaving the index with only the records before the
             // duplicate.
-            m_textIndex.Add(sD.AAAAAAAAAAAAAAAAAta, sD.AAAAAAAAAAAAAAAAAAAqy);
+            m_textIndex.Add(sD.Target, sD.Slot);
         }
 
     }
@@ -318,10 +318,10 @@ public class DAPUITextManager_Old : PELRINEX.Libs.PELRINEXMonoSingleton<DAPUITex
             // Only the text record id is cached, and the record is looked up fresh on every call,
             // so text follows whatever table is loaded now while the key-to-id mapping stays as of
             // the last rebuild.
-            TextRecord value = Singleton<GameData>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(stringIDX);
+            TextRecord value = Singleton<GameData>.Instance.GetRow(stringIDX);
             if (null != value)
             {
-                return value.AAAAAAAAAAAAAAAAqj;
+                return value.Value;
             }
         }
 

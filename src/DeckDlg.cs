@@ -284,6 +284,8 @@ public class DeckDlg : UIForm
     public override void OnOpen()
     {
         base.OnOpen();
+        Singleton<UserData2>.Instance.isDeckEdit = false;
+        Singleton<UserData2>.Instance.isDeckChange = false;
         // The global bar is closed while this dialog is open and brought back by _Close.
         GNBDlg lhsMainChatDlg = UiHelper.GetForm<GNBDlg>();
         if (lhsMainChatDlg.Visible == true)

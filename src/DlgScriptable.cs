@@ -30,12 +30,14 @@ public class DlgScriptable : ScriptableObject {
 
     [Header("[ChestDlg]")]
     public string ChestDlgPath;
+    public float closeEnableTime = 0.3f;
     
     [Header("[TouchReactionDlg]")]
     public string TouchReactionDlgPath;
 
     [Header("[ShopDlg]")] 
     public int ShopDlgSlotCount;
+    public float ResultDelay = 0.3f;
 
     [Header("[VideoPlayer]")] 
     public string VideoPlayerPath;
@@ -50,6 +52,14 @@ public class DlgScriptable : ScriptableObject {
     
     [Header("[CompanionDlg]")]
     public CompanionStatIconNameData CompanionStatIconNames = new CompanionStatIconNameData();
+    public string elementIconPath;
+    public string roleIconPath;
+    public string classIconPath;
+    public string elementFramePath;
+    public string gradeFramePath;
+    public string gradeIconPath;
+    public string gradeBackgroundPath;
+    public string elementBackgroundPath;
     public Color DefaultTint = Color.white;
     /// <summary>
     /// Alpha 120 of 255 is about 0.47, so disabled items draw at roughly half opacity with
@@ -77,6 +87,8 @@ public class DlgScriptable : ScriptableObject {
     /// </summary>
     [Range(0.1f, 10)][Header("[StoryDlg]")] 
     public float StoryDlgScale = 1;
+    public float FadeDuration => StoryDlgScale;
+    public string IntroSpineDataName;
     
     [Range(0, 10)] public float StoryFadeSpeed = 1;
     

@@ -26,4 +26,27 @@ public class EffectData {
     public CompareOperator EndCheck;
     public int Rank;
     public int Threshold;
+    public TriggerCondition skillActiveOptionEventType { get => TargetType; set => TargetType = value; }
+    public TargetSelector skillActiveOptionSeachTarget { get => SourceType; set => SourceType = value; }
+    public int skillActiveOptionNumVal { get => Duration; set => Duration = value; }
+    public SkillTargetFilter skillActiveOptionVariableType { get => Value; set => Value = value; }
+    public int skillEffActiveCondProb { get => Stacks; set => Stacks = value; }
+    public EffectCatalog.EffType skillEffectType { get => EffectType; set => EffectType = value; }
+    public EffectTiming skillEffPatten { get => Timing; set => Timing = value; }
+    public TargetSelector skillEffTargetType { get => Target; set => Target = value; }
+    public int skillEff_CurKeepTurn { get => MinRange; set => MinRange = value; }
+    public int skillEff_SucceedKeepTurn { get => MaxRange; set => MaxRange = value; }
+    public int spellCaIlingSkillIndex { get => Radius; set => Radius = value; }
+    public int skillEffPowerValue { get => Delay; set => Delay = value; }
+    public EffectValueKind AddSkillEffReferValType { get => Trigger; set => Trigger = value; }
+    public TargetSelector AddSkillEffReferActorsType { get => Origin; set => Origin = value; }
+    public StatType2 AddSkillEffReferActorsInfos { get => Stat; set => Stat = value; }
+    public int AddSkillEffReferCoef { get => Priority; set => Priority = value; }
+    public int AddSkillEffReferLimitVal { get => Cost; set => Cost = value; }
+    public AIPriorityEventType addPriorityEventTypeM { get => Kind; set => Kind = value; }
+    public CompareOperator aiAddPriorityInequalityCondTypeA { get => StartCheck; set => StartCheck = value; }
+    public AIPriorityEventType addPriorityEventTypeA { get => AltKind; set => AltKind = value; }
+    public CompareOperator aiAddPriorityInequalityCondTypeB { get => EndCheck; set => EndCheck = value; }
+    public int addPriorityEventCondVal { get => Rank; set => Rank = value; }
+    public int addPriorityEventAddVal { get => Threshold; set => Threshold = value; }
 }

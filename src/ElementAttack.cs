@@ -73,6 +73,8 @@ public class ElementAttack
         }
     }
 
+    public void QueueAnimation(string animationName, bool loop) => AddAnimation(animationName, loop);
+
     public void AddAnimation(string animationName, bool loop)
     {
         var animation = UiHelper.FindSpineAnimation(skeletonAnimation, animationName);
@@ -128,6 +130,8 @@ public class ElementAttack
         effectObject.SetActive(true);
         isDisplay = true;
     }
+
+    public void HideDisplay() => DisableDisplay();
 
     public void DisableDisplay()
     {

@@ -9,6 +9,7 @@ public class ElementStageData : IBattleEventListener
 {
     public int Id;
     public int Index => Id;
+    public int StageIdx => Id;
     public SkillElement Kind;
     public SkillElement Element => Kind;
     public int Power;

@@ -16,6 +16,8 @@ public class EntryWidget : IBattleEventListener
     public ContentCategory ModeCategory => Target;
     public int Flag;
     public List<int> Ids;
+    public List<int> StageIds => Ids;
+    public int StepType => Flag;
     public TownFacility Extra;
     public TownFacility Facility => Extra;
 

@@ -201,14 +201,14 @@ public class GNBTimerGridItem : InfinityGridItem
                             {
                                 townDlg.OnBuildingSelected(TownFacility.CompanionMaking);
 
-                                CompanionMakingData shopItemData = Singleton<CompanionMakingGroupManager>.Instance.GetData(mEachTimerData.data.Data.MakingItemRIdx);
+                                CompanionMakingData shopItemData = Singleton<CompanionMakingGroupManager>.Instance.Get(mEachTimerData.data.Data.MakingItemRIdx);
 
                                 // Shows the making tree for the first companion whose ItemRIdx
                                 // matches the recipe's output item. If nothing matches, only the
                                 // building is selected.
                                 foreach (Companion2 materialData in Singleton<CompanionDatabase>.Instance.GetAllData().Values)
                                 {
-                                    if (shopItemData.ItemRIdx == materialData.ItemRIdx)
+                                    if (shopItemData.CompanionIndex == materialData.Group)
                                     {
                                         townDlg.ShowMakingTree(materialData, true);
                                         break;

@@ -746,13 +746,8 @@ public abstract class HPBaseComponent : ActorComponentBase
 
     }
 
-    public void InitHp(int value, int maxValue, CompanionActor.ActorType property) { ResetGauge(value, maxValue, property); }
-    public void RefreshHp(int value, int maxValue, CompanionActor.ActorType property) { SetGaugeImmediate(value, maxValue, property); }
     public void SetHp(int value, int maxValue, CompanionActor.ActorType property) { BeginIncrease(value, maxValue, property); }
-    public void PlayDamage(int value, int maxValue, int skinNO, CompanionActor.ActorType property) { BeginDecrease(value, maxValue, skinNO, property); }
     public void PlayHpUpdate() { OnUpdateWaitEnd(); }
-    public void OnSkillStartHook() { OnHide(); }
-    public void OnRoundStartHook() { ResetIdle(); }
     protected void SpawnGaugePart(GaugeType type, string bundle) { CreateSkeleton(type, bundle); }
     #endregion
 

@@ -84,9 +84,9 @@ public class CompanionRuneInventoryGridItem : InfinityGridItem
         // Goes through SetSelected so the stored flag and the highlight sprite stay in step.
         SetSelected(runeGridData.selected);
 
-        SetSprite(RuneInventoryElement.RuneInventory_Icon_Rune,dbCompanionRuneData.iconName);
+        SetSprite(RuneInventoryElement.RuneInventory_Icon_Rune,dbCompanionRuneData.IconName);
 
-        var dbMonsterData = Singleton<ClassTable>.Instance.Get(dbCompanionRuneData.classIndex);
+        var dbMonsterData = Singleton<ClassTable>.Instance.Get(dbCompanionRuneData.Rarity);
 
         SetText(RuneInventoryElement.RuneInventory_Label_RuneName, dbMonsterData.name);
 

@@ -25,7 +25,7 @@ public class CompanionSlotGroup : ItemBase
             // 15. A missing row would fail on the next line.
             CompanionData2 tResTableInfo = Singleton<CompanionTable>.Instance.GetData((pIndex*5)+i+1); 
 
-            CompanionIds.Add(tResTableInfo.CompanionId);
+            CompanionIds.Add(tResTableInfo.Id);
         }
     }
 }

@@ -200,7 +200,7 @@ public class ItemAcquireDlg : UIForm
             case ContentCategory.Story :
                 if(stepType != 0)
                 {
-                    var openStageList = Singleton<StageRepository>.Instance.GetStagesByStep(stepType);   
+                    var openStageList = Singleton<StageRepository>.Instance.GetByGroup(stepType);   
                     
                     // Reachability is judged only by the first stage of the step; an empty step
                     // list counts as locked rather than throwing.
@@ -214,7 +214,7 @@ public class ItemAcquireDlg : UIForm
                         if (stageIds.Count == 1 && stageIds[0] == 0)
                         {
                             StoryStageData chapterInfo = null;
-                            var repeatMax = Singleton<StageRepository>.Instance.GetChapterTable().Values.Count;
+                            var repeatMax = Singleton<StageRepository>.Instance.GetAll().Values.Count;
                             // Same wildcard walk as FindOpenedStageIdx, from the chapter count
                             // down to 1, so the label shows the latest opened stage. If none is
                             // opened, isOpened ends false and targetName stays empty.
@@ -261,13 +261,13 @@ public class ItemAcquireDlg : UIForm
                 // For Element and AncientGod, stepType is reused as the enum key for the stage
                 // lookup, and as with Story only the first stage decides whether the row is shown
                 // as open.
-                var openList = Singleton<ElementTable2>.Instance.GetStagesByElement((SkillElement)stepType);
+                var openList = Singleton<ElementTable2>.Instance.GetRowsByGroup((SkillElement)stepType);
                 isOpened = openList.Count != 0 && Singleton<UserData2>.Instance.IsStageOpened(ContentCategory.Element, openList[0].StageIdx);
                 targetName    = PELRINEXMonoSingleton<DAPUITextManager_Old>.Instance.GetText($"Mode{category}_StepType_{stepType}");
                 break;
             case ContentCategory.AncientGod :
-                var chapterOpenList = Singleton<AncientGodStageTable>.Instance.GetStagesByMonster((MonsterKind)stepType);
-                isOpened = chapterOpenList.Count != 0 && Singleton<UserData2>.Instance.IsStageOpened(ContentCategory.AncientGod, chapterOpenList[0].StageIdx);
+                var chapterOpenList = Singleton<AncientGodStageTable>.Instance.GetByKind((MonsterKind)stepType);
+                isOpened = chapterOpenList.Count != 0 && Singleton<UserData2>.Instance.IsStageOpened(ContentCategory.AncientGod, chapterOpenList[0].Id);
                 targetName    = PELRINEXMonoSingleton<DAPUITextManager_Old>.Instance.GetText($"Mode{category}_StepType_{stepType}");
                 break;            
             default:
@@ -312,7 +312,7 @@ public class ItemAcquireDlg : UIForm
             case ContentCategory.Story:
                 if(stepType != 0)
                 {
-                    var _openStageList = Singleton<StageRepository>.Instance.GetStagesByStep(stepType);
+                    var _openStageList = Singleton<StageRepository>.Instance.GetByGroup(stepType);
                                         
                     for (int l = _openStageList.Count - 1; l >= 0; l--)
                     {
@@ -331,7 +331,7 @@ public class ItemAcquireDlg : UIForm
                     // same check in SetModeAcquire.
                     if (stageIds.Count == 1 && stageIds[0] == 0)
                     {
-                        var repeatMax = Singleton<StageRepository>.Instance.GetChapterTable().Values.Count;
+                        var repeatMax = Singleton<StageRepository>.Instance.GetAll().Values.Count;
                         for (int chIdx = repeatMax; chIdx > 0; chIdx--)
                         {
                             chapterInfo = Singleton<StageRepository>.Instance.GetStage(chIdx);                            
@@ -356,7 +356,7 @@ public class ItemAcquireDlg : UIForm
 
                 break;
             case ContentCategory.Element:                
-                var _openElem_list = Singleton<ElementTable2>.Instance.GetStagesByElement((SkillElement)stepType);                
+                var _openElem_list = Singleton<ElementTable2>.Instance.GetRowsByGroup((SkillElement)stepType);                
                 for (int l = _openElem_list.Count - 1; l >= 0; l--)
                 {
                     if (Singleton<UserData2>.Instance.IsStageOpened(ContentCategory.Element, _openElem_list[l].StageIdx))
@@ -366,12 +366,12 @@ public class ItemAcquireDlg : UIForm
                 }
                 break;
             case ContentCategory.AncientGod:
-                var _openAG_list = Singleton<AncientGodStageTable>.Instance.GetStagesByMonster((MonsterKind)stepType);
+                var _openAG_list = Singleton<AncientGodStageTable>.Instance.GetByKind((MonsterKind)stepType);
                 for (int l = _openAG_list.Count - 1; l >= 0; l--)
                 {
-                    if (Singleton<UserData2>.Instance.IsStageOpened(ContentCategory.AncientGod, _openAG_list[l].StageIdx))
+                    if (Singleton<UserData2>.Instance.IsStageOpened(ContentCategory.AncientGod, _openAG_list[l].Id))
                     {
-                        return _openAG_list[l].StageIdx;
+                        return _openAG_list[l].Id;
                     }
                 }
                 break;
@@ -393,7 +393,7 @@ public class ItemAcquireDlg : UIForm
     /// </summary>
     public void ShowAcquire(int itemIdx)
     {
-        bonusItemInfo = Singleton<IngredientDataTable>.Instance.GetData(itemIdx);
+        bonusItemInfo = Singleton<IngredientDataTable>.Instance.Get(itemIdx);
         if (bonusItemInfo == null)
         {
             return;

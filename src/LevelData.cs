@@ -3,6 +3,7 @@ public class LevelData : IBattleEventListener
     public int Id;
     public int PlayerExp;
     public int Gold;
+    public int slot => Gold;
 
     public LevelData()
     {

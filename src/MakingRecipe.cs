@@ -12,6 +12,7 @@ public class MakingRecipe : IBattleEventListener
 
     public List<ItemMatcher> Materials;
     public List<ItemMatcher> Costs => Materials;
+    public List<ItemMatcher> actions => Materials;
 
     public int ResultCount;
 

@@ -121,10 +121,10 @@ public class NavigationQuestCompleteDlg : UIForm
     private void ShowQuestInfo(int pi_nNavigationQuestIdx)
     {
         QuestData l_naviknowQuest = Singleton<QuestTable>.Instance.FindEntry(pi_nNavigationQuestIdx);
-        ClassRecord l_naviknow = Singleton<ClassTable>.Instance.FindEntry(l_naviknowQuest.ClassIndex);
+        ClassRecord l_naviknow = Singleton<ClassTable>.Instance.FindEntry(l_naviknowQuest.Tier);
         SetLabelText(UiElement.NavigationQuestComplete_Label_QuestName, l_naviknow.Name);
 
-        UpgradeDescription l_description = Singleton<ItemDescTable>.Instance.FindEntry(l_naviknowQuest.DescIndex);
+        UpgradeDescription l_description = Singleton<ItemDescTable>.Instance.Get(l_naviknowQuest.Duration);
         SetLabelText(UiElement.NavigationQuestComplete_Label_QuestDesc, l_description.Name);
 
         // 보상 노출.
@@ -138,7 +138,7 @@ public class NavigationQuestCompleteDlg : UIForm
             l_OrbitComponent_Reward = UiHelper.ParseEnumOrDefault<UiElement>(string.Format("NavigationQuestComplete_Object_Reward{0}", i + 1));
             // Only groups 1 and 2 have layouts. RewardGroup 2 hides Reward1 and shows Reward2; any
             // other value hides both.
-            lb_reward = i + 1 == l_naviknowQuest.RewardGroup;
+            lb_reward = i + 1 == l_naviknowQuest.RewardCount;
             SetComponentActive(l_OrbitComponent_Reward, lb_reward);
 
             if (lb_reward)

@@ -109,6 +109,9 @@ public class NavigationQuestDlg : UIForm {
 
     private void OnClickCompleteConfirm() {
         ShowQuestInfo(false);
+        // A finished quest whose reward is still unclaimed is claimed through the complete dialog.
+        if (Singleton<UserData2>.Instance.GetNavigationQuests().Exists(x => x.AreConditionsMet() && !x.IsRewarded()))
+            UiHelper.OpenForm<NavigationQuestCompleteDlg>();
     }
 
     private void InitializeView() {
@@ -145,7 +148,7 @@ public class NavigationQuestDlg : UIForm {
         QuestGroupData ngData = Singleton<QuestGroupTable>.Instance.Get(groupIndex);
 
         SetLabelText(NavigationQuestDlg.NavigationQuestControl.NavigationQuest_Label_QTGroupIndex, string.Format("{0}", groupIndex));
-        ClassRecord questData = Singleton<ClassTable>.Instance.Get(ngData.NameId);
+        ClassRecord questData = Singleton<ClassTable>.Instance.Get(ngData.Category);
         SetLabelText(NavigationQuestDlg.NavigationQuestControl.NavigationQuest_Label_QTGroupName, questData.Text);
     }
 
@@ -194,7 +197,7 @@ public class NavigationQuestDlg : UIForm {
 
         QuestGroupData ngData = Singleton<QuestGroupTable>.Instance.Get(groupIndex);
 
-        string assetName = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.NavigationQuestTree, ngData.TreePrefabName);
+        string assetName = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.NavigationQuestTree, ngData.Label);
         GameObject referenceObj = UiHelper.LoadAsset<GameObject>(assetName);
         GameObject questTreeObject = UnityEngine.Object.Instantiate<GameObject>(referenceObj);
 
@@ -246,12 +249,12 @@ public class NavigationQuestDlg : UIForm {
     }
 
     private void RefreshQuestInfo(int questId) {
-        QuestData ngNQT = Singleton<QuestTable>.Instance.Get(questId);
-        ClassRecord questData = Singleton<ClassTable>.Instance.Get(ngNQT.NameId);
+        QuestData ngNQT = Singleton<QuestTable>.Instance.FindEntry(questId);
+        ClassRecord questData = Singleton<ClassTable>.Instance.Get(ngNQT.Tier);
 
         SetLabelText(NavigationQuestDlg.NavigationQuestControl.NavigationQuest_Label_QIQuestName, questData.Text);
 
-        UpgradeDescription ngText = Singleton<ItemDescTable>.Instance.Get(ngNQT.DescId);
+        UpgradeDescription ngText = Singleton<ItemDescTable>.Instance.Get(ngNQT.Duration);
         SetLabelText(NavigationQuestControl.NavigationQuest_Label_QIQuestDesc, ngText.Text);
 
         NavigationQuestControl obj_rewardContainer = NavigationQuestDlg.NavigationQuestControl.NavigationQuest_Object_QIReward1;
@@ -264,7 +267,7 @@ public class NavigationQuestDlg : UIForm {
         // N equals RewardSlot, so a RewardSlot outside 1..2 hides both containers.
         for (int i = 0; i < 2; i++) {
             obj_rewardContainer = UiHelper.ParseEnum<NavigationQuestDlg.NavigationQuestControl>(string.Format("NavigationQuest_Object_QIReward{0}", i + 1));
-            isActive = (i + 1) == ngNQT.RewardSlot;
+            isActive = (i + 1) == ngNQT.RewardCount;
             SetControlActive(obj_rewardContainer, isActive);
             if (isActive) {
                 for (int j = 0; j < ngNQT.Rewards.Count; j++) {
@@ -289,7 +292,7 @@ public class NavigationQuestDlg : UIForm {
         bool isProgress = ngProgress != null;
         // A quest in a group before the current one counts as complete even with no progress
         // record; otherwise it needs a record that reports complete.
-        bool isComplete = ngNQT.GroupId < currentGroup || ngProgress != null && ngProgress.IsComplete();
+        bool isComplete = ngNQT.Stage < currentGroup || ngProgress != null && ngProgress.IsComplete();
 
         // Exactly one of the three state panels is active: not open, in progress, or complete.
         SetControlActive(NavigationQuestControl.NavigationQuest_Object_NotOpen, !isProgress && !isComplete);

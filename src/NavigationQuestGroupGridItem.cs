@@ -56,11 +56,11 @@ public partial class NavigationQuestGroupGridItem : InfinityGridItem {
         }
 
         QuestGroupData ngData = itemData.data;
-        ClassRecord questData = Singleton<ClassTable>.Instance.Get(ngData.NameId);
+        ClassRecord questData = Singleton<ClassTable>.Instance.Get(ngData.Category);
 
         // Named completeNum but this is the total number of quests in the group, used as the
         // denominator.
-        int completeNum = Singleton<QuestTable>.Instance.GetByGroup(ngData.GroupId).Count;
+        int completeNum = Singleton<QuestTable>.Instance.GetByGroup(ngData.GroupIndex).Count;
         int curQGCurrentNum = 0;
         // For the current group the count covers every navigation quest the user holds, not only
         // this group's; earlier groups count as fully done and later ones as zero.
@@ -82,7 +82,7 @@ public partial class NavigationQuestGroupGridItem : InfinityGridItem {
         bool bIsProgress = ngData.GroupIndex == Singleton<UserData2>.Instance.GetCurrentQuestGroup()
             && curQGCurrentNum != completeNum ? true : false;
 
-        string assetName = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.NavigationQuestGroupImageName, ngData.ImageName);
+        string assetName = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.NavigationQuestGroupImageName, ngData.Path);
         GetControl<UI2DSprite>(NavigationQuestGroupGridItem.GroupItemControl.NavigationQuest_UI2DSprite_QGImage).sprite2D = UiHelper.LoadAsset<UnityEngine.Sprite>(assetName);
 
         SetLabelText(NavigationQuestGroupGridItem.GroupItemControl.NavigationQuest_Label_QGCompleteNum, string.Format("{0}/{1}", curQGCurrentNum, completeNum));

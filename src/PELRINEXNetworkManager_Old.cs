@@ -281,7 +281,7 @@ public partial class PELRINEXNetworkManager_Old : PELRINEXMonoSingleton<PELRINEX
             default:
                 {
                     string error = string.Format("{0} 타입 : {1} 적용 되지 않은 타입을 사용 하였습니다", eTypes.GetType().Name, eTypes);
-                    ErrorProcessManager.Instance.SetErrorPopupOpen(ErrorProcessManager.ErrorCategory.EnumSetting, error, 1);
+                    ErrorProcessManager.Instance.ReportError(ErrorProcessManager.ErrorCategory.EnumSetting, error, 1);
                 }
                 break;
         }
@@ -459,7 +459,7 @@ public partial class PELRINEXNetworkManager_Old : PELRINEXMonoSingleton<PELRINEX
     //데이터 요청 처리
     private void SetResult(bool isServerError)
     {
-        UiHelper.Close<ConnectingDlg>();
+        UIFormManager.Instance.CloseForm<ConnectingDlg>();
         m_bSending = false;
         if (!isServerError)
         {

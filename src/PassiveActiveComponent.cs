@@ -40,7 +40,7 @@ public class PassiveActiveComponent : MonoBehaviour
 			// An unknown skill or name id leaves the current popup untouched and plays nothing.
 			return;
 		}
-		AwakenNameData nameData = Singleton<SkillNameTable>.Instance.GetData(skillData.SkillNameId);
+		AwakenNameData nameData = Singleton<SkillNameTable>.Instance.GetData(skillData.NameId);
 		if (nameData == null)
 		{
 			return;

@@ -67,8 +67,8 @@ public class PlaybackDlg : UIForm
     /// <param name="pelrinexPlaybackTutorialData">element,story등 스트림을 보여주는 데이터</param>
     public void ShowTutorialStep(ItemDetailRecord pelrinexPlaybackTutorialData)
     {
-        var titleData = Singleton<ClassTable>.Instance.Get(pelrinexPlaybackTutorialData.TitleId);
-        var descData = Singleton<ItemDescTable>.Instance.Get(pelrinexPlaybackTutorialData.DescId);
+        var titleData = Singleton<ClassTable>.Instance.Get(pelrinexPlaybackTutorialData.Tier);
+        var descData = Singleton<ItemDescTable>.Instance.Get(pelrinexPlaybackTutorialData.Amount);
 
         SetLabel(PlaybackElement.Playback_Label_PlaybackName, titleData.Name);
         SetLabel(PlaybackElement.Playback_Label_PlaybackDesc, descData.Name);
@@ -83,17 +83,17 @@ public class PlaybackDlg : UIForm
         KillSpine();
         // The texture takes priority: a record with both a texture and a Spine name shows only the
         // texture.
-        if (!string.IsNullOrEmpty(pelrinexPlaybackTutorialData.TutorialTexture))
+        if (!string.IsNullOrEmpty(pelrinexPlaybackTutorialData.Icon))
         {
             SetActive(PlaybackElement.Playback_Object_PlaybackTexture, true);
-            string textureName = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.TutorialTexture, pelrinexPlaybackTutorialData.TutorialTexture);
+            string textureName = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.TutorialTexture, pelrinexPlaybackTutorialData.Icon);
             GetWidget<UI2DSprite>(PlaybackElement.Playback_UI2DSprite_PlaybackTexture).sprite2D = UiHelper.LoadResource<Sprite>(textureName);
         }
-        else if (!string.IsNullOrEmpty(pelrinexPlaybackTutorialData.TutorialSpine))
+        else if (!string.IsNullOrEmpty(pelrinexPlaybackTutorialData.Text))
         {
             SetActive(PlaybackElement.Playback_Object_PlaybackSpine, true);
             var objPanel = GetWidget<UIPanel>(PlaybackElement.Playback_Floor_SpineFloor1);
-            SetSpinePlayback(ref PlaybackSpine, pelrinexPlaybackTutorialData.TutorialSpine, objPanel, PlaybackElement.Playback_SpinePosition_PlaybackSpine);
+            SetSpinePlayback(ref PlaybackSpine, pelrinexPlaybackTutorialData.Text, objPanel, PlaybackElement.Playback_SpinePosition_PlaybackSpine);
             // 스파인 재생바 설정
             SetPlayLeftProgress(GetSpineCurrentTime(), GetSpineDuration());
         }

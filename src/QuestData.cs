@@ -16,6 +16,8 @@ public class QuestData : IBattleEventListener
 
 	public string Description;
 
+	public string IconName => Description;
+
 	public bool Repeatable;
 
 	public List<int> Prerequisites;

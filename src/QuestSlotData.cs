@@ -6,4 +6,7 @@ public class QuestSlotData
 	public string		Name;
 	public int			Quantity;
 	public CardRarity	Category;
+	public string spineIndex => Name;
+	public int skillIndex => Quantity;
+	public CardRarity pickMaterial => Category;
 }

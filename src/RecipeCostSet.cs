@@ -7,6 +7,7 @@ public class RecipeCostSet : IBattleEventListener
     public int EntryCount;
     public List<ItemMatcher> Entries;
     public List<ItemMatcher> Costs => Entries;
+    public List<ItemMatcher> Items => Entries;
 
     /// <summary>
     /// The column count varies with the data: two, plus three per entry. For example, EntryCount 2

@@ -68,7 +68,7 @@ public class RoundOrderListComponent : MonoBehaviour {
 
         // Sets the idle pose before reading bone positions, so the slots start on the idle
         // anchors.
-        PlayAnimation(EffectNames.RoundOrderIdle, false);
+        PlayAnimation(EffectNames.IdleState, false);
 
         RoundOrderObjectComponent roundOrderObject = null;
         for (int i = 0; i < slotCount; i++) {
@@ -557,7 +557,7 @@ public class RoundOrderListComponent : MonoBehaviour {
     private System.Collections.IEnumerator DownRoutine() {
         isRoundOrderDown = true;
 
-        PlayAnimation(EffectNames.RoundOrderDown, false);
+        PlayAnimation(EffectNames.DowngradeState, false);
 
         // Counts down from the animation end time. The slots are re-pinned to the bones every
         // frame because the skeleton moves them, and once more after the loop so they settle on
@@ -576,7 +576,7 @@ public class RoundOrderListComponent : MonoBehaviour {
     private System.Collections.IEnumerator UpRoutine() {
         isRoundOrderUp = true;
 
-        PlayAnimation(EffectNames.RoundOrderUp, false);
+        PlayAnimation(EffectNames.UpgradeState, false);
 
         float waitTime = GetAnimationEnd();
         while (waitTime > 0.0f) {

@@ -87,7 +87,7 @@ public class RoundOrderObjectComponent : MonoBehaviour
             view.ApplySkin(string.Format("{0}", team));
         }
         CompanionData2 data = Singleton<CompanionTable>.Instance.GetData(actor.GetCurrentData().baseData.index);
-        thumbnail.SetSkin(data.SkinName);
+        thumbnail.SetSkin(data.Thumbnail);
     }
 
     public void PlayAnimation(ObjectAnimation animation, bool loop)

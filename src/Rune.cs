@@ -7,7 +7,7 @@ public class Rune
     {
         // Always allocate a fresh record so each rune owns its own data.
         InitData();
-        Data.index = runeData.Index;
+        Data.index = runeData.Id;
         Data.group = runeData.RuneGroup;
         Data.enchantStep = runeData.EnchantStep;
     }
@@ -20,7 +20,7 @@ public class Rune
         Data.slot = jsonNode["slot"].AsInt;
         // Group and enchant step come from the rune table, so the index read from JSON must exist
         // there.
-        RuneData2 tableData = Singleton<RuneTable>.Instance.GetData(Data.index);
+        RuneData2 tableData = Singleton<RuneTable>.Instance.Get(Data.index);
         Data.group = tableData.RuneGroup;
         Data.enchantStep = tableData.EnchantStep;
     }

@@ -15,6 +15,7 @@ public class RuneData2 : IBattleEventListener
 	public int OptionCount;
 	public int ValueCount;
 	public int StatCount => ValueCount;
+	public int AAAAAAAAAAAAAAAwg => ValueCount;
 	public List<CharacterStat> Effects;
 	public List<CharacterStat> StatTypes => Effects;
 	public List<int> EffectValues;

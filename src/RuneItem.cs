@@ -9,6 +9,8 @@ public class RuneItem : IBattleEventListener
     public int EffectValue;
     public int Repeat;
     public int Cost;
+    public int actionViewId => EffectType;
+    public int openStep => Tier;
 
     /// <summary>
     /// Nine columns read by position in this order; a column added or moved in the table must be

@@ -87,8 +87,8 @@ public class EventData
         Reset();
 
         Header.Index = pJsonNode["idx"].AsInt;
-        EventInfo eventInfo = Singleton<EventInfoTable>.Instance.Get(Header.Index);
-        Header.EventKind = eventInfo.EventKind;
+        EventInfo eventInfo = Singleton<EventPlanTable>.Instance.GetById(Header.Index);
+        Header.EventKind = eventInfo.Size;
         JsonArray dataArray = pJsonNode["datas"].AsArray;
         Json.JSONNode dataNode = null;
         PopupKind eventType;
@@ -136,7 +136,7 @@ public class EventData
                         // The same idx must exist in EventTableManager, because its Id is read
                         // without a null check.
                         EventTable eventTable = Singleton<EventTableManager>.Instance.Get(modeArray[j]["idx"].AsInt);
-                        stateRecord.Id = eventTable.Id;
+                        stateRecord.Id = eventTable.Index;
                         stateRecord.state = modeArray[j]["state"].AsInt;
                     }
                     break;
@@ -307,9 +307,9 @@ public class EventData
     /// </summary>
     public bool IsInPeriod(DateTime now)
     {
-        EventInfo eventInfo = Singleton<EventInfoTable>.Instance.Get(Header.Index);
-        DateTime startTime = DateTime.Parse(eventInfo.StartDate);
-        DateTime endTime = DateTime.Parse(eventInfo.EndDate);
+        EventInfo eventInfo = Singleton<EventPlanTable>.Instance.GetById(Header.Index);
+        DateTime startTime = DateTime.Parse(eventInfo.Title);
+        DateTime endTime = DateTime.Parse(eventInfo.Label);
         if (startTime.Ticks <= now.Ticks && now.Ticks < endTime.Ticks)
         {
             return true;

@@ -676,7 +676,7 @@ private void OnClickClose()
 {
 
 // Returns to the dialog that was open before the shop.
-LobbyDlg.OpenDialog(LobbyDlg.previousOpenDlgType);
+LobbyDlg.OpenDlg(LobbyDlg.previousOpenDlgType);
 }
 
 private void OnClickDiamondBuy()
@@ -860,7 +860,7 @@ for (int i = 0; i < shopGroupList.Count; ++i)
 shopGroupDataTable = shopGroupList[i];
 
 
-shopGroupUIPrefabTableScriptable = Singleton<ShopGroupTable>.Instance.Get(shopGroupDataTable.Info.GroupId);
+shopGroupUIPrefabTableScriptable = Singleton<ShopGroupTable>.Instance.GetEntry(shopGroupDataTable.Info.GroupId);
 
 
 shopGroupUIPrefabResourceFullPath = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.ShopUIPrefab, shopGroupUIPrefabTableScriptable.PrefabName);
@@ -898,7 +898,7 @@ case "ShopGroup_Small8":
 DAPUIShopGroupSmall8 smallUIShopGroup8 = newObject.AddComponent<DAPUIShopGroupSmall8>();
 
 
-smallUIShopGroup8.Populate(shopGroupDataTable);
+smallUIShopGroup8.SetDataRefreash(shopGroupDataTable);
 
 
 AddShopGroupObject(newObject);
@@ -918,7 +918,7 @@ case "ShopGroup_Package1":
 DAPUIShopGroupPackage1 packageUIShopGroup1 = newObject.AddComponent<DAPUIShopGroupPackage1>();
 
 
-packageUIShopGroup1.Populate(shopGroupDataTable);
+packageUIShopGroup1.SetDataRefreash(shopGroupDataTable);
 
 
 AddShopGroupObject(newObject);
@@ -1166,7 +1166,7 @@ itemValueLabelID = UiHelper.ParseEnum<ShopDlg.ShopElement>(string.Format("Result
 
 
 
-ClassRecord companionBasicScriptableDataScriptable = Singleton<ClassTable>.Instance.Get(companionData.TextId);
+ClassRecord companionBasicScriptableDataScriptable = Singleton<ClassTable>.Instance.Get(companionData.Category);
 
 
 SetLabel(itemNameLabelID, companionBasicScriptableDataScriptable.Text);
@@ -1270,7 +1270,7 @@ SetLabel(ShopDlg.ShopElement.ShopBuyPopup_Label_SKUProductName, skuScriptable.Te
 
 SetLabel(ShopDlg.ShopElement.ShopBuyPopup_Label_SKUPrice, UiHelper.FormatPrice(shopScriptable.Price));
 }
-else if (shopScriptable.CostCount > 0)
+else if (shopScriptable.CompanionCount > 0)
 {
 
 // Only the first cost entry is shown and checked against the player's balance.

@@ -11,6 +11,7 @@ public class ShopGroupEntry : IBattleEventListener
     public int Rank;
     public string Name;
     public string Icon;
+    public string PrefabName => Icon;
     public string Description;
     public int GroupId;
     public QuestEventType EventType;

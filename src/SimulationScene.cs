@@ -102,7 +102,7 @@ public class SimulationScene : MonoBehaviour
 
     private void SetData(int tableIndex)
     {
-        BattleSimulatorData value = Singleton<BattleSimulatorTable>.Instance.GetData(tableIndex);
+        BattleSimulatorData value = Singleton<BattleSimulatorTable>.Instance.Get(tableIndex);
 
         BattleTeamManager.BattleTeam BTM_SecondGroup = new BattleTeamManager.BattleTeam();
         BattleTeamManager.BattleTeam BTM_FirstGroup = new BattleTeamManager.BattleTeam();
@@ -110,10 +110,10 @@ public class SimulationScene : MonoBehaviour
         // Each side gets one group type from the row, at user level 1 with sub-companion index 1.
         Json.JSONNode FirstGroup = BuildStageJson(PlayerKind.Pc, new int[] { value.FirstGroupType }, 1, 1);
         Json.JSONNode SecondGroup = BuildStageJson(PlayerKind.Monster, new int[] { value.SecondGroupType }, 1, 1);
-        BTM_FirstGroup.Init(FirstGroup);
-        BTM_SecondGroup.Init(SecondGroup);
+        BTM_FirstGroup.ParseTeam(FirstGroup);
+        BTM_SecondGroup.ParseTeam(SecondGroup);
 
-        BattleTeamManager.Instance.SetData(BTM_FirstGroup, BTM_SecondGroup);
+        BattleTeamManager.Instance.SetTeams(BTM_FirstGroup, BTM_SecondGroup);
     }
     public Json.JSONNode BuildStageJson(PlayerKind type, int[] list, int iLv, int subCompanionIndex)
     {
@@ -131,7 +131,7 @@ public class SimulationScene : MonoBehaviour
 
             for (int j = 0; j < compData.Count; j++)
             {
-                ClassLevelEntry companion = compData.DataEntry[j];
+                ClassLevelEntry companion = compData.Entries[j];
                 CompanionData2 CompD = Singleton<CompanionTable>.Instance.GetData(companion.index);
 
                 JsonObject companionArray = new JsonObject();
@@ -146,33 +146,33 @@ public class SimulationScene : MonoBehaviour
                 // Picks which table speed value drives turn order; changing this flag changes turn
                 // order and so the results.
                 if(UseCompanionSpeedCalc)
-                    companionDetail.Add("Speed", companion.CompanionStat_Speed.ToString());
+                    companionDetail.Add("Speed", companion.Luck.ToString());
                 else
-                    companionDetail.Add("Speed", companion.TurnSpeed.ToString());
+                    companionDetail.Add("Speed", companion.Speed.ToString());
 
                 JsonObject jStatus = new JsonObject();
                 companionDetail.Add("Status", jStatus);
                 jStatus.Add(((int)ECompanionStat.AttackPower).ToString(), companion.Attack.ToString());
-                jStatus.Add(((int)ECompanionStat.DefendPower).ToString(), companion.Defender.ToString());
-                jStatus.Add(((int)ECompanionStat.MaxHP).ToString(), companion.HP.ToString());
+                jStatus.Add(((int)ECompanionStat.DefendPower).ToString(), companion.Defense.ToString());
+                jStatus.Add(((int)ECompanionStat.MaxHP).ToString(), companion.BaseStat.ToString());
                 jStatus.Add(((int)ECompanionStat.Criticalatk).ToString(), companion.Critical.ToString());
-                jStatus.Add(((int)ECompanionStat.CriticalDamage).ToString(), companion.CriticalDamage.ToString());
-                jStatus.Add(((int)ECompanionStat.DodgeRate).ToString(), companion.DodgeRate.ToString());
-                jStatus.Add(((int)ECompanionStat.MultAttack).ToString(), companion.MultAttack.ToString());
-                jStatus.Add(((int)ECompanionStat.Triple).ToString(), companion.Triple.ToString());
+                jStatus.Add(((int)ECompanionStat.CriticalDamage).ToString(), companion.Bonus.ToString());
+                jStatus.Add(((int)ECompanionStat.DodgeRate).ToString(), companion.Evasion.ToString());
+                jStatus.Add(((int)ECompanionStat.MultAttack).ToString(), companion.Range.ToString());
+                jStatus.Add(((int)ECompanionStat.Triple).ToString(), companion.MinLevel.ToString());
 
                 JsonArray jSkill = new JsonArray();
                 companionDetail.Add("Skill", jSkill);
 
                 // Assumes the companion table row has at least MAX_SkillNum skills; every skill is
                 // sent at upgrade 0.
-                for (int k = 0; k < companion.MAX_SkillNum; ++k)
+                for (int k = 0; k < companion.MaxLevel; ++k)
                 {
                     JsonObject jSkillUpgrade = new JsonObject();
                     jSkill.Add(string.Empty, jSkillUpgrade);
 
                     var useSkillIndex = 0;
-                    jSkillUpgrade.Add("idx", CompD.CompSkill[k].ToString());
+                    jSkillUpgrade.Add("idx", CompD.SkillIndexes[k].ToString());
                     jSkillUpgrade.Add("upgrade", useSkillIndex.ToString());
                 }
             }
@@ -210,7 +210,7 @@ public class SimulationScene : MonoBehaviour
         float startTIme = Time.realtimeSinceStartup;
         isExecuteSimulation = true;
 
-        IEnumerator tableEntryEnumerator = Singleton<BattleSimulatorTable>.Instance.GetDataEntry().Values.GetEnumerator();
+        IEnumerator tableEntryEnumerator = Singleton<BattleSimulatorTable>.Instance.GetAll().Values.GetEnumerator();
         while (tableEntryEnumerator.MoveNext())
         {
             BattleSimulatorData pelrinexBattleSimulatorData = tableEntryEnumerator.Current as BattleSimulatorData;
@@ -246,7 +246,7 @@ public class SimulationScene : MonoBehaviour
                         // without a case here.
                         default:
                             string message = string.Format(" {0}의 {1} 설정이 되어 있지않습니다", m_state.GetType().Name, m_state);
-                            PELRINEXMonoSingleton<ErrorProcessManager>.Instance.ShowErrorPopup(ErrorProcessManager.ErrorCategory.ResourceLoad, message);
+                            PELRINEXMonoSingleton<ErrorProcessManager>.Instance.ReportError(ErrorProcessManager.ErrorCategory.ResourceLoad, message);
                             // Yields so the error popup can appear, but m_state is unchanged, so
                             // the same error repeats every frame.
                             yield return null;
@@ -271,7 +271,7 @@ public class SimulationScene : MonoBehaviour
                 Debug.LogWarningFormat("Repeat {0}/{1}, Total Turn : {2}", (playCount + 1), repeatCount, BattlePhaseManager.totalTurnCount);
 
                 //데이터 초기화
-                BattlePlayManager.Instance.SetBattleEnd();
+                BattlePlayManager.Instance.StopBattle();
                 BattlePlayManager.Instance.DestroySingleton();
                 yield return null;
             }
@@ -312,7 +312,7 @@ public class SimulationScene : MonoBehaviour
     {
         BattlePhaseManager.Instance.RunCurrentStep();
 
-        if (BattlePhaseManager.Instance.CheckWhetherPhaseEnd())
+        if (BattlePhaseManager.Instance.IsAnyPartyDefeated())
         {
             m_state = ScenePhase.PhaseEnd;
         }

@@ -41,6 +41,7 @@ public class SkillData : IBattleEventListener
 	public int Priority;
 
 	public System.Collections.Generic.List<EffectData> Entries;
+	public System.Collections.Generic.List<EffectData> AffectEffList => Entries;
 
 	public int TotalEntries;
 
@@ -78,6 +79,21 @@ public class SkillData : IBattleEventListener
 
 	public SkillFilter SkillType => Offset;
 	public string IconName => Name;
+	public string SkillIcon => Name;
+	public int CompanionSkillID => Index;
+	public int NameId => Index;
+	public int NameKey => Index;
+	public int DescKey => Index;
+	public int CoolDown => Kind;
+	public TargetingMode skillTargeting => Reward;
+	public SkillFilter skillType => Offset;
+	public TargetingMode targetingMode => Reward;
+	public SkillFxTarget fxTarget => Bonus;
+	public SkillFilter SkillKind => Offset;
+	public int castDelayFrames => Height;
+	public int castDurationFrames => Depth;
+	public System.Collections.Generic.List<int> fireFrameList => Tags;
+	public System.Collections.Generic.List<ProgressData> shotEffectList => Slots;
 
 	/// <summary>
 	/// The lists are recreated on every call, so reading a row again replaces its data instead of

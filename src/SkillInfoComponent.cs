@@ -53,7 +53,7 @@ public class SkillInfoComponent : MonoBehaviour
         var companionData = Singleton<CompanionTable>.Instance.Get(companionId);
         // The portrait changes even when a later lookup fails and the method returns early, so it
         // can show a new companion next to the previous skill's text.
-        spineThumbnail.SetSkin(companionData.spineName);
+        spineThumbnail.SetSkin(companionData.Thumbnail);
 
         var skillData = Singleton<SkillTable3>.Instance.Get(skillId);
         if (skillData == null)
@@ -61,24 +61,24 @@ public class SkillInfoComponent : MonoBehaviour
             return;
         }
 
-        var skillName = Singleton<SkillNameTable>.Instance.Get(skillData.nameId);
+        var skillName = Singleton<SkillNameTable>.Instance.Get(skillData.NameId);
         if (skillName == null)
         {
             return;
         }
 
-        var skillDesc = Singleton<SkillDescriptionTable>.Instance.Get(skillData.descId);
+        var skillDesc = Singleton<SkillDescriptionTable>.Instance.Find(skillData.DescKey);
         if (skillDesc == null)
         {
             return;
         }
 
         skillNameLabel.text = skillName.text;
-        skillDescLabel.text = skillDesc.text;
+        skillDescLabel.text = skillDesc.Text;
 
         if (string.IsNullOrEmpty(skillName.text))
             Debug.LogError("스킬 이름이 없습니다 (???)");
-        if (string.IsNullOrEmpty(skillDesc.text))
+        if (string.IsNullOrEmpty(skillDesc.Text))
             Debug.LogError("스킬 설명이 없습니다 (???)");
 
         // Stop any running animation so an earlier timer cannot hide the popup partway through

@@ -47,13 +47,13 @@ public class SkillNameComponent : MonoBehaviour
         // Each prefab's own position is added as an offset from the anchor bone.
         // GetBoneWorldPosition returns the transform's position if the bone is missing, so a
         // missing bone does not throw.
-        skillIcon.transform.localPosition = GetBoneWorldPosition(AnchorPoint.SkillIcon) + skillIconPrefab.transform.position;
+        skillIcon.transform.localPosition = GetBoneWorldPosition(AnchorPoint.SkillIconNode) + skillIconPrefab.transform.position;
         skillIconSprite = skillIcon.transform.Find("Group_SkillIcon/Sprite_SkillIconAble").GetComponent<UISprite>();
 
         var skillNamePrefab = UiHelper.LoadResource<GameObject>(skillNamePaths.skillNamePath);
         skillName = Instantiate(skillNamePrefab);
         skillName.transform.SetParent(transform, false);
-        skillName.transform.localPosition = GetBoneWorldPosition(AnchorPoint.SkillName) + skillNamePrefab.transform.position;
+        skillName.transform.localPosition = GetBoneWorldPosition(AnchorPoint.SkillNameNodeA) + skillNamePrefab.transform.position;
         normalSkillNameLabel = skillName.transform.Find("Group_SkillName/Label_NormalSkillName").GetComponent<UILabel>();
         ultimateSkillNameLabel = skillName.transform.Find("Group_SkillName/Label_UltimateSkillName").GetComponent<UILabel>();
     }
@@ -75,7 +75,7 @@ public class SkillNameComponent : MonoBehaviour
             return;
         }
 
-        var skillNameData = Singleton<SkillNameTable>.Instance.Get(skillData.nameId);
+        var skillNameData = Singleton<SkillNameTable>.Instance.Get(skillData.NameId);
         if (skillNameData == null)
         {
             return;
@@ -86,7 +86,7 @@ public class SkillNameComponent : MonoBehaviour
         skeletonAnimation.state.SetAnimation(0, skillData.skillType.ToString(), false);
         subSkeletonAnimation.state.SetAnimation(0, skillData.skillType.ToString(), false);
 
-        skillIconSprite.spriteName = skillData.iconName;
+        skillIconSprite.spriteName = skillData.IconName;
 
         // Only the label that matches the type gets new text. Any other type leaves both labels
         // unchanged.

@@ -101,7 +101,7 @@ public class SpeedUpDlg : UIForm
 		{
 			return;
 		}
-		SpeedUpEntry entry = Singleton<ItemTable>.Instance.GetData(selectedItemId);
+		SpeedUpEntry entry = Singleton<ItemTable>.Instance.Get(selectedItemId);
 		// Warns only when the chosen items would cut more than is left. Example: 10-minute items
 		// used 3 times cut 1800 s, so 1500 s remaining asks first; ApplySpeedUp runs only on the
 		// choice callback.
@@ -205,16 +205,16 @@ public class SpeedUpDlg : UIForm
 
 	private void SetItemUseInfo(SpeedUpEntry entry, int count)
 	{
-		ClassRecord nameRecord = Singleton<ClassTable>.Instance.GetData(entry.NameId);
-		UpgradeDescription descRecord = Singleton<ItemDescTable>.Instance.GetData(entry.DescId);
-		SetIcon(SpeedUpDlgWidget.SpeedUpItemUse_Icon_SpeedUp, entry.Icon);
+		ClassRecord nameRecord = Singleton<ClassTable>.Instance.GetData(entry.Grade);
+		UpgradeDescription descRecord = Singleton<ItemDescTable>.Instance.GetData(entry.GroupId);
+		SetIcon(SpeedUpDlgWidget.SpeedUpItemUse_Icon_SpeedUp, entry.Description);
 		SetLabel(SpeedUpDlgWidget.SpeedUpItemUse_Label_SpeedUpName, nameRecord.Text);
 		SetLabel(SpeedUpDlgWidget.SpeedUpItemUse_Label_SpeedUpDesc, descRecord.Text);
 		// This panel reads GetItemCount, while the grid rows and the use checks read
 		// GetOwnedCount.
 		SetLabel(SpeedUpDlgWidget.SpeedUpItemUse_Label_SpeedUpHaveNum, string.Format("{0}", Singleton<UserData2>.Instance.GetItemCount(entry.ItemId)));
 		SetLabel(SpeedUpDlgWidget.SpeedUpItemUse_Label_ItemUseNum, string.Format("{0}", count));
-		SetLabel(SpeedUpDlgWidget.SpeedUpItemUse_Label_ReduceTime, UiHelper.FormatMinutes(entry.ReduceMinutes * count));
+		SetLabel(SpeedUpDlgWidget.SpeedUpItemUse_Label_ReduceTime, UiHelper.FormatMinutesAsTime(entry.ReduceMinutes * count));
 	}
 
 	/// <summary>
@@ -271,9 +271,9 @@ public class SpeedUpDlg : UIForm
 		// Must be stored before RefreshTimer and before any item request, since later steps read
 		// currentSlot.
 		currentSlot = slotData;
-		TimerInfo timerInfo = UiHelper.GetTimerInfo(slotData);
-		ClassRecord nameRecord = Singleton<ClassTable>.Instance.GetData(timerInfo.NameId);
-		SetIcon(SpeedUpDlgWidget.SpeedUp_Icon_TimerType, timerInfo.Icon);
+		TimerInfo timerInfo = UiHelper.GetContentTrigger(slotData);
+		ClassRecord nameRecord = Singleton<ClassTable>.Instance.GetData(timerInfo.Delay);
+		SetIcon(SpeedUpDlgWidget.SpeedUp_Icon_TimerType, timerInfo.Name);
 		SetLabel(SpeedUpDlgWidget.SpeedUp_Label_TimerNameString, nameRecord.Text);
 		RefreshTimer(slotData);
 		ShowItemUsePanel(false);

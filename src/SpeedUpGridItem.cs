@@ -61,10 +61,10 @@ public class SpeedUpGridItem : InfinityGridItem
 			speedUpDlg = UiHelper.FindDialog<SpeedUpDlg>();
 		}
 		SpeedUpEntry entry = gridData.data;
-		SetIcon(SpeedUpGridItemWidget.SpeedUp_Icon_SpeedUp, entry.Icon);
-		ClassRecord nameRecord = Singleton<ClassTable>.Instance.GetData(entry.NameId);
+		SetIcon(SpeedUpGridItemWidget.SpeedUp_Icon_SpeedUp, entry.Description);
+		ClassRecord nameRecord = Singleton<ClassTable>.Instance.GetData(entry.Grade);
 		SetLabel(SpeedUpGridItemWidget.SpeedUp_Label_SpeedUpName, nameRecord.Text);
-		UpgradeDescription descRecord = Singleton<ItemDescTable>.Instance.GetData(entry.DescId);
+		UpgradeDescription descRecord = Singleton<ItemDescTable>.Instance.GetData(entry.GroupId);
 		SetLabel(SpeedUpGridItemWidget.SpeedUp_Label_SpeedUpDesc, descRecord.Text);
 		// Money-only entries hide the owned-count block and show a price block; the two are always
 		// opposite.
@@ -78,7 +78,7 @@ public class SpeedUpGridItem : InfinityGridItem
 		{
 			// Money-only entries must have at least one cost; the first cost's SecondaryId is
 			// shown as the price with thousands separators.
-			ItemMatcher cost = entry.Costs[0];
+			ItemMatcher cost = entry.Rewards[0];
 			SetLabel(SpeedUpGridItemWidget.SpeedUp_Label_MOConsumeValue, string.Format("{0:n0}", cost.SecondaryId));
 		}
 	}
@@ -97,6 +97,6 @@ public class SpeedUpGridItem : InfinityGridItem
 
 	private void OnMoneyOnlyUseClicked()
 	{
-		UiHelper.OpenShop();
+		UiHelper.ShowDevelopingPopup();
 	}
 }

@@ -84,6 +84,6 @@ public class SpeedUpResultDlg : UIForm
     // 라벨 설정
     void _SetLabelSpeedUpTime(int pSpeedUpTime)
     {
-        _SetLabel(SpeedUpResultId.SpeedUpResult_Label_SpeedUpTime, UiHelper.FormatTimeToString(pSpeedUpTime));
+        _SetLabel(SpeedUpResultId.SpeedUpResult_Label_SpeedUpTime, UiHelper.FormatMinutesAsTime(pSpeedUpTime));
     }
 }

@@ -127,7 +127,7 @@ public class SpellGetComponent : MonoBehaviour
     {
         // A missing clip leaves the track untouched, so no completion event fires and the object
         // stays visible.
-        AnimationLibrary.Animation newAnimation = UiHelper.GetAnimation(pAnimation, pAttachmentName);
+        AnimationLibrary.Animation newAnimation = UiHelper.FindSpineAnimation(pAnimation, pAttachmentName);
         if (null != newAnimation)
         {
             pAnimation.state.SetAnimation(0, newAnimation, false);

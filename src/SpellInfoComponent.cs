@@ -33,8 +33,8 @@ public class SpellInfoComponent : MonoBehaviour
 
     public void ShowEffect(EffectTiming pTiming, EffectCatalog.EffType pEffType, CombatJudgement pJudgement)
     {
-        var _spellAction = Singleton<SpellTable>.Instance.Find(pTiming, pEffType);
-        var _actorData   = Singleton<ActorDataTable>.Instance.Find(pTiming);
+        var _spellAction = Singleton<SpellTable>.Instance.Get(pTiming, pEffType);
+        var _actorData   = Singleton<DataTable>.Instance.Get(pTiming);
         ShowEffectData(_spellAction, _actorData, pJudgement);
     }
 
@@ -42,7 +42,7 @@ public class SpellInfoComponent : MonoBehaviour
     public void ShowEffectData(SpellData pSpellAction, ActorData2 pActorData, CombatJudgement pJudgement)
     {
         // Effects flagged off hide the whole component at once.
-        if (false == pSpellAction.bEffect)
+        if (false == pSpellAction.IsEnabled)
         {
             Deactivate();
             return;
@@ -53,16 +53,16 @@ public class SpellInfoComponent : MonoBehaviour
         {
             // Only the line whose size equals nSize stays active; an unknown size turns every line
             // off and is reported as an error below.
-            _pair.Value.LineObject.SetActive(_pair.Key == pSpellAction.nSize);
+            _pair.Value.LineObject.SetActive(_pair.Key == pSpellAction.Level);
         }
 
         _LineItem _layerItem;
-        if(_FontSizeList .TryGetValue(pSpellAction.nSize, out _layerItem))
+        if(_FontSizeList .TryGetValue(pSpellAction.Level, out _layerItem))
         {
-            string _strInfoType = string.Format("{0}_{1}", pActorData.nIndex, pSpellAction.nType);
+            string _strInfoType = string.Format("{0}_{1}", pActorData.Id, pSpellAction.Shape);
 
-            _SetActive        (_layerItem.LineLabel, pSpellAction.sText);
-            _SetSpellInfoColor(ref _layerItem, pSpellAction.nType, pJudgement, pSpellAction.nSize, _strInfoType);
+            _SetActive        (_layerItem.LineLabel, pSpellAction.Name);
+            _SetSpellInfoColor(ref _layerItem, pSpellAction.Shape, pJudgement, pSpellAction.Level, _strInfoType);
 
             // Restarts the fade timer so an earlier effect cannot hide this newer one.
             if (null != _corAni)
@@ -76,8 +76,8 @@ public class SpellInfoComponent : MonoBehaviour
         }
         else
         {
-            var _log = string.Format("찾을 수 없는 UILineSize ({0})입니다", pSpellAction.nSize);
-            PELRINEXMonoSingleton<ErrorProcessManager>.Instance.ProcessUnknownError(ErrorProcessManager.ErrorCategory.Unknown, _log, 1);
+            var _log = string.Format("찾을 수 없는 UILineSize ({0})입니다", pSpellAction.Level);
+            PELRINEXMonoSingleton<ErrorProcessManager>.Instance.ReportError(ErrorProcessManager.ErrorCategory.Unknown, _log, 1);
         }
     }
 

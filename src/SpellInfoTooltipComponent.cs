@@ -25,16 +25,16 @@ public class SpellInfoTooltipComponent : MonoBehaviour
         // durationIndex counts from 1, so 1 reads the first list entry; 0 or an index past the end
         // throws.
         var _spell   = spellTurnComponent.actorData.spellDurationList[durationIndex - 1];
-        var _spellA  = Singleton<SpellTable>.Instance.Find(_spell.spellActionId, _spell.spellActionType);
+        var _spellA  = Singleton<SpellTable>.Instance.Get(_spell.timing, _spell.effectType);
         // An unknown spell leaves every label and sprite as it was.
         if(null == _spellA) return;
 
-        SetTitle                    (      _spellA.sText      );
-        SetDescription              (      _spellA.sEffect    );
-        SetIcon                     (      _spellA.sIconImage );
-        SetFrame                    (      _spellA.sBackImage );
-        SetBackground               (      _spellA.nType        );
-        SetPhaseText                (      _spellA.eTiming,_spell.spellActionPhase);
+        SetTitle                    (      _spellA.Name      );
+        SetDescription              (      _spellA.Description    );
+        SetIcon                     (      _spellA.IconPath );
+        SetFrame                    (      _spellA.Tag );
+        SetBackground               (      _spellA.Shape        );
+        SetPhaseText                (      _spellA.Target,_spell.duration);
     }
 
     public void SetTitle(string pStr)

@@ -33,6 +33,14 @@ public class StoryCue : IBattleEventListener
 
 	public ScreenEffect Style;
 
+	public ScreenEffect Effect => Style;
+
+	public string BackgroundName => Caption;
+
+	public string AnimationName => Resource;
+
+	public bool Flip => IsVisible;
+
 	public void OnEvent(TableReader.IRecordReader reader)
 	{
 		string text = string.Empty;

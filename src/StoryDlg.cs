@@ -145,8 +145,8 @@ public class StoryDlg : UIForm
                 {
                     DlgScriptable dlgScriptable = PELRINEXScriptableManager.Instance.GetDlgScriptable();
 
-                    float offsetX = Random.Range(-1f, 1f) * dlgScriptable.ScreenShakePower;
-                    float offsetY = Random.Range(-1f, 1f) * dlgScriptable.ScreenShakePower;
+                    float offsetX = Random.Range(-1f, 1f) * dlgScriptable.StoryFadeSpeed;
+                    float offsetY = Random.Range(-1f, 1f) * dlgScriptable.StoryFadeSpeed;
 
                     GetTransform(StoryWidget.Story_UI2DSprite_Background).localPosition = new Vector3(offsetX, offsetY, backgroundPosition.z);
                     GetTransform(StoryWidget.Story_Floor_SpineFloor).localPosition = new Vector3(offsetX, offsetY, spineFloorPosition.z);
@@ -176,8 +176,8 @@ public class StoryDlg : UIForm
                 {
                     DlgScriptable dlgScriptable = PELRINEXScriptableManager.Instance.GetDlgScriptable();
 
-                    float offsetX = Random.Range(-1f, 1f) * dlgScriptable.CompanionShakePower;
-                    float offsetY = Random.Range(-1f, 1f) * dlgScriptable.CompanionShakePower;
+                    float offsetX = Random.Range(-1f, 1f) * dlgScriptable.StoryTextSpeed;
+                    float offsetY = Random.Range(-1f, 1f) * dlgScriptable.StoryTextSpeed;
 
                     GetTransform(StoryWidget.Story_Floor_CompanionSpineFloor).localPosition = new Vector3(offsetX, offsetY, companionFloorPosition.z);
                         
@@ -375,11 +375,35 @@ public class StoryDlg : UIForm
         introSpine.Create(dlgScriptable.IntroSpineDataName, spinePanel, spinePanel.gameObject);
         introSpine.SetPosition(spinePosition);
         introSpine.ApplySkin(Singleton<UserData2>.Instance.GetSkinName());
-        introSpine.PlayAnimation("Scene1");
-        introSpine.QueueAnimation("Scene2");
-        introSpine.QueueAnimation("Scene3");
+        introSpine.PlayAnimation("Scene1", false);
+        introSpine.QueueAnimation("Scene2", false);
+        introSpine.QueueAnimation("Scene3", false);
     }
     
+    public static IEnumerator PlayAppFirstIntro()
+    {
+        if (Singleton<UserData2>.Instance.isAppFirstExcution == true)
+        {
+            yield break;
+        }
+
+        Singleton<UserData2>.Instance.MarkAppFirstExecution();
+
+        StoryDlg dialog = UiHelper.OpenDialog<StoryDlg>();
+
+        dialog.StartTalk();
+
+        while (dialog.IsActive() == true)
+        {
+            yield return null;
+        }
+
+        if (dialog.Visible == true)
+        {
+            dialog.Close();
+        }
+    }
+
     /// <summary>
     /// Sets up the story widgets and cue list, preloads companion views, and shows the first cue at
     /// once.
@@ -393,7 +417,7 @@ public class StoryDlg : UIForm
         SetFadeWhiteActive(false);
         SetWidgetActive(StoryWidget.Story_UI2DSprite_Background, true);
 
-        storyCues = Singleton<StoryCueTable>.Instance.GetCues(storyIndex);
+        storyCues = Singleton<StoryCueTable>.Instance.GetEntriesByGroup(storyIndex);
         
         cueIndex = 0;
 
@@ -405,7 +429,7 @@ public class StoryDlg : UIForm
         {
             CompanionData2 companion = Singleton<CompanionTable>.Instance.Get(storyCues[i].CompanionIndex);
 
-            if (companion.Category != NoticeCategory.Common)
+            if (companion.Group != NoticeCategory.Common)
             {
                 continue;
             }
@@ -415,7 +439,7 @@ public class StoryDlg : UIForm
                 continue;
             }
 
-            string spineDataName = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.CompanionUISpineDataName, companion.SpineDataName);
+            string spineDataName = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.CompanionUISpineDataName, companion.Description);
             
             SpineCharacterView view = new SpineCharacterView();
 
@@ -506,13 +530,13 @@ public class StoryDlg : UIForm
                 break;
 
             case ScreenEffect.Shake_Screen:
-                shakeDuration = dlgScriptable.ScreenShakeDuration;
+                shakeDuration = dlgScriptable.StoryPanelScale;
                 shakeElapsed = 0;
 
                 talkState = TalkState.ShakeScreen;
                 break;
             case ScreenEffect.Shake_Character:
-                shakeDuration = dlgScriptable.CompanionShakeDuration;
+                shakeDuration = dlgScriptable.StoryPortraitScale;
                 shakeElapsed = 0;
                 
                 talkState = TalkState.ShakeCompanion;
@@ -545,7 +569,7 @@ public class StoryDlg : UIForm
         // Otherwise the previous character stays on screen.
         if (prevCue != null && prevCue.CompanionIndex.Equals(cue.CompanionIndex) == false)
         {
-            if(companion.Category == NoticeCategory.Common && currentCompanionView != null && currentCompanionView.IsActive() == true)
+            if(companion.Group == NoticeCategory.Common && currentCompanionView != null && currentCompanionView.IsActive() == true)
             {
                 currentCompanionView.SetActive(false);
                 currentCompanionView = null;
@@ -585,9 +609,9 @@ public class StoryDlg : UIForm
                 view.SetPosition(position + new Vector3(0.0f, 0.0f, 0.001f));
             }
 
-            if (prevCue == null || prevCue.CompanionIndex.Equals(cue.CompanionIndex) == false || prevCue.Scale.Equals(cue.Scale) == false)
+            if (prevCue == null || prevCue.CompanionIndex.Equals(cue.CompanionIndex) == false || prevCue.Size.Equals(cue.Size) == false)
             {
-                view.SetScale((Vector3)cue.Scale);
+                view.SetScale((Vector3)cue.Size);
             }
 
             if (prevCue == null || prevCue.CompanionIndex.Equals(cue.CompanionIndex) == false || prevCue.Flip != cue.Flip)
@@ -600,11 +624,11 @@ public class StoryDlg : UIForm
             }
         }
 
-        ClassRecord classRecord = Singleton<ClassTable>.Instance.Get(companion.ClassIndex);
+        ClassRecord classRecord = Singleton<ClassTable>.Instance.Get(companion.Category);
 
         SetLabelText(StoryWidget.Story_Label_CompanionName, classRecord.Name);
 
-        StoryLine storyLine = Singleton<StoryLineTable>.Instance.Get(cue.StoryLineIndex);
+        StoryLine storyLine = Singleton<StoryLineTable>.Instance.Get(cue.Layer);
         textLength = 0;
         
         storyText = storyLine.Text;
@@ -681,7 +705,7 @@ public class StoryDlg : UIForm
 
         // A zero or negative interval shows the whole line immediately instead of looping with no
         // delay.
-        if (dlgScriptable.TextInterval > 0.0f)
+        if (dlgScriptable.StoryBlinkInterval > 0.0f)
         {
             // The loop ends once AdvanceText sets Touch, or when a tap reveals everything or an
             // effect changes the state.
@@ -689,7 +713,7 @@ public class StoryDlg : UIForm
             {
                 AdvanceText(false);
 
-                yield return new WaitForSeconds(dlgScriptable.TextInterval);
+                yield return new WaitForSeconds(dlgScriptable.StoryBlinkInterval);
             }
         }
         else

@@ -29,7 +29,7 @@ public class TalkComponent : MonoBehaviour
 
 	public void ShowTalk(int talkId, bool isAlly)
 	{
-		TalkRecord talkRecord = Singleton<TalkTable>.Instance.GetRecord(talkId);
+		TalkRecord talkRecord = Singleton<TalkTable>.Instance.Get(talkId);
 		if (talkRecord == null)
 		{
 			// An unknown id leaves the bubble and any running hide routine unchanged.
@@ -48,7 +48,7 @@ public class TalkComponent : MonoBehaviour
 		}
 		// The voice starts before the hide coroutine, which waits for any voice to stop, so the
 		// bubble stays up for this line.
-		PELRINEXMonoSingleton<SoundManager>.Instance.PlayVoiceById(talkRecord.VoiceId);
+		PELRINEXMonoSingleton<SoundManager>.Instance.PlayVoiceById(talkRecord.Amount);
 		// A previous hide routine is stopped first; otherwise it could hide this new bubble when
 		// an older line ends.
 		if (this.hideRoutine != null)

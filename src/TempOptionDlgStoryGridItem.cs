@@ -58,7 +58,7 @@ public class TempOptionDlgStoryGridItem : InfinityGridItem
 			}
 			// Button state follows HasStory on every refresh, so reused rows never keep a previous
 			// row's state.
-			this.GetControl<UIButton>(StoryControl.Story_Button_StoryDelete).isEnabled = Singleton<UserData2>.Instance.HasStory(data.Index, data.GroupIndex);
+			this.GetControl<UIButton>(StoryControl.Story_Button_StoryDelete).isEnabled = Singleton<UserData2>.Instance.HasStoryDisplayIndex(GameMode.ModeStory, data.Index);
 			SetLabel(StoryControl.Story_Label_StoryName, $"StoryGroup : {data.GroupIndex}");
 		}
 	}
@@ -66,7 +66,7 @@ public class TempOptionDlgStoryGridItem : InfinityGridItem
 	private void OnClickStoryDelete()
 	{
 		// Re-checks ownership so the button reflects current story data after a click.
-		this.GetControl<UIButton>(StoryControl.Story_Button_StoryDelete).isEnabled = Singleton<UserData2>.Instance.HasStory(data.Index, data.GroupIndex);
+		this.GetControl<UIButton>(StoryControl.Story_Button_StoryDelete).isEnabled = Singleton<UserData2>.Instance.HasStoryDisplayIndex(GameMode.ModeStory, data.Index);
 	}
 
 	private void OnClickViewAgain()

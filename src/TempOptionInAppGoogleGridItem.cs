@@ -52,7 +52,7 @@ public class TempOptionInAppGoogleGridItem : InfinityGridItem
 				optionDlg = UiHelper.GetDialog<TempOptionDlg>();
 			}
 			// The newline puts the summary on a second label line.
-			SetLabel(GoogleControl.Google_Label_GoogleText, $"Google : {data.platformId}\n{data.summary}");
+			SetLabel(GoogleControl.Google_Label_GoogleText, $"Google : {data.ProductName}\n{data.ProductState}");
 		}
 	}
 

@@ -52,7 +52,7 @@ public class TempOptionInAppProductGridItem : InfinityGridItem
 			{
 				optionDlg = UiHelper.GetDialog<TempOptionDlg>();
 			}
-			SetLabel(ProductControl.Product_Label_ProductName, $"Product : {data.productId} {data.receipt}");
+			SetLabel(ProductControl.Product_Label_ProductName, $"Product : {data.ProductName} {data.ProductPrice}");
 		}
 	}
 

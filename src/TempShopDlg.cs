@@ -152,7 +152,7 @@ public class TempShopDlg : UIForm
 
     private void ResponseShopItemBuy(params object[] param)
     {
-        Json.JSONNode node = JsonParser.ParseNode(param[0] as string);
+        Json.JSONNode node = JsonParser.Parse(param[0] as string);
         // The returned player state is applied in this order: status slots, attraction, attraction
         // request, chests, quests. Only the attraction entry is checked for null; the others are
         // passed on as they come.
@@ -241,14 +241,14 @@ public class TempShopDlg : UIForm
         switch (type)
         {
             case RewardType.Money:
-                foreach (MoneyData _info in Singleton<MoneyDataTable>.Instance.GetAll().Values)
-                    prefs.Add(new ItemReference(type, _info.currency_type));
+                foreach (MoneyData _info in Singleton<MoneyDataTable>.Instance.GetRows().Values)
+                    prefs.Add(new ItemReference(type, _info.Id));
                 break;
 
             case RewardType.Companion:
                 foreach (CompanionData2 _info in Singleton<CompanionTable>.Instance.GetAll().Values)
-                    if (_info.is_default)
-                        prefs.Add(new ItemReference(type, _info.currency_type));
+                    if (_info.IsEnabled)
+                        prefs.Add(new ItemReference(type, _info.Id));
                 break;
 
             case RewardType.AttractionTool:
@@ -258,7 +258,7 @@ public class TempShopDlg : UIForm
 
             case RewardType.Rune:
                 foreach (RuneData2 _info in Singleton<RuneTable>.Instance.GetAll().Values)
-                    prefs.Add(new ItemReference(type, _info.currency_type));
+                    prefs.Add(new ItemReference(type, _info.Id));
                 break;
 
             case RewardType.Stamina:
@@ -267,18 +267,18 @@ public class TempShopDlg : UIForm
                 break;
 
             case RewardType.Ingredient:
-                foreach (EntryWidget _info in Singleton<IngredientDataTable>.Instance.GetAll().Values)
-                    prefs.Add(new ItemReference(type, _info.currency_type));
+                foreach (EntryWidget _info in Singleton<IngredientDataTable>.Instance.AllRows().Values)
+                    prefs.Add(new ItemReference(type, _info.Id));
                 break;
 
             case RewardType.SpeedUp:
                 foreach (SpeedUpEntry _info in Singleton<ItemTable>.Instance.GetAll().Values)
-                    prefs.Add(new ItemReference(type, _info.currency_type));
+                    prefs.Add(new ItemReference(type, _info.Index));
                 break;
 
             case RewardType.Chest:
-                foreach (ChestInfo _info in Singleton<ChestDataTable>.Instance.GetAll().Values)
-                    prefs.Add(new ItemReference(type, _info.currency_type));
+                foreach (ChestInfo _info in Singleton<ChestDataTable>.Instance.GetAllRows().Values)
+                    prefs.Add(new ItemReference(type, _info.Id));
                 break;
 
             // An unlisted category leaves the grid empty and only logs a warning.

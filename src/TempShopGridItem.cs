@@ -84,38 +84,38 @@ public class TempShopGridItem : InfinityGridItem
         if (m_itemData.itemType == RewardType.Companion)
         {
             CompanionData2 companionGroup = Singleton<CompanionTable>.Instance.Get(m_itemData.Id);
-            ClassRecord companion = Singleton<ClassTable>.Instance.Get(companionGroup.classId);
+            ClassRecord companion = Singleton<ClassTable>.Instance.Get(companionGroup.Category);
 
             // Grade and element icons are set only in the companion branch; for runes and other
             // items they keep whatever an earlier item left.
-            SetUpdateUISprite(ShopWidgetSlot.TestShop_Sprite_Grade, Companion.GetGradeIconPath(companionGroup.grade));
-            SetUpdateUISprite(ShopWidgetSlot.TestShop_Sprite_Element, Companion.GetElementIconPath(companionGroup.element));
+            SetUpdateUISprite(ShopWidgetSlot.TestShop_Sprite_Grade, Companion.GetGradeIconPath(companionGroup.Grade));
+            SetUpdateUISprite(ShopWidgetSlot.TestShop_Sprite_Element, Companion.GetElementIconPath(companionGroup.Element));
 
             string companionIconName = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.CompanionThumbnail, companionGroup.Thumbnail);
             UI2DSprite spriteCompanion = GetComponentInUIDictionaryBox<UI2DSprite>(ShopWidgetSlot.TestShop_UI2DSprite_Companion);
-            spriteCompanion.sprite2D = UiHelper.LoadPrefabAssetData<Sprite>(companionIconName);
+            spriteCompanion.sprite2D = UiHelper.LoadResource<Sprite>(companionIconName);
 
             // Companion names read "group.display", while runes and other items read "Id.name",
             // for example "1203.Name".
-            SetText(ShopWidgetSlot.TestShop_Label_ItemName, string.Format("{0}.{1}", companionGroup.groupName, companion.displayName));
+            SetText(ShopWidgetSlot.TestShop_Label_ItemName, string.Format("{0}.{1}", companionGroup.CompanionGroupIndex, companion.displayName));
         }
         else if (m_itemData.itemType == RewardType.Rune)
         {
             RuneData2 runeData = Singleton<RuneTable>.Instance.Get(m_itemData.Id);
-            ClassRecord rune = Singleton<ClassTable>.Instance.Get(runeData.classId);
+            ClassRecord rune = Singleton<ClassTable>.Instance.Get(runeData.Rarity);
 
             SetUpdateUISprite(ShopWidgetSlot.TestShop_Sprite_ItemIcon, UiHelper.GetSpriteName(m_itemData.itemType, m_itemData.Id));
 
-            SetEnabled(ShopWidgetSlot.TestShop_Label_RuneEnchant, 0 < runeData.enchant);
-            if (0 < runeData.enchant)
-                SetText(ShopWidgetSlot.TestShop_Label_RuneEnchant, string.Format("+{0}", runeData.enchant));
+            SetEnabled(ShopWidgetSlot.TestShop_Label_RuneEnchant, 0 < runeData.EnchantStep);
+            if (0 < runeData.EnchantStep)
+                SetText(ShopWidgetSlot.TestShop_Label_RuneEnchant, string.Format("+{0}", runeData.EnchantStep));
 
             SetText(ShopWidgetSlot.TestShop_Label_ItemName, string.Format("{0}.{1}", m_itemData.Id, rune.displayName));
         }
         else
         {
             SetUpdateUISprite(ShopWidgetSlot.TestShop_Sprite_ItemIcon, UiHelper.GetSpriteName(m_itemData.itemType, m_itemData.Id));
-            SetText(ShopWidgetSlot.TestShop_Label_ItemName, string.Format("{0}.{1}", m_itemData.Id, UiHelper.GetName(m_itemData.itemType, m_itemData.Id)));
+            SetText(ShopWidgetSlot.TestShop_Label_ItemName, string.Format("{0}.{1}", m_itemData.Id, UiHelper.GetItemName(m_itemData.itemType, m_itemData.Id)));
         }
     }
 

@@ -95,10 +95,10 @@ public class TestBattleScene : MonoBehaviour
         JSON enemyServerData = BuildTableJson(tableMode, stageIndex, useCompanionSpeedCalc);
         JSON allySeverData = BuildTeamJson(PlayerKind.Pc, allyTeamData.companionDataList.ToArray(), playerLevel, 1, useCompanionSpeedCalc);
 
-        enemy.Add(allySeverData);
-        ally.Add(enemyServerData);
+        enemy.ParseTeam(allySeverData);
+        ally.ParseTeam(enemyServerData);
 
-        BattleTeamManager.Instance.SetAllyData(enemy, ally);
+        BattleTeamManager.Instance.SetTeams(enemy, ally);
     }
 
     #region 서버 응답
@@ -188,14 +188,14 @@ public class TestBattleScene : MonoBehaviour
 
             // Skill count comes from the companion's SkillNum, and SkillIndex is read by position.
             // SkillIndex must therefore hold at least SkillNum items.
-            for (int k = 0; k < data.SkillNum; k++)
+            for (int k = 0; k < data.ListLength; k++)
             {
                 JSONObject skillArrayJSON = new JSONObject();
                 skillJSONObject.Add(string.Empty, skillArrayJSON);
 
                 int skillUpgrade = 0;
 
-                skillArrayJSON.Add("idx", data.SkillIndex[k].ToString());
+                skillArrayJSON.Add("idx", data.SkillIndexes[k].ToString());
                 skillArrayJSON.Add("upgrade", skillUpgrade.ToString());
             }
         }
@@ -232,7 +232,7 @@ public class TestBattleScene : MonoBehaviour
                 {
                     StoryStageData data = Singleton<StageRepository>.Instance.GetData(stageNum);
 
-                    SettingEnemyData(ref jsonObject, data.Groups, useSpeed);
+                    SettingEnemyData(ref jsonObject, data.Rewards, useSpeed);
                 }
                 break;
 
@@ -240,7 +240,7 @@ public class TestBattleScene : MonoBehaviour
                 {
                     ElementStageData data = Singleton<ElementTable2>.Instance.GetData(stageNum);
 
-                    SettingEnemyData(ref jsonObject, data.Groups, useSpeed);
+                    SettingEnemyData(ref jsonObject, data.Upgrades, useSpeed);
                 }
                 break;
 
@@ -255,7 +255,7 @@ public class TestBattleScene : MonoBehaviour
             default:
                 {
                     string message = string.Format(" {0}의 {1} 설정이 되어 있지않습니다", testTableMode.GetType().Name, testTableMode);
-                    ErrorProcessManager.Instance.ShowErrorPopup(ErrorProcessManager.ErrorCategory.EnumSetting, message, 1);
+                    ErrorProcessManager.Instance.ReportError(ErrorProcessManager.ErrorCategory.EnumSetting, message, 1);
 
                     return string.Empty;
                 }
@@ -286,7 +286,7 @@ public class TestBattleScene : MonoBehaviour
 
             for (int j = 0; j < characterTableMergeDatum.Count; j++)
             {
-                ClassLevelEntry characters = characterTableMergeDatum.tableInfo[j];
+                ClassLevelEntry characters = characterTableMergeDatum.Entries[j];
                 CompanionData2 companionData = Singleton<CompanionTable>.Instance.GetData(characters.index);
 
                 JSONObject entryJSON = new JSONObject();
@@ -304,7 +304,7 @@ public class TestBattleScene : MonoBehaviour
                 // is not derived from a team sum as on the player side.
                 if (useSpeed)
                 {
-                    dataAJSON.Add("Speed", characters.StatSpeed.ToString());
+                    dataAJSON.Add("Speed", characters.Luck.ToString());
                 }
                 else
                 {
@@ -314,19 +314,19 @@ public class TestBattleScene : MonoBehaviour
                 JSONObject stausJSON = new JSONObject();
                 dataAJSON.Add("Status", stausJSON);
 
-                stausJSON.Add(1.ToString(), characters.MaxHp.ToString());
-                stausJSON.Add(2.ToString(), characters.Damage.ToString());
-                stausJSON.Add(3.ToString(), characters.CriticalGageAmount.ToString());
-                stausJSON.Add(4.ToString(), characters.CriticalAttack.ToString());
+                stausJSON.Add(1.ToString(), characters.BaseStat.ToString());
+                stausJSON.Add(2.ToString(), characters.Attack.ToString());
+                stausJSON.Add(3.ToString(), characters.Critical.ToString());
+                stausJSON.Add(4.ToString(), characters.Bonus.ToString());
                 stausJSON.Add(5.ToString(), characters.Defense.ToString());
-                stausJSON.Add(6.ToString(), characters.DebuffResist.ToString());
-                stausJSON.Add(7.ToString(), characters.DamageIncrease.ToString());
-                stausJSON.Add(8.ToString(), characters.Heal.ToString());
+                stausJSON.Add(6.ToString(), characters.Evasion.ToString());
+                stausJSON.Add(7.ToString(), characters.Range.ToString());
+                stausJSON.Add(8.ToString(), characters.MinLevel.ToString());
 
                 JSONArray skillJSONObject = new JSONArray();
                 dataAJSON.Add("Skill", skillJSONObject);
 
-                for (int k = 0; k < characters.SkillNum; k++)
+                for (int k = 0; k < characters.MaxLevel; k++)
                 {
                     JSONObject skillArrayJSON = new JSONObject();
                     skillJSONObject.Add(string.Empty, skillArrayJSON);
@@ -335,7 +335,7 @@ public class TestBattleScene : MonoBehaviour
 
                     // Skill indices come from the companion table, but the loop bound is the row's
                     // own SkillNum. The two must agree for the index read to stay in range.
-                    skillArrayJSON.Add("idx", companionData.SkillIndex[k].ToString());
+                    skillArrayJSON.Add("idx", companionData.SkillIndexes[k].ToString());
                     skillArrayJSON.Add("upgrade", skillUpgrade.ToString());
                 }
             }
@@ -369,8 +369,8 @@ public class TestBattleScene : MonoBehaviour
             JSONObject userArrayJSON = new JSONObject();
             userJSON.Add(string.Empty, userArrayJSON);
 
-            userArrayJSON.Add("level", characterTableMergeDatum.Level.ToString());
-            userArrayJSON.Add("subCompanionIndex", characterTableMergeDatum.SubCompanionIndex.ToString());
+            userArrayJSON.Add("level", characterTableMergeDatum.Rank.ToString());
+            userArrayJSON.Add("subCompanionIndex", characterTableMergeDatum.Slots.ToString());
         }
     }
     #endregion

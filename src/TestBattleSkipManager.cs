@@ -55,9 +55,9 @@ public class TestBattleSkipManager : PELRINEXMonoSingleton<TestBattleSkipManager
         // The saved result is parsed only if it names a defined enum member. Otherwise it falls
         // back to None. If the stored result was already None, the setter skips the write, so a
         // bad stored string stays in prefs.
-        if (UiHelper.IsDefined<BattleResultType>(loadData))
+        if (UiHelper.IsEnumDefined<BattleResultType>(loadData))
         {
-            battleResultType = UiHelper.Parse<BattleResultType>(loadData);
+            battleResultType = UiHelper.ParseEnumOrDefault<BattleResultType>(loadData);
         }
         else
         {

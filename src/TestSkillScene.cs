@@ -97,7 +97,7 @@ public class TestSkillScene : MonoBehaviour
     {
         // A tableIndex with no matching battle data leaves battleTableData without a companion
         // list to read, so the index must exist in the loaded table.
-        BattleTable             battleTableData     = Singleton<SkillTable>.Instance.GetBattleData(pcData.tableIndex);
+        BattleTable             battleTableData     = Singleton<SkillTable>.Instance.GetData(pcData.tableIndex);
         int                     totalSpeed          = 0;
 
         // The summed speed is only used when CalculateCompanionSpeed is on.
@@ -185,6 +185,6 @@ public class TestSkillScene : MonoBehaviour
         userLvl.Add("level"             , pcData.userLevel.ToString()           );
         userLvl.Add("subCompanionIndex" , pcData.subCompanionIndex.ToString()   );
 
-        battleTeamData.SetData(fullSet);
+        battleTeamData.ParseTeam(fullSet);
     }
 }

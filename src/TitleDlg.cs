@@ -762,6 +762,8 @@ public class TitleDlg : UIForm {
 
 		yield return new WaitForSeconds(titleSpine.GetAnimationLength());
 
+		yield return StoryDlg.PlayAppFirstIntro();
+
 		Singleton<GameStateManager>.Instance.Change(GameStateManager.GameType.Lobby, false);
 	}
 

@@ -92,12 +92,12 @@ public class TownCompanionMakingGroupGridItem : InfinityGridItem
         }
 
         // 재료 그룹 이미지
-        string imagePath = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.CompanionMakingGroupImageName, groupData.data.addrKey);
+        string imagePath = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.CompanionMakingGroupImageName, groupData.data.Text);
         UI2DSprite    MGImage = this.GetUIComponent<UI2DSprite>(CompanionMakingGroupSlot.CompanionMaking_UI2DSprite_MGImage);
-        MGImage.sprite2D    = UiHelper.GetResource<Sprite>(imagePath);
+        MGImage.sprite2D    = UiHelper.LoadResource<Sprite>(imagePath);
 
         // 재료 그룹별 제작 목록 수
-        List<CompanionMakingData> companionMakingDataList = Singleton<CompanionMakingGroupManager>.Instance.GetMakingDatasByIdList(groupData.data.makingIdList);
+        List<CompanionMakingData> companionMakingDataList = Singleton<CompanionMakingGroupManager>.Instance.GetByLevel(groupData.data.Id);
         // Only companions in the Enable toggle state count as owned; the others cannot complete a
         // recipe.
         List<Companion>           enableCompanionList      = Singleton<UserData2>.Instance.GetAllCompanion(ToggleState.Enable);
@@ -114,11 +114,11 @@ public class TownCompanionMakingGroupGridItem : InfinityGridItem
             isComplete = true;
 
             // 제작에 필요한 컴페니온을 보유하지 않은게 1건이라도 있는 경우
-            for (int needListIdx = 0; needListIdx < makingData.needCompanionIndexList.Count; ++needListIdx)
+            for (int needListIdx = 0; needListIdx < makingData.Entries.Count; ++needListIdx)
             {
                 // A recipe with an empty need list never enters this loop, so it counts as
                 // complete.
-                var companion = enableCompanionList.Find(x=>x.Info.index == makingData.needCompanionIndexList[needListIdx]);
+                var companion = enableCompanionList.Find(x=>x.Info.index == makingData.Entries[needListIdx]);
                 if(companion == null)
                 {                    
                     isComplete = false;
@@ -153,8 +153,8 @@ public class TownCompanionMakingGroupGridItem : InfinityGridItem
 
 
         // Both table lookups are read without a null check, so each id must exist in its table.
-        ClassRecord         groupNameGoodsInfo = Singleton<ClassTable>.Instance.Get(groupData.data.openNameId);
-        UpgradeDescription  groupDescGoodsInfo = Singleton<ItemDescTable>.Instance.Get(groupData.data.openDescId);
+        ClassRecord         groupNameGoodsInfo = Singleton<ClassTable>.Instance.Get(groupData.data.Flags);
+        UpgradeDescription  groupDescGoodsInfo = Singleton<ItemDescTable>.Instance.Get(groupData.data.Extra);
 
         // 잠금 풀림
         if(groupData.IsUnLock == true)

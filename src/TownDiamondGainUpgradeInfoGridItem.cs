@@ -106,11 +106,11 @@ public class TownDiamondGainUpgradeInfoGridItem : InfinityGridItem
         {
             // OutputPerHour goes to the first description and MaxStorage to the second; other stat
             // types are ignored, and a missing one leaves its label with its previous text.
-            if(info.data.Tiers[i].priceType == BuildingStat.OutputPerHour)
+            if(info.data.Tiers[i].Kind == BuildingStat.OutputPerHour)
             {
                 this.SetText(descText,                string.Format("{0}", info.data.Tiers[i].value));
             }
-            else if(info.data.Tiers[i].priceType == BuildingStat.MaxStorage)
+            else if(info.data.Tiers[i].Kind == BuildingStat.MaxStorage)
             {
                 this.SetText(desc2Text,                string.Format("{0}", info.data.Tiers[i].value));
             }

@@ -17,9 +17,9 @@ public partial class TownDlg : UIForm
 		// Find returns null if that level lacks MaxRuneEnchant, and the comparison below would
 		// then throw.
 		LevelEffect maxEnchant = list[list.Count - 1].Effects.Find((LevelEffect x) => x.Stat == BuildingStat.MaxRuneEnchant);
-		foreach (RuneCategory category in Singleton<RuneGroupTable>.Instance.GetCategories().Values)
+		foreach (RuneCategory category in Singleton<RuneGroupTable>.Instance.GetAll().Values)
 		{
-			List<Rune> list2 = Singleton<UserData2>.Instance.GetRunes(category.Id);
+			List<Rune> list2 = Singleton<UserData2>.Instance.GetRuneGroup(category.Id);
 			for (int i = 0; i < list2.Count; i++)
 			{
 				if (list2[i].Data.enchantStep < maxEnchant.value)

@@ -69,8 +69,8 @@ public partial class TownDlg : UIForm
                 amountAble = UiHelper.GetEnum<PanelElement>(string.Format("EquipmentGain_Label_Ingredient{0}AmountAble", i + 1));
                 amountUnable = UiHelper.GetEnum<PanelElement>(string.Format("EquipmentGain_Label_Ingredient{0}AmountUnable", i + 1));
 
-                SetImage(icon, UiHelper.GetPriceIcon(info.ItemKind, info.Id));
-                SetText(name, UiHelper.GetPriceName(info.ItemKind, info.Id));
+                SetImage(icon, UiHelper.GetRewardValue(info.ItemKind, info.Id));
+                SetText(name, UiHelper.GetRewardDetail(info.ItemKind, info.Id));
 
                 int own = Singleton<UserData2>.Instance.GetMyOwnItemCount(info.ItemKind, info.Id);
                 // SecondaryId holds the required amount here, e.g. own 3 against 5 shows "3/5" in
@@ -272,7 +272,7 @@ public partial class TownDlg : UIForm
         // out, so the list order follows the database's own order.
         foreach (Companion2 companion in Singleton<CompanionDatabase>.Instance.GetAll().Values)
         {
-            CompanionMakingGroupInfo groupInfo = new CompanionMakingGroupInfo(companion, companion.requiredStep <= step);
+            CompanionMakingGroupInfo groupInfo = new CompanionMakingGroupInfo(companion, companion.Sort <= step);
             companionMakingItems.Add(groupInfo);
         }
 

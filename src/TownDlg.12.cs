@@ -62,8 +62,8 @@ public partial class TownDlg : UIForm
                 ingredientAmountAbleText = UiHelper.GetDlgWidgetEnum<PanelElement>(string.Format("CompanionMaking_Label_Ingredient{0}AmountAble", i + 1));
                 ingredientAmountUnableText = UiHelper.GetDlgWidgetEnum<PanelElement>(string.Format("CompanionMaking_Label_Ingredient{0}AmountUnable", i + 1));
                 
-                SetImageIcon(ingredientIconImg, UiHelper.GetIconNameFromTable(requestItem.ItemKind, requestItem.Id));
-                SetLabelText(ingredientNameText, UiHelper.GetNameFromTable(requestItem.ItemKind, requestItem.Id));
+                SetImageIcon(ingredientIconImg, UiHelper.GetRewardValue(requestItem.ItemKind, requestItem.Id));
+                SetLabelText(ingredientNameText, UiHelper.GetRewardDetail(requestItem.ItemKind, requestItem.Id));
                 
                 int haveValue = Singleton<UserData2>.Instance.GetPersonalInvenCount(requestItem.ItemKind, requestItem.Id);
                 // For a request entry, SecondaryId holds the required amount, and owning exactly
@@ -108,7 +108,7 @@ public partial class TownDlg : UIForm
        
         // Only the current level's activeTime decides whether the upgrade-able marker shows; the
         // ingredient and money checks above change only which amount labels are visible.
-        bool isPossibleMaking = UiHelper.IsActiveTimeReached(currentLevelData.Duration);
+        bool isPossibleMaking = UiHelper.CanUpgradeBuilding(currentLevelData.Category);
         SetActive(PanelElement.CompanionMaking_Object_UpgradeAble, isPossibleMaking);
 
         SetActive(PanelElement.CompanionMaking_Object_CCMakingGroup, true); 
@@ -118,9 +118,9 @@ public partial class TownDlg : UIForm
     private void RefreshUpgradePanel2(Building building)
     {
         BuildingLevel allCLevelData = Singleton<BuildingTable>.Instance.GetAllCompanionLevelData(building.data.param, building.data.level);
-        var buildUpLocalData = Singleton<ItemDescTable>.Instance.GetBuildUpBaseData(allCLevelData.Flags);
+        var buildUpLocalData = Singleton<ItemDescTable>.Instance.Get(allCLevelData.Flags);
         
-        SetLabelText(PanelElement.CompanionMaking_Label_BUDUpgradeDesc, buildUpLocalData.description);
+        SetLabelText(PanelElement.CompanionMaking_Label_BUDUpgradeDesc, buildUpLocalData.Description);
         
         // The grid items are moved out before the list is cleared, so the grid and the list are
         // emptied together and then rebuilt from the full level table.
@@ -153,8 +153,8 @@ public partial class TownDlg : UIForm
         SetActive(PanelElement.CompanionMaking_Object_Upgrade, false);    
         SetActive(PanelElement.CompanionMaking_Object_MakingTree, true); 
         
-        string treeResourcePath = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.CompanionMakingTree, townBuildingOwnSlot.itemId);
-        GameObject treeGObj = UiHelper.AddCaching<GameObject>(treeResourcePath);
+        string treeResourcePath = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.CompanionMakingTree, townBuildingOwnSlot.Name);
+        GameObject treeGObj = UiHelper.LoadResource<GameObject>(treeResourcePath);
         // A new instance goes under the MakingTree object on every call, and earlier instances are
         // not removed here.
         GameObject treeChildGObj = UnityEngine.Object.Instantiate(treeGObj);
@@ -162,9 +162,9 @@ public partial class TownDlg : UIForm
         treeChildGObj.transform.SetParent(GetButtonObject(PanelElement.CompanionMaking_Object_MakingTree), false);
         treeChildGObj.transform.localScale = Vector3.one;
         // The child's layers are set to the parent's layer so it draws with the dialog's camera.
-        TransformHelper.SetChildLayer(treeChildGObj.transform, GetButtonObject(PanelElement.CompanionMaking_Object_MakingTree).gameObject.layer);
+        TransformHelper.SetLayer(treeChildGObj.transform, GetButtonObject(PanelElement.CompanionMaking_Object_MakingTree).gameObject.layer);
         
-        int targetCount = Singleton<CompanionMakingGroupManager>.Instance.GetActorGradeDataList(townBuildingOwnSlot.makingGroupId).Count;
+        int targetCount = Singleton<CompanionMakingGroupManager>.Instance.GetByLevel(townBuildingOwnSlot.Id).Count;
         
         // The tree layout is picked by how many grade entries the group has: 13 uses
         // DAPUICompanionMakingTree and 17 uses DAPUICompanionMakingTree2. Any other count leaves
@@ -188,7 +188,7 @@ public partial class TownDlg : UIForm
             {
                 component = treeChildGObj.AddComponent<DAPUICompanionMakingTree2>();
             }
-            component.RefreshSlots(townBuildingOwnSlot.iIdxNum, isMasterBuilding);
+            component.InitDetailInfo_1_Dlg(townBuildingOwnSlot.iIdxNum, isMasterBuilding);
             activePopup = component;
         }
     }

@@ -23,7 +23,7 @@ public partial class TownDlg : UIForm
 		// 데이터
 		CompanionMakingData makingData = Singleton<CompanionMakingGroupManager>.Instance.Get( inCompanionMakingDataGID );
 		CompanionData2 companionData = Singleton<CompanionTable>.Instance.Get( makingData.CompanionIndex );
-		ClassRecord nameRecord = Singleton<ClassTable>.Instance.Get( companionData.NameId );
+		ClassRecord nameRecord = Singleton<ClassTable>.Instance.Get( companionData.Category );
 		SetLabelText( PanelElement.CompanionMaking_Label_MakingCompanionName , nameRecord.Text );
 		SetSprite( PanelElement.CompanionMaking_Sprite_MakingCompanionGrade , Companion.GetGradeIconPath( companionData.Grade ) );
 		SetSprite( PanelElement.CompanionMaking_Sprite_MakingCompanionElement , Companion.GetElementIconPath( companionData.Element ) );
@@ -42,13 +42,13 @@ public partial class TownDlg : UIForm
 		// record with its own icon and name.
 		UpgradeStateData skillState = ownedCompanion.Skills.Find( x => x.Definition == SkillFilter.NormalSkill );
 		SkillData skillData = Singleton<SkillTable3>.Instance.Get( skillState.Level );
-		SetSprite( PanelElement.CompanionMaking_Icon_NormalSkill , skillData.Icon );
+		SetSprite( PanelElement.CompanionMaking_Icon_NormalSkill , skillData.IconName );
 		AwakenNameData skillName = Singleton<SkillNameTable>.Instance.Get( skillData.NameId );
 		SetLabelText( PanelElement.CompanionMaking_Label_NormalSkillName , skillName.Text );
 
 		skillState = ownedCompanion.Skills.Find( x => x.Definition == SkillFilter.UltimateSkill );
 		skillData = Singleton<SkillTable3>.Instance.Get( skillState.Level );
-		SetSprite( PanelElement.CompanionMaking_Icon_UltimateSkill , skillData.Icon );
+		SetSprite( PanelElement.CompanionMaking_Icon_UltimateSkill , skillData.IconName );
 		skillName = Singleton<SkillNameTable>.Instance.Get( skillData.NameId );
 		SetLabelText( PanelElement.CompanionMaking_Label_UltimateSkillName , skillName.Text );
 
@@ -63,18 +63,18 @@ public partial class TownDlg : UIForm
 			// member must exist for every awaken skill index that can occur.
 			var awakenIconEnabled = UiHelper.ParseEnum<PanelElement>( string.Format( "CompanionMaking_Icon_AwakenPassiveSkill{0}" , i + 1 ) );
 			var awakenNameEnabled = UiHelper.ParseEnum<PanelElement>( string.Format( "CompanionMaking_Label_AwakenPassiveSkill{0}Name" , i + 1 ) );
-			SetSprite( awakenIconEnabled , skillData.Icon );
+			SetSprite( awakenIconEnabled , skillData.IconName );
 			skillName = Singleton<SkillNameTable>.Instance.Get( skillData.NameId );
 			SetLabelText( awakenNameEnabled , skillName.Text );
 		}
 
 		CompanionGroup companionGroup = Singleton<CompanionGroupTable>.Instance.Get( companionData.CompanionGroupIndex );
-		OperateSkill operateSkill = Singleton<OperateSkillTable>.Instance.Get( companionGroup.OperateSkillIndex );
-		SetSprite( PanelElement.CompanionMaking_Icon_OperateSkill , operateSkill.Icon );
-		nameRecord = Singleton<ClassTable>.Instance.Get( operateSkill.NameId );
+		OperateSkill operateSkill = Singleton<OperateSkillTable>.Instance.Get( companionGroup.Rank );
+		SetSprite( PanelElement.CompanionMaking_Icon_OperateSkill , operateSkill.Name );
+		nameRecord = Singleton<ClassTable>.Instance.Get( operateSkill.Id );
 		SetLabelText( PanelElement.CompanionMaking_Label_CompanionMakingOperateSkillName , nameRecord.Text );
 
-		MakingRecipe makingRecipe = Singleton<MakingRecipeTable>.Instance.Get( makingData.RecipeIndex );
+		MakingRecipe makingRecipe = Singleton<MakingRecipeTable>.Instance.Get( makingData.Cost );
 		List<ItemMatcher> makingCost = makingRecipe.Costs.FindAll( x => x.ItemKind == RewardType.Ingredient );
 		ItemMatcher intendingRubyItemData = null;
 		// There are always three ingredient slots. Slot i is shown only when the recipe has an
@@ -130,7 +130,7 @@ public partial class TownDlg : UIForm
 		}
 
 		// The crafting time comes from the making data, not the recipe.
-		SetLabelText( PanelElement.CompanionMaking_Label_CompanionMakingTime , UiHelper.FormatTime( makingData.MakingTime ) );
+		SetLabelText( PanelElement.CompanionMaking_Label_CompanionMakingTime , UiHelper.FormatTime( makingData.Weight ) );
 	}
 
 	/// <summary>
@@ -179,7 +179,7 @@ public partial class TownDlg : UIForm
 
 		string pathCharacterAsset = ResourcePathResolver.GetResourcePath( ResourcePathResolver.ResourceKind.Building , tableTempBuilding.Title );
 		// The model sits at the anchor object's world position, moved 0.001 along z.
-		Vector3 makingObjectPosition = GetObject( Object_NextMakingWindow ).position + new Vector3(0f , 0f , 0.001f);
+		Vector3 makingObjectPosition = GetTransform( Object_NextMakingWindow ).position + new Vector3(0f , 0f , 0.001f);
 
 		// The model is created under the given panel so it renders as part of that panel.
 		// Position, skin and the looping idle animation are applied only after creation.
@@ -249,14 +249,14 @@ public partial class TownDlg : UIForm
 	private void OnClick_CMIngredientIcon( int inCMIndex )
 	{
 		CompanionMakingData tempMakingData = Singleton<CompanionMakingGroupManager>.Instance.Get( ProductionId );
-		MakingRecipe tempMakingRecipe = Singleton<MakingRecipeTable>.Instance.Get( tempMakingData.RecipeIndex );
+		MakingRecipe tempMakingRecipe = Singleton<MakingRecipeTable>.Instance.Get( tempMakingData.Cost );
 		List<ItemMatcher> makingCost = tempMakingRecipe.Costs.FindAll( x=>x.ItemKind == RewardType.Ingredient );
 
 		// An index with no matching ingredient opens nothing.
 		if ( makingCost.Count <= inCMIndex )
 			return;
 
-		ItemAcquireDlg tempItemAcquireDlg = UiHelper.ProduceUIForm<ItemAcquireDlg>();
+		ItemAcquireDlg tempItemAcquireDlg = UiHelper.OpenUIForm<ItemAcquireDlg>();
 		// The acquire dialog receives only the item Id, not the required amount.
 		tempItemAcquireDlg.ShowAcquire( makingCost[ inCMIndex ].Id );
 	}
@@ -272,20 +272,20 @@ public partial class TownDlg : UIForm
 		DestroyPopup();
 
 		Companion2 tableTemp = Singleton<CompanionDatabase>.Instance.Get( pageSize );
-		string treePath = ResourcePathResolver.GetResourcePath( ResourcePathResolver.ResourceKind.CompanionMakingTree , tableTemp.TreeName );
+		string treePath = ResourcePathResolver.GetResourcePath( ResourcePathResolver.ResourceKind.CompanionMakingTree , tableTemp.Name );
 		GameObject tb_treeAsset = UiHelper.Load<GameObject>( treePath );
 		GameObject instTb_tree = GameObject.Instantiate( tb_treeAsset );
 		// Passing false to SetParent keeps the prefab's local placement under the anchor. Scale is
 		// then reset to one.
-		instTb_tree.transform.SetParent( GetObject( PanelElement.CompanionMaking_Object_MakingTree ) , false );
+		instTb_tree.transform.SetParent( GetTransform( PanelElement.CompanionMaking_Object_MakingTree ) , false );
 		instTb_tree.transform.localScale = Vector3.one;
 		// The whole instance takes the anchor's layer so it is drawn by the same camera as the
 		// panel.
-		TransformHelper.SetLayerRecursive( instTb_tree.transform , GetObject( PanelElement.CompanionMaking_Object_MakingTree ).gameObject.layer );
+		TransformHelper.SetLayer( instTb_tree.transform , GetObject( PanelElement.CompanionMaking_Object_MakingTree ).gameObject.layer );
 
 		// The node count of the tree picks the script that controls the prefab: 13 nodes use
 		// DAPUICompanionMakingTree and 17 nodes use DAPUICompanionMakingTree2.
-		int companionNodeCount = Singleton<CompanionMakingGroupManager>.Instance.GetNodes( tableTemp.TreeIndex ).Count;
+		int companionNodeCount = Singleton<CompanionMakingGroupManager>.Instance.GetByLevel( tableTemp.Id ).Count;
 		if ( companionNodeCount == 13 )
 		{
 			// A component already on the prefab is reused; one is added only if it is missing.
@@ -294,7 +294,7 @@ public partial class TownDlg : UIForm
 			{
 				treeFourUI = instTb_tree.AddComponent<DAPUICompanionMakingTree>();
 			}
-			treeFourUI.RefreshSlots( tableTemp.CompanionIndex , isDirty );
+			treeFourUI.RefreshSlots( tableTemp.Id , isDirty );
 
 			// Storing the tree as activePopup lets the next DestroyPopup call remove it.
 			activePopup = treeFourUI;
@@ -306,9 +306,12 @@ public partial class TownDlg : UIForm
 			{
 				treeFiveUI = instTb_tree.AddComponent<DAPUICompanionMakingTree2>();
 			}
-			treeFiveUI.RefreshSlots( tableTemp.CompanionIndex , isDirty );
+			treeFiveUI.InitDetailInfo_1_Dlg( tableTemp.Id , isDirty );
 
 			activePopup = treeFiveUI;
 		}
 	}
+
+	private void SetSpineCounterPosition(ref SpineCharacterView rig, TownFacility type, UIPanel panel, PanelElement position) => OnClick_CompanionMaking(ref rig, type, panel, position);
+	private void ShowCompanionGroup(int index) => OnClick_CMIngredientIcon(index);
 }

@@ -119,7 +119,7 @@ public partial class TownDlg : UIForm
                     timeLabel = UiHelper.ParseEnum<PanelElement>(string.Format("Town_Label_{0}MakingTime", makingType));
                     progressSlider = UiHelper.ParseEnum<PanelElement>(string.Format("Town_Slider_{0}MakingTime", makingType));
 
-                    SetLabelText(timeLabel, UiHelper.TownDlgTimeFormat(remainTime));
+                    SetLabelText(timeLabel, UiHelper.FormatTimeSpan(remainTime));
                     SetSliderValue(progressSlider, step);
                 }
                 else
@@ -190,7 +190,7 @@ public partial class TownDlg : UIForm
             return;
         }
 
-        ItemAcquireDlg acquireDlg = UiHelper.GetUIFormAfterClose<ItemAcquireDlg>();
+        ItemAcquireDlg acquireDlg = UiHelper.OpenUIForm<ItemAcquireDlg>();
         acquireDlg.ShowAcquire(ingredientList[nSelect].Id);
     }
 
@@ -283,7 +283,7 @@ public partial class TownDlg : UIForm
 
         if (nextTable.Weight > Singleton<UserData2>.Instance.userLevel)
         {
-            UiHelper.DisplayText(nextTable.Weight);
+            UiHelper.ShowBuildingUpgradeLockPopup(nextTable.Weight);
             return;
         }
 
@@ -360,7 +360,7 @@ public partial class TownDlg : UIForm
                 PELRINEXMonoSingleton<PELRINEXNetworkManager_Old>.Instance.SendRequest(PELRINEXNetworkManager_Old.RequestType.RuneMakingImmediately, OnReservationResult, OnReservationResultError, new object[] { UpgradeType.Data.slot });
                 break;
             case ConversionTarget.Companion:
-                PELRINEXMonoSingleton<PELRINEXNetworkManager_Old>.Instance.SendRequest(PELRINEXNetworkManager_Old.RequestType.CompanionMakingImmediately, OnAttractionResult, OnCompanionMakingImmediatelyError, new object[0]);
+                PELRINEXMonoSingleton<PELRINEXNetworkManager_Old>.Instance.SendRequest(PELRINEXNetworkManager_Old.RequestType.CompanionMakingImmediately, OnAttractionResult, OnAttractionResultError, new object[0]);
                 break;
             default:
                 string message = string.Format("{0}의 {1} 설정이 되어 있지않습니다", useType.GetType().Name, useType);
@@ -409,7 +409,7 @@ public partial class TownDlg : UIForm
 
         if (buildingBanTable.Level > Singleton<UserData2>.Instance.userLevel)
         {
-            UiHelper.DisplayUnlockLevelText(buildingBanTable.Level);
+            UiHelper.ShowMenuLockPopup(buildingBanTable.Level);
             return;
         }
 

@@ -161,4 +161,6 @@ public partial class TownDlg : UIForm
             }
         }
     }
+
+    private void OnUpdateUI(TownFacility type) => RefreshBuildingInfo(type);
 }

@@ -250,14 +250,14 @@ public partial class TownDlg : UIForm
     {
         base.OnShow();
 
-        AAAAAAAAAAAAAAbyq();
+        CloseCompanionMakingTreeSlot();
 
-        AAAAAAAAAAAAAAAAAAbpc(医.Unfold);
+        CompanionMakingTreeMenuState(医.Unfold);
 
         InitSpinePanels();
 
         RefreshLockLabels();
-        AAAAAAAAAAAAAAbyr();
+        UpdateMakingSlotStatus();
 
         AAAAAAAAAAAAAAAdp(PanelElement.Town_Object_RGSGainAbleMax, false);
         AAAAAAAAAAAAAAAdp(PanelElement.Town_Object_DGSGainAbleMax, false);
@@ -269,7 +269,7 @@ public partial class TownDlg : UIForm
             var v = (TownFacility)values.GetValue(i);
             if (v == TownFacility.None) continue;
 
-            AAAAAAAAAAAAAAAAAbyx(v);
+            RefreshBuildingInfo(v);
         }
 
         this.FindChild<UIScrollView>(PanelElement.Town_Scroll_MenuButton).AAAAAAAAAAAAAAAAAAgp();
@@ -295,22 +295,22 @@ public partial class TownDlg : UIForm
 
     private void OpenLobby()
     {
-        LobbyDlg.AAAAAAAAAAAAAAAAAAbtg(LobbyDlg.LobbyPanel.LobbyDlg);
+        LobbyDlg.OpenDlg(LobbyDlg.LobbyPanel.LobbyDlg);
     }
     
     private void FoldPanel()
     {
-        AAAAAAAAAAAAAAAAAAbpc(医.Fold);
+        CompanionMakingTreeMenuState(医.Fold);
     }
 
     private void UnfoldPanel()
     {
-        AAAAAAAAAAAAAAAAAAbpc(医.Unfold);
+        CompanionMakingTreeMenuState(医.Unfold);
     }
 
     private void OpenShop()
     {
-        LobbyDlg.AAAAAAAAAAAAAAAAAAbtg(LobbyDlg.LobbyPanel.ShopDlg);
+        LobbyDlg.OpenDlg(LobbyDlg.LobbyPanel.ShopDlg);
     }
 
     private void ClickRubyGain()
@@ -498,7 +498,7 @@ public partial class TownDlg : UIForm
 
     private void ResetUiHelper()
     {
-        UiHelper.AAAAAAAAAAAAAAbhc();
+        UiHelper.ShowDevelopingPopup();
     }
 
     /// <summary>
@@ -510,7 +510,7 @@ public partial class TownDlg : UIForm
         if (panelMode == 区.Role)
         {
             panelMode = 区.Upgrade;
-            AAAAAAAAAAAAAAAAAbyk(selectedBuilding);
+            RefreshRubyGainUpgrade(selectedBuilding);
         }
         else if (panelMode == 区.Upgrade)
         {
@@ -578,7 +578,7 @@ public partial class TownDlg : UIForm
 
     private void ClearUiCache()
     {
-        UiHelper.AAAAAAAAAAAAAAbhc();
+        UiHelper.ShowDevelopingPopup();
     }
 
     #endregion

@@ -21,11 +21,11 @@ public partial class TownDlg : UIForm
 	    {
 		    case 区.Role:
 			    panelMode = 区.Upgrade;
-			    BuildingTab_Upgrade_OnDisplay(selectedBuilding);
+			    RefreshRuneMaking_Upgrade(selectedBuilding);
 			    break;
 		    case 区.Upgrade:
 			    panelMode = 区.Role;
-			    BuildingTab_Role_OnDisplay(selectedBuilding);
+			    RefreshDiamondRole(selectedBuilding);
 			    RefreshDiamondRole(selectedBuilding);
 			    break;
 	    }
@@ -79,7 +79,7 @@ public partial class TownDlg : UIForm
 
     private void BuildingTab_UpgradeList_Clicked()
     {
-        SetUpgradeListVisible(true);
+        ProcessVisibleRuneMakingType(true);
         RefreshUpgradeList(selectedBuilding);
     }
 
@@ -177,7 +177,7 @@ public partial class TownDlg : UIForm
 
     private void RuneMaking_PopupDlg_CountBack_Clicked()
     {
-        SetUpgradeListVisible(false);
+        ProcessVisibleRuneMakingType(false);
     }
 
     private void RuneMaking_PopupDlg_CloseBtn_Clicked()
@@ -191,7 +191,7 @@ public partial class TownDlg : UIForm
         // The group list and the making select view are shown one at a time, and each handler sets
         // both.
         SetForm(PanelElement.RuneMaking_Object_MakingSelect, true);
-        RefreshMakingSelect(SelectedGroup);
+        GRuneMaking(SelectedGroup);
     }
 
     private void ShowRuneMakingSelect()
@@ -205,14 +205,14 @@ public partial class TownDlg : UIForm
     {
         // SelectedIndex must be a valid position in the rune list of SelectedGroup. Otherwise the
         // indexer throws before any check or request is made.
-        List<RuneItem> idx = Singleton<ItemRepository>.Instance.GetRuneItems(SelectedGroup);
-        int missionIndex = idx[SelectedIndex].missionIndex;
+        List<RuneItem> idx = Singleton<ItemRepository>.Instance.FindsByRuneGroup(SelectedGroup);
+        int missionIndex = idx[SelectedIndex].Id;
 
         RuneItem temp = idx[SelectedIndex];
 
         // The recipe comes from the rune's missionTableIdx. The request, however, sends
         // missionIndex, so the two fields are read separately.
-        MakingRecipe temp2 = Singleton<MakingRecipeTable>.Instance.Get(temp.missionTableIdx);
+        MakingRecipe temp2 = Singleton<MakingRecipeTable>.Instance.Get(temp.EffectType);
 
         List<ItemMatcher> temp3 = temp2.Costs.FindAll(x => x.ItemKind == RewardType.Ingredient);
         // Find returns null when the recipe has no money cost, and the HasEnough call below would
@@ -222,7 +222,7 @@ public partial class TownDlg : UIForm
         bool is_Money = Singleton<UserData2>.Instance.HasEnough(temp4.ItemKind, temp4.Id, temp4.SecondaryId);
         // Every ingredient entry is passed together, so one missing ingredient is enough to block
         // the request.
-        bool is_Ingredient = UiHelper.HasIngredients(temp3);
+        bool is_Ingredient = UiHelper.HasRequiredIngredients(temp3);
 
         // These flags are true when the user is short. Both shortages are checked before any
         // message is picked, so the combined warning wins over the single ones.
@@ -245,7 +245,7 @@ public partial class TownDlg : UIForm
 		{
 			// The request is sent only when both ingredients and money are sufficient. It carries
 			// the mission index and ReservationCount, in that order.
-			PELRINEXNetworkManager_Old.Instance.SendRequest(PELRINEXNetworkManager_Old.RequestType.RuneMakingReservation, OnReservationCancelled, RuneMakingTab_GSSuccess
+			PELRINEXNetworkManager_Old.Instance.SendRequest(PELRINEXNetworkManager_Old.RequestType.RuneMakingReservation, OnReservationCancelled, OnReservationCancelledError
                 , new object[] { missionIndex, ReservationCount });
         }
     }
@@ -330,7 +330,7 @@ public partial class TownDlg : UIForm
     }
     private void CloseRuneEnchantTab()
     {
-        CloseRuneMakingPopup();
+        ClosedOpenRuneEnchant();
     }
 
     private void RuneMakingTab_ClosePopup_Clicked()
@@ -372,14 +372,14 @@ public partial class TownDlg : UIForm
         // The rune id is resolved through RuneTable to find its enchant cost set. selectedRune
         // must be set before this runs, normally by the OK button of the rune select panel.
         RuneData2 runeData = Singleton<RuneTable>.Instance.Get(selectedRune.Data.index);
-        RecipeCostSet costSet = Singleton<RuneEnchantCostTable>.Instance.Get(runeData.EnchantCostIndex);
+        RecipeCostSet costSet = Singleton<RuneEnchantCostTable>.Instance.Get(runeData.Tier);
 
         ItemMatcher ingredient = null;
         ItemMatcher money = null;
 
         // Only the first CostCount entries are scanned. If several ingredient or money entries
         // exist, the last one of each kind is the one kept.
-        for (int i = 0; i < costSet.CostCount; i++)
+        for (int i = 0; i < costSet.EntryCount; i++)
         {
             if (costSet.Costs[i].ItemKind == RewardType.Ingredient)
             {
@@ -494,7 +494,7 @@ public partial class TownDlg : UIForm
         {
             case 区.Role:
                 panelMode = 区.Upgrade;
-                RefreshEquipmentGainUpgrade(selectedBuilding);
+                UpdateEquipmentGainInfo(selectedBuilding);
                 break;
             case 区.Upgrade:
                 panelMode = 区.Role;

@@ -15,7 +15,7 @@ public partial class TownDlg : UIForm
         // Assumes ProductionId resolves to a known group entry and its recipe; a missing entry
         // would make makingData or recipe null and the property reads below would throw.
         CompanionMakingData makingData = Singleton<CompanionMakingGroupManager>.Instance.Get(ProductionId);
-        MakingRecipe recipe = Singleton<MakingRecipeTable>.Instance.Get(makingData.RecipeId);
+        MakingRecipe recipe = Singleton<MakingRecipeTable>.Instance.Get(makingData.Cost);
 
         // 재료 유무 검사
         var cList = recipe.Materials.FindAll(x => x.ItemKind == RewardType.Ingredient);
@@ -27,7 +27,7 @@ public partial class TownDlg : UIForm
         // 재화 유무 검사
         bool hasMoney = Singleton<UserData2>.Instance.HasEnough(c.ItemKind, c.Id, c.SecondaryId);
         // 재료 boolean
-        bool hasIngredient = UiHelper.HasIngredients(cList);
+        bool hasIngredient = UiHelper.HasRequiredIngredients(cList);
 
         // Both shortages are tested before either single one so the player sees one combined
         // message instead of only the first missing requirement.
@@ -53,7 +53,7 @@ public partial class TownDlg : UIForm
 
     private void OnClickInfoBtn()
     {
-        UiHelper.OpenInfoDlg();
+        UiHelper.ShowDevelopingPopup();
     }
 
     /// <summary>
@@ -96,7 +96,7 @@ public partial class TownDlg : UIForm
         }
         else
         {
-            RefreshRubyGainInfo(selectedBuilding);
+            RefreshBuildingLevelInfo(selectedBuilding);
         }
     }
 
@@ -135,11 +135,11 @@ public partial class TownDlg : UIForm
             OnShowActiveAlarm(TownDlg.PanelElement.DiamondGain_Object_Role, panelMode == 区.Role);
             OnShowActiveAlarm(TownDlg.PanelElement.DiamondGain_Object_Upgrade, panelMode == 区.Upgrade);
 
-            RefreshDiamondGainInfo(selectedBuilding);
+            RefreshDiamondRole(selectedBuilding);
         }
         else
         {
-            RefreshDiamondUpgradePanel(selectedBuilding);
+            RefreshDiamondUpgrade(selectedBuilding);
         }
     }
 
@@ -264,7 +264,7 @@ public partial class TownDlg : UIForm
         }
         else
         {
-            RefreshEquipmentUpgradePanel(selectedBuilding);
+            UpdateEquipmentGainInfo(selectedBuilding);
         }
     }
 
@@ -356,7 +356,7 @@ public partial class TownDlg : UIForm
         selectedBuilding = Singleton<UserData2>.Instance.GetBuilding(TownFacility.DiamondGain);
 
         GainEndTime = Time.time + DelaySeconds;
-        RefreshDiamondGainInfo(selectedBuilding);
+        RefreshDiamondRole(selectedBuilding);
         float bonusPercent = jsonData["BonusPercent"].AsFloat;
 
         if (bonusPercent != 1f)
@@ -448,7 +448,7 @@ public partial class TownDlg : UIForm
         TownResultDlg townResultDlg = UiHelper.GetForm<TownResultDlg>();
         townResultDlg.ShowRuneMakingResult(jsonData["reward"]);
 
-        RefreshTownAlarm();
+        UpdateUpgradeAbleStates();
     }
 
     private void OnReservationResultError(params object[] check)
@@ -471,7 +471,7 @@ public partial class TownDlg : UIForm
         Singleton<UserData2>.Instance.SetReservation(new CraftingSlotData(jsonData["reservation"]));
 
         SetMakingPanelShown(false);
-        RefreshMakingTree();
+        OpenCompanionMakingTreeSubWindow();
     }
 
     private void OnCompanionMakingReservationError(params object[] check)
@@ -499,13 +499,13 @@ public partial class TownDlg : UIForm
         // building; otherwise the change shows the next time it opens.
         if (Visible && selectedBuilding != null && selectedBuilding.Data.Facility == TownFacility.CompanionMaking && GetElement(TownDlg.PanelElement.CompanionMaking_Object_MakingTree).activeSelf)
         {
-            RefreshMakingTree();
+            OpenCompanionMakingTreeSubWindow();
         }
 
         TownResultDlg townResultDlg = UiHelper.GetForm<TownResultDlg>();
         townResultDlg.ShowCompanionMakingResult(jsonData["reward"]);
 
-        RefreshTownAlarm();
+        UpdateUpgradeAbleStates();
     }
 
     private void OnAttractionResultError(params object[] check)

@@ -52,7 +52,7 @@ public partial class TownDlg : UIForm
         JSONNode si = jsonData["speedUp"];
         SpeedUpResultDlg dlgSpeedUpResult = UiHelper.Show<SpeedUpResultDlg>();
         SpeedUpEntry config = Singleton<ItemTable>.Instance.Get(si["idx"].AsInt);
-        dlgSpeedUpResult.ShowResult(config.per15 * si["count"].AsInt);
+        dlgSpeedUpResult.ShowResult(config.Limit * si["count"].AsInt);
 
         JSONNode reservation = jsonData["reservation"];
         bool complete = jsonData["complete"].AsBool;
@@ -71,7 +71,7 @@ public partial class TownDlg : UIForm
             }
             TownResultDlg resultDlg = UiHelper.Show<TownResultDlg>();
             resultDlg.ShowRuneMakingResult(jsonData["reward"]);
-            RefreshReservation();
+            UpdateMakingSlotStatus();
 
             SpeedUpDlg speedUpDlg = UiHelper.Get<SpeedUpDlg>();
             if (speedUpDlg.Visible)
@@ -86,7 +86,7 @@ public partial class TownDlg : UIForm
             SpeedUpDlg speedUpDlg = UiHelper.Get<SpeedUpDlg>();
             if (speedUpDlg.Visible)
             {
-                speedUpDlg.UpdateReservation(r);
+                speedUpDlg.SetTimerSlot(r);
             }
         }
     }
@@ -108,7 +108,7 @@ public partial class TownDlg : UIForm
         JSONNode si = jsonData["speedUp"];
         SpeedUpResultDlg dlgSpeedUpResult = UiHelper.Show<SpeedUpResultDlg>();
         SpeedUpEntry config = Singleton<ItemTable>.Instance.Get(si["idx"].AsInt);
-        dlgSpeedUpResult.ShowResult(config.per15 * si["count"].AsInt);
+        dlgSpeedUpResult.ShowResult(config.Limit * si["count"].AsInt);
 
         JSONNode reservation = jsonData["reservation"];
         bool complete = jsonData["complete"].AsBool;
@@ -120,11 +120,11 @@ public partial class TownDlg : UIForm
             // building, so a hidden tree is left untouched.
             if (Visible && selectedBuilding != null && selectedBuilding.Data.buildingType == TownFacility.CompanionMaking && GetGameObject(PanelElement.CompanionMaking_Object_MakingTree).activeSelf)
             {
-                RefreshBuilding_CompanionMaking_MakingTree();
+                OpenCompanionMakingTreeSubWindow();
             }
             TownResultDlg resultDlg = UiHelper.Show<TownResultDlg>();
             resultDlg.ShowCompanionMakingResult(jsonData["reward"]);
-            RefreshReservation();
+            UpdateMakingSlotStatus();
 
             SpeedUpDlg speedUpDlg = UiHelper.Get<SpeedUpDlg>();
             if (speedUpDlg.Visible)
@@ -139,7 +139,7 @@ public partial class TownDlg : UIForm
             SpeedUpDlg speedUpDlg = UiHelper.Get<SpeedUpDlg>();
             if (speedUpDlg.Visible)
             {
-                speedUpDlg.UpdateReservation(r);
+                speedUpDlg.SetTimerSlot(r);
             }
         }
     }
@@ -350,7 +350,7 @@ public partial class TownDlg : UIForm
         if (!isMaxLevel)
         {
             // Cost is checked only below max level; at max the upgrade-able mark stays hidden.
-            bool haveCost = UiHelper.HasEnoughCost(config_NextBuilding.Rewards);
+            bool haveCost = UiHelper.HasRequiredIngredients(config_NextBuilding.Rewards);
             SetActive(PanelElement.RubyGain_Object_UpgradeAble, haveCost);
         }
     }

@@ -111,7 +111,7 @@ public partial class TownDlg : UIForm
 
         // The upgrade condition is taken from the current level, not the next one, while costs
         // come from the next level.
-        bool canUpgrade = UiHelper.CheckConditions(current.UpgradeCondition);
+        bool canUpgrade = UiHelper.CanUpgradeBuilding(current.UpgradeCondition);
         SetActive(PanelElement.RubyGain_Object_UpgradeAble, canUpgrade);
         SetActive(PanelElement.RubyGain_Object_CCRole, true);
         SetActive(PanelElement.RubyGain_Object_CCUpgrade, false);
@@ -253,7 +253,7 @@ public partial class TownDlg : UIForm
         // the reset above.
         if (!isMaxLevel)
         {
-            bool canUpgrade = UiHelper.CheckConditions(current.UpgradeCondition);
+            bool canUpgrade = UiHelper.CanUpgradeBuilding(current.UpgradeCondition);
             SetActive(PanelElement.DiamondGain_Object_UpgradeAble, canUpgrade);
         }
     }

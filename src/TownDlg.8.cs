@@ -78,10 +78,10 @@ public partial class TownDlg : UIForm
                 l_ingredientAmountAbleScope = UiHelper.ParseEnum<TownDlg.PanelElement>(string.Format("DiamondGain_Label_Ingredient{0}AmountAble", i + 1));
                 l_ingredientAmountUnableScope = UiHelper.ParseEnum<TownDlg.PanelElement>(string.Format("DiamondGain_Label_Ingredient{0}AmountUnable", i + 1));
 
-                SetSprite(l_ingredientIconScope, UiHelper.CodeToResoucePath(l_item_ingredient.ItemKind, l_item_ingredient.Id));
+                SetSprite(l_ingredientIconScope, UiHelper.GetRewardValue(l_item_ingredient.ItemKind, l_item_ingredient.Id));
 
                 // 재료 아이템 명
-                SetLabelValue(l_ingredientNameScope, UiHelper.CodeToResource(l_item_ingredient.ItemKind, l_item_ingredient.Id));
+                SetLabelValue(l_ingredientNameScope, UiHelper.GetRewardDetail(l_item_ingredient.ItemKind, l_item_ingredient.Id));
 
                 // 레벨 업 재료 개수와 유저가 보유한 개수를 비교 후 색 표시
                 int l_ownItemCount = Singleton<UserData2>.Instance.ItemCount(l_item_ingredient.ItemKind, l_item_ingredient.Id);
@@ -133,7 +133,7 @@ public partial class TownDlg : UIForm
         SetActive(TownDlg.PanelElement.DiamondGain_Object_CCUpgradeMax, false);
 
         // 업그레이드 가능 여부에 따른 버튼 처리
-        bool l_upgradeAble = UiHelper.CanUpgrade(l_currentBuildingLevelGroup.UpgradeCondition);
+        bool l_upgradeAble = UiHelper.CanUpgradeBuilding(l_currentBuildingLevelGroup.UpgradeCondition);
         SetActive(TownDlg.PanelElement.DiamondGain_Object_UpgradeAble, l_upgradeAble);
     }
 
@@ -141,7 +141,7 @@ public partial class TownDlg : UIForm
     private void ShowUpgradeList(Building p_building)
     {
         BuildingLevel l_tbl = Singleton<BuildingTable>.Instance.FindBuildingLevelRoleData(p_building.m_agingBuilding.BuildingTblCode, p_building.m_agingBuilding.level);
-        UpgradeDescription l_tbl2 = Singleton<ItemDescTable>.Instance.FindByLevelUpGroupNumber(l_tbl.Flags);
+        UpgradeDescription l_tbl2 = Singleton<ItemDescTable>.Instance.Get(l_tbl.Flags);
         SetLabelValue(TownDlg.PanelElement.DiamondGain_Label_BUDUpgradeDesc, l_tbl2.Command);
 
         // Old rows come out of the grid before pendingListFive is cleared, because the removal

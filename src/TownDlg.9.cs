@@ -40,8 +40,8 @@ public partial class TownDlg : UIForm
             RuneData2 runeData =
                 Singleton<RuneTable>.Instance.Get(rune.Data.index);
             RuneData2 nextRuneData =
-                Singleton<RuneTable>.Instance.GetRune(runeData.RuneGroup, runeData.EnchantStep + 1);
-            ClassRecord classRecord = Singleton<ClassTable>.Instance.Get(runeData.TemplateId);
+                Singleton<RuneTable>.Instance.GetByGroupAndStep(runeData.RuneGroup, runeData.EnchantStep + 1);
+            ClassRecord classRecord = Singleton<ClassTable>.Instance.Get(runeData.Rarity);
             
             //EnchantSlotMaking物体
             //名称（text）
@@ -121,12 +121,12 @@ public partial class TownDlg : UIForm
 
             }
             
-            RecipeCostSet costSet = Singleton<RuneEnchantCostTable>.Instance.Get(runeData.EnchantCostId);
+            RecipeCostSet costSet = Singleton<RuneEnchantCostTable>.Instance.Get(runeData.Tier);
             ItemMatcher ingredient = null;
             ItemMatcher money = null;
             // If the cost set lists more than one ingredient or money entry, the last one of each
             // kind is the one displayed.
-            for (int j = 0; j < costSet.Count; j++)
+            for (int j = 0; j < costSet.EntryCount; j++)
             {
                 if (costSet.Costs[j].ItemKind == RewardType.Ingredient)
                     ingredient = costSet.Costs[j];
@@ -185,7 +185,7 @@ public partial class TownDlg : UIForm
         if (!isMaxLevel)
         {
             // Readiness is checked against the current level's requirements, not the next level's.
-            bool canUpgrade = UiHelper.CheckRequirements(currentLevel.Weight);
+            bool canUpgrade = UiHelper.CanUpgradeBuilding(currentLevel.Category);
             SetVisible(PanelElement.RuneEnchant_Object_UpgradeAble, canUpgrade);
         }
     }
@@ -285,7 +285,7 @@ public partial class TownDlg : UIForm
         SetVisible(PanelElement.RuneEnchant_Object_CCUpgrade, false);
         SetVisible(PanelElement.RuneEnchant_Object_CCUpgradeMax, false);
 
-        bool canUpgrade = UiHelper.CheckRequirements(currentLevel.Weight);
+        bool canUpgrade = UiHelper.CanUpgradeBuilding(currentLevel.Category);
         SetVisible(PanelElement.RuneEnchant_Object_UpgradeAble, canUpgrade);
     }
     

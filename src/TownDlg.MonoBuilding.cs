@@ -56,7 +56,7 @@ public partial class TownDlg : UIForm
                 if (dataM != null)
                 {
                     dataProductionLevel = Singleton<ItemRepository>.Instance.GetData(dataM.Data.data_key);
-                    ClassRecord dataRuneExp = Singleton<ClassTable>.Instance.GetData(dataProductionLevel.runeExpKey);
+                    ClassRecord dataRuneExp = Singleton<ClassTable>.Instance.GetData(dataProductionLevel.Grade);
 
                     labelMExpProductEnum = UiHelper.ParseEnum<PanelElement>(string.Format("RuneMaking_Label_M{0}SlotRuneName", i + 1));
                     labelMCRuneExpEnum = UiHelper.ParseEnum<PanelElement>(string.Format("RuneMaking_Label_MC{0}SlotRuneName", i + 1));
@@ -73,7 +73,7 @@ public partial class TownDlg : UIForm
                         // The label index comes from the slot stored in the data, not from the
                         // loop index. The two must agree or the time will show on another slot.
                         labelProductTimeLeftEnum = UiHelper.ParseEnum<PanelElement>(string.Format("RuneMaking_Label_M{0}TimeLeft", dataM.Data.slot + 1));
-                        SetText(labelProductTimeLeftEnum, UiHelper.ConvertTimeToDateString(timeLeft));
+                        SetText(labelProductTimeLeftEnum, UiHelper.FormatTimeSpan(timeLeft));
                     }
                 }
             }
@@ -111,7 +111,7 @@ public partial class TownDlg : UIForm
         FindChild<UIButton>(PanelElement.RuneMaking_Button_ChangeContent).isEnabled = !isMaxLevelCC;
         if (!isMaxLevelCC)
         {
-            bool isUpdateAble = UiHelper.IsAbleUpdateBuilding(levelData.Weight);
+            bool isUpdateAble = UiHelper.CanUpgradeBuilding(levelData.Category);
             SetObjEnable(PanelElement.RuneMaking_Object_UpgradeAble, isUpdateAble);
         }
     }
@@ -179,7 +179,7 @@ public partial class TownDlg : UIForm
                 ingredientAmountAbleGridUIEnum = UiHelper.ParseEnum<PanelElement>(string.Format("RuneMaking_Label_Ingredient{0}AmountAble", (i + 1)));
                 ingredientAmountUnableGridUIEnum = UiHelper.ParseEnum<PanelElement>(string.Format("RuneMaking_Label_Ingredient{0}AmountUnable", (i + 1)));
                 SetSpirte(ingredientIconGridUIEnum, UiHelper.GetSpriteName(myData.ItemKind, myData.Id));
-                SetText(ingredientNameGridUIEnum, UiHelper.GetName(myData.ItemKind, myData.Id));
+                SetText(ingredientNameGridUIEnum, UiHelper.GetRewardDetail(myData.ItemKind, myData.Id));
                 int myAmount = Singleton<UserData2>.Instance.GetItemCount(myData.ItemKind, myData.Id);
                 // SecondaryId holds the required amount here. Only the label matching the result
                 // is made visible and filled in.
@@ -212,7 +212,7 @@ public partial class TownDlg : UIForm
         SetObjEnable(PanelElement.RuneMaking_Object_CCUpgrade, false);
         SetObjEnable(PanelElement.RuneMaking_Object_CCUpgradeMax, false);
 
-        bool isUpdateAble = UiHelper.IsAbleUpdateBuilding(currentLevelData.Weight);
+        bool isUpdateAble = UiHelper.CanUpgradeBuilding(currentLevelData.Category);
         SetObjEnable(PanelElement.RuneMaking_Object_UpgradeAble, isUpdateAble);
     }
 
@@ -252,12 +252,12 @@ public partial class TownDlg : UIForm
         gridItems.Clear();
         RuneCategory data = null;
         IEnumerator<RuneCategory> buildingData =
-            Singleton<RuneGroupTable>.Instance.GetCategories().Values.GetEnumerator();
+            Singleton<RuneGroupTable>.Instance.GetAll().Values.GetEnumerator();
         while (buildingData.MoveNext())
         {
             data = buildingData.Current;
             RuneMakingItem gridData = new RuneMakingItem(data);
-            gridData.isSelected = data.building_type == currentIndex;
+            gridData.isSelected = data.RuneGroup == currentIndex;
             gridItems.Add(gridData);
         }
         SelectedGroup = currentIndex;
@@ -269,7 +269,7 @@ public partial class TownDlg : UIForm
                 firstGridData.isSelected = true;
                 // Selection becomes the first category's building_type. If no categories exist, it
                 // stays 0.
-                SelectedGroup = firstGridData.data.building_type;
+                SelectedGroup = firstGridData.data.RuneGroup;
             }
             else SelectedGroup = 0;
         }

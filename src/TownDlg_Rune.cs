@@ -44,10 +44,10 @@ public partial class TownDlg : UIForm
             SetActive(goRole, role.openStep > openStepCondition.value);
             SetActive(goRole_Select, false);
 
-            SetSprite(spriteRoleIcon, role.icon);
-            UpgradeDescription text = Singleton<ItemDescTable>.Instance.Get(role.desc);
+            SetSprite(spriteRoleIcon, role.Description);
+            UpgradeDescription text = Singleton<ItemDescTable>.Instance.Get(role.Grade);
             SetLabel(labelRoleDesc, text.text);
-            SetLabel(labelNeedTime, UiHelper.MillisecondsToTimeString(role.needTime));
+            SetLabel(labelNeedTime, UiHelper.FormatTimeSpan(System.TimeSpan.FromMilliseconds(role.Repeat)));
 
             FindChild<UIButton>(buttonSelect).isEnabled = role.openStep <= openStepCondition.value;
 
@@ -72,8 +72,8 @@ public partial class TownDlg : UIForm
                 // counts as enough.
                 bool have = amount >= ingredient.SecondaryId;
 
-                SetSprite(goIngredient_Icon, item.icon);
-                ClassRecord itemText = Singleton<ClassTable>.Instance.Get(item.name);
+                SetSprite(goIngredient_Icon, item.Description);
+                ClassRecord itemText = Singleton<ClassTable>.Instance.Get(item.Goal);
                 SetLabel(labelIngredient_Name, itemText.text);
                 SetActive(labelIngredient_AmountAble, have);
                 SetActive(labelIngredient_AmountUnable, !have);
@@ -126,13 +126,13 @@ public partial class TownDlg : UIForm
 
         // A slot that already has an activity never opens the recipe picker: an unfinished one
         // goes to the speed-up window, and one whose time has run out is finished straight away.
-        CraftingSlotData activity = Singleton<UserData2>.Instance.GetBuilding(CooldownSource.Making, 0, nRole);
+        CraftingSlotData activity = Singleton<UserData2>.Instance.GetCraftingSlot(CooldownSource.Making, 0, nRole);
         if (activity != null)
         {
             if (UserData2.GetRemainingTime(activity.Data.endTimestamp).TotalMilliseconds > 0)
             {
-                SpeedUpDlg speedUpDlg = UiHelper.Window<SpeedUpDlg>();
-                speedUpDlg.InitSpeedUp(activity);
+                SpeedUpDlg speedUpDlg = UiHelper.OpenUIForm<SpeedUpDlg>();
+                speedUpDlg.SetTimerSlot(activity);
             }
             else
             {
@@ -157,15 +157,15 @@ public partial class TownDlg : UIForm
 
         RuneCategory role = Singleton<RuneGroupTable>.Instance.Get(nRole);
 
-        SetLabel(PanelElement.RuneMaking_Label_MRSCount, $"{role.count}");
+        SetLabel(PanelElement.RuneMaking_Label_MRSCount, $"{role.Weight}");
 
-        UpgradeDescription roleText = Singleton<ItemDescTable>.Instance.Get(role.desc);
+        UpgradeDescription roleText = Singleton<ItemDescTable>.Instance.Get(role.Grade);
         SetLabel(PanelElement.RuneMaking_Label_MRSDesc, roleText.text);
 
         for (int i = 0; i < gridItems.Count; i++)
         {
             RuneMakingItem regionData = gridItems[i] as RuneMakingItem;
-            regionData.selected = regionData.data.roleLevelId == nRole;
+            regionData.selected = regionData.data.RuneGroup == nRole;
         }
 
         RuneGroupGrid.UpdateGridItem();
@@ -221,7 +221,7 @@ public partial class TownDlg : UIForm
 
         List<ItemMatcher> ingredientsList = itemView.actions.FindAll(x => x.ItemKind == RewardType.Ingredient);
         
-        ItemAcquireDlg itemAcquireDlg = UiHelper.Window<ItemAcquireDlg>();
+        ItemAcquireDlg itemAcquireDlg = UiHelper.OpenUIForm<ItemAcquireDlg>();
         itemAcquireDlg.ShowAcquire(ingredientsList[nItem].Id);
 
     }
@@ -310,4 +310,6 @@ public partial class TownDlg : UIForm
             }
         }
     }
+
+    private void RuneMakingTab_LootContent_OnDisplay(int nRole) => CRuneMaking_MakingOpen(nRole);
 }

@@ -203,10 +203,10 @@ public class TownResultDlg : UIForm
             // Shows one decimal place, e.g. 1.5f becomes "1.5" and 2f becomes "2.0".
             AAAAAAAAAAAAAAAAAAAAcl(TownResultSlot.TownResult_Label_DiamondMultiplyRate, string.Format("{0:F1}", bonusPercent));
 
-            bonusSpine.PlayAnimation(EffectNames.AAAAAAAAAAAAAAAAAAbgt, false);
+            bonusSpine.PlayAnimation(EffectNames.StartState, false);
             // The looping animation queued after the one-shot intro keeps playing until the tap
             // loop below ends.
-            bonusSpine.QueueAnimation(EffectNames.AAAAAAAAAAAAAAbhf, true);
+            bonusSpine.QueueAnimation(EffectNames.LoopState, true);
 
             // Only OnBackgroundClick moves the state to Wait. Without a tap this loop never ends
             // and the popup stays open.
@@ -215,12 +215,12 @@ public class TownResultDlg : UIForm
                 yield return null;
             }
 
-            bonusSpine.PlayAnimation(EffectNames.AAAAAAAAAAAAAAAAAAAAbgi, false);
+            bonusSpine.PlayAnimation(EffectNames.EndState, false);
             // Waits the length of the outro so the main effect does not start on top of it.
             yield return new WaitForSeconds(bonusSpine.GetAnimationLength());
         }
 
-        mainSpine.PlayAnimation(EffectNames.AAAAAAAAAAAAAAAbgn, false);
+        mainSpine.PlayAnimation(EffectNames.AppearState, false);
         yield return new WaitForSeconds(mainSpine.GetAnimationLength());
         // The popup closes itself once the main effect's length has passed, so the caller does not
         // need to close it.
@@ -240,19 +240,19 @@ public class TownResultDlg : UIForm
             SetRubyBonusVisible(visible: true);
             AAAAAAAAAAAAAAAAAAAAcl(TownResultSlot.TownResult_Label_RubyMultiplyRate, string.Format("{0:F1}", bonusPercent));
 
-            bonusSpine.PlayAnimation(EffectNames.AAAAAAAAAAAAAAAAAAbgt, false);
-            bonusSpine.QueueAnimation(EffectNames.AAAAAAAAAAAAAAbhf, true);
+            bonusSpine.PlayAnimation(EffectNames.StartState, false);
+            bonusSpine.QueueAnimation(EffectNames.LoopState, true);
 
             while (displayState == DisplayState.Display)
             {
                 yield return null;
             }
 
-            bonusSpine.PlayAnimation(EffectNames.AAAAAAAAAAAAAAAAAAAAbgi, false);
+            bonusSpine.PlayAnimation(EffectNames.EndState, false);
             yield return new WaitForSeconds(bonusSpine.GetAnimationLength());
         }
 
-        mainSpine.PlayAnimation(EffectNames.AAAAAAAAAAAAAAAbgn, false);
+        mainSpine.PlayAnimation(EffectNames.AppearState, false);
         yield return new WaitForSeconds(mainSpine.GetAnimationLength());
         Close();
     }
@@ -263,7 +263,7 @@ public class TownResultDlg : UIForm
     /// </summary>
     System.Collections.IEnumerator PlayEquipmentGain(ItemMatcher gameItemData)
     {
-        AAAAAAAAAAAAAAAAAAAAcl(TownResultSlot.TownResult_Label_IngredientName, UiHelper.AAAAAAAAAAAAAbgn(gameItemData.ItemKind, gameItemData.Id));
+        AAAAAAAAAAAAAAAAAAAAcl(TownResultSlot.TownResult_Label_IngredientName, UiHelper.GetRewardDetail(gameItemData.ItemKind, gameItemData.Id));
 
         //애니메이션 플레이
         Animator animator = AAAAAAAAAAAAAAAAAAAef<Animator>(TownResultSlot.TownResult_Object_EquipmentGainResult);
@@ -285,7 +285,7 @@ public class TownResultDlg : UIForm
             runningCoroutine = null;
         }
         DlgScriptable dlgScriptable = PELRINEX.Libs.PELRINEXMonoSingleton<PELRINEXScriptableManager>.Instance.GetDlgScriptable();
-        DlgScriptable.TownMoneyGainSpinePathData spinePathData = dlgScriptable.AAAAAAAAAAAAAboj;
+        DlgScriptable.TownMoneyGainSpinePathData spinePathData = dlgScriptable.TownResultSpinePaths;
         UIPanel spinePanel = AAAAAAAAAAAAAAAAAAAef<UIPanel>(TownResultSlot.TownResult_Floor_Spine);
         Vector3 spinePosition = AAAAAAAAAAAAAAAAAAAAAdc(TownResultSlot.TownResult_SpinePosition_UIVFXCommon).position;
         string spinePath = spinePathData.diamondGainPath;
@@ -311,7 +311,7 @@ public class TownResultDlg : UIForm
             runningCoroutine = null;
         }
         DlgScriptable dlgScriptable = PELRINEX.Libs.PELRINEXMonoSingleton<PELRINEXScriptableManager>.Instance.GetDlgScriptable();
-        DlgScriptable.TownMoneyGainSpinePathData spinePathData = dlgScriptable.AAAAAAAAAAAAAboj;
+        DlgScriptable.TownMoneyGainSpinePathData spinePathData = dlgScriptable.TownResultSpinePaths;
         UIPanel spinePanel = AAAAAAAAAAAAAAAAAAAef<UIPanel>(TownResultSlot.TownResult_Floor_Spine);
         Vector3 spinePosition = AAAAAAAAAAAAAAAAAAAAAdc(TownResultSlot.TownResult_SpinePosition_UIVFXCommon).position;
         string spinePath = spinePathData.rubyGainPath;
@@ -358,7 +358,7 @@ public class TownResultDlg : UIForm
         }
 
         //젬 세트 장착 수량
-        AAAAAAAAAAAAAAAAAAAAcl(TownResultSlot.TownResult_Label_RMRRuneSetEquipCount, string.Format("{0}", runeGroup.AAAAAAAAAAAAAAAwk));
+        AAAAAAAAAAAAAAAAAAAAcl(TownResultSlot.TownResult_Label_RMRRuneSetEquipCount, string.Format("{0}", runeGroup.Weight));
         //젬 세트 장착 효과 설명
         UpgradeDescription setDesc = Singleton<ItemDescTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(runeGroup.AAAAAAAAAAAAAAwu);
         AAAAAAAAAAAAAAAAAAAAcl(TownResultSlot.TownResult_Label_RMRRuneSetDesc, setDesc.AAAAAAAAAAAAAAAAqj);
@@ -445,7 +445,7 @@ public class TownResultDlg : UIForm
             {
                 // Looks up the same group at one step lower. This runs for each shown row, even
                 // though the result does not change between rows.
-                RuneData2 previousRune = Singleton<RuneTable>.Instance.AAAAAAAAAAAAAAAAvw(rune.RuneGroup, rune.AAAAAAAAAAAAAAAAAAAAws - 1);
+                RuneData2 previousRune = Singleton<RuneTable>.Instance.GetByGroupAndStep(rune.RuneGroup, rune.AAAAAAAAAAAAAAAAAAAAws - 1);
 
                 statIcon = UiHelper.AAAAAAAAAAAAAAbgw<TownResultSlot>(string.Format("TownResult_Icon_RERRuneStatType{0}", (statIndex + 1)));
                 statTypeLabel = UiHelper.AAAAAAAAAAAAAAbgw<TownResultSlot>(string.Format("TownResult_Label_RERRuneStatType{0}", (statIndex + 1)));
@@ -509,13 +509,13 @@ public class TownResultDlg : UIForm
         UI2DSprite thumbnail = AAAAAAAAAAAAAAAAAAAef<UI2DSprite>(TownResultSlot.TownResult_UI2DSprite_CMRTThumbnail);
         thumbnail.sprite2D = UiHelper.AAAAAAAAAAAAAAbhb<Sprite>(thumbnailPath);
 
-        ClassRecord companionName = Singleton<ClassTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(companion.AAAAAAAAAAAAAAAAAtd);
+        ClassRecord companionName = Singleton<ClassTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(companion.Category);
         AAAAAAAAAAAAAAAAAAAAcl(TownResultSlot.TownResult_Label_CMRCompanionName, companionName.AAAAAAAAAAAAAAAAqj);
 
-        AAAAAAAAAAAAAAAAdr(TownResultSlot.TownResult_Sprite_CMRTGrade, Companion.GetGradeIconPath(companion.AAAAAAAAAAAAAAAAAAAAsv));
-        AAAAAAAAAAAAAAAAdr(TownResultSlot.TownResult_Sprite_CMRElement, Companion.GetElementIconPath(companion.AAAAAAAAAAAAAAAAAArs));
-        AAAAAAAAAAAAAAAAdr(TownResultSlot.TownResult_Icon_CMRClass, Companion.GetClassIconPath(companion.AAAAAAAAAAAAAAAAAArt));
-        AAAAAAAAAAAAAAAAAAAAcl(TownResultSlot.TownResult_Label_CMRClassName, Companion.GetClassText(companion.AAAAAAAAAAAAAAAAAArt));
+        AAAAAAAAAAAAAAAAdr(TownResultSlot.TownResult_Sprite_CMRTGrade, Companion.GetGradeIconPath(companion.Target));
+        AAAAAAAAAAAAAAAAdr(TownResultSlot.TownResult_Sprite_CMRElement, Companion.GetElementIconPath(companion.Element));
+        AAAAAAAAAAAAAAAAdr(TownResultSlot.TownResult_Icon_CMRClass, Companion.GetClassIconPath(companion.Cost));
+        AAAAAAAAAAAAAAAAAAAAcl(TownResultSlot.TownResult_Label_CMRClassName, Companion.GetClassText(companion.Cost));
 
         //애니메이션 플레이
         Animator animator = AAAAAAAAAAAAAAAAAAAef<Animator>(TownResultSlot.TownResult_Object_CMRAnimation);

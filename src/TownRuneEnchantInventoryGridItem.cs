@@ -67,15 +67,15 @@ public class TownRuneEnchantInventoryGridItem : InfinityGridItem {
 			this.m_TownDlg = UiHelper.GetDlgInstance<TownDlg>( );
 		}
 
-		RuneData2 _rInfo = Singleton<RuneTable>.Instance.GetData( this.mHaveRuneInfo.data.haveRune.index );
+		RuneData2 _rInfo = Singleton<RuneTable>.Instance.GetRecord( this.mHaveRuneInfo.data.Data.index );
 
 		SetSelect( this.mHaveRuneInfo.IsChoice );
 		
-		SetSprite( RuneEnchantElement.RuneEnchant_Sprite_ERVRuneIcon, _rInfo.rune );
+		SetSprite( RuneEnchantElement.RuneEnchant_Sprite_ERVRuneIcon, _rInfo.Name );
 		
 
 		//Rune Name
-		ClassRecord _mInfo = Singleton<ClassTable>.Instance.GetData( _rInfo.itemID );
+		ClassRecord _mInfo = Singleton<ClassTable>.Instance.GetData( _rInfo.Rarity );
 		SetText( RuneEnchantElement.RuneEnchant_Label_ERVRuneName, _mInfo.name );
 
 		// Enchant Step
@@ -84,7 +84,7 @@ public class TownRuneEnchantInventoryGridItem : InfinityGridItem {
 			SetText( RuneEnchantElement.RuneEnchant_Label_ERVRuneEnchantStep, string.Format( "+{0}", _rInfo.enchantStep ) );
 		}
 		//Rune Count
-		SetText( RuneEnchantElement.RuneEnchant_Label_ERVRuneNum, string.Format( "{0}", this.mHaveRuneInfo.data.haveRune.count ) );
+		SetText( RuneEnchantElement.RuneEnchant_Label_ERVRuneNum, string.Format( "{0}", this.mHaveRuneInfo.data.Data.count ) );
 
 		//Limit
 		Building rruneBuilding = Singleton<UserData2>.Instance.GetBulidingData( TownFacility.RuneEnchant );

@@ -67,10 +67,10 @@ public class TownRuneMakingRuneGroupGridItem : InfinityGridItem {
 
 		SetSelect( this.mRuneInfo.IsChoice );
 		
-		SetSprite( RuneMakingElement.RuneMaking_Sprite_RGVRuneIcon, mData.spriteName );
+		SetSprite( RuneMakingElement.RuneMaking_Sprite_RGVRuneIcon, mData.Label );
 
 		//Rune Name
-		ClassRecord _mInfo = Singleton<ClassTable>.Instance.GetData( mData.itemId );
+		ClassRecord _mInfo = Singleton<ClassTable>.Instance.GetData( mData.BaseValue );
 		SetText( RuneMakingElement.RuneMaking_Label_RGVRuneName, _mInfo.name );
 	}
 
@@ -85,7 +85,7 @@ public class TownRuneMakingRuneGroupGridItem : InfinityGridItem {
 		if( this.m_TownDlg ) {
 			if( this.mRuneInfo.IsChoice )
 				return;
-			this.m_TownDlg.SelectRuneItem( this.mRuneInfo.data.runeItemId );
+			this.m_TownDlg.SelectRuneItem( this.mRuneInfo.data.RuneGroup );
 		}
 	}
 	#endregion

@@ -511,6 +511,19 @@ public class UiHelper
         return mPrice;
 	}
 
+    public static void MoveToQuest()
+    {
+        // The quest in progress is the player's first unfinished one; its TargetScreen names the
+        // lobby screen to open, e.g. Mode_Story opens the battle screen.
+        NavigationQuest quest = Singleton<UserData2>.Instance.GetNavigationQuests().Find(x => !x.IsComplete());
+        if (quest == null)
+            return;
+        string target = Singleton<QuestTable>.Instance.FindEntry(quest.Data.index).TargetScreen.ToString();
+        GetUIForm<NavigationQuestDlg>();
+        LobbyDlg.OpenDlg(target.StartsWith("Mode") ? LobbyDlg.LobbyPanel.BattleDlg : target.StartsWith("Companion") ? LobbyDlg.LobbyPanel.CompanionDlg
+            : target.StartsWith("Town") ? LobbyDlg.LobbyPanel.TownDlg : target.StartsWith("Shop") ? LobbyDlg.LobbyPanel.ShopDlg : LobbyDlg.LobbyPanel.LobbyDlg);
+    }
+
     public static void PlaySound(int aSfxSoundId)
     {
         PELRINEXMonoSingleton<SoundManager>.Instance.PlaySoundEffectById(aSfxSoundId);
@@ -550,6 +563,7 @@ public class UiHelper
     public static T LoadResourcesPrefab<T>(string path) where T : UnityEngine.Object { return LoadResource<T>(path); }
     public static T AAAAAAAAAAAAAAbhb<T>(string path) where T : UnityEngine.Object { return LoadResource<T>(path); }
     public static void PlaySe(int aSfxSoundId) { PlaySound(aSfxSoundId); }
+    public static void OnProductClicked() { }
     public static void AAAAAAAAAAAAAAAAAAbgo(int aSfxSoundId) { PlaySound(aSfxSoundId); }
     public static string GetItemIconName(RewardType aType, int aItemID) { return GetRewardValue(aType, aItemID); }
     public static string GetItemIcon(RewardType aType, int aItemID) { return GetRewardValue(aType, aItemID); }

@@ -66,6 +66,9 @@ public class UpgradeStep
 		}
 	}
 
+	public void PlayAnimation(string animationName, bool loop) => SetAnimation(animationName, loop);
+	public void QueueAnimation(string animationName, bool loop) => AddAnimation(animationName, loop);
+
 	public void AddAnimation(string animationName, bool loop)
 	{
 		AnimationLibrary.Animation action = UiHelper.FindSpineAnimation(skeletonAnimation, animationName);

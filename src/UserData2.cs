@@ -1111,8 +1111,8 @@ public class UserData2 : Singleton<UserData2>
 			}
 			ElementStageData elementData = Singleton<ElementTable2>.Instance.GetData(tableIndex);
 			ElementState elementState = new ElementState();
-			elementState.groupIndex = elementData.GroupIndex;
-			elementState.orderIndex = elementData.OrderIndex;
+			elementState.groupIndex = (int)elementData.Kind;
+			elementState.orderIndex = elementData.Power;
 			elementState.state = 1;
 			elementStates.Add(tableIndex, elementState);
 			break;
@@ -1153,8 +1153,8 @@ public class UserData2 : Singleton<UserData2>
 			{
 				ElementStageData elementData = Singleton<ElementTable2>.Instance.GetData(tableIndex);
 				ElementState elementState = new ElementState();
-				elementState.groupIndex = elementData.GroupIndex;
-				elementState.orderIndex = elementData.OrderIndex;
+				elementState.groupIndex = (int)elementData.Kind;
+				elementState.orderIndex = elementData.Power;
 				elementState.state = 0;
 				elementStates.Add(tableIndex, elementState);
 			}
@@ -1538,7 +1538,7 @@ public class UserData2 : Singleton<UserData2>
 		foreach (object value in Singleton<CompanionTable>.Instance.GetAll().Values)
 		{
 			CompanionData2 companionData = (CompanionData2)value;
-			if (companionData.IsFirstPickup)
+			if (companionData.IsEnabled)
 			{
 				disabledCompanions.Add(new Companion(companionData));
 			}
@@ -2381,13 +2381,13 @@ public class UserData2 : Singleton<UserData2>
 	public ShopData FindShop(int shopGroupIndex)
 	{
 		int pShopGroupIndex = shopGroupIndex;
-		ShopGroupEntry shopGroupEntry = Singleton<ShopGroupTable>.Instance.GetData(pShopGroupIndex);
-		switch (shopGroupEntry.ShopType)
+		ShopGroupEntry shopGroupEntry = Singleton<ShopGroupTable>.Instance.GetEntry(pShopGroupIndex);
+		switch (shopGroupEntry.Kind)
 		{
 		case StageKind.Normal:
 		case StageKind.Special:
 		{
-			List<ShopData> value = GetShopGroup(shopGroupEntry.ShopType, shopGroupEntry.GroupIndex);
+			List<ShopData> value = GetShopGroup(shopGroupEntry.Kind, shopGroupEntry.Order);
 			return value.Find((ShopData x) => x.Data.shopGroupIndex == pShopGroupIndex);
 		}
 		case StageKind.Normal_Event:
@@ -2712,11 +2712,11 @@ public class UserData2 : Singleton<UserData2>
 
 	public bool isLastBattleRequested;
 
-	public bool isDeckEdit;
+	public bool isDeckEdit { get => isRetryBattle; set => isRetryBattle = value; }
 
-	public bool isDeckChange;
+	public bool isDeckChange { get => isNextBattleGateSet; set => isNextBattleGateSet = value; }
 
-	public bool battleDlgDisplay;
+	public bool battleDlgDisplay { get => isLastBattleRequested; set => isLastBattleRequested = value; }
 
 	public bool isRetryBattle;
 
@@ -2954,7 +2954,7 @@ public class UserData2 : Singleton<UserData2>
 	public void SetBattleGateInfoStage(ContentCategory modeType, int tableIndex) => SetSelectMode(modeType, tableIndex);
 	public void SetCurrentMode(ContentCategory modeType, int tableIndex) => SetSelectMode(modeType, tableIndex);
 	public void SetPlayMode(ContentCategory modeType, int tableIndex) => SetSelectMode(modeType, tableIndex);
-	public void SetLastStage(ContentCategory modeType, int tableIndex) => SetLastPlayMode(modeType, tableIndex);
+	public void SetLastStage(ContentCategory modeType, int tableIndex) { SetLastPlayMode(modeType, tableIndex); SetSelectMode(modeType, tableIndex); }
 	public bool IsStorySeen(GameMode gameMode, int index) => HasStoryDisplayIndex(gameMode, index);
 	public bool HasStory(GameMode gameMode, int index) => HasStoryDisplayIndex(gameMode, index);
 	public void MarkStorySeen(GameMode gameMode, int index) => AddStoryDisplayIndex(gameMode, index);

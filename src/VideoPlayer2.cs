@@ -13,7 +13,7 @@ public class VideoPlayer2
 		Release();
 
 		DlgScriptable	dlgScriptable = PELRINEX.Libs.PELRINEXMonoSingleton<PELRINEXScriptableManager>.Instance.GetDlgScriptable();
-		GameObject		prefab = UiHelper.AAAAAAAAAAAAAAbhb<GameObject>(dlgScriptable.AAAAAAAAAAAAAAAAAbpu);
+		GameObject		prefab = UiHelper.AAAAAAAAAAAAAAbhb<GameObject>(dlgScriptable.VideoPlayerPath);
 		videoPlayer = Object.Instantiate<GameObject>(prefab).GetComponent<VideoPlayer>();
 		videoPlayer.clip = UiHelper.AAAAAAAAAAAAAAbhb<VideoClip>(clipPath);
 		videoComponent = videoPlayer.GetComponent<DAPUIVideoComponent>();
@@ -129,7 +129,7 @@ public class VideoPlayer2
 		videoComponent.TargetPanel = panel;
 
 		// Without a panel, the NGUI layer is used instead of the panel's layer.
-		int		layer = panel != null ? panel.gameObject.layer : LayerUtility.AAAAAAAAAAAAAAAAbhp(LayerUtility.LayerKind.NGUI);
+		int		layer = panel != null ? panel.gameObject.layer : LayerUtility.GetLayer(LayerUtility.LayerKind.NGUI);
 		SetLayer(layer);
 	}
 
@@ -140,12 +140,12 @@ public class VideoPlayer2
 			return;
 		}
 
-		TransformHelper.AAAAAAAAAAAAAAAAAAey(videoPlayer.transform, LayerUtility.AAAAAAAAAAAAAAAAbhp(layerKind));
+		TransformHelper.SetLayer(videoPlayer.transform, LayerUtility.GetLayer(layerKind));
 	}
 
 	public void SetLayer(int layer)
 	{
-		TransformHelper.AAAAAAAAAAAAAAAAAAey(videoPlayer.transform, layer);
+		TransformHelper.SetLayer(videoPlayer.transform, layer);
 	}
 
 	public void SetActive(bool active)

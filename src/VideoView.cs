@@ -1,3 +1,4 @@
+using PELRINEX.Libs;
 using System;
 using UnityEngine;
 using UnityEngine.Video;

@@ -13,6 +13,25 @@ public class EffectData2 : IBattleEventListener
     public Int32      Duration;
     public Int32      Weight;
     public Int32      Rank;
+    public String skillFxCode => Name;
+    public String effectName => Name;
+    public String shotEffectName => Name;
+    public String subPath => Name;
+    public String AAAAAAAAAAAAAAxo => Name;
+    public EffectDisplayMode displayMode => Kind;
+    public EffectDisplayMode usage => Kind;
+    public Int32 soundIndex => Amount;
+    public Int32 seId => Amount;
+    public Int32 cutinManualSoundId => Amount;
+    public Int32 AAAAAAAAAAAAAAAAAAqz => Amount;
+    public Int32 waitFrame => Duration;
+    public Int32 variationCount => Weight;
+    public Int32 animationCount => Weight;
+    public Int32 shotAnimCount => Weight;
+    public Int32 cutinSoundMaxNum => Weight;
+    public Int32 angleVariantCount => Weight;
+    public Int32 AAAAAAAAAAAAAAAAAym => Weight;
+    public Int32 angleTableIndex => Rank;
     
 
     /// <summary>
@@ -96,6 +115,7 @@ public class SkillTable2 : Singleton<SkillTable2>, IClearable
     /// </summary>
     public EffectData2 GetData(Int32 _index) => Get(_index);
     public EffectData2 AAAAAAAAAAAAAAAAAAAAAhe(Int32 _index) => Get(_index);
+    public EffectData2 GetEffectData(Int32 _index) => Get(_index);
     public EffectData2 Get(Int32 _index)
     {
         try

@@ -21,6 +21,13 @@ public class ProductEntry : IBattleEventListener
 
     public Int32 ExtraCount;
     public List<Int32> ExtraIds; //유효하지않은 값이 '-1', 
+    public StoreKind Store => Market;
+    public StoreKind PriceKind => Market;
+    public StoreKind CurrencyType => Market;
+    public List<ItemMatcher> Costs => Companions;
+    public List<ItemMatcher> RewardList => Companions;
+    public List<Int32> ItemIds => ExtraIds;
+    public Int32 TextId => StockLimit;
 
     public ProductEntry()
     {

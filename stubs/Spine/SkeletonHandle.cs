@@ -28,6 +28,8 @@ public class SkeletonHandle
 		skin = newSkin;
 	}
 
+	public void SetSkin(string skinName) { SetSkin(data.FindSkin(skinName)); }
+
 	public Bone FindBone(string boneName)
 	{
 		int index = data.bones.IndexOf(data.FindBone(boneName));

@@ -38,6 +38,8 @@ namespace UnityEngine
 
 		public static void LoadScene(string name) => SceneManager.Build(name);
 
+		public static List<GameObject> BuildView(string text) => ViewLoader.Build(text, "view", true);
+
 		public static void Frame()
 		{
 			Time.Advance();

@@ -1,0 +1,5 @@
+public class StoryData
+{
+	public int Index;
+	public int GroupIndex;
+}
