@@ -49,6 +49,7 @@ public static class Player
 			case "release": Send(arg, "OnPress", false); break;
 			case "wait": Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture)); break;
 			case "show": foreach (string s in Show()) Console.WriteLine(s); break;
+			case "call": { string[] a = arg.Split(' '); GameObject go = Find(a[0]); if (go == null) Console.WriteLine("player: no active object " + a[0]); else go.SendMessage(a[1]); } break;
 			default: Console.WriteLine("player: unknown command " + line); break;
 		}
 	}

@@ -341,6 +341,7 @@ public class ActorData
 	/// <summary>The owned skills that fire on the event, ready or not.</summary>
 	public List<CombatSlot> GetOwnedSkillByTargetType(BattleEventType pEvent)
 	{
+		foreach (CombatSlot slot in skillDataItemList) { slot.priority = totalSlotIndex; slot.aiState = casterGroup; }
 		return skillDataItemList.FindAll(s => {
 			SkillData row = Singleton<SkillTable3>.Instance.GetRecord(s.skillId);
 			return row != null && row.Shape == pEvent;

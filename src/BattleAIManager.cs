@@ -212,10 +212,10 @@ public class BattleAIManager : PELRINEXMonoSingleton<BattleAIManager> {
             int targetPos   = aiData[index].priority;
 
             if (targetPos != 999) {
-                aiData[index].skillSeed = BattleCommonSkillManager.Instance.FindSkillSeed(targetGroup, apAllActor[index].GetCommonSkills(targetGroup));
+                aiData[index].skillSeed = BattleCommonSkillManager.Instance.FindSkillSeed(targetGroup, apAllActor[targetPos].GetCommonSkills(targetGroup));
             }
             else if (targetPos == 999) {
-                aiData[index].skillSeed = BattleCommonSkillManager.Instance.FindSkillSeed(targetGroup, apAllActor[index].GetCommonSkills(targetGroup));
+                aiData[index].skillSeed = BattleCommonSkillManager.Instance.FindSkillSeed(targetGroup, apPlayerData.GetCommonSkills(targetGroup));
             }
         }
     }

@@ -425,6 +425,10 @@ public class BattleGateManager_Old : PELRINEXMonoSingleton<BattleGateManager_Old
 				// Holds the coroutine until the story dialog is closed.
 				while (dialog.Visible)
 					yield return null;
+
+				// A story ending on a fade-out has already requested the start itself.
+				if (Singleton<GameStateManager>.Instance.currentGameType != GameStateManager.GameType.Story)
+					yield break;
 			}
 		}
 

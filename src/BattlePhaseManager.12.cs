@@ -273,7 +273,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 					// The result decides how the target's judge motion is played.
 					IsFinished = Owner.CanAttackInDirectionAlt(pCasterActor, pTargetActor);
 					pTargetActor.PlayJudgeMotion(pJudgeType, IsFinished);
-					PlayDialog = UiHelper.GetUIForm<BattlePlayDlg>();
+					PlayDialog = UiHelper.FindDialog<BattlePlayDlg>();
 					PlayDialog.PlayShotEffect(pTargetActor.isAlly, pTargetActor.displaySlotIndex);
 					// Neighbours of the target are marked: ally neighbours get OnDeselectPassive,
 					// while only Common-type enemy neighbours get OnSelectPassive.

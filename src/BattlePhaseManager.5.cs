@@ -24,7 +24,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
             // skip; every other turn goes straight to the AI choice.
             if (currentIsAllyTurn && !useAutoPlay && !useTurnSkip)
             {
-                BattlePlayDlg battlePlayDlg = UiHelper.GetUIForm<BattlePlayDlg>();
+                BattlePlayDlg battlePlayDlg = UiHelper.FindDialog<BattlePlayDlg>();
                 battlePlayDlg.SetSkillIcons(companionActor.GetCurrentDataCopy());
                 battlePlayDlg.SetUltimateCoolDown(companionActor.GetUltimateSkillCost());
                 battlePlayDlg.UpdateAwakenPassiveSlots(companionActor.GetCurrentDataCopy().experience);
@@ -114,7 +114,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 
     private IEnumerator WaitForPlayerInput()
     {
-        BattlePlayDlg battlePlayDlg = UiHelper.GetUIForm<BattlePlayDlg>();
+        BattlePlayDlg battlePlayDlg = UiHelper.FindDialog<BattlePlayDlg>();
         battlePlayDlg.SetUltimateSkillEnabled(true);
         battlePlayDlg.SetTurnSkipButtonEnabled(true);
         battlePlayDlg.ShowSkillSpines(companionActor.currentSkillCostState == CompanionActor.SkillCostState.NormalSkill);

@@ -82,7 +82,7 @@ public class BattlePlayCompanionInfo_SpellEternalKeepGridItem : InfinityGridItem
         if (companionData == null) { return; }
 
         // Found once and cached for later refreshes.
-        if (battlePlayDlg == null) { battlePlayDlg = UiHelper.GetUIForm<BattlePlayDlg>(); }
+        if (battlePlayDlg == null) { battlePlayDlg = UiHelper.FindDialog<BattlePlayDlg>(); }
 
         // The spell is looked up by the same two values the battle code uses for spell kind and
         // effect type. No matching record leaves every slot as the last item drawn, which matters

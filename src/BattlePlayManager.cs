@@ -276,13 +276,7 @@ public class BattlePlayManager : PELRINEXMonoSingleton<BattlePlayManager>
         SetupMonsterRecovery();
         SetupPhaseActors();
 
-        // 코루틴 시작
-        currentPhase = PlayPhase.StageSkill;
-        battleRoutine = RunBattle();
-        StartCoroutine(battleRoutine);
-
-        // Waiting one frame lets the battle coroutine take its first step before unused assets are
-        // released.
+        // The battle itself starts in StartPlaybackTutorial, once the loading has finished.
         yield return null;
         // Resources left over from the previous scene are unloaded after the battle pools are
         // filled. The forced GC and finalizer wait that follow can stall the frame on large heaps.

@@ -620,7 +620,7 @@ public partial class CompanionDlg : UIForm
 
     private void AcquireIngredientFromRecipe()
     {
-        ItemAcquireDlg dialog = UiHelper.GetDialog<ItemAcquireDlg>();
+        ItemAcquireDlg dialog = UiHelper.OpenUIForm<ItemAcquireDlg>();
         // Looks up the rewards for the next level (level + 1). Only the first Ingredient reward
         // opens the acquire dialog.
         LevelUpData levelUp = Singleton<LevelUpTable>.Instance.GetLevelUpData(selectedCompanion.Info.levelUpType, selectedCompanion.Info.level + 1);
@@ -679,7 +679,7 @@ public partial class CompanionDlg : UIForm
 
     private void AcquireMaterialFromList()
     {
-        ItemAcquireDlg dialog = UiHelper.GetDialog<ItemAcquireDlg>();
+        ItemAcquireDlg dialog = UiHelper.OpenUIForm<ItemAcquireDlg>();
         // Uses the current evolution stage's entry. Only the first Ingredient reward is shown.
         EvolutionStage stage = Singleton<EvolutionTable>.Instance.Get(selectedCompanion.Info.evolutionGroup, (int)selectedCompanion.Info.evolutionStage);
         for (int i = 0; i < stage.DropCount; i++)

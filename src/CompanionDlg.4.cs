@@ -13,7 +13,7 @@ public partial class CompanionDlg : UIForm
     /// </summary>
     private void ShowIngredientAcquire()
     {
-        ItemAcquireDlg popup_item = UiHelper.GetDialog<ItemAcquireDlg>();
+        ItemAcquireDlg popup_item = UiHelper.OpenUIForm<ItemAcquireDlg>();
         CompanionStatRow package_data = Singleton<EquipStepTable>.Instance.GetStep(selectedCompanion.Equipment.tableId, selectedCompanion.Equipment.equipStep + 1);
 
         for (int i = 0; i < package_data.Count; i++) {
@@ -114,7 +114,7 @@ public partial class CompanionDlg : UIForm
     /// </summary>
     private void ShowUseIngredientAcquire()
     {
-        ItemAcquireDlg popup_item = UiHelper.GetDialog<ItemAcquireDlg>();
+        ItemAcquireDlg popup_item = UiHelper.OpenUIForm<ItemAcquireDlg>();
         CardStackCost package_data = Singleton<CardStackCostManager>.Instance.GetCost(ConsumeItemType.UseIngredient, selectedCompanion.Info.grade);
 
         for (int i = 0; i < package_data.ObjCount; i++) {
@@ -408,7 +408,7 @@ public partial class CompanionDlg : UIForm
         RefreshFilteredPanel();
         CalculateRepeatLevels(isDetailView);
 
-        CompanionResultDlg popup = UiHelper.GetDialog<CompanionResultDlg>();
+        CompanionResultDlg popup = UiHelper.OpenUIForm<CompanionResultDlg>();
         popup.ShowLevelUp(jsonLevelUp["idx"].AsInt, jsonLevelUp["increase"].AsInt);
     }
 
@@ -433,7 +433,7 @@ public partial class CompanionDlg : UIForm
         RefreshFilteredPanel();
         SetEvolveRepeat(isDetailView);
 
-        CompanionResultDlg popup = UiHelper.GetDialog<CompanionResultDlg>();
+        CompanionResultDlg popup = UiHelper.OpenUIForm<CompanionResultDlg>();
         popup.ShowEvolution((ItemRarity)jsonEvolution["grade"].AsInt, jsonEvolution["increase"].AsInt);
     }
 
@@ -454,7 +454,7 @@ public partial class CompanionDlg : UIForm
         RefreshFilteredPanel();
         SetEquipRepeat(isDetailView);
 
-        CompanionResultDlg popup = UiHelper.GetDialog<CompanionResultDlg>();
+        CompanionResultDlg popup = UiHelper.OpenUIForm<CompanionResultDlg>();
         popup.ShowEquipment(selectedCompanion.Info.index, jsonEnchantStep["increase"].AsInt);
     }
 
@@ -494,7 +494,7 @@ public partial class CompanionDlg : UIForm
         int upgradeStep = jsonEnchant[0]["upgradeStep"].AsInt;
         int plusStep = jsonEnchant[0]["plusStep"].AsInt;
 
-        CompanionResultDlg popup = UiHelper.GetDialog<CompanionResultDlg>();
+        CompanionResultDlg popup = UiHelper.OpenUIForm<CompanionResultDlg>();
         popup.ShowSkillEnchant(selectedCompanion.Info.index, slot, upgradeStep, plusStep);
     }
 

@@ -90,7 +90,7 @@ public class CompanionListViewGridItem : InfinityGridItem {
 
         // The parent dialog is looked up once and kept. If it is not found, taps do nothing.
         if (_parentGUI == null) {
-            _parentGUI = UiHelper.GetUIForm<CompanionDlg>();
+            _parentGUI = UiHelper.FindForm<CompanionDlg>();
         }
 
         // Selection is written back into the data item, so a reused card shows the state of the

@@ -264,6 +264,9 @@ public class DataTableLoader {
 		LoadDataTable(fromBundle, "Sound", Singleton<SoundDataTable>.Instance, new AssetLoader.TableFactory(delegate {
 			return new SoundRecord();
 		}));
+		LoadDataTable(fromBundle, "SoundSet", Singleton<SoundSetTable>.Instance, new AssetLoader.TableFactory(delegate {
+			return new SoundSetData();
+		}));
 		LoadDataTable(fromBundle, "SpeedUp", Singleton<ItemTable>.Instance, new AssetLoader.TableFactory(delegate {
 			return new SpeedUpEntry();
 		}));

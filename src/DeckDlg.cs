@@ -338,7 +338,7 @@ public class DeckDlg : UIForm
         var mainChatDlg = UiHelper.GetForm<GNBDlg>();
         if (mainChatDlg.Visible == false)
         {
-            mainChatDlg.OnRefresh();
+            mainChatDlg.Activate();
         }
     }
     //채팅

@@ -235,7 +235,7 @@ public class LobbyDlg : UIForm
             case LobbyPanel.LobbyDlg:
                 if (gnbDlg.Visible == false)
                 {
-                    gnbDlg.OnRefresh();
+                    gnbDlg.Activate();
                 }
                 gnbDlg.SetNavigationQuestButtonVisible(true);
                 UiHelper.OpenUIForm<LobbyDlg>();
@@ -243,7 +243,7 @@ public class LobbyDlg : UIForm
             case LobbyPanel.TownDlg:
                 if (gnbDlg.Visible == false)
                 {
-                    gnbDlg.OnRefresh();
+                    gnbDlg.Activate();
                 }
                 gnbDlg.SetNavigationQuestButtonVisible(false);
                 UiHelper.OpenUIForm<TownDlg>();
@@ -251,7 +251,7 @@ public class LobbyDlg : UIForm
             case LobbyPanel.BattleDlg:
                 if (gnbDlg.Visible == false)
                 {
-                    gnbDlg.OnRefresh();
+                    gnbDlg.Activate();
                 }
                 gnbDlg.SetNavigationQuestButtonVisible(false);
                 UiHelper.OpenUIForm<BattleDlg>();

@@ -84,6 +84,7 @@ public class PELRINEXSystemPopupManager : PELRINEXMonoSingleton<PELRINEXSystemPo
     }
 
     uiPopup.ShowConfirm(true, title, callback);
+    uiPopup.Activate();
   }
   /// <summary>
   /// Yes/no system popup: it is ignored while another is visible and falls back to "System Message"
@@ -121,6 +122,7 @@ public class PELRINEXSystemPopupManager : PELRINEXMonoSingleton<PELRINEXSystemPo
     }
 
     uiPopup.ShowYesNo(true, title, onYes, onNo);
+    uiPopup.Activate();
   }
 
   /// <summary>
@@ -159,5 +161,6 @@ public class PELRINEXSystemPopupManager : PELRINEXMonoSingleton<PELRINEXSystemPo
     }
 
     uiPopup.ShowConfirm(true, title, callback);
+    uiPopup.Activate();
   }
 }

@@ -17,6 +17,7 @@ public class PopupDlg : UIForm
     public override void InitializeDialog()
     {
         base.InitializeDialog();
+        UIType = UIFormType.UI_POPUP;
         InitializeWidgets<PopupElement>();
     }
 

@@ -473,7 +473,7 @@ public class RoundOrderListComponent : MonoBehaviour {
                     }
 
                     int activeTurnDelta = currentSwapData.toSlot - currentSwapData.fromSlot;
-                    string activeTurnAnimName = "ActiveTurn_" + Mathf.Abs(activeTurnDelta);
+                    string activeTurnAnimName = "ActiveTurn" + Mathf.Abs(activeTurnDelta);
                     roundOrderObjects[currentSwapData.fromSlot].PlayAnimation(
                         UiHelper.ParseEnum<RoundOrderObjectComponent.ObjectAnimation>(activeTurnAnimName), false);
                     yield return new WaitForSeconds(roundOrderObjects[currentSwapData.fromSlot].GetProgress());

@@ -89,7 +89,7 @@ public class SettingDlg : UIForm
 
     void OnClickOption()
     {
-        UiHelper.ShowNotAvailable();
+        UiHelper.OpenDialog<TempOptionDlg>();
     }
 
     void OnClickNotification()

@@ -102,7 +102,7 @@ public class StartScene : MonoBehaviour
                     // Language is loaded first so the popup text follows the user's setting.
                     Singleton<UserData2>.Instance.LoadUserLanguage();
 
-                    var dlg = UiHelper.Get<PermissionDlg>();
+                    var dlg = UiHelper.Open<PermissionDlg>();
                     dlg.SetPopupText(Singleton<UserData2>.Instance.userLanguageType, RequestDeniedPermissions);
                 }
                 return;

@@ -119,6 +119,7 @@ public class TableDataLoader
         LoadTables(skip, "SkillFx", Singleton<SkillTable2>.Instance, () => new EffectData2());
         LoadTables(skip, "SkillFxTarget", Singleton<EffectTable>.Instance, () => new EffectSpec());
         LoadTables(skip, "Sound", Singleton<SoundDataTable>.Instance, () => new SoundRecord());
+        LoadTables(skip, "SoundSet", Singleton<SoundSetTable>.Instance, () => new SoundSetData());
         LoadTables(skip, "SpeedUp", Singleton<ItemTable>.Instance, () => new SpeedUpEntry());
         LoadTables(skip, "StageSkillGroup", Singleton<StageMonsterTable>.Instance, () => new StageMonsterData());
         LoadTables(skip, "Story", Singleton<StoryCueTable>.Instance, () => new StoryCue());

@@ -37,7 +37,15 @@ public class AndroidPermission
 
 	public void RequestPermissions(string[] permissions, int requestCode)
 	{
-		OnResultAction?.Invoke(new ResultEventArgs { denined = DeninedPermissions(permissions) });
+		// The device answers after its own dialog, on a later frame.
+		string[] denied = DeninedPermissions(permissions);
+		new UnityEngine.GameObject("PermissionAnswer").AddComponent<PermissionAnswer>().deliver = () => OnResultAction?.Invoke(new ResultEventArgs { denined = denied });
+	}
+
+	class PermissionAnswer : UnityEngine.MonoBehaviour
+	{
+		public Action deliver;
+		void Update() { deliver(); Destroy(gameObject); }
 	}
 
 	// The device shows nothing; the game asks again through RequestPermission(s).

@@ -14,6 +14,9 @@ namespace GameSparks.Core
 		// Billing requests answer unpaid unless a caller sets this.
 		public static bool BillingPaid;
 
+		// Event answers a caller sets (event key -> JSON) are given instead of the server folder's file.
+		public static readonly Dictionary<string, string> Answers = new Dictionary<string, string>();
+
 		internal static string UserId;
 
 		static readonly List<KeyValuePair<int, Action>> pending = new List<KeyValuePair<int, Action>>();

@@ -35,10 +35,11 @@ namespace GameSparks.Core
 
 		static GSObject Event(GSRequestData request)
 		{
-			string file = Path.Combine(Dir, request.Get("eventKey") + ".json");
-			if (!File.Exists(file))
+			// An answer file named <eventKey>.<Attribute>=<value>.json is given for that attribute value before <eventKey>.json.
+			string file = request.Node.Select(p => Path.Combine(Dir, request.Get("eventKey") + "." + p.Key + "=" + GSData.Inline(p.Value) + ".json")).FirstOrDefault(File.Exists) ?? Path.Combine(Dir, request.Get("eventKey") + ".json");
+			if (!GS.Answers.TryGetValue(request.Get("eventKey"), out string text) && !File.Exists(file))
 				return Error("eventKey", "UNKNOWN");
-			string text = File.ReadAllText(file);
+			text ??= File.ReadAllText(file);
 			foreach (KeyValuePair<string, N.JsonNode> p in request.Node)
 				text = text.Replace("{" + p.Key + "}", GSData.Inline(p.Value));
 			return Answer((N.JsonObject)N.JsonNode.Parse(text));

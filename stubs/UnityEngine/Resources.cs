@@ -33,7 +33,7 @@ namespace UnityEngine
 
 		static Object LoadUncached(string path, Type type)
 		{
-			string file = Path.Combine(Root, path);
+			string file = Folder(Root, path);
 			if (type.IsAssignableFrom(typeof(TextAsset)))
 				foreach (string ext in textExtensions)
 					if (File.Exists(file + ext)) return new TextAsset(File.ReadAllBytes(file + ext)) { name = Path.GetFileName(path) };
@@ -51,6 +51,21 @@ namespace UnityEngine
 			var placeholder = (Object)Activator.CreateInstance(type, true);
 			placeholder.name = Path.GetFileName(path);
 			return placeholder;
+		}
+
+		// Unity's resource paths match folders without regard to case.
+		static string Folder(string dir, string path)
+		{
+			string[] parts = path.Split('/');
+			for (int i = 0; i < parts.Length - 1; i++)
+			{
+				string next = Path.Combine(dir, parts[i]);
+				if (!Directory.Exists(next) && Directory.Exists(dir))
+					foreach (string d in Directory.GetDirectories(dir))
+						if (string.Equals(Path.GetFileName(d), parts[i], StringComparison.OrdinalIgnoreCase)) next = d;
+				dir = next;
+			}
+			return Path.Combine(dir, parts[parts.Length - 1]);
 		}
 
 		internal static GameObject LoadPrefab(string path) => ViewLoader.Build(File.ReadAllText(path), path, false)[0];

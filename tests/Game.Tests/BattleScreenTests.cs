@@ -1,0 +1,85 @@
+using PELRINEX.Libs;
+using UnityEngine;
+using Xunit;
+
+// The battle screen from a deck's GameStart: Auto, Speed, Pause with the exit panel, and the result panel's Back.
+public class BattleScreenTests
+{
+	static bool Shown(string name)
+	{
+		GameObject go = Player.Find(name);
+		return go != null && go.activeInHierarchy;
+	}
+
+	static void StartBattle()
+	{
+		StartTests.StartToLobby();
+		Player.Tap("Lobby_Button_MenuBattle");
+		Engine.Run(1f);
+		Player.Tap("Battle_Button_Step1");
+		Engine.Run(1f);
+		Player.Tap("StoryRoad_Button_S1DeckOpen");
+		Engine.Run(1f);
+		for (int i = 1; i <= 5; i++)
+			Singleton<UserData2>.Instance.AddDeckSlot(ContentCategory.Story, FollowMode.Companion, i);
+		Player.Tap("Deck_Button_GameStart");
+		Engine.Run(5f);
+	}
+
+	[Fact]
+	public void AutoPlaysTheTurnsByItself()
+	{
+		StartBattle();
+		Assert.True(Shown("BattlePlayDlg"));
+		bool auto = PELRINEXMonoSingleton<BattlePhaseManager>.Instance.useAutoPlay;
+		Player.Tap("Common_Button_Auto");
+		Engine.Run(1f);
+		Assert.NotEqual(auto, PELRINEXMonoSingleton<BattlePhaseManager>.Instance.useAutoPlay);
+		if (!PELRINEXMonoSingleton<BattlePhaseManager>.Instance.useAutoPlay)
+			Player.Tap("Common_Button_Auto");
+		int turns = BattlePhaseManager.totalTurnCount;
+		Engine.Run(30f);
+		Assert.True(BattlePhaseManager.totalTurnCount > turns);
+	}
+
+	[Fact]
+	public void SpeedChangesTheGameSpeed()
+	{
+		StartBattle();
+		Multiplier before = PELRINEXMonoSingleton<BattlePhaseManager>.Instance.battlePlaySpeedType;
+		Player.Tap("Common_Button_Speed");
+		Engine.Run(0.5f);
+		Assert.NotEqual(before, PELRINEXMonoSingleton<BattlePhaseManager>.Instance.battlePlaySpeedType);
+		Assert.NotEqual(1f, Time.timeScale);
+	}
+
+	[Fact]
+	public void PauseOpensTheExitPanelAndCancelResumes()
+	{
+		StartBattle();
+		Player.Tap("Common_Button_Pause");
+		Engine.Run(0.5f);
+		Assert.True(Shown("BattlePlay_Panel_Exit"));
+		Assert.Equal(0f, Time.timeScale);
+		Assert.True(PELRINEXMonoSingleton<BattlePlayManager>.Instance.isPause);
+
+		Player.Tap("Exit_Button_Cancel");
+		Engine.Run(0.5f);
+		Assert.False(Shown("BattlePlay_Panel_Exit"));
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(PELRINEXMonoSingleton<BattlePlayManager>.Instance.isPause);
+	}
+
+	[Fact]
+	public void ResultPanelBackReturnsToTheLobby()
+	{
+		StartBattle();
+		UiHelper.FindDialog<BattlePlayDlg>().SetStoryVictoryPanelActive(true);
+		Engine.Run(0.5f);
+		Assert.True(Shown("BattlePlay_Panel_StoryVictory"));
+		Player.Tap("StoryVictory_Button_BackToMenu");
+		Engine.Run(5f);
+		Assert.True(Shown("LobbyDlg"));
+		Assert.False(Shown("BattlePlayDlg"));
+	}
+}

@@ -1,0 +1,70 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// From the lobby: its screens and Return, the top bar's values, Setting's log-out, and Collection's job filter.
+public class LobbyTests
+{
+	static bool Shown(string name)
+	{
+		GameObject go = Player.Find(name);
+		return go != null && go.activeInHierarchy;
+	}
+
+	static string Text(string name) => Player.Find(name).GetComponent<UILabel>().text;
+
+	[Fact]
+	public void CollectionButtonOpensItsScreenAndReturnComesBack()
+	{
+		StartTests.StartToLobby();
+		Player.Tap("Lobby_Button_MenuCollection");
+		Engine.Run(1f);
+		Assert.True(Shown("CollectionDlg"));
+		Assert.False(Shown("LobbyDlg"));
+
+		Player.Tap("Collection_Button_Close");
+		Engine.Run(1f);
+		Assert.True(Shown("LobbyDlg"));
+		Assert.False(Shown("CollectionDlg"));
+	}
+
+	[Fact]
+	public void TopBarShowsThePlayerDocument()
+	{
+		StartTests.StartToLobby();
+		Assert.Equal("5", Text("GNB_Label_MasterLevel"));
+		Assert.Equal(Singleton<UserData2>.Instance.GetCurrency(CurrencyKind.Ruby).ToString("n0"), Text("GNB_Label_RubyValue"));
+		Assert.Equal(Singleton<UserData2>.Instance.GetCurrency(CurrencyKind.Diamond).ToString("n0"), Text("GNB_Label_DiamondValue"));
+	}
+
+	[Fact]
+	public void SettingShowsTheAccountAndLogOutGoesBackToTheTitle()
+	{
+		StartTests.StartToLobby();
+		Player.Tap("GNB_Button_Setting");
+		Engine.Run(1f);
+		Assert.Equal(Singleton<UserData2>.Instance.userId, Text("Account_Label_UserId"));
+
+		Player.Tap("Account_Button_GoogleLogInOut");
+		Engine.Run(5f);
+		Assert.True(Shown("TitleDlg"));
+		Assert.False(Shown("LobbyDlg"));
+	}
+
+	[Fact]
+	public void CollectionFilterKeepsOnlyTheChosenJob()
+	{
+		StartTests.StartToLobby();
+		Player.Tap("Lobby_Button_MenuCollection");
+		Engine.Run(1f);
+		Player.Tap("Collection_Button_Filter");
+		Player.Tap("Filter_Button_FilterKnight");
+		Player.Tap("Filter_Button_FilterConfirm");
+		Engine.Run(1f);
+
+		var rows = Player.Find("Collection_Grid_ListView").GetComponent<ScrollGrid.InfinityGrid>().DataSource._TotalDataList.Cast<CollectionGridItem>().ToList();
+		int knights = Singleton<CompanionTable>.Instance.GetAll().Values.Count(c => c.IsEnabled && c.ClassType == CompanionClass.Knight);
+		Assert.Equal(knights, rows.Count);
+		Assert.All(rows, r => Assert.Equal(CompanionClass.Knight, r.data.ClassType));
+	}
+}
