@@ -61,6 +61,13 @@ public static class Player
 		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		Camera[] cameras = UnityEngine.Object.FindObjectsOfType<Camera>();
+		if (go.GetComponent<Collider2D>() == null || cameras.Length == 0) return;
+		Vector3 screen = cameras[0].WorldToScreenPoint(go.transform.position);
+		Engine.Touch(screen, TouchPhase.Began);
+		Engine.Frame();
+		Engine.Touch(screen, TouchPhase.Ended);
+		Engine.Frame();
 	}
 
 	static void Send(string name, string message, bool value)

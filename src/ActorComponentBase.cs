@@ -29,14 +29,17 @@ public abstract class ActorComponentBase : MonoBehaviour
 		transform.position = position;
 	}
 
+	// Shown or hidden on screen; a hidden widget stays active (it keeps its pool slot and animates).
+	public bool isDisplay { get; private set; } = true;
+
 	public void ShowDisplay()
 	{
-		gameObject.SetActive(true);
+		isDisplay = true;
 	}
 
 	public void HideDisplay()
 	{
-		gameObject.SetActive(false);
+		isDisplay = false;
 	}
 
 	public virtual void OnSkillStartHook()

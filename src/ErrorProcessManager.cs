@@ -27,7 +27,6 @@ public class ErrorProcessManager : PELRINEXMonoSingleton<ErrorProcessManager>
 
 	public void ReportError(ErrorCategory inProcessType, string inTypeValue, int inFrame = 1)
 	{
-		UnityEngine.Debug.Log("Z2TMP " + inTypeValue + " " + System.Environment.StackTrace);
 		if(!IsErrorChecking)
 		{
 			IsErrorChecking = true;

@@ -45,32 +45,35 @@ public class SystemPopupDlg : UIForm
 
 	/// <summary>
 	/// Close runs before the callback, so a callback that opens another popup is not undone by this
-	/// close.
+	/// close. The callback is taken first, since closing (OnClose) clears it.
 	/// </summary>
 	private void OnConfirmClicked()
 	{
+		ConfirmCallback callback = this.confirmCallback;
 		this.Close();
-		if (this.confirmCallback != null)
+		if (callback != null)
 		{
-			this.confirmCallback();
+			callback();
 		}
 	}
 
 	private void OnYesClicked()
 	{
+		ConfirmCallback callback = this.confirmCallback;
 		this.Close();
-		if (this.confirmCallback != null)
+		if (callback != null)
 		{
-			this.confirmCallback();
+			callback();
 		}
 	}
 
 	private void OnNoClicked()
 	{
+		ConfirmCallback callback = this.cancelCallback;
 		this.Close();
-		if (this.cancelCallback != null)
+		if (callback != null)
 		{
-			this.cancelCallback();
+			callback();
 		}
 	}
 

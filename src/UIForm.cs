@@ -3,8 +3,9 @@ using UnityEngine;
 
 /// <summary>
 /// Base of every dialog. UIFormManager runs the hooks in the order OnInit (elements), OnDisplay
-/// (button events), EnterUIHook (grids), OnRefresh (open); ExitUIHook closes. Dialogs override the
-/// hooks under many names; each hook below runs the names of its step.
+/// (button events), EnterUIHook (grids), OnRefresh (open; only while Visible, so a form that is only
+/// loaded is not opened); ExitUIHook closes. Dialogs override the hooks under many names; each hook
+/// below runs the names of its step.
 /// </summary>
 public class UIForm : MonoBehaviour
 {
@@ -57,6 +58,7 @@ public class UIForm : MonoBehaviour
 
 	public virtual void OnRefresh()
 	{
+		if (!Visible) return;
 		OnOpen(); OnShow(); OnReset(); ResetDialog(); ResetPanels(); ResetState(); ResetView(); RefreshLabels(); RefreshBattleView();
 		SelectDefaultTab(); ShowDefaultView(); HideAllPanels(); PlayConnectingAnimation();
 	}

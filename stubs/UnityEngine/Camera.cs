@@ -18,6 +18,7 @@ namespace UnityEngine
 		public int cullingMask { get; set; } = -1;
 		public Ray ScreenPointToRay(Vector3 position) => new Ray(ScreenToWorldPoint(position), Vector3.forward);
 		public Vector3 ScreenToWorldPoint(Vector3 position) => new Vector3(position.x / Screen.width, position.y / Screen.height, position.z);
+		public Vector3 WorldToScreenPoint(Vector3 position) => new Vector3(position.x * Screen.width, position.y * Screen.height, position.z);
 		public Vector3 ViewportToWorldPoint(Vector3 position) => position;
 		public Vector3 WorldToViewportPoint(Vector3 position) => position;
 	}

@@ -63,5 +63,7 @@ namespace UnityEngine
 		}
 
 		public static void PressKey(KeyCode key) => Input.Press(key);
+
+		public static void Touch(Vector2 position, TouchPhase phase) => Input.AddTouch(new Touch { position = position, phase = phase });
 	}
 }

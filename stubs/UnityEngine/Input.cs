@@ -1,4 +1,4 @@
-// Stand-in for Unity's Input: reports nothing unless the host feeds keys.
+// Stand-in for Unity's Input: reports nothing unless the host feeds keys or touches (each lasts one frame).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -16,13 +16,15 @@ namespace UnityEngine
 	public static class Input
 	{
 		static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
-		internal static void Reset() => down.Clear();
-		internal static void EndFrame() => down.Clear();
+		static readonly List<Touch> touches = new List<Touch>();
+		internal static void Reset() { down.Clear(); touches.Clear(); }
+		internal static void EndFrame() { down.Clear(); touches.Clear(); }
 		internal static void Press(KeyCode key) => down.Add(key);
+		internal static void AddTouch(Touch touch) => touches.Add(touch);
 
 		public static Vector3 mousePosition => Vector3.zero;
-		public static int touchCount => 0;
-		public static Touch GetTouch(int index) => new Touch();
+		public static int touchCount => touches.Count;
+		public static Touch GetTouch(int index) => touches[index];
 		public static bool GetKeyDown(KeyCode key) => down.Contains(key);
 		public static bool GetMouseButtonDown(int button) => false;
 		public static bool GetMouseButton(int button) => false;

@@ -1,4 +1,4 @@
-// Stand-in for Unity's colliders and 2D ray picking: shapes hold their values; nothing is simulated and rays hit nothing.
+// Stand-in for Unity's colliders and 2D ray picking: shapes hold their values; nothing is simulated; a 2D ray hits the box colliders under its origin.
 namespace UnityEngine
 {
 	public class Collider : Component
@@ -16,11 +16,18 @@ namespace UnityEngine
 	{
 		public Vector2 offset { get; set; }
 		public bool isTrigger { get; set; }
+		internal virtual bool Contains(Vector2 point) => false;
 	}
 
 	public class BoxCollider2D : Collider2D
 	{
 		public Vector2 size { get; set; } = Vector2.one;
+
+		internal override bool Contains(Vector2 point)
+		{
+			Vector3 c = transform.TransformPoint(offset), s = transform.lossyScale;
+			return Mathf.Abs(point.x - c.x) <= Mathf.Abs(size.x * s.x) / 2 && Mathf.Abs(point.y - c.y) <= Mathf.Abs(size.y * s.y) / 2;
+		}
 	}
 
 	public struct RaycastHit2D
@@ -31,6 +38,11 @@ namespace UnityEngine
 
 	public static class Physics2D
 	{
-		public static RaycastHit2D GetRayIntersection(Ray ray, float distance, int layerMask) => new RaycastHit2D();
+		public static RaycastHit2D GetRayIntersection(Ray ray, float distance, int layerMask)
+		{
+			foreach (Collider2D c in Object.FindObjectsOfType<Collider2D>())
+				if (c.isActiveAndEnabled && (layerMask & (1 << c.gameObject.layer)) != 0 && c.Contains(ray.origin)) return new RaycastHit2D { collider = c };
+			return new RaycastHit2D();
+		}
 	}
 }

@@ -74,9 +74,13 @@ public class BattleScreenTests
 	public void ResultPanelBackReturnsToTheLobby()
 	{
 		StartBattle();
-		UiHelper.FindDialog<BattlePlayDlg>().SetStoryVictoryPanelActive(true);
-		Engine.Run(0.5f);
+		if (!PELRINEXMonoSingleton<BattlePhaseManager>.Instance.useAutoPlay)
+			Player.Tap("Common_Button_Auto");
+		for (int i = 0; i < 300 && !Shown("BattlePlay_Panel_StoryVictory"); i++)
+			Engine.Run(1f);
 		Assert.True(Shown("BattlePlay_Panel_StoryVictory"));
+		Assert.Contains(GameSparks.Core.GS.SentRequests, r => r.JSON.Contains("\"eventKey\":\"TestModeStoryEnd\""));
+		Assert.Equal("Exp Stone", Player.Find("StoryVictory_Label_Reward1Name").GetComponent<UILabel>().text);
 		Player.Tap("StoryVictory_Button_BackToMenu");
 		Engine.Run(5f);
 		Assert.True(Shown("LobbyDlg"));

@@ -67,4 +67,30 @@ public class LobbyTests
 		Assert.Equal(knights, rows.Count);
 		Assert.All(rows, r => Assert.Equal(CompanionClass.Knight, r.data.ClassType));
 	}
+
+	[Fact]
+	public void AnErrorInTheLobbyIsReportedAndItsPopupGoesBackToTheTitle()
+	{
+		StartTests.StartToLobby();
+		PELRINEX.Libs.PELRINEXMonoSingleton<ErrorProcessManager>.Instance.ReportError(ErrorProcessManager.ErrorCategory.Unknown, "test error");
+		Engine.Run(1f);
+		Assert.Contains(GameSparks.Core.GS.SentRequests, r => r.JSON.Contains("\"eventKey\":\"TestClientDataError\""));
+		Player.Tap("SystemPopup_Button_CTConfirm");
+		Engine.Run(5f);
+		Assert.True(Shown("TitleDlg"));
+		Assert.False(Shown("LobbyDlg"));
+	}
+
+	[Fact]
+	public void EscapeClosesTheTopPopup()
+	{
+		StartTests.StartToLobby();
+		Player.Tap("GNB_Button_Chatting");
+		Engine.Run(1f);
+		Assert.True(Shown("PopupDlg"));
+		Engine.PressKey(KeyCode.Escape);
+		Engine.Run(1f);
+		Assert.False(Shown("PopupDlg"));
+		Assert.True(Shown("LobbyDlg"));
+	}
 }
