@@ -364,9 +364,10 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
         // advanced, though the effects still play.
         if (pCasterActor != null)
         {
-            // Damage or healing is resolved from the skill power and the healing flag of the
-            // target data.
-            pTargetActor.GetCurrentData().ApplyPower(SpellKind.None, pTargetData.healing);
+            // A successful snatch is replayed on the shown data: the caster takes up to healing
+            // spells of the logged kind from the target (a failed one logs no spell).
+            if (pTargetData.skillData != null)
+                BattleSkillManager.Instance.RandomStealSpellDurationCheck_Battle(pCasterActor.GetCurrentData(), pTargetActor.GetCurrentData(), pTargetData.skillData.spellType, pTargetData.healing);
             // Both sides tick their spell durations, once per target hit.
             pCasterActor.UpdateSpellDurations();
             pTargetActor.UpdateSpellDurations();

@@ -43,6 +43,21 @@ public class BattleScreenTests
 	}
 
 	[Fact]
+	public void TapOnAnEnemyMakesTheCompanionUseItsNormalSkillOnIt()
+	{
+		StartBattle();
+		BattlePhaseManager phase = PELRINEXMonoSingleton<BattlePhaseManager>.Instance;
+		for (int i = 0; i < 100 && PELRINEXMonoSingleton<BattleInputManager>.Instance.currentInputState != BattleInputManager.InputState.Tap; i++)
+			Engine.Run(0.1f);
+		int[] before = phase.SecondParty.ConvertAll(a => a.statData.curHP).ToArray();
+		Player.Tap("CompanionActor_Enemy_1");
+		Engine.Run(6f);
+		Assert.True(phase.SecondParty[1].statData.curHP < before[1]);
+		Assert.Equal(before[0], phase.SecondParty[0].statData.curHP);
+		Assert.Equal(before[2], phase.SecondParty[2].statData.curHP);
+	}
+
+	[Fact]
 	public void SpeedChangesTheGameSpeed()
 	{
 		StartBattle();
