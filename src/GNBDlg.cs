@@ -93,9 +93,9 @@ public class GNBDlg : UIForm
 		}
 	}
 
-	public override void OnShow()
+	public override void SetupGrid()
 	{
-		base.OnShow();
+		base.SetupGrid();
 		// Each call adds another GNBTimerGridItem to the template item, and the template is hidden
 		// because the grid builds items from it.
 		timerGrid.LayoutSettings.item.AddComponent<GNBTimerGridItem>();

@@ -7,7 +7,7 @@ using UnityEngine;
 /// loaded is not opened); ExitUIHook closes. Dialogs override the hooks under many names; each hook
 /// below runs the names of its step.
 /// </summary>
-public class UIForm : MonoBehaviour
+public class UIForm : UIElementBehaviour
 {
 	public enum UIFormType
 	{
@@ -20,20 +20,6 @@ public class UIForm : MonoBehaviour
 
 	public GameObject UIObject { get { return gameObject; } }
 	public bool Visible { get; set; }
-
-	private UIElementMap elements;
-
-	private UIElementMap Elements
-	{
-		get
-		{
-			if (elements == null)
-			{
-				elements = new UIElementMap(transform);
-			}
-			return elements;
-		}
-	}
 
 	public virtual void Awake() { }
 	public virtual void Update() { }
@@ -168,23 +154,15 @@ public class UIForm : MonoBehaviour
 	#endregion
 
 	#region Elements
-	public void RegisterElements<TEnum>() { Elements.Register<TEnum>(); }
-	public void RegisterWidgets<TEnum>() { RegisterElements<TEnum>(); }
 	public void InitializeWidgets<TEnum>() { RegisterElements<TEnum>(); }
-	public void BindWidgets<TEnum>() { RegisterElements<TEnum>(); }
-	public void BindElements<TEnum>() { RegisterElements<TEnum>(); }
 	public void SetToBind<TEnum>() { RegisterElements<TEnum>(); }
 	public void _AddEventHandler<TEnum>() { RegisterElements<TEnum>(); }
 	public void FindChildComponent<TEnum>() { RegisterElements<TEnum>(); }
-	public void RegisterControls<TEnum>() { RegisterElements<TEnum>(); }
-	public void LoadTemplate<TEnum>() { RegisterElements<TEnum>(); }
-	public void AAAAAAAAAAAAAAAAAAAAdu<TEnum>() { RegisterElements<TEnum>(); }
 	public void RegisterEnum<TEnum>() { RegisterElements<TEnum>(); }
 	public void BindUIEvent<TEnum>() { RegisterElements<TEnum>(); }
 	public void BindUiElements<TEnum>() { RegisterElements<TEnum>(); }
 	public void CacheObject<TEnum>() { RegisterElements<TEnum>(); }
 	public void BindObjects<TEnum>() { RegisterElements<TEnum>(); }
-	public void InitControls<TEnum>() { RegisterElements<TEnum>(); }
 	public void InitUiElements<TEnum>() { RegisterElements<TEnum>(); }
 	public void InitWidgetInfo<TEnum>() { RegisterElements<TEnum>(); }
 	public void InitWidgets<TEnum>() { RegisterElements<TEnum>(); }
@@ -192,7 +170,6 @@ public class UIForm : MonoBehaviour
 	public void _getComponentsInChildren<TEnum>() { RegisterElements<TEnum>(); }
 	public void BindComponents<TEnum>() { RegisterElements<TEnum>(); }
 
-	public void AddButtonEvent<T>(Enum element, EventDelegate.ButtonClickDelegate callback) where T : Component { Elements.AddButtonEvent<T>(element, callback); }
 	public void AddButtonClickListener<T>(Enum element, EventDelegate.ButtonClickDelegate callback) where T : Component { AddButtonEvent<T>(element, callback); }
 	public void RegisterButtonEvent<T>(Enum element, EventDelegate.ButtonClickDelegate callback) where T : Component { AddButtonEvent<T>(element, callback); }
 	public void RegisterAction<T>(Enum element, EventDelegate.ButtonClickDelegate callback) where T : Component { AddButtonEvent<T>(element, callback); }
@@ -204,63 +181,42 @@ public class UIForm : MonoBehaviour
 	public void AddClickHandler<T>(Enum element, EventDelegate.ButtonClickDelegate callback) where T : Component { AddButtonEvent<T>(element, callback); }
 	public void BindToggle<T>(Enum element, EventDelegate.ButtonClickDelegate callback) where T : Component { AddButtonEvent<T>(element, callback); }
 	public void Register_EventHandler<T>(Enum element, EventDelegate.ButtonClickDelegate callback) where T : Component { AddButtonEvent<T>(element, callback); }
-	public void AddButtonClick<T>(Enum element, EventDelegate.ButtonClickDelegate callback) where T : Component { AddButtonEvent<T>(element, callback); }
 	public void Bind<T>(Enum element, EventDelegate.ButtonClickDelegate callback) where T : Component { AddButtonEvent<T>(element, callback); }
 	public void AddOnClick<T>(Enum element, EventDelegate.ButtonClickDelegate callback) where T : Component { AddButtonEvent<T>(element, callback); }
 	public void AddClick<T>(Enum element, EventDelegate.ButtonClickDelegate callback) where T : Component { AddButtonEvent<T>(element, callback); }
-	public void SetButtonEvent<T>(Enum element, EventDelegate.ButtonClickDelegate callback) where T : Component { AddButtonEvent<T>(element, callback); }
 	public void RegistButtonEvent<T>(Enum element, EventDelegate.ButtonClickDelegate callback) where T : Component { AddButtonEvent<T>(element, callback); }
 	public void SetButtonClick<T>(Enum element, EventDelegate.ButtonClickDelegate callback) where T : Component { AddButtonEvent<T>(element, callback); }
 	public void SetOnClick<T>(Enum element, EventDelegate.ButtonClickDelegate callback) where T : Component { AddButtonEvent<T>(element, callback); }
 	public void AAAAAAAAAAAAAAAdn<T>(Enum element, EventDelegate.ButtonClickDelegate callback) where T : Component { AddButtonEvent<T>(element, callback); }
 	public void AddEventBy<T>(Enum element, EventDelegate.ButtonClickDelegate callback) where T : Component { AddButtonEvent<T>(element, callback); }
 
-	public void SetElementActive(Enum element, bool active) { Elements.SetActive(element, active); }
-	public void SetActive(Enum element, bool active) { SetElementActive(element, active); }
 	public void SetVisible(Enum element, bool active) { SetElementActive(element, active); }
-	public void SetObjectActive(Enum element, bool active) { SetElementActive(element, active); }
 	public void SetActiveObject(Enum element, bool active) { SetElementActive(element, active); }
 	public void AAAAAAAAAAAAAAAdp(Enum element, bool active) { SetElementActive(element, active); }
 	public void _setEnabledObject(Enum element, bool active) { SetElementActive(element, active); }
 	public void SetObjEnable(Enum element, bool active) { SetElementActive(element, active); }
 	public void SetForm(Enum element, bool active) { SetElementActive(element, active); }
-	public void SetWidgetActive(Enum element, bool active) { SetElementActive(element, active); }
 	public void OnShowActiveAlarm(Enum element, bool active) { SetElementActive(element, active); }
-	public void SetObject(Enum element, bool active) { SetElementActive(element, active); }
-	public void SetControlActive(Enum element, bool active) { SetElementActive(element, active); }
 	public void SetChildActive(Enum element, bool active) { SetElementActive(element, active); }
 	public void SetComponentActive(Enum element, bool active) { SetElementActive(element, active); }
 	public void SetSelected(Enum element, bool active) { SetElementActive(element, active); }
 
-	public void SetElementText(Enum element, string text) { Elements.SetText(element, text); }
-	public void SetLabel(Enum element, string text) { SetElementText(element, text); }
-	public void SetText(Enum element, string text) { SetElementText(element, text); }
-	public void SetLabelText(Enum element, string text) { SetElementText(element, text); }
-	public void AAAAAAAAAAAAAAAAAAAAcl(Enum element, string text) { SetElementText(element, text); }
 	public void _setLabel(Enum element, string text) { SetElementText(element, text); }
 	public void SetLabelValue(Enum element, string text) { SetElementText(element, text); }
 	public void _SetLabel(Enum element, string text) { SetElementText(element, text); }
 	public void SetChildValue_Text(Enum element, string text) { SetElementText(element, text); }
 
-	public void SetElementSprite(Enum element, string spriteName) { Elements.SetSprite(element, spriteName); }
-	public void SetSprite(Enum element, string spriteName) { SetElementSprite(element, spriteName); }
-	public void SetIcon(Enum element, string spriteName) { SetElementSprite(element, spriteName); }
 	public void _setSprite(Enum element, string spriteName) { SetElementSprite(element, spriteName); }
 	public void SetSpriteName(Enum element, string spriteName) { SetElementSprite(element, spriteName); }
-	public void AAAAAAAAAAAAAAAAdr(Enum element, string spriteName) { SetElementSprite(element, spriteName); }
 	public void SetImage(Enum element, string spriteName) { SetElementSprite(element, spriteName); }
 	public void SetSpirte(Enum element, string spriteName) { SetElementSprite(element, spriteName); }
 	public void SetImageIcon(Enum element, string spriteName) { SetElementSprite(element, spriteName); }
 	public void SetChildValue_Image_Image(Enum element, string spriteName) { SetElementSprite(element, spriteName); }
 
-	public void SetElementSlider(Enum element, float value) { Elements.SetSlider(element, value); }
 	public void SetSlider(Enum element, float value) { SetElementSlider(element, value); }
-	public void SetSliderValue(Enum element, float value) { SetElementSlider(element, value); }
 	public void AAAAAAAAAAAAAAAAAAAAeb(Enum element, float value) { SetElementSlider(element, value); }
 
-	public T GetElement<T>(Enum element) where T : Component { return Elements.Get<T>(element); }
 	public T GetWidget<T>(Enum element) where T : Component { return GetElement<T>(element); }
-	public T GetControl<T>(Enum element) where T : Component { return GetElement<T>(element); }
 	public T GetComponent<T>(Enum element) where T : Component { return GetElement<T>(element); }
 	public T FindChild<T>(Enum element) where T : Component { return GetElement<T>(element); }
 	public T GetUiComponent<T>(Enum element) where T : Component { return GetElement<T>(element); }

@@ -93,4 +93,18 @@ public class LobbyTests
 		Assert.False(Shown("PopupDlg"));
 		Assert.True(Shown("LobbyDlg"));
 	}
+
+	[Fact]
+	public void TimerListKeepsOneRowPerCooldownAfterTheShop()
+	{
+		StartTests.StartToLobby();
+		foreach (string button in new[] { "GNB_Button_Timer", "GNB_Button_TimerClose", "Lobby_Button_MenuShop", "Shop_Button_ShopClose", "GNB_Button_Timer" })
+		{
+			Player.Tap(button);
+			Engine.Run(1f);
+		}
+		int cooldowns = System.Enum.GetValues(typeof(CooldownSource)).Cast<CooldownSource>().Sum(s => Singleton<UserData2>.Instance.GetCooldownSlots(s)?.Count ?? 0);
+		Assert.True(cooldowns > 0);
+		Assert.Equal(cooldowns, Player.Find("GNB_Grid_Timer").GetComponent<ScrollGrid.InfinityGrid>().DataSource._TotalDataList.Count);
+	}
 }

@@ -1,28 +1,23 @@
-using Spine.Unity;
+using PELRINEX.Libs;
 using UnityEngine;
 using Xunit;
 
-// The Spine test scene spawns its skeleton prefab and plays the chosen animation; the animation runs over game time to its end.
+// A battle hit effect from its prefab, pooled by the battle's effect manager: played without a timer, its animation's end hides it and frees it for reuse.
 public class SpineTests
 {
 	[Fact]
-	public void TestSceneAnimationPlaysOnceToItsEnd()
+	public void HitEffectHidesItselfWhenItsAnimationCompletes()
 	{
 		Engine.Reset();
-		SkeletonAnimation prefab = new GameObject("Hero").AddComponent<SkeletonAnimation>();
-		TestSpineAnimationScene scene = new GameObject("SpineTest").AddComponent<TestSpineAnimationScene>();
-		scene.SkeletonPrefab = prefab;
-		scene.Alpha = 0.5f;
-		scene.Spawn();
-		SkeletonAnimation spawned = GameObject.Find("Hero(Clone)").GetComponent<SkeletonAnimation>();
-		int completions = 0;
-		spawned.state.Complete += entry => completions++;
+		BattleEffectManager effects = PELRINEXMonoSingleton<BattleEffectManager>.Instance;
+		effects.Spawn(EffectComponent.EffectKind.Shot, "Fx_Shot", 1, false);
+		EffectComponent hit = effects.GetEffect("Fx_Shot", EffectComponent.EffectKind.Shot, false);
+		hit.PlayAnimation("Hit_1", false, 0f);
+		Engine.Run(0.05f);
+		Assert.True(hit.isActive);
 
-		scene.PlayAnimation(scene.GetSkeletonData().FindAnimation("attack"));
 		Engine.Run(3f);
-
-		Assert.Equal(1, completions);
-		Assert.True(spawned.state.GetCurrent(0).IsComplete);
-		Assert.Equal(0.5f, spawned.skeleton.A);
+		Assert.False(hit.isActive);
+		Assert.Same(hit, effects.GetEffect("Fx_Shot", EffectComponent.EffectKind.Shot, false));
 	}
 }

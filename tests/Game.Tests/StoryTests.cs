@@ -34,11 +34,9 @@ public class StoryTests
 		Engine.Run(2f);
 	}
 
-	// A user who has opened the stage (as a cleared earlier stage does) starts it from the story road with a full deck.
-	static void EnterStoryStage(int stage)
+	// From the lobby, the story road's stage button opens its deck; a full deck starts the stage.
+	static void StartStoryStage(int stage)
 	{
-		StartTests.StartToLobby();
-		Singleton<UserData2>.Instance.UnlockContent(ContentCategory.Story, stage);
 		Player.Tap("Lobby_Button_MenuBattle");
 		Engine.Run(1f);
 		Player.Tap("Battle_Button_Step1");
@@ -79,7 +77,9 @@ public class StoryTests
 	[Fact]
 	public void StageStoryPlaysByTapsThenItsBattleStarts()
 	{
-		EnterStoryStage(2);
+		StartTests.StartToLobby();
+		Singleton<UserData2>.Instance.UnlockContent(ContentCategory.Story, 2);
+		StartStoryStage(2);
 		Assert.True(Shown("StoryDlg"));
 		Engine.Run(2f);
 		Assert.Equal("The road ahead is dark.", Text("Story_Label_StoryString"));
@@ -95,9 +95,18 @@ public class StoryTests
 	}
 
 	[Fact]
-	public void TutorialStageShowsItsStepsAndReplayReplaysThem()
+	public void NextStageAfterTheFirstWinShowsTheTutorialAndReplayReplaysIt()
 	{
-		EnterStoryStage(3);
+		StartTests.StartToLobby();
+		StartStoryStage(1);
+		Player.Tap("Common_Button_Auto");
+		for (int i = 0; i < 60 && !Shown("StoryVictory_Button_NextStage"); i++)
+			Engine.Run(5f);
+		Player.Tap("StoryVictory_Button_NextStage");
+		Engine.Run(2f);
+		Player.Tap("Deck_Button_GameStart");
+		Engine.Run(2f);
+		Player.Tap("Story_Button_Skip");
 		Engine.Run(5f);
 		Assert.True(Shown("PlaybackDlg"));
 		Assert.Equal("Attacking", Text("Playback_Label_PlaybackName"));
