@@ -1,16 +1,6 @@
 /// <summary>
-/// One line of the StoryLineFile language table: an id and its text.
+/// One line of the StoryLineFile language table: an id and its text, read as NoteRecord reads them.
 /// </summary>
-public class StoryLine : IBattleEventListener
+public class StoryLine : NoteRecord
 {
-	public int Id;
-
-	public string Text;
-
-	public void OnEvent(TableReader.IRecordReader record)
-	{
-		int index = 0;
-		record.Read(index++, out Id);
-		record.Read(index++, out Text);
-	}
 }
