@@ -2,7 +2,7 @@ using PELRINEX.Libs;
 using UnityEngine;
 using Xunit;
 
-// The battle screen from a deck's GameStart: Auto, Speed, Pause with the exit panel, and the result panel's Back.
+// The battle screen from a deck's GameStart: Auto, Speed, Ultimate, Turn skip, the awaken passives held, Pause with the exit panel, and the result panel's Back.
 public class BattleScreenTests
 {
 	static bool Shown(string name)
@@ -55,6 +55,65 @@ public class BattleScreenTests
 		Assert.True(phase.SecondParty[1].statData.curHP < before[1]);
 		Assert.Equal(before[0], phase.SecondParty[0].statData.curHP);
 		Assert.Equal(before[2], phase.SecondParty[2].statData.curHP);
+	}
+
+	static void WaitForInput()
+	{
+		for (int i = 0; i < 100 && PELRINEXMonoSingleton<BattleInputManager>.Instance.currentInputState != BattleInputManager.InputState.Tap; i++)
+			Engine.Run(0.1f);
+	}
+
+	[Fact]
+	public void UltimateTappedTwiceHitsEveryEnemy()
+	{
+		StartBattle();
+		BattlePhaseManager phase = PELRINEXMonoSingleton<BattlePhaseManager>.Instance;
+		WaitForInput();
+		Player.Command("press Common_Button_UltimateSkill");
+		Assert.True(Shown("Common_Object_UltimateSkillInfo"));
+		Assert.Equal("Arden Burst", Player.Find("Common_Label_UltimateSkillName").GetComponent<UILabel>().text);
+		Player.Command("release Common_Button_UltimateSkill");
+		Assert.False(Shown("Common_Object_UltimateSkillInfo"));
+		int[] before = phase.SecondParty.ConvertAll(a => a.statData.curHP).ToArray();
+		Player.Tap("Common_Button_UltimateSkill");
+		Engine.Run(0.5f);
+		Player.Tap("Common_Button_UltimateSkill");
+		Engine.Run(6f);
+		for (int i = 0; i < before.Length; i++)
+			Assert.True(phase.SecondParty[i].statData.curHP < before[i]);
+	}
+
+	[Fact]
+	public void TurnSkipPassesTheTurnWithoutActing()
+	{
+		StartBattle();
+		BattlePhaseManager phase = PELRINEXMonoSingleton<BattlePhaseManager>.Instance;
+		WaitForInput();
+		int turns = BattlePhaseManager.totalTurnCount;
+		int[] before = phase.SecondParty.ConvertAll(a => a.statData.curHP).ToArray();
+		Player.Tap("Common_Button_TurnSkip");
+		Assert.True(phase.useTurnSkip);
+		Engine.Run(0.5f);
+		WaitForInput();
+		Assert.True(BattlePhaseManager.totalTurnCount > turns);
+		Assert.False(phase.useTurnSkip);
+		Assert.Equal(before, phase.SecondParty.ConvertAll(a => a.statData.curHP).ToArray());
+	}
+
+	[Fact]
+	public void HoldingAnAwakenPassiveShowsItsInfoUntilReleased()
+	{
+		StartBattle();
+		WaitForInput();
+		string[] names = { "Awaken Guard", "Awaken Focus", "Awaken Will" };
+		for (int n = 1; n <= 3; n++)
+		{
+			Player.Command("press Common_Button_AwakenPassive" + n);
+			Assert.True(Shown("Common_Object_AwakenPassiveInfo" + n));
+			Assert.Equal(names[n - 1], Player.Find("Common_Label_AwakenPassiveName").GetComponent<UILabel>().text);
+			Player.Command("release Common_Button_AwakenPassive" + n);
+			Assert.False(Shown("Common_Object_AwakenPassiveInfo"));
+		}
 	}
 
 	[Fact]
