@@ -295,7 +295,7 @@ public class DAPUICompanionMakingTree2 : UIForm
 		{
 			if (UserData2.GetDestEndTime(data.Data.EventTime).TotalMilliseconds > 0)
 			{
-				SpeedUpDlg speedUpDlg = UiHelper.FindDialog<SpeedUpDlg>();
+				SpeedUpDlg speedUpDlg = UiHelper.OpenUIForm<SpeedUpDlg>();
 				speedUpDlg.SetTimerSlot(data);
 			}
 			else

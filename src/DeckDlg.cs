@@ -333,7 +333,7 @@ public class DeckDlg : UIForm
         Close();
         // Closing goes back to the battle dialog for the same mode and stage, and refreshes the
         // global bar if it is hidden.
-        BattleDlg lhsBattleDlg = UiHelper.ShowUIForm<BattleDlg>();
+        BattleDlg lhsBattleDlg = UiHelper.OpenUIForm<BattleDlg>();
         lhsBattleDlg.OpenMode(Singleton<UserData2>.Instance.selectModeCommonType, Singleton<UserData2>.Instance.selectModeTableIndex);
         var mainChatDlg = UiHelper.GetForm<GNBDlg>();
         if (mainChatDlg.Visible == false)

@@ -116,7 +116,7 @@ public class PlaybackTutorialManager : PELRINEXMonoSingleton<PlaybackTutorialMan
         PelrinexPlaybackTutorialList.AddRange(Singleton<SkillTable4>.Instance.FindByGroup(StageInfoUID));
 
         // 유아이
-        var UIPlaybackDlgScript = UiHelper.ShowUIForm<PlaybackDlg>();
+        var UIPlaybackDlgScript = UiHelper.OpenUIForm<PlaybackDlg>();
         // A dialog that is not yet visible is reset before the first step is shown.
         if (UIPlaybackDlgScript.Visible == false)
         {

@@ -334,7 +334,7 @@ public partial class TownDlg : UIForm
         // bonus roll, such as 1.5.
         if (bonusPercent != 1f)
         {
-            TownResultDlg townResultDlg = UiHelper.GetForm<TownResultDlg>();
+            TownResultDlg townResultDlg = UiHelper.OpenUIForm<TownResultDlg>();
             townResultDlg.ShowRubyGain(bonusPercent);
         }
     }
@@ -361,7 +361,7 @@ public partial class TownDlg : UIForm
 
         if (bonusPercent != 1f)
         {
-            TownResultDlg townResultDlg = UiHelper.GetForm<TownResultDlg>();
+            TownResultDlg townResultDlg = UiHelper.OpenUIForm<TownResultDlg>();
             townResultDlg.ShowDiamondGain(bonusPercent);
         }
     }
@@ -390,7 +390,7 @@ public partial class TownDlg : UIForm
 
         UpdateSlots(selectedBuilding);
 
-        TownResultDlg townResultDlg = UiHelper.GetForm<TownResultDlg>();
+        TownResultDlg townResultDlg = UiHelper.OpenUIForm<TownResultDlg>();
         townResultDlg.ShowEquipmentGain(quest.Data.Reward);
     }
 
@@ -445,7 +445,7 @@ public partial class TownDlg : UIForm
             RefreshMakingSlots(selectedBuilding);
         }
 
-        TownResultDlg townResultDlg = UiHelper.GetForm<TownResultDlg>();
+        TownResultDlg townResultDlg = UiHelper.OpenUIForm<TownResultDlg>();
         townResultDlg.ShowRuneMakingResult(jsonData["reward"]);
 
         UpdateUpgradeAbleStates();
@@ -502,7 +502,7 @@ public partial class TownDlg : UIForm
             OpenCompanionMakingTreeSubWindow();
         }
 
-        TownResultDlg townResultDlg = UiHelper.GetForm<TownResultDlg>();
+        TownResultDlg townResultDlg = UiHelper.OpenUIForm<TownResultDlg>();
         townResultDlg.ShowCompanionMakingResult(jsonData["reward"]);
 
         UpdateUpgradeAbleStates();

@@ -549,7 +549,7 @@ public class UiHelper
     public static T FindDlg<T>() where T : UIForm, new() { return ShowUIForm<T>(); }
     public static T FindForm<T>() where T : UIForm, new() { return ShowUIForm<T>(); }
     public static T Get<T>() where T : UIForm, new() { return ShowUIForm<T>(); }
-    public static T Show<T>() where T : UIForm, new() { return ShowUIForm<T>(); }
+    public static T Show<T>() where T : UIForm, new() { return OpenUIForm<T>(); }
     public static T GetDlgInstance<T>() where T : UIForm, new() { return ShowUIForm<T>(); }
     public static T GetLowerDlg<T>() where T : UIForm, new() { return ShowUIForm<T>(); }
     public static T OpenDlg<T>() where T : UIForm, new() { return OpenUIForm<T>(); }

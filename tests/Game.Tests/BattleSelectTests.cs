@@ -107,6 +107,17 @@ public class BattleSelectTests
 	}
 
 	[Fact]
+	public void DeckCloseReturnsToTheBattleScreenOfItsMode()
+	{
+		OpenDeckForStage1();
+		Player.Tap("Deck_Button_Close");
+		Engine.Run(1f);
+		Assert.False(Shown("DeckDlg"));
+		Assert.True(Shown("Battle_Panel_ModeStory"));
+		Assert.True(Shown("GNBDlg"));
+	}
+
+	[Fact]
 	public void DeckOfFewerThanFiveIsRefused()
 	{
 		OpenDeckForStage1();

@@ -120,4 +120,14 @@ public class TownTests
 		Assert.Null(Request("TestBuildingUpgrade"));
 		Assert.Equal(1, Owned(TownFacility.DiamondGain).State.level);
 	}
+
+	[Fact]
+	public void SecondEquipmentGainShowsItsResultToo()
+	{
+		Open("Town_Button_MenuEquipmentGain");
+		TapAndWait("EquipmentGain_Button_Slot1");
+		Player.Tap("EquipmentGain_Button_Slot2");
+		Engine.Run(0.2f);
+		Assert.True(Player.Find("TownResultDlg").activeInHierarchy);
+	}
 }
