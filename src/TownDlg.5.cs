@@ -96,7 +96,7 @@ public partial class TownDlg : UIForm
         }
         else
         {
-            RefreshBuildingLevelInfo(selectedBuilding);
+            RefreshRubyGainUpgrade(selectedBuilding);
         }
     }
 
@@ -435,7 +435,7 @@ public partial class TownDlg : UIForm
         // unchanged.
         if (reservation != null)
         {
-            Singleton<UserData2>.Instance.UpdateReservation(new CraftingSlotData(reservation));
+            Singleton<UserData2>.Instance.GetReservation(new CraftingSlotData(reservation));
         }
 
         // The slots are redrawn only when the dialog is showing the rune crafting role view; the
@@ -492,7 +492,7 @@ public partial class TownDlg : UIForm
         Json.JSONNode reservation = jsonData["reservation"];
         if (reservation != null)
         {
-            Singleton<UserData2>.Instance.UpdateReservation(new CraftingSlotData(reservation));
+            Singleton<UserData2>.Instance.GetReservation(new CraftingSlotData(reservation));
         }
 
         // The tree is rebuilt only if it is currently on screen for the companion crafting

@@ -2822,6 +2822,11 @@ public class UserData2 : Singleton<UserData2>
 	public void removeUserChestSlot(int slot)
 	{
 		chestSlots.Remove(slot);
+		CraftingSlotData reservation = GetReservation(CooldownSource.Chest, 0, slot);
+		if (reservation != null)
+		{
+			RemoveReservation(reservation);
+		}
 	}
 
 	public void AddChest(int slot, int chestIndex) => SetChest(slot, chestIndex);

@@ -199,37 +199,32 @@ namespace UnityEngine
 
 	internal static class Messages
 	{
-		static readonly Dictionary<(Type, string), MethodInfo> cache = new Dictionary<(Type, string), MethodInfo>();
+		static readonly Dictionary<(Type, string, bool), MethodInfo> cache = new Dictionary<(Type, string, bool), MethodInfo>();
 
-		internal static MethodInfo Find(Type type, string name)
+		// A message sent without a value reaches only a method without parameters, as in Unity.
+		internal static MethodInfo Find(Type type, string name, bool hasArg)
 		{
-			if (cache.TryGetValue((type, name), out MethodInfo m)) return m;
+			if (cache.TryGetValue((type, name, hasArg), out MethodInfo m)) return m;
 			for (Type t = type; t != null && t != typeof(MonoBehaviour) && m == null; t = t.BaseType)
 				foreach (MethodInfo mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (mi.Name == name && mi.GetParameters().Length <= 1 && !mi.IsGenericMethodDefinition) { m = mi; break; }
-			return cache[(type, name)] = m;
+					if (mi.Name == name && mi.GetParameters().Length <= (hasArg ? 1 : 0) && !mi.IsGenericMethodDefinition) { m = mi; break; }
+			return cache[(type, name, hasArg)] = m;
 		}
 
 		internal static void Call(MonoBehaviour mb, string name, object arg = null, bool hasArg = false)
 		{
-			MethodInfo m = Find(mb.GetType(), name);
-			if (m != null) Invoke(mb, m, arg, hasArg);
+			MethodInfo m = Find(mb.GetType(), name, hasArg);
+			if (m != null) Invoke(mb, m, arg);
 		}
 
-		static void Invoke(MonoBehaviour mb, MethodInfo m, object arg, bool hasArg)
+		static void Invoke(MonoBehaviour mb, MethodInfo m, object arg)
 		{
 			try
 			{
-				object r = m.Invoke(mb, m.GetParameters().Length == 0 ? null : new[] { hasArg ? arg : Missing(m) });
+				object r = m.Invoke(mb, m.GetParameters().Length == 0 ? null : new[] { arg });
 				if (r is System.Collections.IEnumerator e && mb.gameObject.activeInHierarchy) mb.StartCoroutine(e);
 			}
 			catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException); }
-		}
-
-		static object Missing(MethodInfo m)
-		{
-			Type p = m.GetParameters()[0].ParameterType;
-			return p.IsValueType ? Activator.CreateInstance(p) : null;
 		}
 
 		internal static void Send(GameObject go, string name, object arg, bool hasArg, SendMessageOptions options)
@@ -238,10 +233,10 @@ namespace UnityEngine
 			foreach (Component c in go.components.ToArray())
 			{
 				if (!(c is MonoBehaviour mb) || mb.destroyed) continue;
-				MethodInfo m = Find(mb.GetType(), name);
+				MethodInfo m = Find(mb.GetType(), name, hasArg);
 				if (m == null) continue;
 				found = true;
-				Invoke(mb, m, arg, hasArg);
+				Invoke(mb, m, arg);
 			}
 			if (!found && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + name + " has no receiver!");

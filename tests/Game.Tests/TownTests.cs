@@ -120,4 +120,42 @@ public class TownTests
 		Assert.Null(Request("TestBuildingUpgrade"));
 		Assert.Equal(1, Owned(TownFacility.DiamondGain).State.level);
 	}
+
+	[Fact]
+	public void FinishedRuneIsTakenAndLeavesItsSlot()
+	{
+		// The server clock stands two minutes on, so the one-minute rune is finished once reserved.
+		GS.Answers["TestTimeSync"] = "{\"scriptData\":{\"data\":{\"utcTime\":\"1765670520000\"}}}";
+		try
+		{
+			Open("Town_Button_MenuRuneMaking");
+			TapAndWait("RuneMaking_Button_MakingSlot2");
+			TapAndWait("RuneMaking_Button_MakingRecipe");
+			TapAndWait("RuneMaking_Button_RuneMaking");
+			int timers = Singleton<UserData2>.Instance.GetTimerCount();
+			TapAndWait("RuneMaking_Button_MakingSlot2");
+			Assert.Contains("\"Slot\":1", Request("TestRuneMakingImmediately"));
+			Assert.Null(Singleton<UserData2>.Instance.GetCraftingSlot(CooldownSource.Making, 0, 1));
+			Assert.Equal(timers - 1, Singleton<UserData2>.Instance.GetTimerCount());
+		}
+		finally
+		{
+			GS.Answers.Remove("TestTimeSync");
+		}
+	}
+
+	[Fact]
+	public void OneTapOpensOneMakingTreeThatRefusesAPickWhileTheSlotIsBusy()
+	{
+		Open("Town_Button_MenuCompanionMaking");
+		TapAndWait("CompanionMaking_Grid_MakingGroupItem_0");
+		Assert.Single(Engine.Roots().SelectMany(r => r.GetComponentsInChildren<DAPUICompanionMakingTree>()));
+		TapAndWait("CompanionMakingTree_Button_MakingOpen1");
+		TapAndWait("CompanionMaking_Button_CompanionMaking");
+		Assert.Contains("\"CompanionMakingIndex\":1", Request("TestCompanionMakingReservation"));
+
+		// While the one slot is busy, another pick does not open the making panel.
+		TapAndWait("CompanionMakingTree_Button_MakingOpen2");
+		Assert.Null(Player.Find("CompanionMaking_Panel_Making"));
+	}
 }
