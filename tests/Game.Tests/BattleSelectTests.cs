@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 // From the lobby's Battle button: the story map, an episode's road and its sub-story, the element tabs, the level lock,
-// the deck and its refusals, the gate's start request, and what Retry, Next stage and the title's Last battle lead to.
+// the deck, its recommended set and its refusals, the gate's start request, and what Retry, Next stage and the title's Last battle lead to.
 public class BattleSelectTests
 {
 	static bool Shown(string name)
@@ -115,6 +115,17 @@ public class BattleSelectTests
 		Engine.Run(2f);
 		Assert.Null(Request("TestModeStoryStart"));
 		Assert.Contains("party", Player.Find("Popup_Label_PopupText").GetComponent<UILabel>().text);
+	}
+
+	[Fact]
+	public void RecommendedDeckFillsTheDeck()
+	{
+		OpenDeckForStage1();
+		Player.Tap("Deck_Button_RecommendedDeck");
+		Engine.Run(1f);
+		Player.Tap("RecommendedDeckItem_0/Deck_Button_RecommendedDeckSelect");
+		Engine.Run(1f);
+		Assert.Equal(new[] { 1, 2, 3, 4, 5 }, Singleton<UserData2>.Instance.GetDeck(ContentCategory.Story).Items.Select(s => s.Index));
 	}
 
 	[Fact]

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// From the lobby: its screens and Return, the top bar's values, Setting's log-out, and Collection's job filter.
+// From the lobby: its screens and Return, the top bar's values, Setting's log-out, and Collection's job filter and detail.
 public class LobbyTests
 {
 	static bool Shown(string name)
@@ -26,6 +26,19 @@ public class LobbyTests
 		Engine.Run(1f);
 		Assert.True(Shown("LobbyDlg"));
 		Assert.False(Shown("CollectionDlg"));
+	}
+
+	[Fact]
+	public void CollectionDetailShowsTheSkillStepsAndTheOperateSkill()
+	{
+		StartTests.StartToLobby();
+		Player.Tap("Lobby_Button_MenuCollection");
+		Engine.Run(1f);
+		Player.Tap("Collection_Item_ListView_1");
+		Engine.Run(1f);
+		Assert.Equal("Mira Strike", Text("Information_Label_SISkillName"));
+		Assert.Equal("Skill power + 10", Text("SkillEnchant_Label_SIStep1Eff"));
+		Assert.Equal("Tide Rally", Text("Information_Label_IBOperateSkillName"));
 	}
 
 	[Fact]
