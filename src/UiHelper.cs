@@ -563,7 +563,7 @@ public class UiHelper
     public static T LoadResourcesPrefab<T>(string path) where T : UnityEngine.Object { return LoadResource<T>(path); }
     public static T AAAAAAAAAAAAAAbhb<T>(string path) where T : UnityEngine.Object { return LoadResource<T>(path); }
     public static void PlaySe(int aSfxSoundId) { PlaySound(aSfxSoundId); }
-    public static void OnProductClicked() { }
+    public static void OnProductClicked() { ShowDevelopingPopup(); }
     public static void AAAAAAAAAAAAAAAAAAbgo(int aSfxSoundId) { PlaySound(aSfxSoundId); }
     public static string GetItemIconName(RewardType aType, int aItemID) { return GetRewardValue(aType, aItemID); }
     public static string GetItemIcon(RewardType aType, int aItemID) { return GetRewardValue(aType, aItemID); }

@@ -110,4 +110,27 @@ public class DevSceneTests
 		Assert.Equal(1, Singleton<UserData2>.Instance.GetCurrency(CurrencyKind.Diamond));
 		Assert.Equal("구매 성공", Player.Find("TestShopPopup_Label_PopupText").GetComponent<UILabel>().text);
 	}
+
+	[Fact]
+	public void DevShopBuysAChestIntoAFreeSlot()
+	{
+		StartTests.StartToLobby();
+		Taps("GNB_Button_Setting", "Setting_Button_Option", "TempOption_Button_TempShop", "TestShop_Button_Chest");
+		Assert.Equal("1.Wooden Chest", Player.Find("TestShop_Label_ItemName").GetComponent<UILabel>().text);
+		Taps("TestShop_Button_ItemGain", "TestShopPopup_Button_Close", "TestShop_Button_Close", "TempOption_Button_Close", "Setting_Button_Close", "GNB_Button_Chest");
+		Assert.Equal("Wooden Chest", Player.Find("Chest_Label_OpenAbleChestName3").GetComponent<UILabel>().text);
+	}
+
+	[Fact]
+	public void FpsConfirmShowsAndHidesTheOverlay()
+	{
+		StartTests.StartToLobby();
+		Taps("GNB_Button_Setting", "Setting_Button_Option", "TempOption_Button_FPS", "FPS_Button_Off", "FPS_Button_Confirm");
+		GameObject overlay = Player.Find("UI Root/FPS");
+		Assert.True(overlay.activeSelf);
+		Assert.Equal("FPS [ff00ff]On[-]", Player.Find("TempOption_Label_FPS").GetComponent<UILabel>().text);
+		Taps("TempOption_Button_FPS", "FPS_Button_On", "FPS_Button_Confirm");
+		Assert.False(overlay.activeSelf);
+		Assert.Equal("FPS Off", Player.Find("TempOption_Label_FPS").GetComponent<UILabel>().text);
+	}
 }
