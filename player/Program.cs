@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using Spine.Unity;
 using UnityEngine;
 
 public static class Program
@@ -49,6 +50,8 @@ public static class Player
 			case "release": Send(arg, "OnPress", false); break;
 			case "wait": Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture)); break;
 			case "show": foreach (string s in Show()) Console.WriteLine(s); break;
+			case "key": if (Enum.TryParse(arg, true, out KeyCode key) && Enum.IsDefined(key)) Engine.PressKey(key); else Console.WriteLine("player: no key " + arg); break;
+			case "animation": case "skin": Preview(parts[0], arg); break;
 			case "call": { string[] a = arg.Split(' '); GameObject go = Find(a[0]); if (go == null) Console.WriteLine("player: no active object " + a[0]); else go.SendMessage(a[1]); } break;
 			default: Console.WriteLine("player: unknown command " + line); break;
 		}
@@ -75,6 +78,20 @@ public static class Player
 		GameObject go = Find(name);
 		if (go == null) Console.WriteLine("player: no active object " + name);
 		else go.SendMessage(message, value, SendMessageOptions.DontRequireReceiver);
+	}
+
+	// The Spine preview's choice, as its editor hands it: an animation or a skin of the spawned skeleton, by name.
+	static void Preview(string kind, string name)
+	{
+		TestSpineAnimationScene preview = Array.Find(UnityEngine.Object.FindObjectsOfType<TestSpineAnimationScene>(), p => p.GetSkeletonData() != null);
+		if (preview == null) { Console.WriteLine("player: no spawned skeleton"); return; }
+		SkeletonData data = preview.GetSkeletonData();
+		string[] names = kind == "skin" ? preview.GetSkinNames() : Array.ConvertAll(data.Animations.Items[..data.Animations.Count], a => a.Name);
+		if (Array.IndexOf(names, name) < 0) { Console.WriteLine("player: the skeleton has no " + kind + " " + name + " (" + string.Join(", ", names) + ")"); return; }
+		if (kind == "skin") preview.SetSkin(data.FindSkin(name));
+		else preview.PlayAnimation(data.FindAnimation(name));
+		SkeletonAnimation figure = Array.Find(UnityEngine.Object.FindObjectsOfType<SkeletonAnimation>(), f => f.skeleton.data == data);
+		Console.WriteLine(figure.name + ": animation " + (figure.state.GetCurrent(0)?.Animation.Name ?? "none") + ", skin " + (figure.skeleton.Skin?.Name ?? "none"));
 	}
 
 	public static GameObject Find(string name)

@@ -5,6 +5,13 @@ namespace AnimationLibrary
 	{
 		internal const float Duration = 1f;
 
+		public string Name { get; private set; }
+
+		public Animation(string name)
+		{
+			Name = name;
+		}
+
 		// The blend and direction are the game's MixBlend and TransitionDirection; a placeholder with no timelines reads neither.
 		public void Apply(SkeletonHandle skeleton, float lastTime, float time, bool loop, ItemList<SkeletonEvent> events, float alpha, System.Enum blend, System.Enum direction)
 		{

@@ -4,9 +4,9 @@ using System.Collections.Generic;
 public class SkeletonData
 {
 	public ItemList<SkeletonContext> Skins = new ItemList<SkeletonContext>();
+	public ItemList<AnimationLibrary.Animation> Animations = new ItemList<AnimationLibrary.Animation>();
 	internal readonly List<AttachmentHandle> bones = new List<AttachmentHandle>();
 	internal readonly List<SlotData> slots = new List<SlotData>();
-	readonly Dictionary<string, AnimationLibrary.Animation> animations = new Dictionary<string, AnimationLibrary.Animation>();
 
 	public SkeletonData()
 	{
@@ -15,9 +15,11 @@ public class SkeletonData
 
 	public AnimationLibrary.Animation FindAnimation(string animationName)
 	{
-		AnimationLibrary.Animation animation;
-		if (!animations.TryGetValue(animationName, out animation))
-			animations[animationName] = animation = new AnimationLibrary.Animation();
+		for (int i = 0; i < Animations.Count; i++)
+			if (Animations.Items[i].Name == animationName)
+				return Animations.Items[i];
+		AnimationLibrary.Animation animation = new AnimationLibrary.Animation(animationName);
+		Animations.Add(animation);
 		return animation;
 	}
 

@@ -23,6 +23,8 @@ public class SkeletonHandle
 
 	public float A { get { return a; } set { a = value; } }
 
+	public SkeletonContext Skin { get { return skin; } }
+
 	public void SetSkin(SkeletonContext newSkin)
 	{
 		skin = newSkin;

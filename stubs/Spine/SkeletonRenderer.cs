@@ -1,15 +1,16 @@
-// Stand-in for Spine's SkeletonRenderer: holds a skeleton made from placeholder data; nothing is drawn.
+// Stand-in for Spine's SkeletonRenderer: holds a skeleton made from its SkeletonDataAsset's data, or from placeholder data; nothing is drawn.
 using UnityEngine;
 
 namespace Spine.Unity
 {
 	public class SkeletonRenderer : MonoBehaviour
 	{
+		public SkeletonDataAsset skeletonDataAsset;
 		SkeletonHandle madeSkeleton;
 
 		public SkeletonHandle skeleton
 		{
-			get { return madeSkeleton ?? (madeSkeleton = new SkeletonHandle(new SkeletonData())); }
+			get { return madeSkeleton ?? (madeSkeleton = new SkeletonHandle(skeletonDataAsset != null ? skeletonDataAsset.GetSkeletonData(false) : new SkeletonData())); }
 		}
 
 		public SkeletonHandle Skeleton { get { return skeleton; } }

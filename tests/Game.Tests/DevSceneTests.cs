@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using GameSparks.Core;
 using Spine.Unity;
 using UnityEngine;
@@ -70,21 +69,16 @@ public class DevSceneTests
 	}
 
 	[Fact]
-	public void SpinePreviewSwitchesAnimationAndSkin()
+	public void SpinePreviewPlaysTheAnimationAndSkinChosenByName()
 	{
-		TestSpineAnimationScene preview = Start<TestSpineAnimationScene>("TestSpineAnimationScene");
-		preview.Spawn();
-		SkeletonData data = preview.GetSkeletonData();
+		Start<TestSpineAnimationScene>("TestSpineAnimationScene").Spawn();
 		SkeletonAnimation figure = Engine.Roots().Select(r => r.GetComponent<SkeletonAnimation>()).First(s => s != null);
 
-		preview.PlayAnimation(data.FindAnimation("Attack"));
-		Assert.Same(data.FindAnimation("Attack"), figure.state.GetCurrent(0).Animation);
-		preview.PlayAnimation(data.FindAnimation("Idle"));
-		Assert.Same(data.FindAnimation("Idle"), figure.state.GetCurrent(0).Animation);
-
-		SkeletonContext skin = data.FindSkin("Skin_02");
-		preview.SetSkin(skin);
-		Assert.Same(skin, figure.skeleton.GetType().GetField("skin", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(figure.skeleton));
+		Player.Command("animation Attack");
+		Player.Command("skin Skin_02");
+		Player.Command("animation Jump");
+		Assert.Equal("Attack", figure.state.GetCurrent(0).Animation.Name);
+		Assert.Equal("Skin_02", figure.skeleton.Skin.Name);
 	}
 
 	[Fact]
