@@ -177,6 +177,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject g in Roots())
 				if (!g.keepOnLoad && !g.destroyed) DestroyNow(g);
+			EndOfFrame(); // what the unloaded scene's OnDestroy handlers destroyed is gone before the next scene starts
 		}
 
 		internal static void Frame()
