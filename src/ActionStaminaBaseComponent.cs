@@ -83,9 +83,9 @@ public abstract class ActionStaminaBaseComponent : ActorComponentBase
             SetPartPosition(GaugePart.InnerGauge, anchorPosition);
             SetPartPosition(GaugePart.OuterGauge, anchorPosition);
         }
-		// Everything below this return, including the glow fade, is skipped while no state is
-		// active.
-		if (updateState == GaugeState.None)
+		// Everything below this return is skipped while no state is active and the glow is not
+		// fading.
+		if (updateState == GaugeState.None && !glowFading)
 		{
 			return;
 		}
@@ -201,9 +201,8 @@ public abstract class ActionStaminaBaseComponent : ActorComponentBase
         }
 		if (glowFading)
 		{
-			// The glow part is looked up by its enum value 2; this runs even when updateState is
-			// None only if the earlier return was not hit, so a glow started while idle keeps
-			// fading only once another state is active.
+			// The glow part is looked up by its enum value 2; this also runs while updateState is
+			// None, so the glow keeps fading after a state ends.
 			skeletons.TryGetValue(2, out currentSkeleton);
             // glowAlpha starts at 1 and falls by deltaTime / HpGlowDuration each frame; the alpha
             // is applied before the check, so the last visible frame is drawn at 0 or just below
