@@ -98,6 +98,7 @@ public class AssetBundleTableManager_Old : PELRINEXMonoSingleton<AssetBundleTabl
     private IEnumerator CheckPatchList()
     {
         WWW patchWWW = null;
+        bool isRequestFailed = false;
 
         // AssetBundle을 생성하여 GameSparks에 요청한다.
         new GetDownloadableRequest().SetShortCode("TestPatch").Send((response) =>
@@ -108,13 +109,19 @@ public class AssetBundleTableManager_Old : PELRINEXMonoSingleton<AssetBundleTabl
             }
             else
             {
+                isRequestFailed = true;
                 PELRINEXMonoSingleton<ErrorProcessManager>.Instance.ReportError(ErrorProcessManager.ErrorCategory.Unknown, response.Errors.JSON, 1);
+                // Confirming the notice checks the patch list again.
+                PELRINEXMonoSingleton<PELRINEXSystemPopupManager>.Instance.ShowPopupWithTitle(PELRINEXSystemPopupManager.SystemPopupType.Network_Check, StartPatchCheck);
             }
         });
 
         // Request가 끝날때까지 대기한다.
-        while (patchWWW == null)
+        while (patchWWW == null && !isRequestFailed)
             yield return null;
+
+        if (patchWWW == null)
+            yield break;
 
         while (!patchWWW.isDone)
             yield return null;
@@ -132,6 +139,8 @@ public class AssetBundleTableManager_Old : PELRINEXMonoSingleton<AssetBundleTabl
         for (int i = 0; i < versionRows.Length; i++)
         {
             string[] temp = versionRows[i].Split(',');
+            if (temp.Length < 3)
+                continue;
 
             // 해당 테이블이 갱신됬는지 체크한다.
             bool isRequestComplete = false;
@@ -175,12 +184,21 @@ public class AssetBundleTableManager_Old : PELRINEXMonoSingleton<AssetBundleTabl
                 }
                 else
                 {
+                    isRequestComplete = true;
+                    isRequestFailed = true;
                     Debug.LogErrorFormat("TestTable Download Request : {0}", response.Errors.JSON);
+                    PELRINEXMonoSingleton<PELRINEXSystemPopupManager>.Instance.ShowPopupWithTitle(PELRINEXSystemPopupManager.SystemPopupType.Network_Check, StartPatchCheck);
                 }
             });
 
             while (!isRequestComplete)
                 yield return null;
+
+            if (isRequestFailed)
+            {
+                patchWWW.Dispose();
+                yield break;
+            }
         }
 
         // W.W.W 제거
