@@ -150,9 +150,8 @@ public class AwakenFxView
 		Bone pBone = FindBone(boneName);
 		if (pBone != null)
 		{
-			// Turns the object's rotation by the bone angle, in degrees, about its negated forward
-			// axis.
-			return Quaternion.AngleAxis(pBone.Rotation, -fxObject.transform.forward) * fxObject.transform.rotation;
+			// Turns the object's rotation by the bone angle, in degrees, about its forward axis.
+			return Quaternion.AngleAxis(pBone.Rotation, fxObject.transform.forward) * fxObject.transform.rotation;
 		}
 
 		return fxObject.transform.rotation;
@@ -199,6 +198,11 @@ public class AwakenFxView
 
 	private void OnAnimationComplete(TrackEntry pEntry)
 	{
+		if (pEntry.Loop || pEntry.Next != null)
+		{
+			return;
+		}
+
 		Finish();
 	}
 

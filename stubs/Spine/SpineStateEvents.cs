@@ -136,4 +136,6 @@ public class TrackEntry
 	public bool IsComplete { get { return TrackTime >= AnimationEnd; } }
 
 	public TrackEntry Next { get { return next; } }
+
+	public bool Loop { get { return loop; } }
 }
