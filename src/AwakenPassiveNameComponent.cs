@@ -126,6 +126,7 @@ public class AwakenPassiveNameComponent : MonoBehaviour
         m_AwakenNameAnimator.Rebind();
         // play
         m_AwakenNameAnimator.Play(pAnimationName);
+        m_AwakenNameAnimator.Update(0f);
         // wait until complete
         yield return new WaitForSeconds(m_AwakenNameAnimator.GetCurrentAnimatorStateInfo(0).length);
         // disable

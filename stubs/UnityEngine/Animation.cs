@@ -20,6 +20,7 @@ namespace UnityEngine
 		public string playing { get; private set; }
 		public void Play(string stateName) => playing = stateName;
 		public void Rebind() => playing = null;
+		public void Update(float deltaTime) { }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { normalizedTime = 1f };
 	}
 
