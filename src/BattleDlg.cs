@@ -670,6 +670,8 @@ public class BattleDlg : UIForm
 
 	private int curSelectModeStoryEpisodeIndex;
 
+	private int curStoryMapEpisodeNo;
+
 	private SpineCharacterView battleModeBackgroundRoadSpine = new SpineCharacterView();
 
 	private List<SpineCharacterView> battleModeBackgroundAreaSpineList = new List<SpineCharacterView>();
@@ -941,9 +943,11 @@ public class BattleDlg : UIForm
 		else if (Singleton<UserData2>.Instance.lastSubStoryTableIndex != 0)
 		{
 			SaveRecord subStoryStage = Singleton<SubStoryTable>.Instance.Get(Singleton<UserData2>.Instance.lastSubStoryTableIndex);
-			// For a sub-story the Format field is used directly as the episode number, unlike
-			// RefreshBattleView, which goes through the first stage's Offset.
-			openModeStoryEpisode(subStoryStage.Format);
+			// For a sub-story the main episode is found through the first stage's Offset, as in
+			// RefreshBattleView.
+			List<SaveRecord> list = Singleton<SubStoryTable>.Instance.FindByGroup(subStoryStage.Format);
+			StoryStageData storyStageData2 = Singleton<StageRepository>.Instance.Get(list[0].Offset);
+			openModeStoryEpisode(storyStageData2.EpisodeNo);
 		}
 	}
 
@@ -1188,19 +1192,17 @@ public class BattleDlg : UIForm
 	}
 
 	/// <summary>
-	/// curSelectModeStoryEpisodeIndex is passed as the episode number here. refreshStoryMap then
-	/// overwrites it with the map index.
+	/// curStoryMapEpisodeNo holds the episode number last shown on the map, and paging moves it by
+	/// one episode.
 	/// </summary>
 	private void onClickPrevious()
 	{
-		curSelectModeStoryEpisodeIndex--;
-		refreshStoryMap(curSelectModeStoryEpisodeIndex);
+		refreshStoryMap(curStoryMapEpisodeNo - 1);
 	}
 
 	private void onClickNext()
 	{
-		curSelectModeStoryEpisodeIndex++;
-		refreshStoryMap(curSelectModeStoryEpisodeIndex);
+		refreshStoryMap(curStoryMapEpisodeNo + 1);
 	}
 
 	/// <summary>
@@ -1377,6 +1379,7 @@ public class BattleDlg : UIForm
 	/// </summary>
 	private void refreshStoryMap(int episodeNo)
 	{
+		curStoryMapEpisodeNo = episodeNo;
 		// Previous shows only above episode 1. Next shows only when the Story mode step table has
 		// at least one step for episode + 1, so the last episode hides it.
 		SetActiveObject(BattleUiId.Battle_Button_StepPrevious, episodeNo > 1);
