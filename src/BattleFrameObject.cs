@@ -214,9 +214,9 @@ public class BattleFrameObject
         Bone bone = FindBone(pBoneName);
         if(bone != null)
         {
-            // Spine rotation is counter-clockwise in degrees, so it turns around the negative
+            // Spine rotation is counter-clockwise in degrees, so it turns around the
             // forward axis and is then combined with the object's rotation.
-            return Quaternion.AngleAxis(bone.Rotation, -spineObject.transform.forward) * spineObject.transform.rotation;
+            return Quaternion.AngleAxis(bone.Rotation, spineObject.transform.forward) * spineObject.transform.rotation;
         }
         return spineObject.transform.rotation;
     }
