@@ -64,7 +64,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 
                 if (skillShotDisplayData.waitFrame != 0)
                 {
-                    UiHelper.WaitFrames(skillShotDisplayData.waitFrame);
+                    yield return new WaitForSeconds(UiHelper.WaitFrames(skillShotDisplayData.waitFrame));
                 }
             }
 
@@ -89,7 +89,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 
                     if (skillshotDisplayData.waitFrame != 0)
                     {
-                        UiHelper.WaitFrames(skillshotDisplayData.waitFrame);
+                        yield return new WaitForSeconds(UiHelper.WaitFrames(skillshotDisplayData.waitFrame));
                     }
                 }
             }
@@ -119,7 +119,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 
                 if (skillShotDisplayData.waitFrame != 0)
                 {
-                    UiHelper.WaitFrames(skillShotDisplayData.waitFrame);
+                    yield return new WaitForSeconds(UiHelper.WaitFrames(skillShotDisplayData.waitFrame));
                 }
             }
 
@@ -157,7 +157,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 
                 if (judgeDisplayData.waitFrame != 0)
                 {
-                    UiHelper.WaitFrames(judgeDisplayData.waitFrame);
+                    yield return new WaitForSeconds(UiHelper.WaitFrames(judgeDisplayData.waitFrame));
                 }
             }
         }
@@ -245,7 +245,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 
                 if (skillShotDisplayData.waitFrame != 0)
                 {
-                    UiHelper.WaitFrames(skillShotDisplayData.waitFrame);
+                    yield return new WaitForSeconds(UiHelper.WaitFrames(skillShotDisplayData.waitFrame));
                 }
             }
 
@@ -268,7 +268,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 
                     if (skillshotDisplayData.waitFrame != 0)
                     {
-                        UiHelper.WaitFrames(skillshotDisplayData.waitFrame);
+                        yield return new WaitForSeconds(UiHelper.WaitFrames(skillshotDisplayData.waitFrame));
                     }
                 }
             }
@@ -298,7 +298,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 
                 if (skillShotDisplayData.waitFrame != 0)
                 {
-                    UiHelper.WaitFrames(skillShotDisplayData.waitFrame);
+                    yield return new WaitForSeconds(UiHelper.WaitFrames(skillShotDisplayData.waitFrame));
                 }
             }
 
@@ -339,7 +339,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 
                 if (judgeDisplayData.waitFrame != 0)
                 {
-                    UiHelper.WaitFrames(judgeDisplayData.waitFrame);
+                    yield return new WaitForSeconds(UiHelper.WaitFrames(judgeDisplayData.waitFrame));
                 }
             }
         }
