@@ -191,8 +191,8 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 					}
 					// This is a slot difference, not a damage value. Its sign picks the
 					// directional effect, and 0 means the caster and target share the same slot
-					// index.
-					DamageAmount = pTargetActor.GetOriginalData().partySlotIndex - pCasterActor.GetOriginalData().partySlotIndex;
+					// index or that there is no caster.
+					DamageAmount = pCasterActor != null ? pTargetActor.GetOriginalData().partySlotIndex - pCasterActor.GetOriginalData().partySlotIndex : 0;
 					// Player targets and other targets use different directional effect names for
 					// the same sign.
 					if (pTargetActor.actorType == CompanionActor.ActorType.Ally)
@@ -271,7 +271,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 						}
 					}
 					// The result decides how the target's judge motion is played.
-					IsFinished = Owner.CanAttackInDirectionAlt(pCasterActor, pTargetActor);
+					IsFinished = pCasterActor != null && Owner.CanAttackInDirectionAlt(pCasterActor, pTargetActor);
 					pTargetActor.PlayJudgeMotion(pJudgeType, IsFinished);
 					PlayDialog = UiHelper.FindDialog<BattlePlayDlg>();
 					PlayDialog.PlayShotEffect(pTargetActor.isAlly, pTargetActor.displaySlotIndex);
