@@ -234,11 +234,11 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 			{
 				targetClosure = new FireTargetClosure();
 				targetClosure.parent = this;
-				// Frames are taken from the list after the cast delay has been subtracted, and the
-				// previous list entry is subtracted too. With castDelayFrames 10 and frames [20,
-				// 35], the waits are 10 and then 35 - 10 - 20 = 5. A result of 0 or less fires in
+				// The first wait is its list frame minus the cast delay, and each later wait is the
+				// gap from the previous list entry. With castDelayFrames 10 and frames [20,
+				// 35], the waits are 10 and then 35 - 20 = 15. A result of 0 or less fires in
 				// the same frame without yielding.
-				targetWaitFrames = pTargetFireFrameList[fireIndex] - skillData.castDelayFrames;
+				targetWaitFrames = pTargetFireFrameList[fireIndex] - (fireIndex == 0 ? skillData.castDelayFrames : 0);
 				if (fireIndex > 0)
 				{
 					targetWaitFrames -= pTargetFireFrameList[fireIndex - 1];
@@ -290,7 +290,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 				shotClosure = new FireShotClosure();
 				shotClosure.parent = this;
 				// Same timing rule as ContinueTargetFire, applied to fireFrameList.
-				shotWaitFrames = skillData.fireFrameList[shotIndex] - skillData.castDelayFrames;
+				shotWaitFrames = skillData.fireFrameList[shotIndex] - (shotIndex == 0 ? skillData.castDelayFrames : 0);
 				if (shotIndex > 0)
 				{
 					shotWaitFrames -= skillData.fireFrameList[shotIndex - 1];
