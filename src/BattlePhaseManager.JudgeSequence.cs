@@ -167,13 +167,13 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 					if( null != pTargetData.skillData ){
 						if(pTargetData.skillData.duration > 0){
 							// The caster is passed so that later damage from this spell is
-							// credited to the caster. pCasterActor must not be null on this path,
-							// although the wait above allows a null caster.
+							// credited to the caster. A null caster, which the wait above allows,
+							// is passed on as null.
 							pTargetActor.GetCurrentData()
 								.AddSpell(
 									pTargetData.skillData,
 									//ダメージの持ち主を判定するのでCasterを投げる
-									pCasterActor.GetCurrentData());
+									null != pCasterActor ? pCasterActor.GetCurrentData() : null);
 						}
 					}
 				}else if( (pTargetData.spellKind == EffectTiming.Dispel_Duration) ||
@@ -281,7 +281,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 							.AddSpell(
 								pTargetData.skillData,
 								//ダメージの持ち主を判定するのでCasterを投げる
-								pCasterActor.GetCurrentData());
+								null != pCasterActor ? pCasterActor.GetCurrentData() : null);
 					}
 				}
 			}
