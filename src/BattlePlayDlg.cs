@@ -1842,7 +1842,7 @@ public class BattlePlayDlg : UIForm
                 SetRewardMoneyItemIcon(rewardIcon, rewardValue, rewardName, itemID, itemValue);
                 break;
             case RewardType.Companion:
-                SetRewardCompanionItemIcon(rewardCompThumbnail, rewardCompBG, rewardName, rewardValue, itemID, itemValue);
+                SetRewardCompanionItemIcon(rewardCompThumbnail, rewardCompBG, rewardValue, rewardName, itemID, itemValue);
                 break;
             case RewardType.RandomBox:
                 SetRewardRandomBoxItemIcon(rewardIcon, rewardValue, rewardName, itemID, itemValue);
@@ -2020,7 +2020,7 @@ public class BattlePlayDlg : UIForm
                 SetRewardMoneyItemIcon(rewardIcon, rewardValue, rewardName, itemID, itemValue);
                 break;
             case RewardType.Companion:
-                SetRewardCompanionItemIcon(rewardCompThumbnail, rewardCompBG, rewardName, rewardValue, itemID, itemValue);
+                SetRewardCompanionItemIcon(rewardCompThumbnail, rewardCompBG, rewardValue, rewardName, itemID, itemValue);
                 break;
             case RewardType.RandomBox:
                 SetRewardRandomBoxItemIcon(rewardIcon, rewardValue, rewardName, itemID, itemValue);
