@@ -1085,9 +1085,9 @@ public class BattlePlayManager : PELRINEXMonoSingleton<BattlePlayManager>
                 case NoticeCategory.Common:
                     PELRINEXMonoSingleton<BattleActorTurnManager>.Instance.CreateTurns(CompanionActor.ActorType.Enemy, findIndex);
                     break;
-                // Enemy turn storage covers common and element boss types. Boss_AncientGod falls
-                // into the default branch here and is reported.
+                // Enemy turn storage covers common, element boss and ancient god boss types.
                 case NoticeCategory.Boss_Element:
+                case NoticeCategory.Boss_AncientGod:
                     PELRINEXMonoSingleton<BattleActorTurnManager>.Instance.CreateTurns(CompanionActor.ActorType.Boss, findIndex);
                     break;
 
