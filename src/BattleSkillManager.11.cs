@@ -172,9 +172,9 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
         // gives 2.
         int needRelease = ((tmpEffState == CombatJudgement.Infect) ? ((value * chanceRate) / 100) : value);
 
-        if (value < 1) {
+        if (needRelease < 1) {
             needRelease = 1;
-        } else if (value > 10) {
+        } else if (needRelease > 10) {
             needRelease = 10;
         }
 
