@@ -36,15 +36,15 @@ using PELRINEX.Libs;
             {
                 // Pairs that skip elementBonus get no base 20, so their rate rises above 100 only
                 // from these effect values.
-                damageRate += attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Water_Element_Damage_Up) + attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Water_Element_Damage_Down);
+                damageRate += attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Water_Element_Damage_Up) - attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Water_Element_Damage_Down);
             }
             else if (attacker.baseData.AAAAAAAAAAAAAAAAAAAAbzh == ElementType.Water && defender.baseData.AAAAAAAAAAAAAAAAAAAAbzh == ElementType.Wood)	// 물-나무
             {
-                damageRate += attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Wood_Element_Damage_Up) + attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Wood_Element_Damage_Down);
+                damageRate += attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Wood_Element_Damage_Up) - attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Wood_Element_Damage_Down);
             }
             else if (attacker.baseData.AAAAAAAAAAAAAAAAAAAAbzh == ElementType.Wood && defender.baseData.AAAAAAAAAAAAAAAAAAAAbzh == ElementType.Fire)	// 나무-불
             {
-                damageRate += attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Fire_Element_Damage_Up) + attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Fire_Element_Damage_Down);
+                damageRate += attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Fire_Element_Damage_Up) - attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Fire_Element_Damage_Down);
             }
             else if (attacker.baseData.AAAAAAAAAAAAAAAAAAAAbzh == ElementType.Light && defender.baseData.AAAAAAAAAAAAAAAAAAAAbzh == ElementType.Dark)	// 빛-어둠
             {
