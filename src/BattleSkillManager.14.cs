@@ -171,7 +171,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
 		CombatJudgement eFFECT_JUDGE_INFO = CombatJudgement.None;
 		long num3 = (long)num * 10000L / (long)Mathf.Max(num + 10000, 1);
 		int num4 = target.CalcBuffEffectValue(EffectCatalog.EffType.Shot_Judge_Infect_Rate_Up) - target.CalcBuffEffectValue(EffectCatalog.EffType.Shot_Judge_Infect_Rate_Down);
-		int num5 = Mathf.Max((int)num3 + num4);
+		int num5 = Mathf.Max((int)num3 + num4 * 100, 0);
 		if (caster.CheckHasEffect(EffectCatalog.EffType.Attack_Ignore_Judge_Infect, EffectDurationKind.All))
 		{
 			num5 = 0;
