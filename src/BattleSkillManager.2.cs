@@ -236,7 +236,7 @@ public partial class BattleSkillManager : PELRINEX.Libs.PELRINEXMonoSingleton<Ba
                 caster.battleInfo.changeHPVal = changeHPVal;
                 targetActor.battleInfo.changeHPDiff = changeHPDiff;
                 caster.battleInfo.refChangeHPVal = changeHPVal > 0 ? changeHPVal : caster.battleInfo.refChangeHPVal;
-                targetActor.battleInfo.refChangeHPDiff = changeHPDiff > 0 ? changeHPDiff : caster.battleInfo.refChangeHPDiff;
+                targetActor.battleInfo.refChangeHPDiff = changeHPDiff > 0 ? changeHPDiff : targetActor.battleInfo.refChangeHPDiff;
                 // pendingSkillIds can collect the same slot more than once. It is made distinct
                 // before the log refresh below.
                 pendingSkillIds.Add(targetSoltIndex);
@@ -312,7 +312,7 @@ public partial class BattleSkillManager : PELRINEX.Libs.PELRINEXMonoSingleton<Ba
             // Entries are ordered by frame before being appended to SkillEntries for playback.
             actionLog.Sort(delegate (EffectParams l, EffectParams r)
             {
-                return l.Frame == r.Frame ? -1 : l.Frame.CompareTo(r.Frame);
+                return l.Frame.CompareTo(r.Frame);
             });
             
             SkillEntries.AddRange(actionLog);
