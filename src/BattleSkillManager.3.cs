@@ -14,9 +14,9 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
         // call never leak into this check.
         rowIds.Clear();
 
-        // A filter of All satisfies every condition type. The method returns before any targets
+        // The Always condition needs no test. The method returns before any targets
         // are chosen, so ringIds and aiSlotOrder keep their values from the previous call.
-        if (CondType == TriggerCondition.Always || AddStat == SkillTargetFilter.All)
+        if (CondType == TriggerCondition.Always)
         {
             return true;
         }
