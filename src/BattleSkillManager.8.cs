@@ -87,7 +87,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
 					finalDamage -= shieldValue;
 					target.RemoveEffect(shieldEffect.durationKind, shieldIndex);
 					result = judgement;
-					target.battleInfo.absorbedDamage += finalDamage;
+					target.battleInfo.absorbedDamage += shieldValue;
 				}
 			}
 		}
