@@ -431,6 +431,9 @@ public partial class BattleSkillManager : PELRINEX.Libs.PELRINEXMonoSingleton<Ba
         // without it.
         HasPendingTrigger = false;
 
+        // Nested calls clear the shared actorList, so this call's actors are kept for the reset below.
+        var actionActorList = new List<ActorData>(actorList);
+
         //発動したスキルが存在した場合カウントを加算する
         if (triigerdExtraProcSkillParamList.Count > 0)
         {
@@ -475,9 +478,9 @@ public partial class BattleSkillManager : PELRINEX.Libs.PELRINEXMonoSingleton<Ba
         // chained skills within one action share it.
         if (isAddSkillExperienceValue)
         {
-            for (var i = 0; i < actorList.Count; i++)
+            for (var i = 0; i < actionActorList.Count; i++)
             {
-                actorList[i].isAwakenExpAchieve = false;
+                actionActorList[i].isAwakenExpAchieve = false;
             }
 
             useCharaActorData.battleInfo.chainTargetIds.Clear();
@@ -485,9 +488,9 @@ public partial class BattleSkillManager : PELRINEX.Libs.PELRINEXMonoSingleton<Ba
             useCharaActorData.battleInfo.chainDamageTotal = 0;
             useCharaActorData.battleInfo.chainStep = 0;
 
-            for (var i = 0; i < actorList.Count; i++)
+            for (var i = 0; i < actionActorList.Count; i++)
             {
-                actorList[i].battleInfo.ResetChainBattleData();
+                actionActorList[i].battleInfo.ResetChainBattleData();
             }
         }
     }
