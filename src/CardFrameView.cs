@@ -168,10 +168,10 @@ public class CardFrameView
     public Quaternion GetBoneRotation(string boneName)
     {
         var bone = FindBone(boneName);
-        // Spine rotation runs counter-clockwise in degrees, hence the axis pointing back along
-        // -forward.
+        // Spine rotation runs counter-clockwise in degrees, hence the axis pointing along
+        // forward.
         if (bone != null)
-            return Quaternion.AngleAxis(bone.Rotation, -spineObject.transform.forward) * spineObject.transform.rotation;
+            return Quaternion.AngleAxis(bone.Rotation, spineObject.transform.forward) * spineObject.transform.rotation;
 
         return spineObject.transform.rotation;
     }
