@@ -244,6 +244,8 @@ public class CompanionActor : MonoBehaviour
         isHide = false;
         currentUltimateSkillState = UltimateSkillState.None;
         currentSkillCostState = SkillCostState.NormalSkill;
+        isUseUltimateSkill = false;
+        awakenStep = 0;
         battleActionStamina = 0;
     }
 
@@ -2210,16 +2212,16 @@ public class CompanionActor : MonoBehaviour
         public SpellTurnComponent spellTurn;
 
         /// <summary>
-        /// The pool is chosen by the model's isAlly flag. The reference is kept when the matching
-        /// manager is missing.
+        /// Companion models return to the card pool they were taken from. The reference is kept
+        /// when the manager is missing.
         /// </summary>
         public void Release()
         {
             if (model != null)
             {
-                if (PELRINEXMonoSingleton<BattleActorModelCharacterManager>.HasInstance && model.isAlly)
+                if (PELRINEXMonoSingleton<BattleActorModelCardManager>.HasInstance && model.isAlly)
                 {
-                    PELRINEXMonoSingleton<BattleActorModelCharacterManager>.Instance.RegisterCharacter(model);
+                    PELRINEXMonoSingleton<BattleActorModelCardManager>.Instance.RegisterCard(model);
                     model = null;
                 }
                 else if (PELRINEXMonoSingleton<BattleActorModelCardManager>.HasInstance && !model.isAlly)
