@@ -230,6 +230,10 @@ public class DAPUICompanionMakingTree : UIForm
         // This reads the same single crafting slot that RefreshSlots and OnClickMaking use, so the
         // countdown always matches the entry that was marked as in progress.
         var binfo = Singleton<UserData2>.Instance.GetCraftingSlot(CooldownSource.Making, 1, 0);
+        if (binfo == null)
+        {
+            return;
+        }
         var span = UserData2.GetRemainingTime(binfo.Data.deliverTime);
         
         // Once the remaining time reaches zero the label is no longer written and keeps its last
@@ -391,14 +395,15 @@ public class DAPUICompanionMakingTree : UIForm
                 // unclickable.
                 if (tinfo != null)
                 {
-                    // The in-progress entry hides both the able and unable markers but keeps the
-                    // flag from the ownership check. Its clicks for speed-up or collection
-                    // therefore still need that check to pass.
+                    // The in-progress entry hides both the able and unable markers and is always
+                    // clickable. Its clicks for speed-up or collection do not depend on the
+                    // ownership check.
                     if (tinfo.Data.index == makingData.Index)
                     {
                         SetObjectActive(objectCanMakingId, false);
                         SetObjectActive(objectCantMakingId, false);
                         makingingIdx = i;
+                        flag = true;
 
                         // The progress object shows only while time remains. At zero it is hidden
                         // here, the same way Update hides it when the time runs out while the
