@@ -258,6 +258,8 @@ public class DAPUICompanionMakingTree2 : UIForm
 		// Each frame re-reads the current crafting slot, so the countdown follows speed-ups made
 		// elsewhere without the tree being rebuilt.
 		CraftingSlotData data = mng.GetImmediateCompleteData( CooldownSource.Making, 1, 0 );
+		if ( data == null )
+			return;
 		TimeSpan t = UserData2.GetDestEndTime( data.Data.EventTime );
 		// While time remains the label shows it. Once it reaches zero, only the progress object is
 		// hidden. The index is not cleared, so this check keeps running each frame.
@@ -452,6 +454,7 @@ public class DAPUICompanionMakingTree2 : UIForm
 						SetActive(obj_Unable, false);
 						// Records which row the per-frame countdown in Update should refresh.
 						m_ImmediateCompleteIndex = i;
+						bUse = true;
 
 						// Progress is shown only while time remains. At zero both Able and Unable
 						// stay hidden, and a tap on this row requests completion.
