@@ -358,8 +358,8 @@ public class DAPUIShopGroupMid4 : UIForm
     /// </summary>
     private void OnClickProduct1()
     {
-        // This assumes Products has at least one entry. Pressing a slot past the end of the list
-        // throws ArgumentOutOfRangeException.
+        // Pressing a slot past the end of the list does nothing.
+        if (_shopData.Products.Count < 1) return;
         Buy(_shopData.Group.ShopIndex, _shopData.Products[0]);
     }
     /// <summary>
@@ -368,6 +368,7 @@ public class DAPUIShopGroupMid4 : UIForm
     /// </summary>
     private void OnClickProduct2()
     {
+        if (_shopData.Products.Count < 2) return;
         Buy(_shopData.Group.ShopIndex, _shopData.Products[1]);
     }
     /// <summary>
@@ -376,6 +377,7 @@ public class DAPUIShopGroupMid4 : UIForm
     /// </summary>
     private void OnClickProduct3()
     {
+        if (_shopData.Products.Count < 3) return;
         Buy(_shopData.Group.ShopIndex, _shopData.Products[2]);
     }
     /// <summary>
@@ -384,6 +386,7 @@ public class DAPUIShopGroupMid4 : UIForm
     /// </summary>
     private void OnClickProduct4()
     {
+        if (_shopData.Products.Count < 4) return;
         Buy(_shopData.Group.ShopIndex, _shopData.Products[3]);
     }
     #endregion
