@@ -131,18 +131,21 @@ public class DAPUIShopGroupPackage1 : UIForm
     }
 
     /// <summary>
-    /// Each slot handler indexes ProductList directly, so a click on a slot with no product throws.
+    /// Each slot handler indexes ProductList directly; a click on a slot with no product does nothing.
     /// </summary>
     private void B_ShopGroup_ItemInfo1()
     {
+        if (group.ProductList.Count < 1) return;
         B_ShopGroup_ItemInfo(group.GroupInfo.ShopGroupID, group.ProductList[0]);
     }
     private void B_ShopGroup_ItemInfo2()
     {
+        if (group.ProductList.Count < 2) return;
         B_ShopGroup_ItemInfo(group.GroupInfo.ShopGroupID, group.ProductList[1]);
     }
     private void B_ShopGroup_ItemInfo3()
     {
+        if (group.ProductList.Count < 3) return;
         B_ShopGroup_ItemInfo(group.GroupInfo.ShopGroupID, group.ProductList[2]);
     }
 }
