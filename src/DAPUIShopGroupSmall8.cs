@@ -149,7 +149,7 @@ public class DAPUIShopGroupSmall8 : UIForm
 
     /// <summary>
     /// Fills slots 1..ProductList.Count; more than eight products has no matching element name.
-    /// Slots beyond the count are left unchanged.
+    /// Slots beyond the count are hidden.
     /// </summary>
     public void SetDataRefreash(ShopData Data)
     {
@@ -175,6 +175,11 @@ public class DAPUIShopGroupSmall8 : UIForm
             Maxlimit = UiHelper.String_TO_Enum<DAPUIShopGroupSmall8.SmallElement>(string.Format("ShopGroup_Object_BuyAble{0}", i + 1));
             Money = UiHelper.String_TO_Enum<DAPUIShopGroupSmall8.SmallElement>(string.Format("ShopGroup_Object_MoneyAble{0}", i + 1));
             SetChildActive(Maxlimit, true);
+            SetChildActive(UiHelper.String_TO_Enum<DAPUIShopGroupSmall8.SmallElement>(string.Format("ShopGroup_Buttton_Product{0}", i + 1)), true);
+            SetChildActive(itemName, true);
+            SetChildActive(itemicon, true);
+            SetChildActive(itemValue, true);
+            SetChildActive(label, true);
             // Only the first resource item is shown; an empty ResourceItemIDList throws here.
             int itemid = product.ItemIds[0];
             ItemData2 item = Singleton<ItemCatalog>.Instance.GetRecord(itemid);
@@ -213,7 +218,20 @@ public class DAPUIShopGroupSmall8 : UIForm
 
             }
         }
+        for (int i = group.ProductList.Count; i < 8; i++)
+        {
+            HideSlot(i + 1);
+        }
 
+    }
+
+    private void HideSlot(int slot)
+    {
+        string[] prefixes = { "ShopGroup_Buttton_Product", "ShopGroup_Icon_ItemIcon", "ShopGroup_Icon_ConsumeType", "ShopGroup_Label_ItemName", "ShopGroup_Label_ItemValue", "ShopGroup_Label_ConsumeValue", "ShopGroup_Object_BuyAble", "ShopGroup_Object_MoneyAble" };
+        foreach (string prefix in prefixes)
+        {
+            SetChildActive(UiHelper.String_TO_Enum<DAPUIShopGroupSmall8.SmallElement>(prefix + slot), false);
+        }
     }
 
     /// <summary>
