@@ -96,7 +96,7 @@ public class DeckListViewGridItem : InfinityGridItem {
 
                 // A shared group index counts as a clash, even when the two entries differ in mode
                 // or id.
-                if (deckCompanion.CompanionGroupIndex == itemCompanion.CompanionGroupIndex) {
+                if (deckCompanion != null && itemCompanion != null && deckCompanion.CompanionGroupIndex == itemCompanion.CompanionGroupIndex) {
                     isOverlapped = true;
                     break;
                 }
@@ -131,7 +131,7 @@ public class DeckListViewGridItem : InfinityGridItem {
                         deckCompanion = Singleton<CompanionTable>.Instance.Get(deckRotation.CompanionIndex);
                     }
 
-                    if (deckCompanion.CompanionGroupIndex == itemCompanion.CompanionGroupIndex) {
+                    if (deckCompanion != null && itemCompanion != null && deckCompanion.CompanionGroupIndex == itemCompanion.CompanionGroupIndex) {
                         return;
                     }
                 }
