@@ -33,6 +33,7 @@ public class EquipStepTable : Singleton<EquipStepTable>, IClearable
     public void Clear()
     {
         this.dictionary.Clear();
+        this.groupDictionary.Clear();
     }
 
     public void Subscribe(IBattleEventListener pEntity)
