@@ -49,6 +49,10 @@ public class ErrorProcessManager : PELRINEXMonoSingleton<ErrorProcessManager>
 				Singleton<GameStateManager>.Instance.Change(GameStateManager.GameType.ErrorProccess, false);
 				PELRINEXMonoSingleton<PELRINEXSystemPopupManager>.Instance.ShowPopup(PELRINEXSystemPopupManager.SystemPopupType.Go_to_Title, OnPopupComplete);
 			}
+			else
+			{
+				IsErrorChecking = false;
+			}
 		}
 	}
 
