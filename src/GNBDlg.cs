@@ -96,9 +96,12 @@ public class GNBDlg : UIForm
 	public override void SetupGrid()
 	{
 		base.SetupGrid();
-		// Each call adds another GNBTimerGridItem to the template item, and the template is hidden
+		// A GNBTimerGridItem is added to the template item once, and the template is hidden
 		// because the grid builds items from it.
-		timerGrid.LayoutSettings.item.AddComponent<GNBTimerGridItem>();
+		if (timerGrid.LayoutSettings.item.GetComponent<GNBTimerGridItem>() == null)
+		{
+			timerGrid.LayoutSettings.item.AddComponent<GNBTimerGridItem>();
+		}
 		timerGrid.LayoutSettings.item.SetActive(value: false);
 		timerItems.Clear();
 		timerGrid.SetData(timerItems, timerGrid.LayoutSettings.item);
