@@ -50,8 +50,7 @@ public class GoogleSignInManager : Singleton<GoogleSignInManager>
     {
 
         // A lost session sends the player back to the title screen without a loading screen; on
-        // the title screen itself, sign-in is tried again, which keeps retrying for as long as it
-        // keeps failing.
+        // the title screen itself, sign-in is tried again.
         if(Singleton<GameStateManager>.Instance.currentGameType != GameStateManager.GameType.Title)
         {
             Singleton<GameStateManager>.Instance.Change(GameStateManager.GameType.Title, false);
@@ -89,16 +88,22 @@ public class GoogleSignInManager : Singleton<GoogleSignInManager>
     public void SignIn()
     {
         UM_iSignInClient signInClient = UM_GameService.SignInClient;
-        // Any failure counts as a disconnect and goes through the same handling as a logout.
+        // Any failure away from the title screen counts as a disconnect and goes through the same
+        // handling as a logout; on the title screen the failure is shown, and closing the message
+        // tries sign-in again.
         signInClient.SingIn((result) =>
         {
             if(result.IsSucceeded)
             {
                 OnPlayerConnected();
             }
-            else
+            else if(Singleton<GameStateManager>.Instance.currentGameType != GameStateManager.GameType.Title)
             {
                 OnPlayerDisconnected();
+            }
+            else
+            {
+                PELRINEXPopupMessageManager.Instance.ShowMessage(result.Error.FullMessage, SignIn);
             }
         });
     }
