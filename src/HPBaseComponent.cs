@@ -414,6 +414,7 @@ public abstract class HPBaseComponent : ActorComponentBase
                     // Increase this happens every frame, so the glow stays at full alpha while
                     // rising.
                     glowAlpha = 1;
+                    currentSkeleton.skeleton.A = 1;
                     if(!currentSkeleton.gameObject.activeSelf)
                     {
                         currentSkeleton.gameObject.SetActive(true);
