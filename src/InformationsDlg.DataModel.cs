@@ -114,7 +114,7 @@ public class CompanionRuneInventoryGridItem : InfinityGridItem
     private void OnClickItem(GameObject go)
     {
         // Clicks before the first refresh with data find no dialog and are ignored.
-        if (companionDlg != null)
+        if (companionDlg != null && runeGridData != null)
         {
             companionDlg.SelectRune(runeGridData.data);
         }
