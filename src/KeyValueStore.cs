@@ -33,7 +33,7 @@ public class KeyValueStore
         XmlDocument document = new XmlDocument();
         // With no resolver, external DTDs and entities in the file are not fetched.
         document.XmlResolver = null;
-        document.Load(fileName);
+        document.Load(filePath);
         XmlNode root = document.DocumentElement;
         XmlNodeList children = root.ChildNodes;
         for (int index = 0; index < children.Count; index++)
@@ -68,7 +68,7 @@ public class KeyValueStore
             dataNode.AppendChild(valueNode);
         }
 
-        document.Save(fileName);
+        document.Save(string.Format("{0}/{1}", UnityEngine.Application.dataPath.Replace("/Assets", string.Empty).Trim(), fileName));
     }
     public void Set(string key, string value)
     {
