@@ -55,9 +55,13 @@ public class PELRINEXSystemPopupManager : PELRINEXMonoSingleton<PELRINEXSystemPo
   /// </summary>
   public void ShowPopup(PELRINEXSystemPopupManager.SystemPopupType type, SystemPopupDlg.ConfirmCallback callback)
   {
-    // Unlike ShowChoice, there is no null check here, so a missing dialog throws at the Visible
-    // check.
+    // Like ShowChoice, a missing dialog returns without showing anything.
     var uiPopup = UiHelper.GetDlg<SystemPopupDlg>();
+
+    if (uiPopup == null)
+    {
+      return;
+    }
 
     if (uiPopup.Visible)
     {
