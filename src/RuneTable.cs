@@ -38,6 +38,7 @@ public class RuneTable : Singleton<RuneTable>, IClearable
 	public void Clear()
 	{
 		records.Clear();
+		groups.Clear();
 	}
 
 	public void Subscribe(IBattleEventListener listener)
