@@ -153,9 +153,9 @@ namespace ScrollGrid
             if (_CenterOnHelper != null)
             {
                 AddListener(new UICenterOnChild.CenterChangedHandler(_COHCB));
-                // The handler is assigned once; listeners added later through AddListener change
-                // _CenterCallback but not the delegate already given to onCenter.
-                _CenterOnHelper.onCenter = _CenterCallback;
+                // The handler is assigned once and forwards to _CenterCallback, so listeners added
+                // later through AddListener are also called.
+                _CenterOnHelper.onCenter = delegate(GameObject go) { if (_CenterCallback != null) _CenterCallback(go); };
             }
         }
 
