@@ -955,11 +955,11 @@ BoxCollider currentBoxCollider = newObject.GetComponent<BoxCollider>();
 UnityEngine.Vector3 newPosition = newObject.transform.localPosition;
 
 
-// This stacks the new group under the previous one using each BoxCollider's top edge (center.y +
-// size.y / 2). For example, a previous group at y = -300 with collider center 0 and size 200 gives
-// -300 - (0 + 100) = -400. A new group with center 0 and size 160 then ends at -400 - (0 + 80) =
+// This stacks the new group's top edge (center.y + size.y / 2) on the previous group's bottom edge
+// (center.y - size.y / 2). For example, a previous group at y = -300 with collider center 0 and size 200 gives
+// -300 - (100 - 0) = -400. A new group with center 0 and size 160 then ends at -400 - (0 + 80) =
 // -480.
-newPosition.y = previousObject.transform.localPosition.y - (previousBoxCollider.center.y + (previousBoxCollider.size.y * 0.5f));
+newPosition.y = previousObject.transform.localPosition.y - ((previousBoxCollider.size.y * 0.5f) - previousBoxCollider.center.y);
 
 newPosition.y = newPosition.y - (currentBoxCollider.center.y + (currentBoxCollider.size.y * 0.5f));
 
