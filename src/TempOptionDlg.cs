@@ -894,7 +894,7 @@ public class TempOptionDlg : UIForm
         if (pendingFpsShow == true)
         {
             pendingFpsShow = false;
-            RefreshFpsWindow(pendingFpsShow, Application.targetFrameRate);
+            RefreshFpsWindow(pendingFpsShow, pendingFrameRate);
         }
     }
 
@@ -907,7 +907,7 @@ public class TempOptionDlg : UIForm
         if (pendingFpsShow == false)
         {
             pendingFpsShow = true;
-            RefreshFpsWindow(pendingFpsShow, Application.targetFrameRate);
+            RefreshFpsWindow(pendingFpsShow, pendingFrameRate);
         }
     }
 
