@@ -157,6 +157,10 @@ public class TextDataReader
 			if (inQuotes)
 			{
 				// A quoted field continues on the next line, joined with a newline.
+				if (this.position > 0 && this.position < this.buffer.Length && this.buffer[this.position] == 10 && this.buffer[this.position - 1] == 13)
+				{
+					this.position++;
+				}
 				string nextLine = this.ReadLine(false);
 				if (nextLine == null)
 				{
