@@ -568,6 +568,8 @@ public class TitleDlg : UIForm {
 				} else {
 					string message = string.Format("ServerState : {0}", response.Errors.JSON.ToString());
 					PELRINEXMonoSingleton<ErrorProcessManager>.Instance.ReportError(ErrorProcessManager.ErrorCategory.TitleProcess, message);
+
+					OnOpen();
 				}
 			});
 
@@ -680,6 +682,8 @@ public class TitleDlg : UIForm {
 				} else {
 					string message = string.Format("TimeSync : {0}", response.Errors.JSON.ToString());
 					PELRINEXMonoSingleton<ErrorProcessManager>.Instance.ReportError(ErrorProcessManager.ErrorCategory.TitleProcess, message);
+
+					OnOpen();
 				}
 			});
 
@@ -863,5 +867,7 @@ public class TitleDlg : UIForm {
 
 	private void OnUserInfoFailed(params object[] args) {
 		PELRINEXMonoSingleton<ErrorProcessManager>.Instance.ReportError(ErrorProcessManager.ErrorCategory.FailedPacket, args[0] as string);
+
+		OnOpen();
 	}
 }
