@@ -139,7 +139,7 @@ public class TownCompanionMakingGroupGridItem : InfinityGridItem
         // 잠김 상태
         this.SetActive   (CompanionMakingGroupSlot.CompanionMaking_Object_MakingGroupProgress, groupData.IsUnLock == true && isAllCompanionStorage == false);
         this.SetActive   (CompanionMakingGroupSlot.CompanionMaking_Object_MakingGroupComplete, groupData.IsUnLock == true && isAllCompanionStorage == true);
-        this.SetActive   (CompanionMakingGroupSlot.CompanionMaking_Object_MakingGroupLock,     groupData.IsUnLock == false && isAllCompanionStorage == false);
+        this.SetActive   (CompanionMakingGroupSlot.CompanionMaking_Object_MakingGroupLock,     groupData.IsUnLock == false);
 
         // 제작 갯수 / 전체제작 갯수
         if(isAllCompanionStorage)
@@ -161,6 +161,8 @@ public class TownCompanionMakingGroupGridItem : InfinityGridItem
         {
             this.SetText(CompanionMakingGroupSlot.CompanionMaking_Label_MGPMakingGroupName, groupNameGoodsInfo.name);
             this.SetText(CompanionMakingGroupSlot.CompanionMaking_Label_MGPMakingGroupDesc, groupDescGoodsInfo.name);
+            this.SetText(CompanionMakingGroupSlot.CompanionMaking_Label_MGCMakingGroupName, groupNameGoodsInfo.name);
+            this.SetText(CompanionMakingGroupSlot.CompanionMaking_Label_MGCMakingGroupDesc, groupDescGoodsInfo.name);
         }
         // 잠김
         else
