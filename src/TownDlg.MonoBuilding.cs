@@ -68,6 +68,8 @@ public partial class TownDlg : UIForm
                     // The time label is set only while time remains. Once finished, the label
                     // keeps whatever text it had before.
                     TimeSpan timeLeft = UserData2.GetMakingLeftTime(dataM.Data.finishTime);
+                    SetObjEnable(objMEnum, timeLeft.TotalMilliseconds > 0);
+                    SetObjEnable(objMCEnum, timeLeft.TotalMilliseconds <= 0);
                     if (timeLeft.TotalMilliseconds > 0)
                     {
                         // The label index comes from the slot stored in the data, not from the
