@@ -39,8 +39,10 @@ public class UIDraggableCamera : MonoBehaviour
 		Vector3 vector2 = new Vector3(this.cam.rect.xMax * (float)Screen.width, this.cam.rect.yMax * (float)Screen.height, 0f);
 		vector = this.cam.ScreenToWorldPoint(vector);
 		vector2 = this.cam.ScreenToWorldPoint(vector2);
-		Vector2 minRect = new Vector2(this.bounds.min.x, this.bounds.min.y);
-		Vector2 maxRect = new Vector2(this.bounds.max.x, this.bounds.max.y);
+		Vector3 worldMin = this.BoundsRoot.TransformPoint(this.bounds.min);
+		Vector3 worldMax = this.BoundsRoot.TransformPoint(this.bounds.max);
+		Vector2 minRect = Vector2.Min(worldMin, worldMax);
+		Vector2 maxRect = Vector2.Max(worldMin, worldMax);
 		return BoundsUtility.ConstrainRect(minRect, maxRect, vector, vector2);
 	}
 
