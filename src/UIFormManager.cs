@@ -353,7 +353,11 @@ public class UIFormManager : MonoBehaviour
             m_forms_Close.Remove(form);
         }
 
-        formsByType.Remove(form.GetType());
+        List<UIForm> _typeList = null;
+        if (formsByType.TryGetValue(form.GetType(), out _typeList))
+        {
+            _typeList.Remove(form);
+        }
 
         // Destroy is deferred by Unity until the end of the frame. The lists are updated at once.
         UnityEngine.Object.Destroy(form.UIObject);
