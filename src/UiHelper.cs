@@ -122,24 +122,29 @@ public class UiHelper
                 return aRandomBoxData != null ? aRandomBoxData.Label : string.Empty;
             case RewardType.AttractionTool:
                 AttractionToolData aAttractionToolData = Singleton<AttractionToolDataTable>.Instance.Get(aItemID);
+                if (aAttractionToolData == null) return string.Empty;
                 return aAttractionToolData != null ? aAttractionToolData.image_path : string.Empty;
             case RewardType.Rune:
                 RuneData2 aRuneData = Singleton<RuneTable>.Instance.GetRecord(aItemID);
+                if (aRuneData == null) return string.Empty;
                 return aRuneData != null ? aRuneData.Description : string.Empty;
             case RewardType.Stamina:
                 ItemRecord aStaminaData = Singleton<ItemTable6>.Instance.FindByItem(aType, 0);
                 return aStaminaData != null ? aStaminaData.Label : string.Empty;
             case RewardType.Ingredient:
                 EntryWidget aIngredientData = Singleton<IngredientDataTable>.Instance.Get(aItemID);
+                if (aIngredientData == null) return string.Empty;
                 return aIngredientData != null ? aIngredientData.Description : string.Empty;
             case RewardType.SpeedUp:
                 SpeedUpEntry aSpeedUpData = Singleton<ItemTable>.Instance.Get(aItemID);
+                if (aSpeedUpData == null) return string.Empty;
                 return aSpeedUpData != null ? aSpeedUpData.Description : string.Empty;
             case RewardType.RandomChest:
                 ItemRecord aRandomChestData = Singleton<ItemTable6>.Instance.FindByItem(aType, 0);
                 return aRandomChestData != null ? aRandomChestData.Label : string.Empty;
             case RewardType.Chest:
                 ChestInfo aChestData = Singleton<ChestDataTable>.Instance.GetRow(aItemID);
+                if (aChestData == null) return string.Empty;
                 return aChestData != null ? aChestData.Name : string.Empty;
             case RewardType.EventPoint:
                 ItemRecord aEventPointData = Singleton<ItemTable6>.Instance.FindByItem(aType, 0);
@@ -161,6 +166,7 @@ public class UiHelper
         {
             case RewardType.Money:
                 ItemRecord aMoneyData = Singleton<ItemTable6>.Instance.FindByItem(aType, aItemID);
+                if (aMoneyData == null) return string.Empty;
                 ClassRecord aMoneyInfoData = Singleton<ClassTable>.Instance.Get(aMoneyData.Level);
                 return aMoneyInfoData != null ? aMoneyInfoData.description : string.Empty;
             case RewardType.RandomBox:
