@@ -487,8 +487,8 @@ public class UserData2 : Singleton<UserData2>
 	}
 
 	/// <summary>
-	/// An empty list writes nothing, so the stored text for that mode stays as it was before the
-	/// call.
+	/// An empty list writes an empty array, so the stored text for that mode no longer holds the
+	/// old line-up.
 	/// </summary>
 	public void SaveModeDeck(ContentCategory modeType, List<ItemData> deckItems)
 	{
@@ -508,6 +508,10 @@ public class UserData2 : Singleton<UserData2>
 			string key = string.Format(keyDeckFormat, userId, GetDeckModeType(modeType));
 			string s = jsonArray.ToString();
 			PlayerPrefsUtil.SetString(key, s);
+		}
+		else
+		{
+			PlayerPrefsUtil.SetString(string.Format(keyDeckFormat, userId, GetDeckModeType(modeType)), new JsonArray().ToString());
 		}
 	}
 
