@@ -170,11 +170,11 @@ public class VideoPlayer2
 
 	public bool IsPlaying()
 	{
-		return videoPlayer.isPlaying;
+		return videoPlayer != null && videoPlayer.isPlaying;
 	}
 
 	public bool IsPrepared()
 	{
-		return videoPlayer.isPrepared;
+		return videoPlayer != null && videoPlayer.isPrepared;
 	}
 }
