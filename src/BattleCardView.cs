@@ -151,7 +151,7 @@ public class BattleCardView
     {
         var bone = FindBone(boneName);
         if (bone != null)
-            return Quaternion.AngleAxis(bone.Rotation, -spineObject.transform.forward) * spineObject.transform.rotation;
+            return Quaternion.AngleAxis(bone.Rotation, spineObject.transform.forward) * spineObject.transform.rotation;
 
         return spineObject.transform.rotation;
     }

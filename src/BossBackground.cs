@@ -207,7 +207,7 @@ public class BossBackground
         Bone bone = FindBone(boneName);
         if (bone != null)
         {
-            return Quaternion.AngleAxis(bone.Rotation, -backgroundObject.transform.forward) * backgroundObject.transform.rotation;
+            return Quaternion.AngleAxis(bone.Rotation, backgroundObject.transform.forward) * backgroundObject.transform.rotation;
         }
 
         // An unknown bone falls back to the object's own rotation.

@@ -222,9 +222,9 @@ public class CompanionView
         var bone = FindBone(boneName);
         if (bone != null)
         {
-            // Spine rotation is counter-clockwise in degrees, so it turns about the negative
-            // forward axis before the instance rotation.
-            return Quaternion.AngleAxis(bone.Rotation, -instance.transform.forward) * instance.transform.rotation;
+            // Spine rotation is counter-clockwise in degrees, so it turns about the forward axis
+            // before the instance rotation.
+            return Quaternion.AngleAxis(bone.Rotation, instance.transform.forward) * instance.transform.rotation;
         }
 
         return instance.transform.rotation;

@@ -196,7 +196,7 @@ public class ElementAttack
         {
             // Combines the bone's rotation angle with the object's rotation. A missing bone
             // returns the object's rotation alone.
-            return Quaternion.AngleAxis(bone.Rotation, -effectObject.transform.forward) * effectObject.transform.rotation;
+            return Quaternion.AngleAxis(bone.Rotation, effectObject.transform.forward) * effectObject.transform.rotation;
         }
 
         return effectObject.transform.rotation;
