@@ -17,10 +17,10 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
 		int shotJudgeInfectRateDown = target.GetHosei(EffectCatalog.EffType.Shot_Judge_Infect_Rate_Down);
 		int shotJudgeResistRateUp = target.GetHosei(EffectCatalog.EffType.Shot_Judge_Resist_Rate_Up);
 		int shotJudgeResistRateDown = target.GetHosei(EffectCatalog.EffType.Shot_Judge_Resist_Rate_Down);
-		// Target-side corrections shift the caster's infect chance; clamped so a large Down never
-		// makes it negative.
-		int num2 = Mathf.Max((int)a + shotJudgeInfectRateUp - shotJudgeInfectRateDown, 0);
-		int num3 = Mathf.Max((int)b + shotJudgeResistRateUp - shotJudgeResistRateDown, 0);
+		// Target-side corrections, in whole percent, shift the caster's infect chance on the 10000
+		// scale; clamped so a large Down never makes it negative.
+		int num2 = Mathf.Max((int)a + (shotJudgeInfectRateUp - shotJudgeInfectRateDown) * 100, 0);
+		int num3 = Mathf.Max((int)b + (shotJudgeResistRateUp - shotJudgeResistRateDown) * 100, 0);
 		// Only one ignore applies: if the caster has both, infect is zeroed and resist is kept.
 		if (caster.HasEffect(EffectCatalog.EffType.Attack_Ignore_Judge_Infect, EffectDurationKind.All))
 		{
@@ -154,8 +154,8 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
 		int shotJudgeInfectRateDown = target.GetHosei(EffectCatalog.EffType.Shot_Judge_Infect_Rate_Down);
 		int shotJudgeResistRateUp = target.GetHosei(EffectCatalog.EffType.Shot_Judge_Resist_Rate_Up);
 		int shotJudgeResistRateDown = target.GetHosei(EffectCatalog.EffType.Shot_Judge_Resist_Rate_Down);
-		int num2 = Mathf.Max((int)a + shotJudgeInfectRateUp - shotJudgeInfectRateDown, 0);
-		int num3 = Mathf.Max((int)b + shotJudgeResistRateUp - shotJudgeResistRateDown, 0);
+		int num2 = Mathf.Max((int)a + (shotJudgeInfectRateUp - shotJudgeInfectRateDown) * 100, 0);
+		int num3 = Mathf.Max((int)b + (shotJudgeResistRateUp - shotJudgeResistRateDown) * 100, 0);
 		if (caster.HasEffect(EffectCatalog.EffType.Attack_Ignore_Judge_Infect, EffectDurationKind.All))
 		{
 			num2 = 0;
