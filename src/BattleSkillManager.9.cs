@@ -107,9 +107,8 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
                     damage -= remainder;
                     target.RemoveSpell(effectInfo.durationKind, valueExistTag);
                     hitType = hittype;
-                    // This runs after the subtraction, so it adds the damage that got through the
-                    // shield, not the amount the shield took.
-                    target.battleInfo.absorbedDamage += damage;
+                    // The shield's whole remainder counts as absorbed; only the excess goes on to HP.
+                    target.battleInfo.absorbedDamage += remainder;
                 }
             }
         }
