@@ -325,7 +325,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
             }
 
             //타격여부 확인
-            bool isHit = CanAttackInDirectionAlt(pCasterActor, pTargetActor);
+            bool isHit = pCasterActor != null && CanAttackInDirectionAlt(pCasterActor, pTargetActor);
 
             //타격 모션
             pTargetActor.PlayJudgeMotion(pJudgeType, isHit);
