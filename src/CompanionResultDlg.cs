@@ -144,8 +144,9 @@ public class CompanionResultDlg : UIForm
 			// instead of staying at its last frame.
 			_levelUp.Rebind();
 			_levelUp.Play( "Animation_CompResultLevelUp" );
-			// The wait length is read right after Play, so it is the length of the state active
-			// this frame; each step lasts as long as that state.
+			_levelUp.Update( 0f );
+			// The wait length is read after Update(0f) applies Play, so each step lasts as long
+			// as the played clip.
 			yield return new WaitForSeconds( _levelUp.GetCurrentAnimatorStateInfo(0).length );
 		}
 
@@ -187,6 +188,7 @@ public class CompanionResultDlg : UIForm
 
 			_evolution.Rebind();
 			_evolution.Play( "Animation_CompResultEvolution" );
+			_evolution.Update( 0f );
 			yield return new WaitForSeconds( _evolution.GetCurrentAnimatorStateInfo(0).length );
         }
 
@@ -301,6 +303,7 @@ public class CompanionResultDlg : UIForm
 
 			_equipment.Rebind();
 			_equipment.Play( "Animation_CompResultEquipment" );
+			_equipment.Update( 0f );
 			yield return new WaitForSeconds( _equipment.GetCurrentAnimatorStateInfo(0).length );
         }
 
@@ -383,6 +386,7 @@ public class CompanionResultDlg : UIForm
 
 			_skillEnchant.Rebind();
 			_skillEnchant.Play( "Animation_CompResultSkillEnchant" );
+			_skillEnchant.Update( 0f );
 			yield return new WaitForSeconds( _skillEnchant.GetCurrentAnimatorStateInfo(0).length );
 		}
 

@@ -173,6 +173,7 @@ public class DamageText : MonoBehaviour
         // is reused.
         animator.Rebind();
         animator.Play(animationName);
+        animator.Update(0f);
         // The wait uses the length of layer 0's current state just after Play.
         yield return new WaitForSeconds(animator.GetCurrentAnimatorStateInfo(0).length);
         Hide();

@@ -97,6 +97,7 @@ public class PassiveActiveComponent : MonoBehaviour
 		// Rebind resets the animator state, so a repeated call replays from the start.
 		animator.Rebind();
 		animator.Play(animationName);
+		animator.Update(0f);
 		// Waits one state length on layer 0, then hides.
 		yield return new WaitForSeconds(animator.GetCurrentAnimatorStateInfo(0).length);
 		Hide();

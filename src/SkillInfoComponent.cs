@@ -131,6 +131,7 @@ public class SkillInfoComponent : MonoBehaviour
     {
         animator.Rebind();
         animator.Play(animationName);
+        animator.Update(0f);
 
         yield return new WaitForSeconds(animator.GetCurrentAnimatorStateInfo(0).length);
 

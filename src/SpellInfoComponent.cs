@@ -174,6 +174,7 @@ public class SpellInfoComponent : MonoBehaviour
     {
         _animator.Rebind();
         _animator.Play(pAnimationName);
+        _animator.Update(0f);
         yield return new WaitForSeconds(_animator.GetCurrentAnimatorStateInfo(0).length);
         Deactivate();
     }

@@ -268,6 +268,7 @@ public class TownResultDlg : UIForm
         //애니메이션 플레이
         Animator animator = AAAAAAAAAAAAAAAAAAAef<Animator>(TownResultSlot.TownResult_Object_EquipmentGainResult);
         animator.Play("Animation_EquipmentGainResult");
+        animator.Update(0f);
 
         yield return new WaitForSeconds(animator.GetCurrentAnimatorStateInfo(0).length);
         Close();

@@ -110,6 +110,7 @@ public class UpgradeNameComponent : MonoBehaviour
         // Rebind resets the animator so the clip starts from its first frame each time.
         m_Animator.Rebind();
         m_Animator.Play(animationName);
+        m_Animator.Update(0f);
 
         // Waits for the length of layer 0's current state, then hides the whole object.
         yield return new WaitForSeconds(m_Animator.GetCurrentAnimatorStateInfo(0).length);
