@@ -338,8 +338,8 @@ public class DAPUIShopGroupHalf1Small4 : UIForm
     /// </summary>
     private void OnClickProduct1()
     {
-        // This assumes Products has at least one entry. Clicking a slot past the end of the list
-        // throws ArgumentOutOfRangeException.
+        // Clicking a slot past the end of the list does nothing.
+        if (_shopData.Products.Count < 1) return;
         Buy(_shopData.Group.ShopIndex, _shopData.Products[0]);
     }
     /// <summary>
@@ -348,6 +348,7 @@ public class DAPUIShopGroupHalf1Small4 : UIForm
     /// </summary>
     private void OnClickProduct2()
     {
+        if (_shopData.Products.Count < 2) return;
         Buy(_shopData.Group.ShopIndex, _shopData.Products[1]);
     }
     /// <summary>
@@ -356,6 +357,7 @@ public class DAPUIShopGroupHalf1Small4 : UIForm
     /// </summary>
     private void OnClickProduct3()
     {
+        if (_shopData.Products.Count < 3) return;
         Buy(_shopData.Group.ShopIndex, _shopData.Products[2]);
     }
     /// <summary>
@@ -364,6 +366,7 @@ public class DAPUIShopGroupHalf1Small4 : UIForm
     /// </summary>
     private void OnClickProduct4()
     {
+        if (_shopData.Products.Count < 4) return;
         Buy(_shopData.Group.ShopIndex, _shopData.Products[3]);
     }
     /// <summary>
@@ -372,6 +375,7 @@ public class DAPUIShopGroupHalf1Small4 : UIForm
     /// </summary>
     private void OnClickProduct5()
     {
+        if (_shopData.Products.Count < 5) return;
         Buy(_shopData.Group.ShopIndex, _shopData.Products[4]);
     }
     #endregion
