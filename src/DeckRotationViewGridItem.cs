@@ -199,9 +199,8 @@ public class DeckRotationViewGridItem : InfinityGridItem
 				}
 
 				// A mode item whose Mode is neither Companion nor Rotation reuses the companion
-				// from the previous pass, or throws on the first pass while otherCompanion is
-				// still null.
-				if(otherCompanion.CompanionGroupIndex == cellCompanion.CompanionGroupIndex)
+				// from the previous pass; with none yet, no clash is counted.
+				if(otherCompanion != null && cellCompanion != null && otherCompanion.CompanionGroupIndex == cellCompanion.CompanionGroupIndex)
 				{
 					itemState			= ItemState.PartyGroup;
 					break;
@@ -258,7 +257,7 @@ public class DeckRotationViewGridItem : InfinityGridItem
 						otherCompanion							= Singleton<CompanionTable>.Instance.Get( otherRotation.CompanionIndex );
 					}
 
-					if(otherCompanion.CompanionGroupIndex == cellCompanion.CompanionGroupIndex)
+					if(otherCompanion != null && cellCompanion != null && otherCompanion.CompanionGroupIndex == cellCompanion.CompanionGroupIndex)
 					{
 						return;
 					}
