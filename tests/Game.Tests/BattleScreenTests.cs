@@ -160,4 +160,35 @@ public class BattleScreenTests
 		Assert.True(Shown("LobbyDlg"));
 		Assert.False(Shown("BattlePlayDlg"));
 	}
+
+	[Fact]
+	public void CompanionRewardShowsTheCompanionsNameAndCount()
+	{
+		string answer = System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "GameSparks", "server", "TestModeStoryEnd.json"));
+		GameSparks.Core.GS.Answers["TestModeStoryEnd"] = answer.Replace("\"type\": 7,\n      \"idx\": 1,\n      \"value\": 1", "\"type\": 2,\n      \"idx\": 1,\n      \"value\": 1");
+		try
+		{
+			StartBattle();
+			if (!PELRINEXMonoSingleton<BattlePhaseManager>.Instance.useAutoPlay)
+				Player.Tap("Common_Button_Auto");
+			for (int i = 0; i < 300 && !Shown("BattlePlay_Panel_StoryVictory"); i++)
+				Engine.Run(1f);
+			Assert.Equal("Arden", Player.Find("StoryVictory_Label_Reward1CompName").GetComponent<UILabel>().text);
+			Assert.Equal("x1", Player.Find("StoryVictory_Label_Reward1CompValue").GetComponent<UILabel>().text);
+		}
+		finally
+		{
+			GameSparks.Core.GS.Answers.Remove("TestModeStoryEnd");
+		}
+	}
+
+	[Fact]
+	public void AReusedCompanionStartsWithItsNormalSkill()
+	{
+		StartBattle();
+		CompanionActor ally = PELRINEXMonoSingleton<BattleSpawnListManager>.Instance.GetAllyActor(0);
+		ally.SetSkillCostState(CompanionActor.SkillCostState.UltimateSkill);
+		ally.ResetParts();
+		Assert.False(ally.isUseUltimateSkill);
+	}
 }

@@ -118,6 +118,17 @@ public class BattleSelectTests
 	}
 
 	[Fact]
+	public void CompanionTakenOutOfTheDeckStaysOutAfterAReload()
+	{
+		OpenDeckForStage1();
+		FillDeck(1);
+		Player.Tap("Deck_Button_Ally1");
+		Engine.Run(0.5f);
+		Singleton<UserData2>.Instance.LoadModeDeck(ContentCategory.Story);
+		Assert.Empty(Singleton<UserData2>.Instance.GetDeck(ContentCategory.Story).Items);
+	}
+
+	[Fact]
 	public void DeckOfFewerThanFiveIsRefused()
 	{
 		OpenDeckForStage1();

@@ -66,6 +66,31 @@ public class ShopChestQuestTests
 	}
 
 	[Fact]
+	public void ShopSlotsPastTheGroupsProductsAreHiddenOrDoNothing()
+	{
+		StartTests.StartToLobby();
+		TapAndWait("Lobby_Button_MenuShop");
+		TapAndWait("Shop_Button_Category3");
+		Assert.True(Shown("ShopGroup_Buttton_Product1"));
+		Assert.False(Shown("ShopGroup_Buttton_Product2"));
+
+		TapAndWait("Shop_Button_Category2");
+		System.IO.TextWriter console = System.Console.Out;
+		System.IO.StringWriter output = new System.IO.StringWriter();
+		System.Console.SetOut(output);
+		try
+		{
+			TapAndWait("ShopGroup_Buttton_Product2");
+		}
+		finally
+		{
+			System.Console.SetOut(console);
+		}
+		Assert.DoesNotContain("Exception", output.ToString());
+		Assert.False(Shown("Shop_Panel_ShopBuyPopup"));
+	}
+
+	[Fact]
 	public void ChestIsStartedSpedUpAndOpenedWithItsRewards()
 	{
 		StartTests.StartToLobby();

@@ -86,6 +86,29 @@ public class StartTests
 	}
 
 	[Fact]
+	public void TimeSyncErrorStartsTheTitleAgainAndLaterErrorsStillShowTheirPopup()
+	{
+		GS.Answers["TestTimeSync"] = "{\"error\":{\"TimeSync\":\"DOWN\"}}";
+		Fresh();
+		Engine.Run(5f);
+		Player.Tap("Title_Button_GoogleLogIn");
+		Engine.Run(15f);
+		GS.Answers.Remove("TestTimeSync");
+		Engine.Run(20f);
+		Player.Tap("Patch_Button_Confirm");
+		Engine.Run(20f);
+		Assert.True(Shown("NoticeDlg"));
+
+		Player.Tap("Notice_Button_Close");
+		Engine.Run(1f);
+		Player.Tap("Title_Button_Start");
+		Engine.Run(5f);
+		PELRINEX.Libs.PELRINEXMonoSingleton<ErrorProcessManager>.Instance.ReportError(ErrorProcessManager.ErrorCategory.Unknown, "lobby error");
+		Engine.Run(1f);
+		Assert.True(Shown("SystemPopupDlg"));
+	}
+
+	[Fact]
 	public void ServerUnderMaintenanceStopsTheTitleAtItsPopup()
 	{
 		GS.Answers["TestConnect"] = "{\"scriptData\":{\"state\":2}}";

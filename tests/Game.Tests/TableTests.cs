@@ -33,6 +33,17 @@ public class TableTests
 	}
 
 	[Fact]
+	public void TablesLoadedAgainKeepTheirGroupsWhole()
+	{
+		DataTableLoader.LoadSystemLanguage();
+		DataTableLoader.LoadResourceTables();
+		int equipment = Singleton<EquipStepTable>.Instance.GetGroup(1).Count, runes = Singleton<RuneTable>.Instance.GetGroup(1).Count;
+		DataTableLoader.LoadResourceTables();
+		Assert.Equal(equipment, Singleton<EquipStepTable>.Instance.GetGroup(1).Count);
+		Assert.Equal(runes, Singleton<RuneTable>.Instance.GetGroup(1).Count);
+	}
+
+	[Fact]
 	public void MalformedCellStopsTheRowAtItsOwnParse()
 	{
 		ElementTable groups = Singleton<ElementTable>.Instance;

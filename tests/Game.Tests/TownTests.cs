@@ -86,6 +86,13 @@ public class TownTests
 	}
 
 	[Fact]
+	public void CompanionMakingGroupOfMadeCompanionsShowsItsName()
+	{
+		Open("Town_Button_MenuCompanionMaking");
+		Assert.Equal("Companion Hall", Player.Find("CompanionMaking_Grid_MakingGroupItem_0/CompanionMaking_Label_MGCMakingGroupName").GetComponent<UILabel>().text);
+	}
+
+	[Fact]
 	public void CompanionMakingStartsAndIsSpedUp()
 	{
 		Open("Town_Button_MenuCompanionMaking");
