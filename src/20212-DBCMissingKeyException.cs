@@ -137,7 +137,6 @@ public class CraftingSlotInfo
     public int battleTypeId { get => StartIndex; set => StartIndex = value; }
     public int MakingType { get => StartIndex; set => StartIndex = value; }
     public int itemKind { get => StartIndex; set => StartIndex = value; }
-    public int AAAAAAAAAAAAAAAAcbk { get => StartIndex; set => StartIndex = value; }
     public int Index { get => EndIndex; set => EndIndex = value; }
     public int index { get => EndIndex; set => EndIndex = value; }
     public int targetIndex { get => EndIndex; set => EndIndex = value; }
@@ -153,7 +152,6 @@ public class CraftingSlotInfo
     public long deliverTime { get => Timestamp; set => Timestamp = value; }
     public long endDateTime { get => Timestamp; set => Timestamp = value; }
     public long startTime { get => Timestamp; set => Timestamp = value; }
-    public long AAAAAAAAAAAAAAAAAAAcbe { get => Timestamp; set => Timestamp = value; }
     public int NeedTime { get => Flags; set => Flags = value; }
     public int BaseTimeCostMin { get => Flags; set => Flags = value; }
     public int TotalMinutes { get => Flags; set => Flags = value; }

@@ -20,7 +20,6 @@ public class ActorBaseData
 	public CompanionClass cost { get => classType; set => classType = value; }
 	public CompanionClass ai => classType;
 	public ElementType Unit_AttributeType => element;
-	public ElementType AAAAAAAAAAAAAAAAAAAAbzh => element;
 	public ElementType unitType => element;
 	public ElementType elementType => element;
 

@@ -96,7 +96,6 @@ public class ActorData
 	public bool CheckHasEffect(EffType pType, EffectDurationKind pKind) => HasEffect(pType, pKind);
 	public bool isExistBuffOfType(EffType pType, EffectDurationKind pKind) => HasEffect(pType, pKind);
 	public bool CheckExistEffTypeInBuffList(EffType pType, EffectDurationKind pKind) => HasEffect(pType, pKind);
-	public bool AAAAAAAAAAAAAAAAAAAAAzq(EffType pType, EffectDurationKind pKind) => HasEffect(pType, pKind);
 
 	/// <summary>Sum of the values of every effect of the kind on the actor.</summary>
 	public int GetEffectValue(EffType pType)
@@ -107,7 +106,6 @@ public class ActorData
 				if (e.effectType == pType) sum += e.value1;
 		return sum;
 	}
-	public int AAAAAAAAAAAAAAAAzw(EffType pType) => GetEffectValue(pType);
 	public int CalcBuffEffectValue(EffType pType) => GetEffectValue(pType);
 	public int SumBuffValue(EffType pType) => GetEffectValue(pType);
 	public int GetHosei(EffType pType) => GetEffectValue(pType);

@@ -98,7 +98,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 				{
 					if (pSkillShotFxIndex != 0)
 					{
-						ShotFx = Singleton<SkillTable2>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(pSkillShotFxIndex);
+						ShotFx = Singleton<SkillTable2>.Instance.Get(pSkillShotFxIndex);
 					}
 					DamageText = null;
 					Judge = null;
@@ -116,16 +116,16 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 							// The clip name takes a random suffix from 1 to the effect's variant
 							// count inclusive, because Random.Range with int bounds leaves out the
 							// upper bound. For example, a count of 3 gives _1, _2 or _3.
-							string shotName = $"{EffectNames.AAAAAAAAAAAAAAAAAAbgy}_{UnityEngine.Random.Range(0, ShotFx.AAAAAAAAAAAAAAAAAym) + 1}";
+							string shotName = $"{EffectNames.ShotState}_{UnityEngine.Random.Range(0, ShotFx.Weight) + 1}";
 							ShotEffect = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(ShotFx.AAAAAAAAAAAAAAxo, EffectComponent.EffectKind.Shot, false);
-							ShotEffect.AAAAAAAAAAAAAAAAzn(shotName, false, 0f);
+							ShotEffect.PlayAnimation(shotName, false, 0f);
 							// The small negative z offset draws the effect just in front of the
 							// target's anchor.
-							ShotEffect.AAAAAAAAAAAAAAAAAAyv(pTargetActor.GetAnchorPosition(AnchorPoint.AAAAAAAAAAAAAbgf) + new Vector3(0f, 0f, -0.01f));
+							ShotEffect.SetPosition(pTargetActor.GetAnchorPosition(AnchorPoint.AAAAAAAAAAAAAbgf) + new Vector3(0f, 0f, -0.01f));
 							ShotEffect.AAAAAAAAAAAAAbda(pTargetActor.transform.localScale);
-							if (ShotFx.AAAAAAAAAAAAAAAAAAqz != 0)
+							if (ShotFx.Amount != 0)
 							{
-								UiHelper.AAAAAAAAAAAAAAAAAAbgo(ShotFx.AAAAAAAAAAAAAAAAAAqz);
+								UiHelper.PlaySound(ShotFx.Amount);
 							}
 						}
 						Current = new WaitForSeconds(UiHelper.AAAAAAAAAAAAAbgj(6));
@@ -178,16 +178,16 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 					else if (JudgeFxIndex == 2)
 					{
 						DamageScale = Owner.secondPartyScale;
-						BaseFxName = EffectNames.AAAAAAAAAAAAAAAAAAAbis;
-						EffectName = EffectNames.AAAAAAAAAAAAAAAAAAAbis;
-						DisplayName = EffectNames.AAAAAAAAAAAAAAAAAAAbis;
+						BaseFxName = EffectNames.PowerStep2State;
+						EffectName = EffectNames.PowerStep2State;
+						DisplayName = EffectNames.PowerStep2State;
 					}
 					else if (JudgeFxIndex == 3)
 					{
 						DamageScale = Owner.bossScale;
-						BaseFxName = EffectNames.AAAAAAAAAAAAAAAAAbhp;
-						EffectName = EffectNames.AAAAAAAAAAAAAAAAAbhp;
-						DisplayName = EffectNames.AAAAAAAAAAAAAAAAAbhp;
+						BaseFxName = EffectNames.PowerStep3State;
+						EffectName = EffectNames.PowerStep3State;
+						DisplayName = EffectNames.PowerStep3State;
 					}
 					// This is a slot difference, not a damage value. Its sign picks the
 					// directional effect, and 0 means the caster and target share the same slot
@@ -199,20 +199,20 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 					{
 						if (DamageAmount == 0)
 						{
-							DirectFxName = EffectNames.AAAAAAAAAAAAAAAAbhz;
+							DirectFxName = EffectNames.AllyFrontState;
 						}
 						else if (DamageAmount < 0)
 						{
-							DirectFxName = EffectNames.AAAAAAAAAAAAAAAAAAAbit;
+							DirectFxName = EffectNames.AllyLeftState;
 						}
 						else if (DamageAmount > 0)
 						{
-							DirectFxName = EffectNames.AAAAAAAAAAAAAAAAAAbhb;
+							DirectFxName = EffectNames.AllyRightState;
 						}
 					}
 					else if (DamageAmount == 0)
 					{
-						DirectFxName = EffectNames.AAAAAAAAAAAAAAAAAAbhc;
+						DirectFxName = EffectNames.EnemyFrontState;
 					}
 					else if (DamageAmount > 0)
 					{
@@ -224,50 +224,50 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 					}
 					if (DirectFxIndex != 0)
 					{
-						EffectData2 effectData = Singleton<SkillTable2>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(DirectFxIndex);
+						EffectData2 effectData = Singleton<SkillTable2>.Instance.Get(DirectFxIndex);
 						EffectComponent effectComponent = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(effectData.AAAAAAAAAAAAAAxo, EffectComponent.EffectKind.Global, false);
-						effectComponent.AAAAAAAAAAAAAAAAzn(DirectFxName, false, 0f);
-						effectComponent.AAAAAAAAAAAAAAAAAAyv(pTargetActor.GetAnchorPosition(AnchorPoint.AAAAAAAAAAAAAbgf) + new Vector3(0f, 0f, -0.01f));
+						effectComponent.PlayAnimation(DirectFxName, false, 0f);
+						effectComponent.SetPosition(pTargetActor.GetAnchorPosition(AnchorPoint.AAAAAAAAAAAAAbgf) + new Vector3(0f, 0f, -0.01f));
 						effectComponent.AAAAAAAAAAAAAbda(pTargetActor.transform.localScale);
-						if (effectData.AAAAAAAAAAAAAAAAAAqz != 0)
+						if (effectData.Amount != 0)
 						{
-							UiHelper.AAAAAAAAAAAAAAAAAAbgo(effectData.AAAAAAAAAAAAAAAAAAqz);
+							UiHelper.PlaySound(effectData.Amount);
 						}
 					}
 					if (ShotFx != null)
 					{
-						string text = $"{EffectNames.AAAAAAAAAAAAAAAAAAbgy}_{UnityEngine.Random.Range(0, ShotFx.AAAAAAAAAAAAAAAAAym) + 1}";
+						string text = $"{EffectNames.ShotState}_{UnityEngine.Random.Range(0, ShotFx.Weight) + 1}";
 						ShotEffect = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(ShotFx.AAAAAAAAAAAAAAxo, EffectComponent.EffectKind.Shot, false);
-						ShotEffect.AAAAAAAAAAAAAAAAzn(text, false, 0f);
-						ShotEffect.AAAAAAAAAAAAAAAAAAyv(pTargetActor.GetAnchorPosition(AnchorPoint.AAAAAAAAAAAAAbgf) + new Vector3(0f, 0f, -0.01f));
+						ShotEffect.PlayAnimation(text, false, 0f);
+						ShotEffect.SetPosition(pTargetActor.GetAnchorPosition(AnchorPoint.AAAAAAAAAAAAAbgf) + new Vector3(0f, 0f, -0.01f));
 						ShotEffect.AAAAAAAAAAAAAbda(pTargetActor.transform.localScale);
-						if (ShotFx.AAAAAAAAAAAAAAAAAAqz != 0)
+						if (ShotFx.Amount != 0)
 						{
-							UiHelper.AAAAAAAAAAAAAAAAAAbgo(ShotFx.AAAAAAAAAAAAAAAAAAqz);
+							UiHelper.PlaySound(ShotFx.Amount);
 						}
 					}
 					if (PowerFxIndex != 0)
 					{
-						EffectData2 effectData2 = Singleton<SkillTable2>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(PowerFxIndex);
+						EffectData2 effectData2 = Singleton<SkillTable2>.Instance.Get(PowerFxIndex);
 						EffectComponent effectComponent2 = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(effectData2.AAAAAAAAAAAAAAxo, EffectComponent.EffectKind.Global, false);
-						effectComponent2.AAAAAAAAAAAAAAAAzn(EffectName, false, 0f);
-						effectComponent2.AAAAAAAAAAAAAAAAAAyv(pTargetActor.GetAnchorPosition(AnchorPoint.AAAAAAAAAAAAAbgf) + new Vector3(0f, 0f, -0.01f));
+						effectComponent2.PlayAnimation(EffectName, false, 0f);
+						effectComponent2.SetPosition(pTargetActor.GetAnchorPosition(AnchorPoint.AAAAAAAAAAAAAbgf) + new Vector3(0f, 0f, -0.01f));
 						effectComponent2.AAAAAAAAAAAAAbda(pTargetActor.transform.localScale);
-						if (effectData2.AAAAAAAAAAAAAAAAAAqz != 0)
+						if (effectData2.Amount != 0)
 						{
-							UiHelper.AAAAAAAAAAAAAAAAAAbgo(effectData2.AAAAAAAAAAAAAAAAAAqz);
+							UiHelper.PlaySound(effectData2.Amount);
 						}
 					}
 					if (CueIndex != 0)
 					{
-						EffectData2 effectData3 = Singleton<SkillTable2>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(CueIndex);
+						EffectData2 effectData3 = Singleton<SkillTable2>.Instance.Get(CueIndex);
 						EffectComponent effectComponent3 = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(effectData3.AAAAAAAAAAAAAAxo, EffectComponent.EffectKind.Global, false);
-						effectComponent3.AAAAAAAAAAAAAAAAzn(DisplayName, false, 0f);
-						effectComponent3.AAAAAAAAAAAAAAAAAAyv(pTargetActor.GetAnchorPosition(AnchorPoint.AAAAAAAAAAAAAbgf) + new Vector3(0f, 0f, -0.01f));
+						effectComponent3.PlayAnimation(DisplayName, false, 0f);
+						effectComponent3.SetPosition(pTargetActor.GetAnchorPosition(AnchorPoint.AAAAAAAAAAAAAbgf) + new Vector3(0f, 0f, -0.01f));
 						effectComponent3.AAAAAAAAAAAAAbda(pTargetActor.transform.localScale);
-						if (effectData3.AAAAAAAAAAAAAAAAAAqz != 0)
+						if (effectData3.Amount != 0)
 						{
-							UiHelper.AAAAAAAAAAAAAAAAAAbgo(effectData3.AAAAAAAAAAAAAAAAAAqz);
+							UiHelper.PlaySound(effectData3.Amount);
 						}
 					}
 					// The result decides how the target's judge motion is played.
@@ -330,13 +330,13 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 				}
 				if (FrameCount != 0)
 				{
-					EffectData2 effectData4 = Singleton<SkillTable2>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(FrameCount);
+					EffectData2 effectData4 = Singleton<SkillTable2>.Instance.Get(FrameCount);
 					EffectComponent effectComponent4 = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(effectData4.AAAAAAAAAAAAAAxo, EffectComponent.EffectKind.Global, true);
-					effectComponent4.AAAAAAAAAAAAAAAAAAyv(pTargetActor.GetAnchorPosition(AnchorPoint.AAAAAAAAAAAAAAAAAAbgb) + new Vector3(0f, 0f, -0.01f));
+					effectComponent4.SetPosition(pTargetActor.GetAnchorPosition(AnchorPoint.FxNode) + new Vector3(0f, 0f, -0.01f));
 					effectComponent4.AAAAAAAAAAAAAbda(pTargetActor.transform.localScale);
-					if (effectData4.AAAAAAAAAAAAAAAAAAqz != 0)
+					if (effectData4.Amount != 0)
 					{
-						UiHelper.AAAAAAAAAAAAAAAAAAbgo(effectData4.AAAAAAAAAAAAAAAAAAqz);
+						UiHelper.PlaySound(effectData4.Amount);
 					}
 				}
 				// The damage number is shown at a random offset of up to ±0.5 in x and y around
@@ -385,13 +385,13 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 				}
 				if (ResultFxIndex != 0)
 				{
-					EffectData2 effectData5 = Singleton<SkillTable2>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(ResultFxIndex);
+					EffectData2 effectData5 = Singleton<SkillTable2>.Instance.Get(ResultFxIndex);
 					EffectComponent effectComponent5 = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(effectData5.AAAAAAAAAAAAAAxo, EffectComponent.EffectKind.Global, true);
-					effectComponent5.AAAAAAAAAAAAAAAAAAyv(pTargetActor.GetAnchorPosition(AnchorPoint.AAAAAAAAAAAAAAAAAAbgb) + new Vector3(0f, 0f, -0.01f));
+					effectComponent5.SetPosition(pTargetActor.GetAnchorPosition(AnchorPoint.FxNode) + new Vector3(0f, 0f, -0.01f));
 					effectComponent5.AAAAAAAAAAAAAbda(pTargetActor.transform.localScale);
-					if (effectData5.AAAAAAAAAAAAAAAAAAqz != 0)
+					if (effectData5.Amount != 0)
 					{
-						UiHelper.AAAAAAAAAAAAAAAAAAbgo(effectData5.AAAAAAAAAAAAAAAAAAqz);
+						UiHelper.PlaySound(effectData5.Amount);
 					}
 				}
 				break;

@@ -286,7 +286,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
             // Index 0 means no shot effect; skillShot stays null and PlayShotEffect does nothing.
             if (pSkillShotDisplayIndex != 0)
             {
-                skillShot = Singleton<SkillTable2>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(pSkillShotDisplayIndex);
+                skillShot = Singleton<SkillTable2>.Instance.Get(pSkillShotDisplayIndex);
             }
 
             // These fields live on the enumerator, so they are cleared here each run before the
@@ -319,7 +319,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
                 if (spellRecord != null)
                 {
                     spellInfoEffect = pTargetActor.GetSpellInfoComponent();
-                    spellInfoEffect.SetPosition(pTargetActor.GetAnchorPosition(AnchorPoint.AAAAAAAAAAAAAAAAAbgx));
+                    spellInfoEffect.SetPosition(pTargetActor.GetAnchorPosition(AnchorPoint.SpellInfoNode));
                     spellInfoEffect.ShowEffect(pTargetData.spellKind, pTargetData.effType, pJudgeType);
                 }
             }
@@ -407,18 +407,18 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 
             // Picks a random variant from 1 to AAAAAAAAAAAAAAAAAym inclusive; Random.Range with
             // ints excludes the upper bound, so a value of 3 gives _1, _2 or _3.
-            string animationName = string.Format("{0}_{1}", EffectNames.AAAAAAAAAAAAAAAAAAbgy, UnityEngine.Random.Range(0, skillShot.AAAAAAAAAAAAAAAAAym) + 1);
+            string animationName = string.Format("{0}_{1}", EffectNames.ShotState, UnityEngine.Random.Range(0, skillShot.Weight) + 1);
             shotEffect = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(skillShot.AAAAAAAAAAAAAAxo, EffectComponent.EffectKind.Shot, false);
-            shotEffect.AAAAAAAAAAAAAAAAzn(animationName, false, 0f);
+            shotEffect.PlayAnimation(animationName, false, 0f);
             // The small negative z offset draws the effect just in front of the target at the same
             // anchor.
-            shotEffect.AAAAAAAAAAAAAAAAAAyv(pTargetActor.GetAnchorPosition(AnchorPoint.AAAAAAAAAAAAAbgf) + new Vector3(0f, 0f, -0.01f));
+            shotEffect.SetPosition(pTargetActor.GetAnchorPosition(AnchorPoint.AAAAAAAAAAAAAbgf) + new Vector3(0f, 0f, -0.01f));
             shotEffect.AAAAAAAAAAAAAbda(pTargetActor.transform.localScale);
 
             // A non-zero value is passed to UiHelper; 0 means nothing is sent.
-            if (skillShot.AAAAAAAAAAAAAAAAAAqz != 0)
+            if (skillShot.Amount != 0)
             {
-                UiHelper.AAAAAAAAAAAAAAAAAAbgo(skillShot.AAAAAAAAAAAAAAAAAAqz);
+                UiHelper.PlaySound(skillShot.Amount);
             }
         }
 
@@ -431,15 +431,15 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
             // the scriptable data.
             if (index == 0) { return; }
 
-            EffectData2 judgeData = Singleton<SkillTable2>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(index);
+            EffectData2 judgeData = Singleton<SkillTable2>.Instance.Get(index);
             // Unlike the shot effect, this uses the Global kind with the flag set to true.
             EffectComponent effect = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(judgeData.AAAAAAAAAAAAAAxo, EffectComponent.EffectKind.Global, true);
-            effect.AAAAAAAAAAAAAAAAAAyv(pTargetActor.GetAnchorPosition(AnchorPoint.AAAAAAAAAAAAAAAAAAbgb) + new Vector3(0f, 0f, -0.01f));
+            effect.SetPosition(pTargetActor.GetAnchorPosition(AnchorPoint.FxNode) + new Vector3(0f, 0f, -0.01f));
             effect.AAAAAAAAAAAAAbda(pTargetActor.transform.localScale);
 
-            if (judgeData.AAAAAAAAAAAAAAAAAAqz != 0)
+            if (judgeData.Amount != 0)
             {
-                UiHelper.AAAAAAAAAAAAAAAAAAbgo(judgeData.AAAAAAAAAAAAAAAAAAqz);
+                UiHelper.PlaySound(judgeData.Amount);
             }
         }
     }
@@ -499,16 +499,16 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
             // -1 is the "no line" value; any case that gives it ends the coroutine without showing
             // a bubble.
             talkIndex = -1;
-            companionRecord = Singleton<CompanionTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(pCompanionActor.GetCurrentData().baseData.index);
+            companionRecord = Singleton<CompanionTable>.Instance.GetById(pCompanionActor.GetCurrentData().baseData.index);
             enemyTalkRecord = null;
             commonTalkRecord = null;
 
             // Common companions read from TalkTable2 and the rest from the other table; only one
             // of the two records is loaded, so each case may read only that one.
-            bool isCommon = companionRecord.AAAAAAAAAAAAAAAAAAAsl == NoticeCategory.Common;
+            bool isCommon = companionRecord.Group == NoticeCategory.Common;
             if (isCommon)
             {
-                commonTalkRecord = Singleton<TalkTable2>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(companionRecord.AAAAAAAAAAAAAAAAAAAAAsj);
+                commonTalkRecord = Singleton<TalkTable2>.Instance.GetRow(companionRecord.Order);
             }
             else
             {

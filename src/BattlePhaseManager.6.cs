@@ -221,8 +221,8 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
             // or 2, so the result always names a valid slot in a non-empty list.
             int speakerIndex = Random.Range(0, allyActorDataList.Count);
 
-            CompanionData2 companionData = Singleton<CompanionTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(allyActorDataList[speakerIndex].baseData.index);
-            BattleTalkRecord talkRecord = Singleton<TalkTable2>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(companionData.AAAAAAAAAAAAAAAAAAAAAsj);
+            CompanionData2 companionData = Singleton<CompanionTable>.Instance.GetById(allyActorDataList[speakerIndex].baseData.index);
+            BattleTalkRecord talkRecord = Singleton<TalkTable2>.Instance.GetRow(companionData.Order);
 
             TalkComponent talkComponent = PELRINEXMonoSingleton<BattleTalkManager>.Instance.GetTalk(talkRecord.Hp, true);
             // The bubble is anchored to the actor in allyGroup at the same slot index as the list
@@ -245,27 +245,27 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
             // dictionary holds an entry, so at most one pair talks.
             for (int me = 0; me < allyActorDataList.Count - 1 && talkDictionary.Count == 0; me++)
             {
-                CompanionData2 meData = Singleton<CompanionTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(allyActorDataList[me].baseData.index);
+                CompanionData2 meData = Singleton<CompanionTable>.Instance.GetById(allyActorDataList[me].baseData.index);
                 if (meData.CompanionGroupIndex == 0)
                 {
                     continue;
                 }
 
-                CompanionGroup meGroup = Singleton<CompanionGroupTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(meData.CompanionGroupIndex);
+                CompanionGroup meGroup = Singleton<CompanionGroupTable>.Instance.Get(meData.CompanionGroupIndex);
 
                 for (int you = me + 1; you < allyActorDataList.Count; you++)
                 {
-                    CompanionData2 youData = Singleton<CompanionTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(allyActorDataList[you].baseData.index);
+                    CompanionData2 youData = Singleton<CompanionTable>.Instance.GetById(allyActorDataList[you].baseData.index);
                     // Partners with no group, or in either boss notice category, never join a link
                     // exchange. The speaker side applies only the group check.
                     if (youData.CompanionGroupIndex == 0 ||
-                        youData.AAAAAAAAAAAAAAAAAAAsl == NoticeCategory.Boss_AncientGod ||
-                        youData.AAAAAAAAAAAAAAAAAAAsl == NoticeCategory.Boss_Element)
+                        youData.Group == NoticeCategory.Boss_AncientGod ||
+                        youData.Group == NoticeCategory.Boss_Element)
                     {
                         continue;
                     }
 
-                    CompanionGroup youGroup = Singleton<CompanionGroupTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(youData.CompanionGroupIndex);
+                    CompanionGroup youGroup = Singleton<CompanionGroupTable>.Instance.Get(youData.CompanionGroupIndex);
                     if (meGroup.Category != youGroup.Id)
                     {
                         continue;
@@ -274,11 +274,11 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
                     // The speaker's line is added once the one-way group match holds. The partner
                     // line below is added only when the match also holds in reverse, so the
                     // exchange can be a single line or two.
-                    talkDictionary.Add(allyGroup.AAAAAAAAAAAAAAbnz(me), Singleton<TalkTable2>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(meData.AAAAAAAAAAAAAAAAAAAAAsj).Attack);
+                    talkDictionary.Add(allyGroup.AAAAAAAAAAAAAAbnz(me), Singleton<TalkTable2>.Instance.GetRow(meData.Order).Attack);
 
                     if (meGroup.Id == youGroup.Category)
                     {
-                        talkDictionary.Add(allyGroup.AAAAAAAAAAAAAAbnz(you), Singleton<TalkTable2>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(youData.AAAAAAAAAAAAAAAAAAAAAsj).Attack);
+                        talkDictionary.Add(allyGroup.AAAAAAAAAAAAAAbnz(you), Singleton<TalkTable2>.Instance.GetRow(youData.Order).Attack);
                     }
                     // Break after the first match, so each speaker pairs with at most one partner.
                     // The outer condition then ends the search.
@@ -312,25 +312,25 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
             // from the other side's list and not from later slots.
             for (int me = 0; me < allyActorDataList.Count && talkDictionary.Count == 0; me++)
             {
-                CompanionData2 meData = Singleton<CompanionTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(allyActorDataList[me].baseData.index);
+                CompanionData2 meData = Singleton<CompanionTable>.Instance.GetById(allyActorDataList[me].baseData.index);
                 if (meData.CompanionGroupIndex == 0)
                 {
                     continue;
                 }
 
-                CompanionGroup meGroup = Singleton<CompanionGroupTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(meData.CompanionGroupIndex);
+                CompanionGroup meGroup = Singleton<CompanionGroupTable>.Instance.Get(meData.CompanionGroupIndex);
 
                 for (int you = 0; you < enemyActorDataList.Count; you++)
                 {
-                    CompanionData2 youData = Singleton<CompanionTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(enemyActorDataList[you].baseData.index);
+                    CompanionData2 youData = Singleton<CompanionTable>.Instance.GetById(enemyActorDataList[you].baseData.index);
                     if (youData.CompanionGroupIndex == 0 ||
-                        youData.AAAAAAAAAAAAAAAAAAAsl == NoticeCategory.Boss_AncientGod ||
-                        youData.AAAAAAAAAAAAAAAAAAAsl == NoticeCategory.Boss_Element)
+                        youData.Group == NoticeCategory.Boss_AncientGod ||
+                        youData.Group == NoticeCategory.Boss_Element)
                     {
                         continue;
                     }
 
-                    CompanionGroup youGroup = Singleton<CompanionGroupTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(youData.CompanionGroupIndex);
+                    CompanionGroup youGroup = Singleton<CompanionGroupTable>.Instance.Get(youData.CompanionGroupIndex);
                     // This compares a different pair of group fields than the ally link does, so
                     // ally and enemy links are set up separately in the group table.
                     if (meGroup.Rank != youGroup.Id)
@@ -338,14 +338,14 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
                         continue;
                     }
 
-                    talkDictionary.Add(allyGroup.AAAAAAAAAAAAAAbnz(me), Singleton<TalkTable2>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(meData.AAAAAAAAAAAAAAAAAAAAAsj).Defense);
+                    talkDictionary.Add(allyGroup.AAAAAAAAAAAAAAbnz(me), Singleton<TalkTable2>.Instance.GetRow(meData.Order).Defense);
 
                     if (meGroup.Id == youGroup.Rank)
                     {
                         // The enemy partner's actor comes from enemyGroup by its slot in the enemy
                         // list. That is why the two lists must index the same slots as their
                         // groups.
-                        talkDictionary.Add(enemyGroup.AAAAAAAAAAAAAAbnz(you), Singleton<TalkTable2>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(youData.AAAAAAAAAAAAAAAAAAAAAsj).Defense);
+                        talkDictionary.Add(enemyGroup.AAAAAAAAAAAAAAbnz(you), Singleton<TalkTable2>.Instance.GetRow(youData.Order).Defense);
                     }
                     break;
                 }

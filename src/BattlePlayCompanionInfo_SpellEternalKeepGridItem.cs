@@ -38,7 +38,7 @@ public class BattlePlayCompanionInfo_SpellEternalKeepGridItem : InfinityGridItem
 
         // Registers the SpellKeepSlot entries; the enum names must match the UI elements this item
         // binds to.
-        AAAAAAAAAAAAAAAAAAAAdu<SpellKeepSlot>();
+        RegisterElements<SpellKeepSlot>();
     }
 
     protected override void OnRelease()
@@ -91,11 +91,11 @@ public class BattlePlayCompanionInfo_SpellEternalKeepGridItem : InfinityGridItem
         if (spellData == null) { return; }
 
         // 배경
-        AAAAAAAAAAAAAAAAdr(SpellKeepSlot.CompanionInfo_Sprite_SEKSpellType, string.Format("SpellBack_{0}", spellData.Shape));
+        SetElementSprite(SpellKeepSlot.CompanionInfo_Sprite_SEKSpellType, string.Format("SpellBack_{0}", spellData.Shape));
         // 아이콘
-        AAAAAAAAAAAAAAAAdr(SpellKeepSlot.CompanionInfo_Sprite_SEKSpellIcon, spellData.IconPath);
+        SetElementSprite(SpellKeepSlot.CompanionInfo_Sprite_SEKSpellIcon, spellData.IconPath);
         // 이미지텍스트
-        AAAAAAAAAAAAAAAAdr(SpellKeepSlot.CompanionInfo_Sprite_SEKSpellImageText, spellData.Tag);
+        SetElementSprite(SpellKeepSlot.CompanionInfo_Sprite_SEKSpellImageText, spellData.Tag);
 
         var spellKind = companionData.data.timing;
 
@@ -106,22 +106,22 @@ public class BattlePlayCompanionInfo_SpellEternalKeepGridItem : InfinityGridItem
             case EffectTiming.Spell_Eternal_Keep:
                 {
                     // 영구 턴수 텍스트
-                    AAAAAAAAAAAAAAAAAAAAcl(SpellKeepSlot.CompanionInfo_Label_SEKSpellTurn, string.Format("E"));
+                    SetElementText(SpellKeepSlot.CompanionInfo_Label_SEKSpellTurn, string.Format("E"));
                     break;
                 }
 
             default:
                 {
                     // 영구 턴수 텍스트
-                    AAAAAAAAAAAAAAAAAAAAcl(SpellKeepSlot.CompanionInfo_Label_SEKSpellTurn, string.Format("?"));
+                    SetElementText(SpellKeepSlot.CompanionInfo_Label_SEKSpellTurn, string.Format("?"));
                     break;
                 }
         }
 
         // 영구 소환사 이름 텍스트
-        AAAAAAAAAAAAAAAAAAAAcl(SpellKeepSlot.CompanionInfo_Label_SEKSpellText, spellData.Name);
+        SetElementText(SpellKeepSlot.CompanionInfo_Label_SEKSpellText, spellData.Name);
         // 영구 소환사 설명 텍스트
-        AAAAAAAAAAAAAAAAAAAAcl(SpellKeepSlot.CompanionInfo_Label_SEKSpellDescText, spellData.Description);
+        SetElementText(SpellKeepSlot.CompanionInfo_Label_SEKSpellDescText, spellData.Description);
     }
 
     #endregion Methods

@@ -7,7 +7,7 @@ using PELRINEX.Libs;
     {
         public int CalculateElementDamageRate(ActorData attacker, ActorData defender)
         {
-            bool ignoreElement = attacker.AAAAAAAAAAAAAAAAAAAAAzq(EffectCatalog.EffType.Attack_Ignore_Element_Power, EffectDurationKind.All);
+            bool ignoreElement = attacker.HasEffect(EffectCatalog.EffType.Attack_Ignore_Element_Power, EffectDurationKind.All);
             if (ignoreElement == true)
             {
                 // Ignoring the element returns 100 before any bonus is worked out, so
@@ -17,42 +17,42 @@ using PELRINEX.Libs;
             // Every pair from Fire/Wood/Water beating its target, and Light/Dark against each
             // other, starts from a bonus of 20. The attacker's all-element up effects add to it
             // and its all-element down effects subtract from it.
-            int elementBonus = 20 + (attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.All_Element_Damage_Up) - attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.All_Element_Damage_Down));
+            int elementBonus = 20 + (attacker.GetEffectValue(EffectCatalog.EffType.All_Element_Damage_Up) - attacker.GetEffectValue(EffectCatalog.EffType.All_Element_Damage_Down));
             int damageRate = 100;
 
-            if (attacker.baseData.AAAAAAAAAAAAAAAAAAAAbzh == ElementType.Fire && defender.baseData.AAAAAAAAAAAAAAAAAAAAbzh == ElementType.Wood)	// 불-나무
+            if (attacker.baseData.element == ElementType.Fire && defender.baseData.element == ElementType.Wood)	// 불-나무
             {
-                damageRate += elementBonus + attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Fire_Element_Damage_Up) - attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Fire_Element_Damage_Down);
+                damageRate += elementBonus + attacker.GetEffectValue(EffectCatalog.EffType.Fire_Element_Damage_Up) - attacker.GetEffectValue(EffectCatalog.EffType.Fire_Element_Damage_Down);
             }
-            else if (attacker.baseData.AAAAAAAAAAAAAAAAAAAAbzh == ElementType.Wood && defender.baseData.AAAAAAAAAAAAAAAAAAAAbzh == ElementType.Water)	// 나무-물
+            else if (attacker.baseData.element == ElementType.Wood && defender.baseData.element == ElementType.Water)	// 나무-물
             {
-                damageRate += elementBonus + attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Wood_Element_Damage_Up) - attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Wood_Element_Damage_Down);
+                damageRate += elementBonus + attacker.GetEffectValue(EffectCatalog.EffType.Wood_Element_Damage_Up) - attacker.GetEffectValue(EffectCatalog.EffType.Wood_Element_Damage_Down);
             }
-            else if (attacker.baseData.AAAAAAAAAAAAAAAAAAAAbzh == ElementType.Water && defender.baseData.AAAAAAAAAAAAAAAAAAAAbzh == ElementType.Fire)	// 물-불
+            else if (attacker.baseData.element == ElementType.Water && defender.baseData.element == ElementType.Fire)	// 물-불
             {
-                damageRate += elementBonus + attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Water_Element_Damage_Up) - attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Water_Element_Damage_Down);
+                damageRate += elementBonus + attacker.GetEffectValue(EffectCatalog.EffType.Water_Element_Damage_Up) - attacker.GetEffectValue(EffectCatalog.EffType.Water_Element_Damage_Down);
             }
-            else if (attacker.baseData.AAAAAAAAAAAAAAAAAAAAbzh == ElementType.Fire && defender.baseData.AAAAAAAAAAAAAAAAAAAAbzh == ElementType.Water)	// 불-물
+            else if (attacker.baseData.element == ElementType.Fire && defender.baseData.element == ElementType.Water)	// 불-물
             {
                 // Pairs that skip elementBonus get no base 20, so their rate rises above 100 only
                 // from these effect values.
-                damageRate += attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Water_Element_Damage_Up) - attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Water_Element_Damage_Down);
+                damageRate += attacker.GetEffectValue(EffectCatalog.EffType.Water_Element_Damage_Up) - attacker.GetEffectValue(EffectCatalog.EffType.Water_Element_Damage_Down);
             }
-            else if (attacker.baseData.AAAAAAAAAAAAAAAAAAAAbzh == ElementType.Water && defender.baseData.AAAAAAAAAAAAAAAAAAAAbzh == ElementType.Wood)	// 물-나무
+            else if (attacker.baseData.element == ElementType.Water && defender.baseData.element == ElementType.Wood)	// 물-나무
             {
-                damageRate += attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Wood_Element_Damage_Up) - attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Wood_Element_Damage_Down);
+                damageRate += attacker.GetEffectValue(EffectCatalog.EffType.Wood_Element_Damage_Up) - attacker.GetEffectValue(EffectCatalog.EffType.Wood_Element_Damage_Down);
             }
-            else if (attacker.baseData.AAAAAAAAAAAAAAAAAAAAbzh == ElementType.Wood && defender.baseData.AAAAAAAAAAAAAAAAAAAAbzh == ElementType.Fire)	// 나무-불
+            else if (attacker.baseData.element == ElementType.Wood && defender.baseData.element == ElementType.Fire)	// 나무-불
             {
-                damageRate += attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Fire_Element_Damage_Up) - attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Fire_Element_Damage_Down);
+                damageRate += attacker.GetEffectValue(EffectCatalog.EffType.Fire_Element_Damage_Up) - attacker.GetEffectValue(EffectCatalog.EffType.Fire_Element_Damage_Down);
             }
-            else if (attacker.baseData.AAAAAAAAAAAAAAAAAAAAbzh == ElementType.Light && defender.baseData.AAAAAAAAAAAAAAAAAAAAbzh == ElementType.Dark)	// 빛-어둠
+            else if (attacker.baseData.element == ElementType.Light && defender.baseData.element == ElementType.Dark)	// 빛-어둠
             {
-                damageRate += elementBonus + (attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Light_Element_Damage_Up) - attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Light_Element_Damage_Down));
+                damageRate += elementBonus + (attacker.GetEffectValue(EffectCatalog.EffType.Light_Element_Damage_Up) - attacker.GetEffectValue(EffectCatalog.EffType.Light_Element_Damage_Down));
             }
-            else if (attacker.baseData.AAAAAAAAAAAAAAAAAAAAbzh == ElementType.Dark && defender.baseData.AAAAAAAAAAAAAAAAAAAAbzh == ElementType.Light)	// 어둠-빛
+            else if (attacker.baseData.element == ElementType.Dark && defender.baseData.element == ElementType.Light)	// 어둠-빛
             {
-                damageRate += elementBonus + (attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Dark_Element_Damage_Up) - attacker.AAAAAAAAAAAAAAAAzw(EffectCatalog.EffType.Dark_Element_Damage_Down));
+                damageRate += elementBonus + (attacker.GetEffectValue(EffectCatalog.EffType.Dark_Element_Damage_Up) - attacker.GetEffectValue(EffectCatalog.EffType.Dark_Element_Damage_Down));
             }
 
             // The flag is set from the unclamped rate, so a rate of 165 still sets it. This method

@@ -89,19 +89,19 @@ public partial class BattleSkillManager : PELRINEX.Libs.PELRINEXMonoSingleton<Ba
                 break;
             case EffectCatalog.EffType.AwakenExp_Up:
                 {
-                    bValid = AwakenExpEffect(actorData, targetActorData, AAAAAAAAAAAAAAAAAblm, effTiming, effType, SpellKind.Buff, turn, applyType, ref flow);
+                    bValid = AwakenExpEffect(actorData, targetActorData, actorList, effTiming, effType, SpellKind.Buff, turn, applyType, ref flow);
                 }
                 break;
             case EffectCatalog.EffType.AwakenExp_Down:
                 {
-                    bValid = AwakenExpEffect(actorData, targetActorData, AAAAAAAAAAAAAAAAAblm, effTiming, effType, SpellKind.Debuff, -turn, applyType, ref flow);
+                    bValid = AwakenExpEffect(actorData, targetActorData, actorList, effTiming, effType, SpellKind.Debuff, -turn, applyType, ref flow);
                 }
                 break;
             case EffectCatalog.EffType.AwakenExp_Rnd_Up:
                 {
                     // The random variant makes the same call as AwakenExp_Up; only effType tells
                     // them apart.
-                    bValid = AwakenExpEffect(actorData, targetActorData, AAAAAAAAAAAAAAAAAblm, effTiming, effType, SpellKind.Buff, turn, applyType, ref flow);
+                    bValid = AwakenExpEffect(actorData, targetActorData, actorList, effTiming, effType, SpellKind.Buff, turn, applyType, ref flow);
                 }
                 break;
             case EffectCatalog.EffType.Throw_AnySpell:

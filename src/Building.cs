@@ -28,7 +28,6 @@ public class Building
     public BuildingState m_Build => State;
     public BuildingState m_agingBuilding => State;
     public BuildingState BuildingUpgradeClassData => State;
-    public BuildingState AAAAAAAAAAAAAAAAAAAAbzg => State;
     public BuildingState buildingTable => State;
     public EssenceData AAAAAAAAAAAAAcap => Essence;
 

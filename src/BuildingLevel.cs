@@ -34,7 +34,6 @@ public class BuildingLevel : IBattleEventListener
 
 	public List<LevelEffect> Effects => Tiers;
 	public List<LevelEffect> effects => Tiers;
-	public List<LevelEffect> AAAAAAAAAAAAAAAArk => Tiers;
 	public List<LevelEffect> DataGroup => Tiers;
 	public List<LevelEffect> Stats => Tiers;
 	public List<LevelEffect> conditions => Tiers;

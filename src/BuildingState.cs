@@ -14,6 +14,5 @@ public class BuildingState
 	public TownFacility level_data_key => BuildingType;
 	public TownFacility param => BuildingType;
 	public TownFacility id => BuildingType;
-	public TownFacility AAAAAAAAAAAAAAAAAAAccd => BuildingType;
 	public TownFacility index => BuildingType;
 }

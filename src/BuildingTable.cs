@@ -85,7 +85,6 @@ public class BuildingTable : Singleton<BuildingTable>, IClearable
     /// </summary>
     public BuildingLevel GetLevel(TownFacility aGroup, Int32 aLevel) => FindByGroupAndLevel(aGroup, aLevel);
     public BuildingLevel GetBuildingLevel(TownFacility aGroup, Int32 aLevel) => FindByGroupAndLevel(aGroup, aLevel);
-    public BuildingLevel AAAAAAAAAAAAAAAAAAAsf(TownFacility aGroup, Int32 aLevel) => FindByGroupAndLevel(aGroup, aLevel);
     public BuildingLevel GetBuilding_Conf(TownFacility aGroup, Int32 aLevel) => FindByGroupAndLevel(aGroup, aLevel);
     public BuildingLevel GetBuildingUpgradeTable(TownFacility aGroup, Int32 aLevel) => FindByGroupAndLevel(aGroup, aLevel);
     public BuildingLevel GetBuilding(TownFacility aGroup, Int32 aLevel) => FindByGroupAndLevel(aGroup, aLevel);

@@ -13,7 +13,6 @@ public class ClassRecord : IBattleEventListener
 	public string Description => Text;
 	public string DisplayName => Text;
 	public string text => Text;
-	public string AAAAAAAAAAAAAAAAqj => Text;
 	public string runeName => Text;
 	public string displayName => Text;
 	public string className => Text;

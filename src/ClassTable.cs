@@ -11,7 +11,6 @@ public class ClassTable : KeyedTable<ClassTable, ClassRecord>
 	public ClassRecord GetData(int id) => Lookup(id);
 	public ClassRecord FindById(int id) => Lookup(id);
 	public ClassRecord GetRecord(int id) => Lookup(id);
-	public ClassRecord AAAAAAAAAAAAAAAAAAAAAhe(int id) => Lookup(id);
 	public ClassRecord Find(int id) => Lookup(id);
 	public ClassRecord GetCardData(int id) => Lookup(id);
 	public ClassRecord FindEntry(int id) => Lookup(id);

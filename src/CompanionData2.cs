@@ -82,8 +82,6 @@ public class CompanionData2 : IBattleEventListener
     public ItemRarity Grade => Target;
     public CompanionClass Class => Cost;
     public CompanionClass ClassType => Cost;
-    public NoticeCategory AAAAAAAAAAAAAAAAAAAsl => Group;
-    public int AAAAAAAAAAAAAAAAAAAAAsj => Order;
     public List<int> SkillIds => Codes;
     public List<int> skillIdList => Codes;
     public List<int> SkillIndexes => Codes;

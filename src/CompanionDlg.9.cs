@@ -19,17 +19,17 @@ public partial class CompanionDlg : UIForm
             return;
         }
 
-        AAAAAAAAAAAAAAAAAAAAcl(CompanionUiElement.RuneInventory_Label_InfoRuneSlot, string.Format("{0}", pSlot));
+        SetElementText(CompanionUiElement.RuneInventory_Label_InfoRuneSlot, string.Format("{0}", pSlot));
 
-        var pRune = Singleton<RuneTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(pSelected.Data.index);
-        AAAAAAAAAAAAAAAAdr(CompanionUiElement.RuneInventory_Icon_InfoRune, pRune.AAAAAAAAAAAAAAAAqn);
-        var rune = Singleton<ClassTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(pRune.AAAAAAAAAAAAAAAAAtd);
-        AAAAAAAAAAAAAAAAAAAAcl(CompanionUiElement.RuneInventory_Label_InfoRuneName, rune.AAAAAAAAAAAAAAAAqj);
+        var pRune = Singleton<RuneTable>.Instance.GetRecord(pSelected.Data.index);
+        SetElementSprite(CompanionUiElement.RuneInventory_Icon_InfoRune, pRune.Name);
+        var rune = Singleton<ClassTable>.Instance.Get(pRune.Rarity);
+        SetElementText(CompanionUiElement.RuneInventory_Label_InfoRuneName, rune.Text);
         // Step 0 hides the "+n" label instead of showing "+0".
-        AAAAAAAAAAAAAAAdp(CompanionUiElement.RuneInventory_Label_InfoRuneEnchantStep, pRune.AAAAAAAAAAAAAAAAAAAAws > 0);
-        if (pRune.AAAAAAAAAAAAAAAAAAAAws > 0)
+        AAAAAAAAAAAAAAAdp(CompanionUiElement.RuneInventory_Label_InfoRuneEnchantStep, pRune.Price > 0);
+        if (pRune.Price > 0)
         {
-            AAAAAAAAAAAAAAAAAAAAcl(CompanionUiElement.RuneInventory_Label_InfoRuneEnchantStep, string.Format("+{0}", pRune.AAAAAAAAAAAAAAAAAAAAws));
+            SetElementText(CompanionUiElement.RuneInventory_Label_InfoRuneEnchantStep, string.Format("+{0}", pRune.Price));
         }
 
         CompanionUiElement typeLabel = CompanionUiElement.RuneInventory_Label_RuneStatType1;
@@ -45,14 +45,14 @@ public partial class CompanionDlg : UIForm
             AAAAAAAAAAAAAAAdp(valueLabel, (pRune.AAAAAAAAAAAAAAws.Count > i));
             if (pRune.AAAAAAAAAAAAAAws.Count > i)
             {
-                AAAAAAAAAAAAAAAAAAAAcl(typeLabel, Companion.GetStatText(pRune.AAAAAAAAAAAAAAws[i]));
-                AAAAAAAAAAAAAAAAAAAAcl(valueLabel, string.Format("+{0}", pRune.AAAAAAAAAAAAAAwt[i]));
+                SetElementText(typeLabel, Companion.GetStatText(pRune.AAAAAAAAAAAAAAws[i]));
+                SetElementText(valueLabel, string.Format("+{0}", pRune.AAAAAAAAAAAAAAwt[i]));
             }
         }
 
-        var group = Singleton<RuneGroupTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(pSelected.Data.group);
-        var groupText = Singleton<ItemDescTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(group.AAAAAAAAAAAAAAwu);
-        AAAAAAAAAAAAAAAAAAAAcl(CompanionUiElement.RuneInventory_Label_SetDesc, groupText.AAAAAAAAAAAAAAAAqj);
+        var group = Singleton<RuneGroupTable>.Instance.Get(pSelected.Data.group);
+        var groupText = Singleton<ItemDescTable>.Instance.GetDescription(group.AAAAAAAAAAAAAAwu);
+        SetElementText(CompanionUiElement.RuneInventory_Label_SetDesc, groupText.Text);
     }
 
     private void RefreshRuneInventory(int pSlot, List<CharacterStat> pStatTypes, RuneSortType pSortType)
@@ -69,16 +69,16 @@ public partial class CompanionDlg : UIForm
         List<Rune> list;
         this.CollectRunes(out list, pSlot, pStatTypes, pSortType);
 
-        if (this.AAAAAAAAAAAAAAAAbtf != null)
+        if (this.selectedRune != null)
         {
             // Keep the same rune selected across a refresh by matching its index; if it no longer
             // passes the filter, Find gives null and the first rune is picked below.
-            this.AAAAAAAAAAAAAAAAbtf = list.Find(x => x.Data.index == this.AAAAAAAAAAAAAAAAbtf.Data.index);
+            this.selectedRune = list.Find(x => x.Data.index == this.selectedRune.Data.index);
         }
 
-        if (this.AAAAAAAAAAAAAAAAbtf == null && list.Count > 0)
+        if (this.selectedRune == null && list.Count > 0)
         {
-            this.AAAAAAAAAAAAAAAAbtf = list[0];
+            this.selectedRune = list[0];
         }
 
         AAAAAAAAAAAAAAAdp(CompanionUiElement.RuneInventory_Object_Have, list.Count != 0);
@@ -97,7 +97,7 @@ public partial class CompanionDlg : UIForm
         for (int i = 0; i < list.Count; i++)
         {
             var rune = new RuneGridData(list[i]);
-            rune.AAAAAAAAAAAAAAAAAcae = rune.data.Data.index == this.AAAAAAAAAAAAAAAAbtf.Data.index;
+            rune.selected = rune.data.Data.index == this.selectedRune.Data.index;
             this.AAAAAAAAAAAAAAAbrz.Add(rune);
         }
 
@@ -105,7 +105,7 @@ public partial class CompanionDlg : UIForm
 
         // The selected rune was taken from this same list above, so the index is found here
         // whenever the list is not empty.
-        var index = list.FindIndex(x => x.Data.index == this.AAAAAAAAAAAAAAAAbtf.Data.index);
+        var index = list.FindIndex(x => x.Data.index == this.selectedRune.Data.index);
         this.AAAAAAAAAAAAAAAbry.JumpToIndex(index);
     }
 
@@ -127,7 +127,7 @@ public partial class CompanionDlg : UIForm
         {
             var rune = this.AAAAAAAAAAAAAAAbrz[i] as RuneGridData;
             rune.data = list[i];
-            rune.AAAAAAAAAAAAAAAAAcae = rune.data.Data.index == this.AAAAAAAAAAAAAAAAbtf.Data.index;
+            rune.selected = rune.data.Data.index == this.selectedRune.Data.index;
         }
 
         this.AAAAAAAAAAAAAAAbry.UpdateGridItem();
@@ -146,10 +146,10 @@ public partial class CompanionDlg : UIForm
         while (e.MoveNext())
         {
             category = (RuneCategory)e.Current;
-            var slotRunes = Singleton<UserData2>.Instance.AAAAAAAAAAAAAAAAAAvp(category.Id);
+            var slotRunes = Singleton<UserData2>.Instance.GetRuneGroup(category.Id);
             for (int i = 0; i < slotRunes.Count; i++)
             {
-                runeData = Singleton<RuneTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(slotRunes[i].Data.index);
+                runeData = Singleton<RuneTable>.Instance.GetRecord(slotRunes[i].Data.index);
 
                 var openCheck = false;
                 // The filter is an OR: a rune passes if any one of its stats is in the list. An
@@ -227,13 +227,13 @@ public partial class CompanionDlg : UIForm
 
     public void SelectRune(Rune pRune)
     {
-        this.AAAAAAAAAAAAAAAAbtf = pRune;
+        this.selectedRune = pRune;
         for (int i = 0; i < this.AAAAAAAAAAAAAAAbrz.Count; i++)
         {
             var rune = this.AAAAAAAAAAAAAAAbrz[i] as RuneGridData;
             // Exactly the grid entries with the same index as the chosen rune are marked as
             // selected.
-            rune.AAAAAAAAAAAAAAAAAcae = rune.data.Data.index == pRune.Data.index;
+            rune.selected = rune.data.Data.index == pRune.Data.index;
         }
 
         this.AAAAAAAAAAAAAAAbry.UpdateGridItem();
@@ -303,14 +303,14 @@ public partial class CompanionDlg : UIForm
 
     private void RefreshRuneInfo(Rune pRune, int pSlot)
     {
-        var rune = Singleton<RuneTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(pRune.Data.index);
-        AAAAAAAAAAAAAAAAdr(CompanionUiElement.RuneInfo_Icon_Rune, rune.AAAAAAAAAAAAAAAAqn);
-        var runeText = Singleton<ClassTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(rune.AAAAAAAAAAAAAAAAAtd);
-        AAAAAAAAAAAAAAAAAAAAcl(CompanionUiElement.RuneInfo_Label_RuneName, runeText.AAAAAAAAAAAAAAAAqj);
-        AAAAAAAAAAAAAAAdp(CompanionUiElement.RuneInfo_Label_RuneEnchantStep, rune.AAAAAAAAAAAAAAAAAAAAws > 0);
-        if (rune.AAAAAAAAAAAAAAAAAAAAws > 0)
+        var rune = Singleton<RuneTable>.Instance.GetRecord(pRune.Data.index);
+        SetElementSprite(CompanionUiElement.RuneInfo_Icon_Rune, rune.Name);
+        var runeText = Singleton<ClassTable>.Instance.Get(rune.Rarity);
+        SetElementText(CompanionUiElement.RuneInfo_Label_RuneName, runeText.Text);
+        AAAAAAAAAAAAAAAdp(CompanionUiElement.RuneInfo_Label_RuneEnchantStep, rune.Price > 0);
+        if (rune.Price > 0)
         {
-            AAAAAAAAAAAAAAAAAAAAcl(CompanionUiElement.RuneInfo_Label_RuneEnchantStep, string.Format("+{0}", rune.AAAAAAAAAAAAAAAAAAAAws));
+            SetElementText(CompanionUiElement.RuneInfo_Label_RuneEnchantStep, string.Format("+{0}", rune.Price));
         }
 
         CompanionUiElement typeLabel = CompanionUiElement.RuneInfo_Label_RuneStatType1;
@@ -325,30 +325,30 @@ public partial class CompanionDlg : UIForm
             AAAAAAAAAAAAAAAdp(valueLabel, (rune.AAAAAAAAAAAAAAws.Count > i));
             if (rune.AAAAAAAAAAAAAAws.Count > i)
             {
-                AAAAAAAAAAAAAAAAAAAAcl(typeLabel, Companion.GetStatText(rune.AAAAAAAAAAAAAAws[i]));
-                AAAAAAAAAAAAAAAAAAAAcl(valueLabel, string.Format("+{0}", rune.AAAAAAAAAAAAAAwt[i]));
+                SetElementText(typeLabel, Companion.GetStatText(rune.AAAAAAAAAAAAAAws[i]));
+                SetElementText(valueLabel, string.Format("+{0}", rune.AAAAAAAAAAAAAAwt[i]));
             }
         }
 
-        var group = Singleton<RuneGroupTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(rune.RuneGroup);
-        var groupText = Singleton<ItemDescTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(group.AAAAAAAAAAAAAAwu);
-        AAAAAAAAAAAAAAAAAAAAcl(CompanionUiElement.RuneInfo_Label_SetDesc, groupText.AAAAAAAAAAAAAAAAqj);
+        var group = Singleton<RuneGroupTable>.Instance.Get(rune.RuneGroup);
+        var groupText = Singleton<ItemDescTable>.Instance.GetDescription(group.AAAAAAAAAAAAAAwu);
+        SetElementText(CompanionUiElement.RuneInfo_Label_SetDesc, groupText.Text);
 
         var enchantInfo = Singleton<RuneEnchantCostTable>.Instance.Get(rune.Power);
         // Only the first cost entry is checked and shown. SecondaryId serves as the displayed
         // amount, grouped with thousands separators.
         var enchantCost = enchantInfo.Entries[0];
-        var costCheck = Singleton<UserData2>.Instance.AAAAAAAAAAAAAAAAAAcae(enchantCost.ItemKind, enchantCost.Id, enchantCost.SecondaryId);
+        var costCheck = Singleton<UserData2>.Instance.HasEnoughReward(enchantCost.ItemKind, enchantCost.Id, enchantCost.SecondaryId);
 
         AAAAAAAAAAAAAAAdp(CompanionUiElement.RuneInfo_Label_ConsumeValueAble, costCheck);
         AAAAAAAAAAAAAAAdp(CompanionUiElement.RuneInfo_Label_ConsumeValueUnable, !costCheck);
         if (costCheck)
         {
-            AAAAAAAAAAAAAAAAAAAAcl(CompanionUiElement.RuneInfo_Label_ConsumeValueAble, string.Format("{0:n0}", enchantCost.SecondaryId));
+            SetElementText(CompanionUiElement.RuneInfo_Label_ConsumeValueAble, string.Format("{0:n0}", enchantCost.SecondaryId));
         }
         else
         {
-            AAAAAAAAAAAAAAAAAAAAcl(CompanionUiElement.RuneInfo_Label_ConsumeValueUnable, string.Format("{0:n0}", enchantCost.SecondaryId));
+            SetElementText(CompanionUiElement.RuneInfo_Label_ConsumeValueUnable, string.Format("{0:n0}", enchantCost.SecondaryId));
         }
 
         // The result of the cost check is kept in a field so later steps can use it without
@@ -357,7 +357,7 @@ public partial class CompanionDlg : UIForm
         var runeInfoList = Singleton<RuneTable>.Instance.GetGroup(rune.RuneGroup);
         // The last entry of the group's list is taken as the top step, so this relies on that list
         // ending with its highest step.
-        var bEnchantStepMax = (runeInfoList[runeInfoList.Count - 1].AAAAAAAAAAAAAAAAAAAAws == rune.AAAAAAAAAAAAAAAAAAAAws);
+        var bEnchantStepMax = (runeInfoList[runeInfoList.Count - 1].Price == rune.Price);
         AAAAAAAAAAAAAAAdp(CompanionUiElement.RuneInfo_Button_RuneEnchant, !bEnchantStepMax);
         AAAAAAAAAAAAAAAdp(CompanionUiElement.RuneInfo_Button_MaxEnchantConfirm, bEnchantStepMax);
     }

@@ -368,7 +368,6 @@ public partial class CompanionDlg : UIForm
         ShowRuneInventoryInfo(pUISlotNumber, selectedRune);
     }
 
-    private Rune AAAAAAAAAAAAAAAAbtf { get { return selectedRune; } set { selectedRune = value; } }
     private List<object> AAAAAAAAAAAAAAAbrz => gridItems;
     private ScrollGrid.InfinityGrid AAAAAAAAAAAAAAAbry => runeGrid;
     private int AAAAAAAAAAAAAbro => SelectedRuneSlot;

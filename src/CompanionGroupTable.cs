@@ -47,7 +47,6 @@ public class CompanionGroupTable : Singleton<CompanionGroupTable>, IClearable
         m_TableDatas.Add(key, table);
     }
 
-    public CompanionGroup AAAAAAAAAAAAAAAAAAAAAhe(int index) => Get(index);
     public CompanionGroup Get(int index)
     {
         // A missing index is reported to the error service and returns null, so callers must check

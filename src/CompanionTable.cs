@@ -61,7 +61,6 @@ public class CompanionTable : Singleton<CompanionTable>, IClearable
     /// <returns></returns>
     public CompanionData2 Get(Int32 aIndex) => GetById(aIndex);
     public CompanionData2 GetData(Int32 aIndex) => GetById(aIndex);
-    public CompanionData2 AAAAAAAAAAAAAAAAAAAAAhe(Int32 aIndex) => GetById(aIndex);
     public CompanionData2 GetById(Int32 aIndex)
     {
         // Every exception is reported as a missing index and yields null.

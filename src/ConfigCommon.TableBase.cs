@@ -112,7 +112,6 @@ public class TalkTable2 : Singleton<TalkTable2>, IClearable
         records.Add(index, data);
     }
 
-    public BattleTalkRecord AAAAAAAAAAAAAAAAAAAAAhe(int index) => GetRow(index);
     public BattleTalkRecord GetRow(int index)
     {
         try

@@ -141,8 +141,6 @@ public class EffectComponent : MonoBehaviour
 
 	public void SetLocalScale(Vector3 inScale) { SetScale(inScale); }
 	public void AAAAAAAAAAAAAbda(Vector3 inScale) { SetScale(inScale); }
-	public void AAAAAAAAAAAAAAAAAAyv(Vector3 inWorldPosition) { SetPosition(inWorldPosition); }
-	public void AAAAAAAAAAAAAAAAzn(string inName, bool inIsLoop, float inDelay) { PlayAnimation(inName, inIsLoop, inDelay); }
 
 	public void SetScale(Vector3 inScale)
 	{

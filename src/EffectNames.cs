@@ -17,18 +17,11 @@ public partial class EffectNames
 	public static string Shot => ShotState;
 	public static readonly string DefaultSkin = "default";
 	public static string ShotAnimation => ShotState;
-	public static string AAAAAAAAAAAAAAAAAAbgy => ShotState;
 	public static string HitAnimation => ShotState;
 	public static string HitAnim => ShotState;
 	public static string ShotKey => ShotState;
 	public static string Cast => StartState;
 	public static string AAAAAAAAAAAAAbhf => PowerStep1State;
-	public static string AAAAAAAAAAAAAAAAAAAbis => PowerStep2State;
-	public static string AAAAAAAAAAAAAAAAAbhp => PowerStep3State;
-	public static string AAAAAAAAAAAAAAAAbhz => AllyFrontState;
-	public static string AAAAAAAAAAAAAAAAAAAbit => AllyLeftState;
-	public static string AAAAAAAAAAAAAAAAAAbhb => AllyRightState;
-	public static string AAAAAAAAAAAAAAAAAAbhc => EnemyFrontState;
 	public static string AAAAAAAAAAAAAAAbgu => EnemyRightState;
 	public static string AAAAAAAAAAAAAbhg => EnemyLeftState;
 }

@@ -8,7 +8,7 @@ public class EffectTable : Singleton<EffectTable>, IClearable
 
 	public static bool ReadRows(TableReader reader, IClearable table, AssetLoader.TableFactory factory)
 	{
-		if (reader.AAAAAAAAAAAAAAAAq("[Table]"))
+		if (reader.ReadTableBegin("[Table]"))
 		{
 			foreach (TableReader.IRecordReader record in reader)
 			{

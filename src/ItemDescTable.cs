@@ -50,7 +50,6 @@ public class ItemDescTable : Singleton<ItemDescTable>, IClearable
 
 	public UpgradeDescription Get(int index) => GetDescription(index);
 	public UpgradeDescription GetData(int index) => GetDescription(index);
-	public UpgradeDescription AAAAAAAAAAAAAAAAAAAAAhe(int index) => GetDescription(index);
 
 	public UpgradeDescription GetDescription(int index)
 	{

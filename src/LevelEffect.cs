@@ -5,7 +5,6 @@ public class LevelEffect
 {
 	public BuildingStat			Kind;
 	public int									value;
-	public BuildingStat AAAAAAAAAAAAAAAAAAAAbzi => Kind;
 	public BuildingStat Stat => Kind;
 	public BuildingStat condition => Kind;
 	public BuildingStat level_ProductBM => Kind;

@@ -75,10 +75,10 @@ public partial class RollingGridController
 		{
 			foreach( var obj in items )
 			{
-				if( obj.AAAAAAAAAAAAAAAAAdi.activeSelf == false )
+				if( obj.Target.activeSelf == false )
 					continue;
 
-				InfinityGridItem infinityGridItem = obj.AAAAAAAAAAAAAAAAAdi.GetComponent<InfinityGridItem>();
+				InfinityGridItem infinityGridItem = obj.Target.GetComponent<InfinityGridItem>();
 				float	width	= 0f;
 				float	height	= 0f;
 				if( infinityGridItem == null )
@@ -118,7 +118,7 @@ public partial class RollingGridController
 					// Skip an item while its y, relative to the clip offset, is still under one
 					// cell height plus any open extension height; only items scrolled further up
 					// than that are recycled.
-					if ( obj.AAAAAAAAAAAAAAAAAdi.transform.localPosition.y - panel.clipOffset.y < height + localPosOffset.y )
+					if ( obj.Target.transform.localPosition.y - panel.clipOffset.y < height + localPosOffset.y )
 						continue;
 						
 					// Stop once the last data entry is already shown, so the pool never binds past
@@ -137,7 +137,7 @@ public partial class RollingGridController
 				
 					// An item stays while it is at or above the bottom edge of the clip region;
 					// only items below it are recycled to the front.
-					if ( panel.clipOffset.y - panel.baseClipRegion.w <= obj.AAAAAAAAAAAAAAAAAdi.transform.localPosition.y )
+					if ( panel.clipOffset.y - panel.baseClipRegion.w <= obj.Target.transform.localPosition.y )
 						continue;
 						
 					// Index 0 is already shown, so there is nothing earlier to move in.
@@ -154,7 +154,7 @@ public partial class RollingGridController
 		{
 			foreach( var obj in items )
 			{
-				InfinityGridItem infinityGridItem = obj.AAAAAAAAAAAAAAAAAdi.GetComponent<InfinityGridItem>();
+				InfinityGridItem infinityGridItem = obj.Target.GetComponent<InfinityGridItem>();
 				float width = 0f;
 				float height = 0f;
 				if( infinityGridItem == null )
@@ -168,7 +168,7 @@ public partial class RollingGridController
 					height = (info.cellHeight + infinityGridItem.Offset.y);
 				}
 
-				if( obj.AAAAAAAAAAAAAAAAAdi.activeSelf == false )
+				if( obj.Target.activeSelf == false )
 					continue;
 
 				if( direction == Direction.RIGHT )
@@ -176,7 +176,7 @@ public partial class RollingGridController
 					// Moving right, items past the right edge of the clip region (clip offset x
 					// plus region width) are recycled to hold the entry before the first one
 					// shown.
-					if ( obj.AAAAAAAAAAAAAAAAAdi.transform.localPosition.x <= panel.clipOffset.x + panel.baseClipRegion.z )
+					if ( obj.Target.transform.localPosition.x <= panel.clipOffset.x + panel.baseClipRegion.z )
 						continue;
 					
 					if( GetFirstDataIndex() == 0 )
@@ -191,7 +191,7 @@ public partial class RollingGridController
 					
 					// Moving left, an item is recycled only once it lies more than one cell width
 					// left of the clip offset.
-					if ( panel.clipOffset.x - obj.AAAAAAAAAAAAAAAAAdi.transform.localPosition.x <= width )
+					if ( panel.clipOffset.x - obj.Target.transform.localPosition.x <= width )
 						continue;
 					
 					if ( dataList.Count-1 <= GetLastDataIndex() )
@@ -224,14 +224,14 @@ public partial class RollingGridController
 			if( info == null )
 				continue;
 				
-			GameObject go = info.AAAAAAAAAAAAAAAAAdi;
+			GameObject go = info.Target;
 			if( go == null)
 				continue;
 			
 			if( go.activeSelf == false )
 				continue;
 
-			InfinityGridItem infinityGridItem = info.AAAAAAAAAAAAAAAAAdi.GetComponent<InfinityGridItem>();
+			InfinityGridItem infinityGridItem = info.Target.GetComponent<InfinityGridItem>();
 			
 			float width = layout.cellWidth;
 			float height = layout.cellHeight;
@@ -291,7 +291,7 @@ public partial class RollingGridController
 			if( dataList.Count <= dataIdx)
 				break;
 
-			items[i].AAAAAAAAAAAAAAAAAdi.SetActive(true);
+			items[i].Target.SetActive(true);
 			
 			BindData(items[i], ref dataList, dataIdx);
 		}
@@ -313,7 +313,7 @@ public partial class RollingGridController
 		int	dataStartIdx = owner._DataStorage._TotalDataCount;
 		foreach(var data in items)
 		{
-			if( data.AAAAAAAAAAAAAAAAAdi.activeSelf == false )
+			if( data.Target.activeSelf == false )
 				continue;
 			
 			if( data.AAAAAAAAAAAAAAdo < 0 )
@@ -338,7 +338,7 @@ public partial class RollingGridController
 		
 		foreach(var data in items)
 		{
-			if( data.AAAAAAAAAAAAAAAAAdi == null )
+			if( data.Target == null )
 				continue;
 			
 			data.AAAAAAAAAAAAAAdo = -1;
@@ -353,10 +353,10 @@ public partial class RollingGridController
 		int result = 0;
 		foreach(var data in items)
 		{
-			if( data.AAAAAAAAAAAAAAAAAdi == null )
+			if( data.Target == null )
 				continue;
 			
-			if( data.AAAAAAAAAAAAAAAAAdi.activeSelf == false )
+			if( data.Target.activeSelf == false )
 				continue;
 			
 			result++;
@@ -371,14 +371,14 @@ public partial class RollingGridController
 		
 		foreach(var data in items)
 		{
-			if( data.AAAAAAAAAAAAAAAAAdi == null )
+			if( data.Target == null )
 				continue;
 			
-			if( data.AAAAAAAAAAAAAAAAAdi.activeSelf == false )
+			if( data.Target.activeSelf == false )
 				continue;
 			
 			if ( data.AAAAAAAAAAAAAAdo < 0 )
-				data.AAAAAAAAAAAAAAAAAdi.SetActive(false);
+				data.Target.SetActive(false);
 		}
 		
 	}
@@ -393,7 +393,7 @@ public partial class RollingGridController
 		if( dataIndex0 == null )
 			return false;
 		
-		Bounds bounds = BoundsUtility.AAAAAAAAAAAAAAAAAAAAAjl( this.panel.cachedTransform, dataIndex0.AAAAAAAAAAAAAAAAAdi.transform );
+		Bounds bounds = BoundsUtility.AAAAAAAAAAAAAAAAAAAAAjl( this.panel.cachedTransform, dataIndex0.Target.transform );
 		Vector3 constraintOffset = this.panel.AAAAAAAAAAAAAAAAAAAAde(bounds.min, bounds.max);
 		if(0f < constraintOffset.sqrMagnitude)
 			return false;
@@ -408,7 +408,7 @@ public partial class RollingGridController
 			if( items[i] == null )
 				continue;
 			
-			items[i].AAAAAAAAAAAAAAAAAdi.SendMessage("UpdateGridItem", null, SendMessageOptions.DontRequireReceiver);
+			items[i].Target.SendMessage("UpdateGridItem", null, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 			
@@ -457,7 +457,7 @@ public partial class RollingGridController
 		// entry.
 		object[] dataInfo = new object[] { dataIdx, dataList[dataIdx] };
 		item.AAAAAAAAAAAAAAdo = dataIdx;
-		item.AAAAAAAAAAAAAAAAAdi.SendMessage(messageName, dataInfo, SendMessageOptions.DontRequireReceiver);
+		item.Target.SendMessage(messageName, dataInfo, SendMessageOptions.DontRequireReceiver);
 	}
 	
 	private int GetLastDataIndex()
@@ -470,7 +470,7 @@ public partial class RollingGridController
 		
 		foreach(var data in items)
 		{
-			if( data.AAAAAAAAAAAAAAAAAdi.activeSelf == false )
+			if( data.Target.activeSelf == false )
 				continue;
 			
 			if( data.AAAAAAAAAAAAAAdo < result )
@@ -537,14 +537,14 @@ public partial class RollingGridController
 			if( info == null )
 				continue;
 				
-			GameObject go = info.AAAAAAAAAAAAAAAAAdi;
+			GameObject go = info.Target;
 			if( go == null)
 				continue;
 			
 			if( go.activeSelf == false )
 				continue;
 
-			info.AAAAAAAAAAAAAAAAAdi.transform.localScale = Vector3.one;
+			info.Target.transform.localScale = Vector3.one;
 		}
 	}
 	

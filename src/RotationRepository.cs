@@ -12,7 +12,7 @@ public class RotationRepository : Singleton<RotationRepository>, IClearable
 	/// </summary>
 	public static bool ReadRows(TableReader reader, IClearable table, AssetLoader.TableFactory factory)
 	{
-		if (reader.AAAAAAAAAAAAAAAAq("[Table]"))
+		if (reader.ReadTableBegin("[Table]"))
 		{
 			foreach (TableReader.IRecordReader record in reader)
 			{

@@ -24,10 +24,7 @@ public class RuneData2 : IBattleEventListener
 	public List<int> AAAAAAAAAAAAAAwt => EffectValues;
 	public int EnchantStep => Price;
 	public int enchantStep => Price;
-	public int AAAAAAAAAAAAAAAAAAAAws => Price;
 	public string IconName => Name;
-	public string AAAAAAAAAAAAAAAAqn => Name;
-	public int AAAAAAAAAAAAAAAAAtd => Rarity;
 	public void OnEvent(TableReader.IRecordReader reader)
 	{
 		Effects = new List<CharacterStat>();

@@ -7,7 +7,6 @@ public class RuneGridData : ItemBase
 {
 	public Rune		data;
 	public bool		selected;
-	public bool AAAAAAAAAAAAAAAAAcae { get { return selected; } set { selected = value; } }
 
 	public RuneGridData(Rune pRune)
 	{

@@ -12,7 +12,7 @@ public class RuneGroupTable : Singleton<RuneGroupTable>, IClearable
 	/// </summary>
 	public static bool ReadRows(TableReader reader, IClearable table, AssetLoader.TableFactory factory)
 	{
-		if (reader.AAAAAAAAAAAAAAAAq("[Table]"))
+		if (reader.ReadTableBegin("[Table]"))
 		{
 			foreach (TableReader.IRecordReader record in reader)
 			{
@@ -43,7 +43,6 @@ public class RuneGroupTable : Singleton<RuneGroupTable>, IClearable
 		entries.Add(id, category);
 	}
 
-	public RuneCategory AAAAAAAAAAAAAAAAAAAAAhe(int id) => Get(id);
 	public RuneCategory Get(int id)
 	{
 		try

@@ -70,7 +70,6 @@ public class RuneTable : Singleton<RuneTable>, IClearable
 	}
 
 	public RuneData2 Get(Int32 index) => GetRecord(index);
-	public RuneData2 AAAAAAAAAAAAAAAAAAAAAhe(Int32 index) => GetRecord(index);
 	public RuneData2 GetRecord(Int32 index)
 	{
 		try

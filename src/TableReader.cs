@@ -157,7 +157,6 @@ public class TableReader : IDisposable, IEnumerable<TableReader.IRecordReader>
 	public bool Open(string header) => ReadTableBegin(header);
 	public bool IsTable(string header) => ReadTableBegin(header);
 	public bool Equals(string header) => ReadTableBegin(header);
-	public bool AAAAAAAAAAAAAAAAq(string header) => ReadTableBegin(header);
 
 	public IEnumerator<IRecordReader> GetEnumerator()
 	{

@@ -23,7 +23,7 @@ public partial class TownDlg : UIForm
 
         if (Singleton<GameStateManager>.Instance.currentGameType != GameStateManager.GameType.Lobby) return;
 
-        var rubyGainBuilding = Singleton<UserData2>.Instance.AAAAAAAAAAAAAAAAAAAsf(TownFacility.RubyGain);
+        var rubyGainBuilding = Singleton<UserData2>.Instance.GetBuilding(TownFacility.RubyGain);
         if (rubyGainBuilding != null)
         {
             var storage = rubyGainBuilding.AAAAAAAAAAAAAAcbi();
@@ -32,8 +32,8 @@ public partial class TownDlg : UIForm
             // passed; any other state clears it so it never stays lit from an earlier frame.
             if (storage > 0 && Time.time >= UpgradeEndTime)
             {
-                var upgradePropery = Singleton<BuildingTable>.Instance.AAAAAAAAAAAAAAAAAAAsf(rubyGainBuilding.AAAAAAAAAAAAAAAAAAAAbzg.AAAAAAAAAAAAAAAAAAAccd, rubyGainBuilding.AAAAAAAAAAAAAAAAAAAAbzg.level);
-                var item = upgradePropery.AAAAAAAAAAAAAAAArk.Find(x => x.AAAAAAAAAAAAAAAAAAAAbzi == BuildingStat.MaxStorage);
+                var upgradePropery = Singleton<BuildingTable>.Instance.FindByGroupAndLevel(rubyGainBuilding.State.BuildingType, rubyGainBuilding.State.level);
+                var item = upgradePropery.Tiers.Find(x => x.Kind == BuildingStat.MaxStorage);
 
                 // The marker shows only when storage equals the MaxStorage stat exactly, so a
                 // storage of 99 against a maximum of 100 stays unmarked. Find returns null when
@@ -46,7 +46,7 @@ public partial class TownDlg : UIForm
             }
         }
 
-        var diaGainBuilding = Singleton<UserData2>.Instance.AAAAAAAAAAAAAAAAAAAsf(TownFacility.DiamondGain);
+        var diaGainBuilding = Singleton<UserData2>.Instance.GetBuilding(TownFacility.DiamondGain);
         if (diaGainBuilding != null)
         {
             var storage = diaGainBuilding.AAAAAAAAAAAAAAcbi();
@@ -55,8 +55,8 @@ public partial class TownDlg : UIForm
             // below use UpgradeEndTime.
             if (storage > 0 && Time.time >= GainEndTime)
             {
-                var upgradePropery = Singleton<BuildingTable>.Instance.AAAAAAAAAAAAAAAAAAAsf(diaGainBuilding.AAAAAAAAAAAAAAAAAAAAbzg.AAAAAAAAAAAAAAAAAAAccd, diaGainBuilding.AAAAAAAAAAAAAAAAAAAAbzg.level);
-                var item = upgradePropery.AAAAAAAAAAAAAAAArk.Find(x => x.AAAAAAAAAAAAAAAAAAAAbzi == BuildingStat.MaxStorage);
+                var upgradePropery = Singleton<BuildingTable>.Instance.FindByGroupAndLevel(diaGainBuilding.State.BuildingType, diaGainBuilding.State.level);
+                var item = upgradePropery.Tiers.Find(x => x.Kind == BuildingStat.MaxStorage);
 
                 AAAAAAAAAAAAAAAdp(PanelElement.Town_Object_DGSGainAbleMax, storage == item.value);
             }
@@ -74,11 +74,11 @@ public partial class TownDlg : UIForm
         if (selectedBuilding == null) return;
         if (panelMode == 区.Role)
         {
-            switch (selectedBuilding.AAAAAAAAAAAAAAAAAAAAbzg.AAAAAAAAAAAAAAAAAAAccd)
+            switch (selectedBuilding.State.BuildingType)
             {
                 case TownFacility.RubyGain:
-                    var upgradePropery = Singleton<BuildingTable>.Instance.AAAAAAAAAAAAAAAAAAAsf(selectedBuilding.AAAAAAAAAAAAAAAAAAAAbzg.AAAAAAAAAAAAAAAAAAAccd, selectedBuilding.AAAAAAAAAAAAAAAAAAAAbzg.level);
-                    var storageEffect = upgradePropery.AAAAAAAAAAAAAAAArk.Find(x => x.AAAAAAAAAAAAAAAAAAAAbzi == BuildingStat.MaxStorage);
+                    var upgradePropery = Singleton<BuildingTable>.Instance.FindByGroupAndLevel(selectedBuilding.State.BuildingType, selectedBuilding.State.level);
+                    var storageEffect = upgradePropery.Tiers.Find(x => x.Kind == BuildingStat.MaxStorage);
 
                     var storage = selectedBuilding.AAAAAAAAAAAAAAcbi();
                     // A storage of 50 against a maximum of 200 gives 0.25, which the P0 format
@@ -86,10 +86,10 @@ public partial class TownDlg : UIForm
                     // shows as a quarter. A MaxStorage value of 0 would give infinity or NaN here.
                     float storagePercent = (float)storage / storageEffect.value;
 
-                    AAAAAAAAAAAAAAAAAAAAcl(PanelElement.RubyGain_Label_StoragePercent, string.Format("{0:P0}", storagePercent));
-                    AAAAAAAAAAAAAAAAAAAAeb(PanelElement.RubyGain_Slider_GainStorage, storagePercent);
+                    SetElementText(PanelElement.RubyGain_Label_StoragePercent, string.Format("{0:P0}", storagePercent));
+                    SetElementSlider(PanelElement.RubyGain_Slider_GainStorage, storagePercent);
 
-                    var gainEffect = upgradePropery.AAAAAAAAAAAAAAAArk.Find(x => x.AAAAAAAAAAAAAAAAAAAAbzi == BuildingStat.OutputPerHour);
+                    var gainEffect = upgradePropery.Tiers.Find(x => x.Kind == BuildingStat.OutputPerHour);
                     // The amount still missing before the store is full, clamped so a stored
                     // amount above the maximum counts as zero and not as a negative time.
                     int gainValue = Math.Max(0, storageEffect.value - selectedBuilding.AAAAAAAAAAAAAcap.BuildingCurrentStorage);
@@ -100,11 +100,11 @@ public partial class TownDlg : UIForm
                     // The stored time is a millisecond offset from UserData2.baseDateTime, and t1
                     // is how long has passed since that moment by the time UserData2 reports.
                     DateTime gainStartTime = UserData2.baseDateTime.AddMilliseconds(selectedBuilding.AAAAAAAAAAAAAcap.time);
-                    TimeSpan t1 = UserData2.AAAAAAAAAAAAAAAAAAAceh() - gainStartTime;
+                    TimeSpan t1 = UserData2.GetServerTime() - gainStartTime;
 
                     // Remaining time is the fill time minus the time already elapsed. It can go
                     // negative once the expected fill moment has passed.
-                    AAAAAAAAAAAAAAAAAAAAcl(PanelElement.RubyGain_Label_GainTimeRemain, UiHelper.AAAAAAAAAAAAAAAAAAbgm(TimeSpan.FromSeconds(remainTime - t1.TotalSeconds)));
+                    SetElementText(PanelElement.RubyGain_Label_GainTimeRemain, UiHelper.FormatTimeSpan(TimeSpan.FromSeconds(remainTime - t1.TotalSeconds)));
 
                     // Collecting is allowed only with something stored and only after
                     // UpgradeEndTime, which matches the gate on the ruby marker above.
@@ -114,29 +114,29 @@ public partial class TownDlg : UIForm
                 // Same calculation as the ruby case, written against the diamond panel elements. A
                 // change to either case usually belongs in both.
                 case TownFacility.DiamondGain:
-                    upgradePropery = Singleton<BuildingTable>.Instance.AAAAAAAAAAAAAAAAAAAsf(selectedBuilding.AAAAAAAAAAAAAAAAAAAAbzg.AAAAAAAAAAAAAAAAAAAccd, selectedBuilding.AAAAAAAAAAAAAAAAAAAAbzg.level);
-                    storageEffect = upgradePropery.AAAAAAAAAAAAAAAArk.Find(x => x.AAAAAAAAAAAAAAAAAAAAbzi == BuildingStat.MaxStorage);
+                    upgradePropery = Singleton<BuildingTable>.Instance.FindByGroupAndLevel(selectedBuilding.State.BuildingType, selectedBuilding.State.level);
+                    storageEffect = upgradePropery.Tiers.Find(x => x.Kind == BuildingStat.MaxStorage);
 
 
                     storage = selectedBuilding.AAAAAAAAAAAAAAcbi();
                     storagePercent = (float)storage / storageEffect.value;
 
-                    AAAAAAAAAAAAAAAAAAAAcl(PanelElement.DiamondGain_Label_StoragePercent, string.Format("{0:P0}", storagePercent));
-                    AAAAAAAAAAAAAAAAAAAAeb(PanelElement.DiamondGain_Slider_GainStorage, storagePercent);
+                    SetElementText(PanelElement.DiamondGain_Label_StoragePercent, string.Format("{0:P0}", storagePercent));
+                    SetElementSlider(PanelElement.DiamondGain_Slider_GainStorage, storagePercent);
 
-                    gainEffect = upgradePropery.AAAAAAAAAAAAAAAArk.Find(x => x.AAAAAAAAAAAAAAAAAAAAbzi == BuildingStat.OutputPerHour);
+                    gainEffect = upgradePropery.Tiers.Find(x => x.Kind == BuildingStat.OutputPerHour);
                     gainValue = Math.Max(0, storageEffect.value - selectedBuilding.AAAAAAAAAAAAAcap.BuildingCurrentStorage);
                     remainTime = (float)gainValue / gainEffect.value * 3600;
 
                     gainStartTime = UserData2.baseDateTime.AddMilliseconds(selectedBuilding.AAAAAAAAAAAAAcap.time);
-                    t1 = UserData2.AAAAAAAAAAAAAAAAAAAceh() - gainStartTime;
+                    t1 = UserData2.GetServerTime() - gainStartTime;
 
-                    AAAAAAAAAAAAAAAAAAAAcl(PanelElement.DiamondGain_Label_GainTimeRemain, UiHelper.AAAAAAAAAAAAAAAAAAbgm(TimeSpan.FromSeconds(remainTime - t1.TotalSeconds)));
+                    SetElementText(PanelElement.DiamondGain_Label_GainTimeRemain, UiHelper.FormatTimeSpan(TimeSpan.FromSeconds(remainTime - t1.TotalSeconds)));
 
                     this.FindChild<UIButton>(PanelElement.DiamondGain_Button_DiamondGain).isEnabled = storage > 0 && Time.time >= UpgradeEndTime;
                     break;
                 case TownFacility.RuneMaking:
-                    var makings = Singleton<UserData2>.Instance.AAAAAAAAAAAAAAAAAcdo(CooldownSource.Making);
+                    var makings = Singleton<UserData2>.Instance.GetReservations(CooldownSource.Making);
                     // A null or empty list leaves every slot widget as it was. Slots are only
                     // switched for entries that are listed.
                     if (makings != null && makings.Count != 0)
@@ -151,7 +151,7 @@ public partial class TownDlg : UIForm
 
                             // Entries whose field is non-zero are skipped, and their slot widgets
                             // keep whatever state they had before.
-                            if (making.Data.AAAAAAAAAAAAAAAAcbk != 0) continue;
+                            if (making.Data.StartIndex != 0) continue;
 
                             // Slot widgets are found by name from the 0-based slot index, so slot
                             // 0 maps to "RuneMaking_Object_Making1". The number of numbered
@@ -159,7 +159,7 @@ public partial class TownDlg : UIForm
                             makeWorkId = UiHelper.AAAAAAAAAAAAAAbgw<PanelElement>(string.Format("RuneMaking_Object_Making{0}", making.Data.slot + 1));
                             makeCompleteId = UiHelper.AAAAAAAAAAAAAAbgw<PanelElement>(string.Format("RuneMaking_Object_MakingComplete{0}", making.Data.slot + 1));
 
-                            var makeTime = UserData2.AAAAAAAAAAAAAAcdn(making.Data.AAAAAAAAAAAAAAAAAAAcbe);
+                            var makeTime = UserData2.AAAAAAAAAAAAAAcdn(making.Data.Timestamp);
 
                             // While time is left, the slot shows its working widget and countdown.
                             // At zero or below, it switches to the complete widget and the time
@@ -169,7 +169,7 @@ public partial class TownDlg : UIForm
                                 makeTimeId = UiHelper.AAAAAAAAAAAAAAbgw<PanelElement>(string.Format("RuneMaking_Label_M{0}TimeLeft", making.Data.slot + 1));
                                 AAAAAAAAAAAAAAAdp(makeWorkId, true);
                                 AAAAAAAAAAAAAAAdp(makeCompleteId, false);
-                                AAAAAAAAAAAAAAAAAAAAcl(makeTimeId, UiHelper.AAAAAAAAAAAAAAAAAAbgm(makeTime));
+                                SetElementText(makeTimeId, UiHelper.FormatTimeSpan(makeTime));
                             }
                             else
                             {
@@ -272,7 +272,7 @@ public partial class TownDlg : UIForm
             RefreshBuildingInfo(v);
         }
 
-        this.FindChild<UIScrollView>(PanelElement.Town_Scroll_MenuButton).AAAAAAAAAAAAAAAAAAgp();
+        this.FindChild<UIScrollView>(PanelElement.Town_Scroll_MenuButton).ResetPosition();
     }
 
     /// <summary>
@@ -531,7 +531,7 @@ public partial class TownDlg : UIForm
         PELRINEXMonoSingleton<PELRINEXNetworkManager_Old>.Instance.SendRequest(PELRINEXNetworkManager_Old.RequestType.BuildingGainEssence,
             new PELRINEXNetworkManager_Old.ResponseCallback(OnRubyGainBonusSuccess),
             new PELRINEXNetworkManager_Old.ResponseCallback(OnRubyGainBonusError),
-            new object[] { (int)selectedBuilding.AAAAAAAAAAAAAAAAAAAAbzg.AAAAAAAAAAAAAAAAAAAccd });
+            new object[] { (int)selectedBuilding.State.BuildingType });
     }
 
     private void SelectTabZero()
@@ -556,7 +556,7 @@ public partial class TownDlg : UIForm
 
     private void StartMaking()
     {
-        RequestBuildingUpgrade(selectedBuilding.AAAAAAAAAAAAAAAAAAAAbzg.AAAAAAAAAAAAAAAAAAAccd);
+        RequestBuildingUpgrade(selectedBuilding.State.BuildingType);
     }
 
     private void CloseBuildingInfo()

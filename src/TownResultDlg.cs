@@ -100,7 +100,7 @@ public class TownResultDlg : UIForm
     public override void AAAAAAAAAAAAAAAAAAed()
     {
         base.AAAAAAAAAAAAAAAAAAed();
-        AAAAAAAAAAAAAAAAAAAAdu<TownResultSlot>();
+        RegisterElements<TownResultSlot>();
     }
 
     public override void BindButtonEvents()
@@ -201,7 +201,7 @@ public class TownResultDlg : UIForm
         {
             SetDiamondBonusVisible(visible: true);
             // Shows one decimal place, e.g. 1.5f becomes "1.5" and 2f becomes "2.0".
-            AAAAAAAAAAAAAAAAAAAAcl(TownResultSlot.TownResult_Label_DiamondMultiplyRate, string.Format("{0:F1}", bonusPercent));
+            SetElementText(TownResultSlot.TownResult_Label_DiamondMultiplyRate, string.Format("{0:F1}", bonusPercent));
 
             bonusSpine.PlayAnimation(EffectNames.StartState, false);
             // The looping animation queued after the one-shot intro keeps playing until the tap
@@ -238,7 +238,7 @@ public class TownResultDlg : UIForm
         if (bonusPercent > 0.0f)
         {
             SetRubyBonusVisible(visible: true);
-            AAAAAAAAAAAAAAAAAAAAcl(TownResultSlot.TownResult_Label_RubyMultiplyRate, string.Format("{0:F1}", bonusPercent));
+            SetElementText(TownResultSlot.TownResult_Label_RubyMultiplyRate, string.Format("{0:F1}", bonusPercent));
 
             bonusSpine.PlayAnimation(EffectNames.StartState, false);
             bonusSpine.QueueAnimation(EffectNames.LoopState, true);
@@ -263,10 +263,10 @@ public class TownResultDlg : UIForm
     /// </summary>
     System.Collections.IEnumerator PlayEquipmentGain(ItemMatcher gameItemData)
     {
-        AAAAAAAAAAAAAAAAAAAAcl(TownResultSlot.TownResult_Label_IngredientName, UiHelper.GetRewardDetail(gameItemData.ItemKind, gameItemData.Id));
+        SetElementText(TownResultSlot.TownResult_Label_IngredientName, UiHelper.GetRewardDetail(gameItemData.ItemKind, gameItemData.Id));
 
         //애니메이션 플레이
-        Animator animator = AAAAAAAAAAAAAAAAAAAef<Animator>(TownResultSlot.TownResult_Object_EquipmentGainResult);
+        Animator animator = GetElement<Animator>(TownResultSlot.TownResult_Object_EquipmentGainResult);
         animator.Play("Animation_EquipmentGainResult");
         animator.Update(0f);
 
@@ -287,8 +287,8 @@ public class TownResultDlg : UIForm
         }
         DlgScriptable dlgScriptable = PELRINEX.Libs.PELRINEXMonoSingleton<PELRINEXScriptableManager>.Instance.GetDlgScriptable();
         DlgScriptable.TownMoneyGainSpinePathData spinePathData = dlgScriptable.TownResultSpinePaths;
-        UIPanel spinePanel = AAAAAAAAAAAAAAAAAAAef<UIPanel>(TownResultSlot.TownResult_Floor_Spine);
-        Vector3 spinePosition = AAAAAAAAAAAAAAAAAAAAAdc(TownResultSlot.TownResult_SpinePosition_UIVFXCommon).position;
+        UIPanel spinePanel = GetElement<UIPanel>(TownResultSlot.TownResult_Floor_Spine);
+        Vector3 spinePosition = GetTransform(TownResultSlot.TownResult_SpinePosition_UIVFXCommon).position;
         string spinePath = spinePathData.diamondGainPath;
         mainSpine.Create(spinePath, spinePanel, spinePanel.gameObject);
         // Both effects get the same small z offset from the shared anchor.
@@ -313,8 +313,8 @@ public class TownResultDlg : UIForm
         }
         DlgScriptable dlgScriptable = PELRINEX.Libs.PELRINEXMonoSingleton<PELRINEXScriptableManager>.Instance.GetDlgScriptable();
         DlgScriptable.TownMoneyGainSpinePathData spinePathData = dlgScriptable.TownResultSpinePaths;
-        UIPanel spinePanel = AAAAAAAAAAAAAAAAAAAef<UIPanel>(TownResultSlot.TownResult_Floor_Spine);
-        Vector3 spinePosition = AAAAAAAAAAAAAAAAAAAAAdc(TownResultSlot.TownResult_SpinePosition_UIVFXCommon).position;
+        UIPanel spinePanel = GetElement<UIPanel>(TownResultSlot.TownResult_Floor_Spine);
+        Vector3 spinePosition = GetTransform(TownResultSlot.TownResult_SpinePosition_UIVFXCommon).position;
         string spinePath = spinePathData.rubyGainPath;
         mainSpine.Create(spinePath, spinePanel, spinePanel.gameObject);
         mainSpine.SetPosition(spinePosition + new Vector3(0, 0, 0.001f));
@@ -340,29 +340,29 @@ public class TownResultDlg : UIForm
 
         JSONNode gain = gains[0];
 
-        RuneData2 rune = Singleton<RuneTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(gain["idx"].AsInt);
+        RuneData2 rune = Singleton<RuneTable>.Instance.GetRecord(gain["idx"].AsInt);
 
-        RuneCategory runeGroup = Singleton<RuneGroupTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(rune.RuneGroup);
+        RuneCategory runeGroup = Singleton<RuneGroupTable>.Instance.Get(rune.RuneGroup);
 
         //제작된 젬 할당
-        AAAAAAAAAAAAAAAAdr(TownResultSlot.TownResult_Icon_RMRRune, rune.AAAAAAAAAAAAAAAAqn);
+        SetElementSprite(TownResultSlot.TownResult_Icon_RMRRune, rune.Name);
 
         //젬 이름 할당
-        ClassRecord runeName = Singleton<ClassTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(rune.AAAAAAAAAAAAAAAAAtd);
-        AAAAAAAAAAAAAAAAAAAAcl(TownResultSlot.TownResult_Label_RMRRuneName, runeName.AAAAAAAAAAAAAAAAqj);
+        ClassRecord runeName = Singleton<ClassTable>.Instance.Get(rune.Rarity);
+        SetElementText(TownResultSlot.TownResult_Label_RMRRuneName, runeName.Text);
 
         ////강화 단계
-        AAAAAAAAAAAAAAAdp(TownResultSlot.TownResult_Label_RMRRuneEnchantStep, rune.AAAAAAAAAAAAAAAAAAAAws > 0);
-        if (rune.AAAAAAAAAAAAAAAAAAAAws > 0)
+        AAAAAAAAAAAAAAAdp(TownResultSlot.TownResult_Label_RMRRuneEnchantStep, rune.Price > 0);
+        if (rune.Price > 0)
         {
-            AAAAAAAAAAAAAAAAAAAAcl(TownResultSlot.TownResult_Label_RMRRuneEnchantStep, string.Format("+{0}", rune.AAAAAAAAAAAAAAAAAAAAws));
+            SetElementText(TownResultSlot.TownResult_Label_RMRRuneEnchantStep, string.Format("+{0}", rune.Price));
         }
 
         //젬 세트 장착 수량
-        AAAAAAAAAAAAAAAAAAAAcl(TownResultSlot.TownResult_Label_RMRRuneSetEquipCount, string.Format("{0}", runeGroup.Weight));
+        SetElementText(TownResultSlot.TownResult_Label_RMRRuneSetEquipCount, string.Format("{0}", runeGroup.Weight));
         //젬 세트 장착 효과 설명
-        UpgradeDescription setDesc = Singleton<ItemDescTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(runeGroup.AAAAAAAAAAAAAAwu);
-        AAAAAAAAAAAAAAAAAAAAcl(TownResultSlot.TownResult_Label_RMRRuneSetDesc, setDesc.AAAAAAAAAAAAAAAAqj);
+        UpgradeDescription setDesc = Singleton<ItemDescTable>.Instance.GetDescription(runeGroup.AAAAAAAAAAAAAAwu);
+        SetElementText(TownResultSlot.TownResult_Label_RMRRuneSetDesc, setDesc.Text);
 
         //젬 능력치 데이터
         TownResultSlot statObject = TownResultSlot.TownResult_Object_RMRRuneStat1;
@@ -387,15 +387,15 @@ public class TownResultDlg : UIForm
                 statTypeLabel = UiHelper.AAAAAAAAAAAAAAbgw<TownResultSlot>(string.Format("TownResult_Label_RMRRuneStatType{0}", (statIndex + 1)));
                 statValueLabel = UiHelper.AAAAAAAAAAAAAAbgw<TownResultSlot>(string.Format("TownResult_Label_RMRRuneStatValue{0}", (statIndex + 1)));
 
-                AAAAAAAAAAAAAAAAdr(statIcon, Companion.GetStatIconName(rune.AAAAAAAAAAAAAAws[statIndex]));
-                AAAAAAAAAAAAAAAAAAAAcl(statTypeLabel, Companion.GetStatText(rune.AAAAAAAAAAAAAAws[statIndex]));
+                SetElementSprite(statIcon, Companion.GetStatIconName(rune.AAAAAAAAAAAAAAws[statIndex]));
+                SetElementText(statTypeLabel, Companion.GetStatText(rune.AAAAAAAAAAAAAAws[statIndex]));
                 // "n0" adds group separators and no decimals, e.g. 1500 becomes "+1,500".
-                AAAAAAAAAAAAAAAAAAAAcl(statValueLabel, string.Format("+{0:n0}", rune.AAAAAAAAAAAAAAwt[statIndex]));
+                SetElementText(statValueLabel, string.Format("+{0:n0}", rune.AAAAAAAAAAAAAAwt[statIndex]));
             }
         }
 
         //애니메이션 플레이
-        Animator animator = AAAAAAAAAAAAAAAAAAAef<Animator>(TownResultSlot.TownResult_Object_RMRAnimation);
+        Animator animator = GetElement<Animator>(TownResultSlot.TownResult_Object_RMRAnimation);
         animator.Play("Animation_RuneMakingResult");
     }
 
@@ -412,20 +412,20 @@ public class TownResultDlg : UIForm
 
         JSONNode gain = gains[0];
 
-        RuneData2 rune = Singleton<RuneTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(gain["idx"].AsInt);
+        RuneData2 rune = Singleton<RuneTable>.Instance.GetRecord(gain["idx"].AsInt);
 
         //변경 후 젬 할당
-        AAAAAAAAAAAAAAAAdr(TownResultSlot.TownResult_Icon_RERRune, rune.AAAAAAAAAAAAAAAAqn);
+        SetElementSprite(TownResultSlot.TownResult_Icon_RERRune, rune.Name);
 
         //젬 이름 할당
-        ClassRecord runeName = Singleton<ClassTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(rune.AAAAAAAAAAAAAAAAAtd);
-        AAAAAAAAAAAAAAAAAAAAcl(TownResultSlot.TownResult_Label_RERRuneName, runeName.AAAAAAAAAAAAAAAAqj);
+        ClassRecord runeName = Singleton<ClassTable>.Instance.Get(rune.Rarity);
+        SetElementText(TownResultSlot.TownResult_Label_RERRuneName, runeName.Text);
 
         //강화 단계
-        AAAAAAAAAAAAAAAdp(TownResultSlot.TownResult_Label_RERRuneEnchantStep, rune.AAAAAAAAAAAAAAAAAAAAws > 0);
-        if(rune.AAAAAAAAAAAAAAAAAAAAws>0)
+        AAAAAAAAAAAAAAAdp(TownResultSlot.TownResult_Label_RERRuneEnchantStep, rune.Price > 0);
+        if(rune.Price>0)
         {
-            AAAAAAAAAAAAAAAAAAAAcl(TownResultSlot.TownResult_Label_RERRuneEnchantStep, string.Format("+{0}", rune.AAAAAAAAAAAAAAAAAAAAws));
+            SetElementText(TownResultSlot.TownResult_Label_RERRuneEnchantStep, string.Format("+{0}", rune.Price));
         }
 
         //젬 능력치 데이터
@@ -446,33 +446,33 @@ public class TownResultDlg : UIForm
             {
                 // Looks up the same group at one step lower. This runs for each shown row, even
                 // though the result does not change between rows.
-                RuneData2 previousRune = Singleton<RuneTable>.Instance.GetByGroupAndStep(rune.RuneGroup, rune.AAAAAAAAAAAAAAAAAAAAws - 1);
+                RuneData2 previousRune = Singleton<RuneTable>.Instance.GetByGroupAndStep(rune.RuneGroup, rune.Price - 1);
 
                 statIcon = UiHelper.AAAAAAAAAAAAAAbgw<TownResultSlot>(string.Format("TownResult_Icon_RERRuneStatType{0}", (statIndex + 1)));
                 statTypeLabel = UiHelper.AAAAAAAAAAAAAAbgw<TownResultSlot>(string.Format("TownResult_Label_RERRuneStatType{0}", (statIndex + 1)));
                 statValueLabel = UiHelper.AAAAAAAAAAAAAAbgw<TownResultSlot>(string.Format("TownResult_Label_RERRuneStatValue{0}", (statIndex + 1)));
                 statIncreaseLabel = UiHelper.AAAAAAAAAAAAAAbgw<TownResultSlot>(string.Format("TownResult_Label_RERRuneStatValueIncrease{0}", (statIndex + 1)));
 
-                AAAAAAAAAAAAAAAAdr(statIcon, Companion.GetStatIconName(rune.AAAAAAAAAAAAAAws[statIndex]));
-                AAAAAAAAAAAAAAAAAAAAcl(statTypeLabel, Companion.GetStatText(rune.AAAAAAAAAAAAAAws[statIndex]));
-                AAAAAAAAAAAAAAAAAAAAcl(statValueLabel, string.Format("{0:n0}", rune.AAAAAAAAAAAAAAwt[statIndex]));
+                SetElementSprite(statIcon, Companion.GetStatIconName(rune.AAAAAAAAAAAAAAws[statIndex]));
+                SetElementText(statTypeLabel, Companion.GetStatText(rune.AAAAAAAAAAAAAAws[statIndex]));
+                SetElementText(statValueLabel, string.Format("{0:n0}", rune.AAAAAAAAAAAAAAwt[statIndex]));
 
                 // A stat the lower-step rune did not have is shown as fully new, so its whole
                 // value is the gain; e.g. 120 now and 100 before shows "+20", and a new 50 shows
                 // "+50".
                 if(statIndex < previousRune.AAAAAAAAAAAAAAAwg)
                 {
-                    AAAAAAAAAAAAAAAAAAAAcl(statIncreaseLabel, string.Format("+{0:n0}", rune.AAAAAAAAAAAAAAwt[statIndex] - previousRune.AAAAAAAAAAAAAAwt[statIndex]));
+                    SetElementText(statIncreaseLabel, string.Format("+{0:n0}", rune.AAAAAAAAAAAAAAwt[statIndex] - previousRune.AAAAAAAAAAAAAAwt[statIndex]));
                 }
                 else
                 {
-                    AAAAAAAAAAAAAAAAAAAAcl(statIncreaseLabel, string.Format("+{0:n0}", rune.AAAAAAAAAAAAAAwt[statIndex]));
+                    SetElementText(statIncreaseLabel, string.Format("+{0:n0}", rune.AAAAAAAAAAAAAAwt[statIndex]));
                 }
             }
         }
 
         //애니메이션 플레이
-        Animator animator = AAAAAAAAAAAAAAAAAAAef<Animator>(TownResultSlot.TownResult_Object_RERAnimation);
+        Animator animator = GetElement<Animator>(TownResultSlot.TownResult_Object_RERAnimation);
         animator.Play("Animation_RuneEnchantResult");
     }
 
@@ -504,22 +504,22 @@ public class TownResultDlg : UIForm
 
         JSONNode gain = gains[0];
 
-        CompanionData2 companion = Singleton<CompanionTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(gain["idx"].AsInt);
+        CompanionData2 companion = Singleton<CompanionTable>.Instance.GetById(gain["idx"].AsInt);
 
         string thumbnailPath = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.CompanionThumbnail, companion.Thumbnail);
-        UI2DSprite thumbnail = AAAAAAAAAAAAAAAAAAAef<UI2DSprite>(TownResultSlot.TownResult_UI2DSprite_CMRTThumbnail);
+        UI2DSprite thumbnail = GetElement<UI2DSprite>(TownResultSlot.TownResult_UI2DSprite_CMRTThumbnail);
         thumbnail.sprite2D = UiHelper.AAAAAAAAAAAAAAbhb<Sprite>(thumbnailPath);
 
-        ClassRecord companionName = Singleton<ClassTable>.Instance.AAAAAAAAAAAAAAAAAAAAAhe(companion.Category);
-        AAAAAAAAAAAAAAAAAAAAcl(TownResultSlot.TownResult_Label_CMRCompanionName, companionName.AAAAAAAAAAAAAAAAqj);
+        ClassRecord companionName = Singleton<ClassTable>.Instance.Get(companion.Category);
+        SetElementText(TownResultSlot.TownResult_Label_CMRCompanionName, companionName.Text);
 
-        AAAAAAAAAAAAAAAAdr(TownResultSlot.TownResult_Sprite_CMRTGrade, Companion.GetGradeIconPath(companion.Target));
-        AAAAAAAAAAAAAAAAdr(TownResultSlot.TownResult_Sprite_CMRElement, Companion.GetElementIconPath(companion.Element));
-        AAAAAAAAAAAAAAAAdr(TownResultSlot.TownResult_Icon_CMRClass, Companion.GetClassIconPath(companion.Cost));
-        AAAAAAAAAAAAAAAAAAAAcl(TownResultSlot.TownResult_Label_CMRClassName, Companion.GetClassText(companion.Cost));
+        SetElementSprite(TownResultSlot.TownResult_Sprite_CMRTGrade, Companion.GetGradeIconPath(companion.Target));
+        SetElementSprite(TownResultSlot.TownResult_Sprite_CMRElement, Companion.GetElementIconPath(companion.Element));
+        SetElementSprite(TownResultSlot.TownResult_Icon_CMRClass, Companion.GetClassIconPath(companion.Cost));
+        SetElementText(TownResultSlot.TownResult_Label_CMRClassName, Companion.GetClassText(companion.Cost));
 
         //애니메이션 플레이
-        Animator animator = AAAAAAAAAAAAAAAAAAAef<Animator>(TownResultSlot.TownResult_Object_CMRAnimation);
+        Animator animator = GetElement<Animator>(TownResultSlot.TownResult_Object_CMRAnimation);
         animator.Play("Animation_CompResultCompMaking");
     }
 }

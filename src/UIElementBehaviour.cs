@@ -27,7 +27,6 @@ public class UIElementBehaviour : MonoBehaviour
 	public void BindElements<TEnum>() { RegisterElements<TEnum>(); }
 	public void RegisterControls<TEnum>() { RegisterElements<TEnum>(); }
 	public void LoadTemplate<TEnum>() { RegisterElements<TEnum>(); }
-	public void AAAAAAAAAAAAAAAAAAAAdu<TEnum>() { RegisterElements<TEnum>(); }
 	public void InitControls<TEnum>() { RegisterElements<TEnum>(); }
 
 	public void AddButtonEvent<T>(Enum element, EventDelegate.ButtonClickDelegate callback) where T : Component { Elements.AddButtonEvent<T>(element, callback); }
@@ -45,12 +44,10 @@ public class UIElementBehaviour : MonoBehaviour
 	public void SetLabel(Enum element, string text) { SetElementText(element, text); }
 	public void SetText(Enum element, string text) { SetElementText(element, text); }
 	public void SetLabelText(Enum element, string text) { SetElementText(element, text); }
-	public void AAAAAAAAAAAAAAAAAAAAcl(Enum element, string text) { SetElementText(element, text); }
 
 	public void SetElementSprite(Enum element, string spriteName) { Elements.SetSprite(element, spriteName); }
 	public void SetSprite(Enum element, string spriteName) { SetElementSprite(element, spriteName); }
 	public void SetIcon(Enum element, string spriteName) { SetElementSprite(element, spriteName); }
-	public void AAAAAAAAAAAAAAAAdr(Enum element, string spriteName) { SetElementSprite(element, spriteName); }
 
 	public void SetElementSlider(Enum element, float value) { Elements.SetSlider(element, value); }
 	public void SetSliderValue(Enum element, float value) { SetElementSlider(element, value); }

@@ -214,7 +214,6 @@ public class UIForm : UIElementBehaviour
 	public void SetChildValue_Image_Image(Enum element, string spriteName) { SetElementSprite(element, spriteName); }
 
 	public void SetSlider(Enum element, float value) { SetElementSlider(element, value); }
-	public void AAAAAAAAAAAAAAAAAAAAeb(Enum element, float value) { SetElementSlider(element, value); }
 
 	public T GetWidget<T>(Enum element) where T : Component { return GetElement<T>(element); }
 	public T GetComponent<T>(Enum element) where T : Component { return GetElement<T>(element); }
@@ -222,13 +221,11 @@ public class UIForm : UIElementBehaviour
 	public T GetUiComponent<T>(Enum element) where T : Component { return GetElement<T>(element); }
 	public T GetComponentBy<T>(Enum element) where T : Component { return GetElement<T>(element); }
 	public T Get<T>(Enum element) where T : Component { return GetElement<T>(element); }
-	public T AAAAAAAAAAAAAAAAAAAef<T>(Enum element) where T : Component { return GetElement<T>(element); }
 	public T _get<T>(Enum element) where T : Component { return GetElement<T>(element); }
 	public T FindControl<T>(Enum element) where T : Component { return GetElement<T>(element); }
 
 	public Transform GetTransform(Enum element) { GameObject go = GetObject(element); return go != null ? go.transform : null; }
 	public Transform FindSpinePosition(Enum element) { return GetTransform(element); }
-	public Transform AAAAAAAAAAAAAAAAAAAAAdc(Enum element) { return GetTransform(element); }
 	public Transform GetWidget(Enum element) { return GetTransform(element); }
 	public Transform GetButtonObject(Enum element) { return GetTransform(element); }
 

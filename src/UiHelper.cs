@@ -570,7 +570,6 @@ public class UiHelper
     public static T AAAAAAAAAAAAAAbhb<T>(string path) where T : UnityEngine.Object { return LoadResource<T>(path); }
     public static void PlaySe(int aSfxSoundId) { PlaySound(aSfxSoundId); }
     public static void OnProductClicked() { ShowDevelopingPopup(); }
-    public static void AAAAAAAAAAAAAAAAAAbgo(int aSfxSoundId) { PlaySound(aSfxSoundId); }
     public static string GetItemIconName(RewardType aType, int aItemID) { return GetRewardValue(aType, aItemID); }
     public static string GetItemIcon(RewardType aType, int aItemID) { return GetRewardValue(aType, aItemID); }
     public static string GetSpriteName(RewardType aType, int aItemID) { return GetRewardValue(aType, aItemID); }
@@ -578,7 +577,6 @@ public class UiHelper
     public static string FormatTime(int seconds) { return FormatMinutesAsTime(seconds); }
     public static string FormatTime(TimeSpan timeSpan) { return FormatTimeSpan(timeSpan); }
     public static string FormatRemainTime(TimeSpan timeSpan) { return FormatTimeSpan(timeSpan); }
-    public static string AAAAAAAAAAAAAAAAAAbgm(TimeSpan timeSpan) { return FormatTimeSpan(timeSpan); }
     public static void InitActorData(ref ActorData actorData, int actorTableID, int level, int[] aRuneIDs, BattleAIManager.CasterGroup group) { InitializeActor(ref actorData, actorTableID, level, aRuneIDs, group); }
     public static bool CanAfford(List<ItemMatcher> pGameItemDataList) { return HasRequiredIngredients(pGameItemDataList); }
     public static bool CheckShowRedDot(TownFacility aBuildingType) { return CanUpgradeBuilding(aBuildingType); }

@@ -8,7 +8,6 @@ public class UpgradeDescription : IBattleEventListener
 	public string Text;
 
 	public string text => Text;
-	public string AAAAAAAAAAAAAAAAqj => Text;
 	public string name => Text;
 	public string Name => Text;
 	public string build_desc => Text;

@@ -2860,7 +2860,6 @@ public class UserData2 : Singleton<UserData2>
 	public bool IsCoolingDown(CooldownSource type, int subTypeIndex, int slot) => HasReservation(type, subTypeIndex, slot);
 	public List<CraftingSlotData> getUserChestSlots(CooldownSource type) => GetReservations(type);
 	public List<CraftingSlotData> GetCooldownSlots(CooldownSource type) => GetReservations(type);
-	public List<CraftingSlotData> AAAAAAAAAAAAAAAAAcdo(CooldownSource type) => GetReservations(type);
 	public int GetTimerCount() => GetReservationCount();
 	public void SetAdventure(Json.JSONNode progressData) => SetModeProgress(progressData);
 	public void ApplyAdventure(Json.JSONNode progressData) => SetModeProgress(progressData);
@@ -2870,7 +2869,6 @@ public class UserData2 : Singleton<UserData2>
 	public Building GetUserBuilding(TownFacility facilityType) => GetBuilding(facilityType);
 	public Building FindBuilding(TownFacility facilityType) => GetBuilding(facilityType);
 	public Building GetBulidingData(TownFacility facilityType) => GetBuilding(facilityType);
-	public Building AAAAAAAAAAAAAAAAAAAsf(TownFacility facilityType) => GetBuilding(facilityType);
 	public void SetAttraction(Json.JSONNode attractionData) => SetAttractions(attractionData);
 	public void ApplyAttraction(Json.JSONNode attractionData) => SetAttractions(attractionData);
 	public void UpdateAttraction(Json.JSONNode attractionData) => SetAttractions(attractionData);
@@ -2926,7 +2924,6 @@ public class UserData2 : Singleton<UserData2>
 	public bool HasEnoughItem(RewardType rewardType, int index, int count) => HasEnoughReward(rewardType, index, count);
 	public bool CheckItemSufficient(RewardType rewardType, int index, int count) => HasEnoughReward(rewardType, index, count);
 	public bool CheckIngredient(RewardType rewardType, int index, int count) => HasEnoughReward(rewardType, index, count);
-	public bool AAAAAAAAAAAAAAAAAAcae(RewardType rewardType, int index, int count) => HasEnoughReward(rewardType, index, count);
 	public int GetItemCount(RewardType rewardType, int index) => GetRewardCount(rewardType, index);
 	public int GetItemCount(int speedUpIndex) => GetSpeedUpCount(speedUpIndex);
 	public int GetOwnedCount(RewardType rewardType, int index) => GetRewardCount(rewardType, index);
@@ -2946,7 +2943,6 @@ public class UserData2 : Singleton<UserData2>
 	public bool HasCompanion(int companionIndex) => IsCompanionEnabled(companionIndex);
 	public bool IsCardDataStorageInYn(int companionIndex) => IsCompanionEnabled(companionIndex);
 	public void SetRepresentCompanion(int companionIndex) => SetTypicalCompanion(companionIndex);
-	public List<Rune> AAAAAAAAAAAAAAAAAAvp(int runeGroup) => GetRuneGroup(runeGroup);
 	public DataList GetDeck(ContentCategory modeType) => GetModeDeck(modeType);
 	public DataList GetModeData(ContentCategory modeType) => GetModeDeck(modeType);
 	public DataList GetTeamData(ContentCategory modeType) => GetModeDeck(modeType);
@@ -2980,7 +2976,6 @@ public class UserData2 : Singleton<UserData2>
 	public void Load() => Reset();
 	public void Init() => Reset();
 	public static DateTime GetNowDateTime() => GetServerTime();
-	public static DateTime AAAAAAAAAAAAAAAAAAAceh() => GetServerTime();
 	public static TimeSpan GetRemainingTime(long targetTime) => GetRemainTime(targetTime);
 	public static TimeSpan GetDestEndTime(long targetTime) => GetRemainTime(targetTime);
 	public static TimeSpan GetRemainTimeSpan(long targetTime) => GetRemainTime(targetTime);

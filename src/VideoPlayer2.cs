@@ -116,7 +116,7 @@ public class VideoPlayer2
 		{
 			// Without a parent the player goes under the first UIRoot; local transform values are
 			// kept, not world ones.
-			videoPlayer.transform.SetParent(UIRoot.AAAAAAAAAAAAAAAAAAAAhq[0].transform, false);
+			videoPlayer.transform.SetParent(UIRoot.list[0].transform, false);
 		}
 		else
 		{

@@ -23,14 +23,12 @@ public class EffectData2 : IBattleEventListener
     public Int32 soundIndex => Amount;
     public Int32 seId => Amount;
     public Int32 cutinManualSoundId => Amount;
-    public Int32 AAAAAAAAAAAAAAAAAAqz => Amount;
     public Int32 waitFrame => Duration;
     public Int32 variationCount => Weight;
     public Int32 animationCount => Weight;
     public Int32 shotAnimCount => Weight;
     public Int32 cutinSoundMaxNum => Weight;
     public Int32 angleVariantCount => Weight;
-    public Int32 AAAAAAAAAAAAAAAAAym => Weight;
     public Int32 angleTableIndex => Rank;
     
 
@@ -114,7 +112,6 @@ public class SkillTable2 : Singleton<SkillTable2>, IClearable
     /// A missing index is reported and null is returned.
     /// </summary>
     public EffectData2 GetData(Int32 _index) => Get(_index);
-    public EffectData2 AAAAAAAAAAAAAAAAAAAAAhe(Int32 _index) => Get(_index);
     public EffectData2 GetEffectData(Int32 _index) => Get(_index);
     public EffectData2 Get(Int32 _index)
     {

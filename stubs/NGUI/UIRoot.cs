@@ -6,7 +6,6 @@ public class UIRoot : MonoBehaviour
 {
 	public static List<UIRoot> list { get { return ActivationHelper.FindEnabled<UIRoot>(); } }
 	public static List<UIRoot> Instances { get { return list; } }
-	public static List<UIRoot> AAAAAAAAAAAAAAAAAAAAhq { get { return list; } }
 
 	public int manualHeight = 720;
 

@@ -32,8 +32,6 @@ public class UIScrollView : MonoBehaviour
 
 	public void ResetPosition() { SetDragAmount(0f, 0f, false); }
 
-	public void AAAAAAAAAAAAAAAAAAgp() { ResetPosition(); }
-
 	// Moves the content and shifts the clip the other way, so the view stays where it is on screen.
 	void MoveRelative(Vector3 relative)
 	{
