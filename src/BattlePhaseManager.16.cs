@@ -1,4 +1,3 @@
-using AAAAAAAAAAAAAAAAAAAbgt = EffectCatalog;
 using PELRINEX.Libs;
 using System;
 using System.Collections;
@@ -44,9 +43,9 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
         /// <summary>
         /// 상태 효과 이펙트 타입
         /// </summary>
-        public AAAAAAAAAAAAAAAAAAAbgt.EffType effType;
-        public AAAAAAAAAAAAAAAAAAAbgt.EffType spellId => effType;
-        public AAAAAAAAAAAAAAAAAAAbgt.EffType spellLevel => effType;
+        public EffectCatalog.EffType effType;
+        public EffectCatalog.EffType spellId => effType;
+        public EffectCatalog.EffType spellLevel => effType;
 
         public int duration;
 

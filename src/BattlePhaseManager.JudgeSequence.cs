@@ -1,5 +1,4 @@
 using TargetData = BattlePhaseManager.TargetResult;
-using AAAAAAAAAAAAAAAAAAAbgt = EffectCatalog;
 using EffectCatalog;
 using System.Collections;
 using System.Collections.Generic;

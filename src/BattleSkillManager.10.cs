@@ -1,14 +1,13 @@
 using System.Collections.Generic;
 using PELRINEX.Libs;
 using UnityEngine;
-using AAAAAAAAAAAAAAAAAAAbgt = EffectCatalog;
 
 public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManager>
 {
     /// <summary>
     /// 무효, 적중 생명력 응답
     /// </summary>
-    public bool CheckBattleHitSkill(ActorData attacker, ActorData defencer, EffectTiming buffSkill, AAAAAAAAAAAAAAAAAAAbgt.EffType effType, SpellKind shotJudgeType, int useHp, SkillFilter skillType, ref CombatJudgement shotJudge)
+    public bool CheckBattleHitSkill(ActorData attacker, ActorData defencer, EffectTiming buffSkill, EffectCatalog.EffType effType, SpellKind shotJudgeType, int useHp, SkillFilter skillType, ref CombatJudgement shotJudge)
     {
         ActiveEffect shotJudgeConditionEffectType = new ActiveEffect();
 
@@ -51,7 +50,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
     /// <param name="defencer">스킬대상</param>
     /// <param name="buffSkill">버프스킬 정보</param>
     /// <param name="effType">효과 정보</param>
-    public bool CheckBattleExpSkill(ActorData attacker, ActorData defencer, List<ActorData> actorDataInfos, EffectTiming buffSkill, AAAAAAAAAAAAAAAAAAAbgt.EffType effType, SpellKind shotJudgeConditionEffType, int exp, SkillFilter skillType, ref CombatJudgement shotJudge)
+    public bool CheckBattleExpSkill(ActorData attacker, ActorData defencer, List<ActorData> actorDataInfos, EffectTiming buffSkill, EffectCatalog.EffType effType, SpellKind shotJudgeConditionEffType, int exp, SkillFilter skillType, ref CombatJudgement shotJudge)
     {
         ActiveEffect shotJudgeConditionEffectType = new ActiveEffect();
 
@@ -91,7 +90,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
         // The skill's base exp plus the situational bonus earned this battle. For example, exp 10
         // with bonus 15 gives 25.
         int plusExpValue = exp + CalculatGetSkillGaugeValue_Battle(defencer, actorDataInfos);
-        plusExpValue = (effType == AAAAAAAAAAAAAAAAAAAbgt.EffType.AwakenExp_Rnd_Up) ? CalculateIntRatio(plusExpValue, EightyPercent, ExtendedLimit) : plusExpValue;
+        plusExpValue = (effType == EffectCatalog.EffType.AwakenExp_Rnd_Up) ? CalculateIntRatio(plusExpValue, EightyPercent, ExtendedLimit) : plusExpValue;
 
         // The gauge is clamped to 0..99, and plusExpValue is rewritten to the change actually
         // applied. For example, 95 plus 10 records 4.
@@ -168,7 +167,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
             {
                 int slotIndex = target.battleInfo.getExpSkillTargets[i];
                 // Any of the three defence-lowering effects on one target is enough.
-                if (actorDataInfos[slotIndex].HasEffect(AAAAAAAAAAAAAAAAAAAbgt.EffType.Defence_Rate_Down, EffectDurationKind.All) || actorDataInfos[slotIndex].HasEffect(AAAAAAAAAAAAAAAAAAAbgt.EffType.Defence_Value_Down, EffectDurationKind.All) || actorDataInfos[slotIndex].HasEffect(AAAAAAAAAAAAAAAAAAAbgt.EffType.Shot_Judge_Defence_Rate_Down, EffectDurationKind.All))
+                if (actorDataInfos[slotIndex].HasEffect(EffectCatalog.EffType.Defence_Rate_Down, EffectDurationKind.All) || actorDataInfos[slotIndex].HasEffect(EffectCatalog.EffType.Defence_Value_Down, EffectDurationKind.All) || actorDataInfos[slotIndex].HasEffect(EffectCatalog.EffType.Shot_Judge_Defence_Rate_Down, EffectDurationKind.All))
                 {
                     conditionValue += 5;
                     break;
@@ -181,7 +180,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
             for (int i = 0; i < target.battleInfo.getExpSkillTargets.Count; i++)
             {
                 int slotIndex = target.battleInfo.getExpSkillTargets[i];
-                if (actorDataInfos[slotIndex].HasEffect(AAAAAAAAAAAAAAAAAAAbgt.EffType.Resist_Value_Down, EffectDurationKind.All) || actorDataInfos[slotIndex].HasEffect(AAAAAAAAAAAAAAAAAAAbgt.EffType.Shot_Judge_Resist_Rate_Down, EffectDurationKind.All))
+                if (actorDataInfos[slotIndex].HasEffect(EffectCatalog.EffType.Resist_Value_Down, EffectDurationKind.All) || actorDataInfos[slotIndex].HasEffect(EffectCatalog.EffType.Shot_Judge_Resist_Rate_Down, EffectDurationKind.All))
                 {
                     conditionValue += 6;
                     break;
@@ -195,7 +194,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
             {
                 int slotIndex = target.battleInfo.getExpSkillHealTargets[i];
                 // The check uses getExpSkillHealTargets rather than getExpSkillTargets.
-                if (actorDataInfos[slotIndex].HasEffect(AAAAAAAAAAAAAAAAAAAbgt.EffType.Receive_Heal_Power_Up, EffectDurationKind.All))
+                if (actorDataInfos[slotIndex].HasEffect(EffectCatalog.EffType.Receive_Heal_Power_Up, EffectDurationKind.All))
                 {
                     conditionValue += 8;
                     break;
@@ -269,7 +268,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
     /// <summary>
     /// 버프체크
     /// </summary>
-    public bool CheckBattleBuffSkill(ActorData attacker, ActorData defencer, SkillFilter skillType, EffectTiming buffSkill, AAAAAAAAAAAAAAAAAAAbgt.EffType effType, SpellKind shotJudgeConditionEffType, int count, SpellKind buffType, ref CombatJudgement shotJudge)
+    public bool CheckBattleBuffSkill(ActorData attacker, ActorData defencer, SkillFilter skillType, EffectTiming buffSkill, EffectCatalog.EffType effType, SpellKind shotJudgeConditionEffType, int count, SpellKind buffType, ref CombatJudgement shotJudge)
     {
         ActiveEffect shotJudgeConditionEffectType = new ActiveEffect();
 
@@ -378,7 +377,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
     /// <summary>
     /// 상대의 주문을 빼앗는 스킬 체크
     /// </summary>
-    public bool CheckBattleStealSpellSkill(ActorData attacker, ActorData defencer, SkillFilter skillType, EffectTiming buffSkill, AAAAAAAAAAAAAAAAAAAbgt.EffType effType, SpellKind shotJudgeConditionEffType, int count, SpellKind spellType, ref CombatJudgement shotJudge)
+    public bool CheckBattleStealSpellSkill(ActorData attacker, ActorData defencer, SkillFilter skillType, EffectTiming buffSkill, EffectCatalog.EffType effType, SpellKind shotJudgeConditionEffType, int count, SpellKind spellType, ref CombatJudgement shotJudge)
     {
         ActiveEffect shotJudgeConditionEffectType = new ActiveEffect();
 
@@ -472,7 +471,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
         return isSuccess;
     }
 
-    public bool IsCheckBattleAwakenResurrectionSkill(ActorData attacker, ActorData defencer, SkillFilter skillType, EffectTiming buffSkill, AAAAAAAAAAAAAAAAAAAbgt.EffType effType, SpellKind shotJudgeConditionEffType, int resurrectionValue, ref CombatJudgement shotJudge)
+    public bool IsCheckBattleAwakenResurrectionSkill(ActorData attacker, ActorData defencer, SkillFilter skillType, EffectTiming buffSkill, EffectCatalog.EffType effType, SpellKind shotJudgeConditionEffType, int resurrectionValue, ref CombatJudgement shotJudge)
     {
         ActiveEffect shotJudgeConditionEffectType = new ActiveEffect();
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using PELRINEX.Libs;
-using AAAAAAAAAAAAAAAAAAAbgt = EffectCatalog;
 
 public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManager>
 {
@@ -11,7 +10,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
     /// flag and bumps a counter, so a flag stays true once set while its counter keeps the number
     /// of times.
     /// </summary>
-    private void ApplySkillEffect(ActorData caster, ActorData target, CombatJudgement judgement, EffectTiming effectTiming, AAAAAAAAAAAAAAAAAAAbgt.EffType effType, bool trackTargets, bool trackStats)
+    private void ApplySkillEffect(ActorData caster, ActorData target, CombatJudgement judgement, EffectTiming effectTiming, EffectCatalog.EffType effType, bool trackTargets, bool trackStats)
     {
         // The guard covers the whole body, so trackTargets has no effect when stats are off.
         if (battleEnabled == true && trackStats == true)
@@ -151,12 +150,12 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
                     // These six effect types match the status effects counted under
                     // Spell_Turn_Keep below. Adding a new status type means updating both lists to
                     // keep them in step.
-                    if (effType == AAAAAAAAAAAAAAAAAAAbgt.EffType.Stun ||
-                        effType == AAAAAAAAAAAAAAAAAAAbgt.EffType.Restraint ||
-                        effType == AAAAAAAAAAAAAAAAAAAbgt.EffType.Curse ||
-                        effType == AAAAAAAAAAAAAAAAAAAbgt.EffType.Injury ||
-                        effType == AAAAAAAAAAAAAAAAAAAbgt.EffType.Silence ||
-                        effType == AAAAAAAAAAAAAAAAAAAbgt.EffType.Disease)
+                    if (effType == EffectCatalog.EffType.Stun ||
+                        effType == EffectCatalog.EffType.Restraint ||
+                        effType == EffectCatalog.EffType.Curse ||
+                        effType == EffectCatalog.EffType.Injury ||
+                        effType == EffectCatalog.EffType.Silence ||
+                        effType == EffectCatalog.EffType.Disease)
                     {
                         caster.battleInfo.AAAAAAAAAAAAAAAAAAAbbl = true;
                         caster.battleInfo.AAAAAAAAAAAAAAAAAbbm += 1;
@@ -167,7 +166,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
                 }
                 // A dispelled Damage effect is counted separately from the six status types, so a
                 // single call can raise at most one of these two inner tallies.
-                if (EffectTiming.Dispel_Duration == effectTiming && AAAAAAAAAAAAAAAAAAAbgt.EffType.Damage == effType)
+                if (EffectTiming.Dispel_Duration == effectTiming && EffectCatalog.EffType.Damage == effType)
                 {
                     caster.battleInfo.AAAAAAAAAAAAAAAAAAbax = true;
                     caster.battleInfo.AAAAAAAAAAAAAAAAAAAbce += 1;
@@ -182,7 +181,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
             {
                 switch (effType)
                 {
-                    case AAAAAAAAAAAAAAAAAAAbgt.EffType.Stun:
+                    case EffectCatalog.EffType.Stun:
                         caster.battleInfo.AAAAAAAAAAAAAAAbaq = true;
                         caster.battleInfo.AAAAAAAAAAAAAAAAAAAAbax += 1;
 
@@ -190,7 +189,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
                         target.battleInfo.AAAAAAAAAAAAAAAbbp += 1;
 
                         break;
-                    case AAAAAAAAAAAAAAAAAAAbgt.EffType.Restraint:
+                    case EffectCatalog.EffType.Restraint:
                         caster.battleInfo.AAAAAAAAAAAAAAbbp = true;
                         caster.battleInfo.AAAAAAAAAAAAAAAAAAAbcg += 1;
 
@@ -198,7 +197,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
                         target.battleInfo.AAAAAAAAAAAAAAbcl += 1;
 
                         break;
-                    case AAAAAAAAAAAAAAAAAAAbgt.EffType.Curse:
+                    case EffectCatalog.EffType.Curse:
                         caster.battleInfo.AAAAAAAAAAAAAAAAAAAAbaf = true;
                         caster.battleInfo.AAAAAAAAAAAAAAAAAAAAbay += 1;
 
@@ -206,7 +205,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
                         target.battleInfo.AAAAAAAAAAAAAAAbbq += 1;
 
                         break;
-                    case AAAAAAAAAAAAAAAAAAAbgt.EffType.Injury:
+                    case EffectCatalog.EffType.Injury:
                         caster.battleInfo.AAAAAAAAAAAAAAAAAAAbbm = true;
                         caster.battleInfo.AAAAAAAAAAAAAAAAAbbn += 1;
 
@@ -214,7 +213,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
                         target.battleInfo.AAAAAAAAAAAAAAAAAAAbck += 1;
 
                         break;
-                    case AAAAAAAAAAAAAAAAAAAbgt.EffType.Silence:
+                    case EffectCatalog.EffType.Silence:
                         caster.battleInfo.AAAAAAAAAAAAAAAAbbx = true;
                         caster.battleInfo.AAAAAAAAAAAAAAAAAbbo += 1;
 
@@ -222,7 +221,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
                         target.battleInfo.AAAAAAAAAAAAAAbcm += 1;
 
                         break;
-                    case AAAAAAAAAAAAAAAAAAAbgt.EffType.Disease:
+                    case EffectCatalog.EffType.Disease:
                         caster.battleInfo.AAAAAAAAAAAAAAAAAbar = true;
                         caster.battleInfo.AAAAAAAAAAAAAAAbbi += 1;
 
@@ -235,7 +234,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
             // This starts an else-if chain, so each call updates at most one of the following
             // timing and type pairs. The Spell_Turn_Keep pairs here, such as Defence_Value_Up or
             // Shield, are counted in addition to the category count above.
-            if (EffectTiming.Instant == effectTiming && AAAAAAAAAAAAAAAAAAAbgt.EffType.Damage == effType)
+            if (EffectTiming.Instant == effectTiming && EffectCatalog.EffType.Damage == effType)
             {
                 caster.battleInfo.AAAAAAAAAAAAAAAAAAAAbag = true;
                 caster.battleInfo.AAAAAAAAAAAAAAAAAbbp += 1;
@@ -264,8 +263,8 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
                 }
             }
             else if (EffectTiming.Instant == effectTiming &&
-                (effType == AAAAAAAAAAAAAAAAAAAbgt.EffType.AwakenExp_Up ||
-                 AAAAAAAAAAAAAAAAAAAbgt.EffType.AwakenExp_Rnd_Up == effType))
+                (effType == EffectCatalog.EffType.AwakenExp_Up ||
+                 EffectCatalog.EffType.AwakenExp_Rnd_Up == effType))
             {
                 caster.battleInfo.AAAAAAAAAAAAAAbbr = true;
                 caster.battleInfo.AAAAAAAAAAAAAAAAAAAbch += 1;
@@ -273,7 +272,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
                 target.battleInfo.AAAAAAAAAAAAAAAAAAbbe = true;
                 target.battleInfo.AAAAAAAAAAAAAAAAbcr += 1;
             }
-            else if (EffectTiming.Instant == effectTiming && effType == AAAAAAAAAAAAAAAAAAAbgt.EffType.AwakenExp_Down)
+            else if (EffectTiming.Instant == effectTiming && effType == EffectCatalog.EffType.AwakenExp_Down)
             {
                 caster.battleInfo.AAAAAAAAAAAAAAAAAbas = true;
                 caster.battleInfo.AAAAAAAAAAAAAAbca += 1;
@@ -281,7 +280,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
                 target.battleInfo.AAAAAAAAAAAAAAAAAAAbbw = true;
                 target.battleInfo.AAAAAAAAAAAAAAAAAAAbcl += 1;
             }
-            else if (EffectTiming.Spell_Turn_Repeat_Instant == effectTiming && effType == AAAAAAAAAAAAAAAAAAAbgt.EffType.Damage)
+            else if (EffectTiming.Spell_Turn_Repeat_Instant == effectTiming && effType == EffectCatalog.EffType.Damage)
             {
                 caster.battleInfo.AAAAAAAAAAAAAAAAAAAbbn = true;
                 caster.battleInfo.AAAAAAAAAAAAAbbm += 1;
@@ -289,7 +288,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
                 target.battleInfo.AAAAAAAAAAAAAAAAAAAAbap = true;
                 target.battleInfo.AAAAAAAAAAAAAAbcn += 1;
             }
-            else if (EffectTiming.Spell_Turn_After_Instant == effectTiming && effType == AAAAAAAAAAAAAAAAAAAbgt.EffType.Damage)
+            else if (EffectTiming.Spell_Turn_After_Instant == effectTiming && effType == EffectCatalog.EffType.Damage)
             {
                 caster.battleInfo.AAAAAAAAAAAAAAAAbby = true;
                 caster.battleInfo.AAAAAAAAAAAAAAbbw += 1;
@@ -297,7 +296,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
                 target.battleInfo.AAAAAAAAAAAAAAAAbce = true;
                 target.battleInfo.AAAAAAAAAAAAAAAbbs += 1;
             }
-            else if (EffectTiming.Instant == effectTiming && effType == AAAAAAAAAAAAAAAAAAAbgt.EffType.Heal)
+            else if (EffectTiming.Instant == effectTiming && effType == EffectCatalog.EffType.Heal)
             {
                 caster.battleInfo.AAAAAAAAAAAAAbba = true;
                 caster.battleInfo.AAAAAAAAAAAAAAbbx += 1;
@@ -305,7 +304,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
                 target.battleInfo.AAAAAAAAAAAAAAbbt = true;
                 target.battleInfo.AAAAAAAAAAAAAbbt += 1;
             }
-            else if (EffectTiming.Spell_Turn_Repeat_Instant == effectTiming && effType == AAAAAAAAAAAAAAAAAAAbgt.EffType.Heal)
+            else if (EffectTiming.Spell_Turn_Repeat_Instant == effectTiming && effType == EffectCatalog.EffType.Heal)
             {
                 caster.battleInfo.AAAAAAAAAAAAAAAAAAAAbah = true;
                 caster.battleInfo.AAAAAAAAAAAAAAbby += 1;
@@ -313,7 +312,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
                 target.battleInfo.AAAAAAAAAAAAAAAAAAAAbaq = true;
                 target.battleInfo.AAAAAAAAAAAAAbbu += 1;
             }
-            else if (EffectTiming.Spell_Turn_After_Instant == effectTiming && effType == AAAAAAAAAAAAAAAAAAAbgt.EffType.Heal)
+            else if (EffectTiming.Spell_Turn_After_Instant == effectTiming && effType == EffectCatalog.EffType.Heal)
             {
                 caster.battleInfo.AAAAAAAAAAAAAAAbar = true;
                 caster.battleInfo.AAAAAAAAAAAAAAAAAbbq += 1;
@@ -321,7 +320,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
                 target.battleInfo.AAAAAAAAAAAAAAAbba = true;
                 target.battleInfo.AAAAAAAAAAAAAAbco += 1;
             }
-            else if (EffectTiming.Spell_Turn_Keep == effectTiming && effType == AAAAAAAAAAAAAAAAAAAbgt.EffType.Defence_Value_Up)
+            else if (EffectTiming.Spell_Turn_Keep == effectTiming && effType == EffectCatalog.EffType.Defence_Value_Up)
             {
                 caster.battleInfo.AAAAAAAAAAAAAAbbq = true;
                 caster.battleInfo.AAAAAAAAAAAAAAAbbj += 1;
@@ -329,7 +328,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
                 target.battleInfo.AAAAAAAAAAAAAAAAAAAAbar = true;
                 target.battleInfo.AAAAAAAAAAAAAbbv += 1;
             }
-            else if (EffectTiming.Spell_Turn_Keep == effectTiming && effType == AAAAAAAAAAAAAAAAAAAbgt.EffType.Defence_Value_Down)
+            else if (EffectTiming.Spell_Turn_Keep == effectTiming && effType == EffectCatalog.EffType.Defence_Value_Down)
             {
                 caster.battleInfo.AAAAAAAAAAAAAbbb = true;
                 caster.battleInfo.AAAAAAAAAAAAAAbbz += 1;
@@ -337,7 +336,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
                 target.battleInfo.AAAAAAAAAAAAAAAAAbbc = true;
                 target.battleInfo.AAAAAAAAAAAAAAbcp += 1;
             }
-            else if (EffectTiming.Spell_Turn_Keep == effectTiming && effType == AAAAAAAAAAAAAAAAAAAbgt.EffType.Shield)
+            else if (EffectTiming.Spell_Turn_Keep == effectTiming && effType == EffectCatalog.EffType.Shield)
             {
                 caster.battleInfo.AAAAAAAAAAAAAAAAAAbay = true;
                 caster.battleInfo.AAAAAAAAAAAAAAAAAAbbk += 1;
@@ -345,7 +344,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
                 target.battleInfo.AAAAAAAAAAAAAAAbbb = true;
                 target.battleInfo.AAAAAAAAAAAAAAbcq += 1;
             }
-            else if (EffectTiming.Spell_Turn_Keep == effectTiming && effType == AAAAAAAAAAAAAAAAAAAbgt.EffType.Provoke)
+            else if (EffectTiming.Spell_Turn_Keep == effectTiming && effType == EffectCatalog.EffType.Provoke)
             {
                 caster.battleInfo.AAAAAAAAAAAAAbbc = true;
                 caster.battleInfo.AAAAAAAAAAAAAAAAAAbbl += 1;
@@ -353,7 +352,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
                 target.battleInfo.AAAAAAAAAAAAAAAAAAAAbas = true;
                 target.battleInfo.AAAAAAAAAAAAAAAAAAbbo += 1;
             }
-            else if (EffectTiming.Spell_Turn_Keep == effectTiming && effType == AAAAAAAAAAAAAAAAAAAbgt.EffType.All_Spell_Turn_Up)
+            else if (EffectTiming.Spell_Turn_Keep == effectTiming && effType == EffectCatalog.EffType.All_Spell_Turn_Up)
             {
                 caster.battleInfo.AAAAAAAAAAAAAAAAAbat = true;
                 caster.battleInfo.AAAAAAAAAAAAAAbcb += 1;
@@ -361,7 +360,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
                 target.battleInfo.AAAAAAAAAAAAAAAAAbbd = true;
                 target.battleInfo.AAAAAAAAAAAAAAAAbcs += 1;
             }
-            else if (EffectTiming.Spell_Turn_Keep == effectTiming && effType == AAAAAAAAAAAAAAAAAAAbgt.EffType.All_Buff_Turn_Up)
+            else if (EffectTiming.Spell_Turn_Keep == effectTiming && effType == EffectCatalog.EffType.All_Buff_Turn_Up)
             {
                 caster.battleInfo.AAAAAAAAAAAAAAAAbbz = true;
                 caster.battleInfo.AAAAAAAAAAAAAAAbbk += 1;
@@ -369,7 +368,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
                 target.battleInfo.AAAAAAAAAAAAAbbg = true;
                 target.battleInfo.AAAAAAAAAAAAAAAAAbbv += 1;
             }
-            else if (EffectTiming.Spell_Turn_Keep == effectTiming && effType == AAAAAAAAAAAAAAAAAAAbgt.EffType.All_Debuff_Turn_Up)
+            else if (EffectTiming.Spell_Turn_Keep == effectTiming && effType == EffectCatalog.EffType.All_Debuff_Turn_Up)
             {
                 caster.battleInfo.AAAAAAAAAAAAAbbd = true;
                 caster.battleInfo.AAAAAAAAAAAAAbbn += 1;
@@ -377,7 +376,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
                 target.battleInfo.AAAAAAAAAAAAAAAAAAAbbx = true;
                 target.battleInfo.AAAAAAAAAAAAAAbcr += 1;
             }
-            else if (EffectTiming.Spell_Turn_Keep == effectTiming && effType == AAAAAAAAAAAAAAAAAAAbgt.EffType.All_Spell_Turn_Down)
+            else if (EffectTiming.Spell_Turn_Keep == effectTiming && effType == EffectCatalog.EffType.All_Spell_Turn_Down)
             {
                 caster.battleInfo.AAAAAAAAAAAAAAAAAAAbbo = true;
                 caster.battleInfo.AAAAAAAAAAAAAAbcc += 1;
@@ -385,7 +384,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
                 target.battleInfo.AAAAAAAAAAAAAAAAAAAbby = true;
                 target.battleInfo.AAAAAAAAAAAAAAAAAAbbp += 1;
             }
-            else if (EffectTiming.Spell_Turn_Keep == effectTiming && effType == AAAAAAAAAAAAAAAAAAAbgt.EffType.All_Buff_Turn_Down)
+            else if (EffectTiming.Spell_Turn_Keep == effectTiming && effType == EffectCatalog.EffType.All_Buff_Turn_Down)
             {
                 caster.battleInfo.AAAAAAAAAAAAAAAbas = true;
                 caster.battleInfo.AAAAAAAAAAAAAAAAbcm += 1;
@@ -393,7 +392,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
                 target.battleInfo.AAAAAAAAAAAAAAAAAAAAbat = true;
                 target.battleInfo.AAAAAAAAAAAAAAAbbt += 1;
             }
-            else if (EffectTiming.Spell_Turn_Keep == effectTiming && effType == AAAAAAAAAAAAAAAAAAAbgt.EffType.All_Debuff_Turn_Down)
+            else if (EffectTiming.Spell_Turn_Keep == effectTiming && effType == EffectCatalog.EffType.All_Debuff_Turn_Down)
             {
                 caster.battleInfo.AAAAAAAAAAAAAAAAbca = true;
                 caster.battleInfo.AAAAAAAAAAAAAAAAbcn += 1;
