@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using GridLayoutOptions = AAAAAAAAAAAAAAAAdn;
+using GridLayoutOptions = ScrollGrid;
 
 public class GridDataController
 {

@@ -41,7 +41,7 @@ public class GridItemController
 	}
 
 	// The first cell's position in the grid's own space.
-	public Vector3 AAAAAAAAAAAAAAAAAAAAAcy()
+	public Vector3 GetFirstCellPosition()
 	{
 		return Vector3.zero;
 	}

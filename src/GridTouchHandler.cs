@@ -119,7 +119,7 @@ public class GridTouchHandler {
         }
 
         Bounds bounds = scrollView.bounds;
-        Vector3 offset = panel.AAAAAAAAAAAAAAAAAAAAde(bounds.min, bounds.max);
+        Vector3 offset = panel.CalculateConstrainOffset(bounds.min, bounds.max);
         // Axes the view cannot scroll are zeroed so only the scrollable axis decides the
         // direction.
         if(!scrollView.canMoveHorizontally) {

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using SerializeInfo = AAAAAAAAAAAAAAAAdn.SerializeInfo;
+using SerializeInfo = ScrollGrid.SerializeInfo;
 
 /// <summary>
 /// Creates the item objects for an InfinityGrid, either from supplied objects or from the rolling

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using GridLayoutOptions = AAAAAAAAAAAAAAAAdn;
+using GridLayoutOptions = ScrollGrid;
 
 public partial class RollingGridController
 {
@@ -99,7 +99,7 @@ public partial class RollingGridController
 						infinityGridItem.ExtensionWindow != null && 
 						infinityGridItem.ExtensionWindow.gameObject.activeSelf )
 					{
-						Bounds		extensionBounds = BoundsUtility.AAAAAAAAAAAAAAAAAAAAAjl( infinityGridItem.ExtensionWindow, false );
+						Bounds		extensionBounds = BoundsUtility.CalculateRelativeWidgetBounds( infinityGridItem.ExtensionWindow, false );
 						
 						// In One mode the extra offset is set to this item's extension height; in
 						// Multi it is added, which amounts to the same here because the offset
@@ -237,7 +237,7 @@ public partial class RollingGridController
 			float height = layout.cellHeight;
 			
 			Vector3 newPos	= Vector3.zero;
-			Vector3	bsPos	= owner.ItemController.AAAAAAAAAAAAAAAAAAAAAcy();
+			Vector3	bsPos	= owner.ItemController.GetFirstCellPosition();
 			
 			if(layout.extensionWindow == GridLayoutOptions.SerializeInfo.ExtensionMode.None )
 			{
@@ -254,11 +254,11 @@ public partial class RollingGridController
 			}
 			else if(	layout.extensionWindow == GridLayoutOptions.SerializeInfo.ExtensionMode.One )
 			{
-				AAAAAAAAAAAAAAAAAdy(ref info, ref layout, ref extensionBoundsSize, ref newPos );
+				PlaceExtensionItem(ref info, ref layout, ref extensionBoundsSize, ref newPos );
 			}
 			else if(	layout.extensionWindow == GridLayoutOptions.SerializeInfo.ExtensionMode.Multi )
 			{
-				AAAAAAAAAAAAAAAAAdy(ref info, ref layout, ref extensionBoundsSize, ref newPos );
+				PlaceExtensionItem(ref info, ref layout, ref extensionBoundsSize, ref newPos );
 			}
 			
 			if( infinityGridItem != null )
@@ -393,8 +393,8 @@ public partial class RollingGridController
 		if( dataIndex0 == null )
 			return false;
 		
-		Bounds bounds = BoundsUtility.AAAAAAAAAAAAAAAAAAAAAjl( this.panel.cachedTransform, dataIndex0.Target.transform );
-		Vector3 constraintOffset = this.panel.AAAAAAAAAAAAAAAAAAAAde(bounds.min, bounds.max);
+		Bounds bounds = BoundsUtility.CalculateRelativeWidgetBounds( this.panel.cachedTransform, dataIndex0.Target.transform );
+		Vector3 constraintOffset = this.panel.CalculateConstrainOffset(bounds.min, bounds.max);
 		if(0f < constraintOffset.sqrMagnitude)
 			return false;
 		
@@ -420,9 +420,9 @@ public partial class RollingGridController
 	/// Places an item of an extension layout: cells follow in data order, and each open extension
 	/// window pushes the cells after it on by its size (One: the last window only; Multi: all).
 	/// </summary>
-	private void AAAAAAAAAAAAAAAAAdy(ref GridItem info, ref GridLayoutOptions.SerializeInfo layout, ref Vector3 extensionBoundsSize, ref Vector3 newPos)
+	private void PlaceExtensionItem(ref GridItem info, ref GridLayoutOptions.SerializeInfo layout, ref Vector3 extensionBoundsSize, ref Vector3 newPos)
 	{
-		Vector3	bsPos	= owner.ItemController.AAAAAAAAAAAAAAAAAAAAAcy();
+		Vector3	bsPos	= owner.ItemController.GetFirstCellPosition();
 		int		line	= info.Index / layout.maxPerLine;
 		int		column	= info.Index % layout.maxPerLine;
 		float	z		= info.Target.transform.localPosition.z;
@@ -435,7 +435,7 @@ public partial class RollingGridController
 		if( infinityGridItem == null || infinityGridItem.ExtensionWindow == null || !infinityGridItem.ExtensionWindow.gameObject.activeSelf )
 			return;
 		
-		Vector3 size = BoundsUtility.AAAAAAAAAAAAAAAAAAAAAjl( infinityGridItem.ExtensionWindow, false ).size;
+		Vector3 size = BoundsUtility.CalculateRelativeWidgetBounds( infinityGridItem.ExtensionWindow, false ).size;
 		extensionBoundsSize = (layout.extensionWindow == GridLayoutOptions.SerializeInfo.ExtensionMode.One) ? size : extensionBoundsSize + size;
 	}
 	

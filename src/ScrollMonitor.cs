@@ -1,4 +1,4 @@
-using SerializeInfo = AAAAAAAAAAAAAAAAdn.SerializeInfo;
+using SerializeInfo = ScrollGrid.SerializeInfo;
 
 //
 //  This class Checking Using Widget Scrolling Direction.

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 using UnityEngine;
-using GridLayoutOptions = AAAAAAAAAAAAAAAAdn;
+using GridLayoutOptions = ScrollGrid;
 
 
 namespace ScrollGrid

@@ -6,9 +6,9 @@ public static class BoundsUtility
 {
 	public static Bounds CalculateRelativeWidgetBounds(Transform t) { return CalculateRelativeWidgetBounds(t, t, false); }
 
-	public static Bounds AAAAAAAAAAAAAAAAAAAAAjl(Transform t, bool considerInactive) { return CalculateRelativeWidgetBounds(t, t, considerInactive); }
+	public static Bounds CalculateRelativeWidgetBounds(Transform t, bool considerInactive) { return CalculateRelativeWidgetBounds(t, t, considerInactive); }
 
-	public static Bounds AAAAAAAAAAAAAAAAAAAAAjl(Transform relativeTo, Transform content) { return CalculateRelativeWidgetBounds(relativeTo, content, false); }
+	public static Bounds CalculateRelativeWidgetBounds(Transform relativeTo, Transform content) { return CalculateRelativeWidgetBounds(relativeTo, content, false); }
 
 	// The box around the corners of every widget under content, in relativeTo's local space.
 	internal static Bounds CalculateRelativeWidgetBounds(Transform relativeTo, Transform content, bool considerInactive)

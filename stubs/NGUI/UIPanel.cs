@@ -55,7 +55,7 @@ public class UIPanel : MonoBehaviour
 	}
 
 	// The offset that brings content spanning [min, max] (panel space) inside the visible area.
-	public Vector3 AAAAAAAAAAAAAAAAAAAAde(Vector3 min, Vector3 max)
+	public Vector3 CalculateConstrainOffset(Vector3 min, Vector3 max)
 	{
 		Vector4 r = finalClipRegion;
 		Vector2 minArea = new Vector2(r.x - r.z * 0.5f, r.y - r.w * 0.5f);
@@ -70,8 +70,8 @@ public class UIPanel : MonoBehaviour
 
 	public bool ConstrainTargetToBounds(Transform target, bool immediate)
 	{
-		Bounds b = BoundsUtility.AAAAAAAAAAAAAAAAAAAAAjl(transform, target);
-		Vector3 offset = AAAAAAAAAAAAAAAAAAAAde(b.min, b.max);
+		Bounds b = BoundsUtility.CalculateRelativeWidgetBounds(transform, target);
+		Vector3 offset = CalculateConstrainOffset(b.min, b.max);
 		if (offset.sqrMagnitude <= 0f) return false;
 		if (immediate) target.localPosition += offset;
 		else SpringPosition.Begin(target.gameObject, target.localPosition + offset, 13f);

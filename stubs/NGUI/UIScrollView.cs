@@ -45,7 +45,7 @@ public class UIScrollView : MonoBehaviour
 	public bool RestrictWithinBounds(bool instant, bool horizontal, bool vertical)
 	{
 		Bounds b = bounds;
-		Vector3 offset = panel.AAAAAAAAAAAAAAAAAAAAde(b.min, b.max);
+		Vector3 offset = panel.CalculateConstrainOffset(b.min, b.max);
 		if (!horizontal) offset.x = 0f;
 		if (!vertical) offset.y = 0f;
 		if (offset.sqrMagnitude <= 0.1f) return false;

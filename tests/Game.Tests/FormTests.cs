@@ -63,7 +63,7 @@ public class FormTests
 		Engine.Reset();
 		GameObject panel = Engine.BuildView("Panel: UIPanel, UIScrollViewEx\n  clipping = SoftClip\n  baseClipRegion = 0,0,300,250\n-Panel/Grid: InfinityGrid\n-Panel/Grid/Row: FormTestsRow\nPanel/Grid/Row/Name: UILabel")[0];
 		ScrollGrid.InfinityGrid grid = panel.GetComponentInChildren<ScrollGrid.InfinityGrid>(true);
-		grid.LayoutSettings = new AAAAAAAAAAAAAAAAdn.SerializeInfo { arrangement = Axis.Vertical, cellWidth = 300f, cellHeight = 100f, maxPerLine = 1 };
+		grid.LayoutSettings = new ScrollGrid.SerializeInfo { arrangement = Axis.Vertical, cellWidth = 300f, cellHeight = 100f, maxPerLine = 1 };
 		grid.gameObject.SetActive(true);
 		grid.SetData(new List<object>(entries), grid.transform.Find("Row").gameObject);
 		Engine.Frame();

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-namespace AAAAAAAAAAAAAAAAdn
+namespace ScrollGrid
 {
 	/// <summary>
 	/// Grid layout settings saved by the Unity inspector. Defaults give 200 by 200 cells, at most
