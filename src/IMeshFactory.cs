@@ -7,6 +7,6 @@ public interface IMeshFactory {
     RegionHandle CreateRegion(SkeletonContext context, string name, string path);
     BoneHandle CreateBone(SkeletonContext context, string name);
     ClipHandle CreateClip(SkeletonContext context, string name);
-    AAAAAAAAAAAAAAAAAAcdx CreateSlot(SkeletonContext context, string name);
+    PathAttachment CreateSlot(SkeletonContext context, string name);
     SkinHandle CreateSkin(SkeletonContext context, string name);
 }

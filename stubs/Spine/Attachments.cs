@@ -30,7 +30,7 @@ public class ClipHandle
 }
 
 // Spine's PathAttachment.
-public class AAAAAAAAAAAAAAAAAAcdx
+public class PathAttachment
 {
 }
 
