@@ -1,4 +1,4 @@
-[AAAAAAAAAAAAAAAAAAAlq]
+[DoNotObfuscate]
 public enum DisableMode : int {
     /// <summary>
     /// The sign gives the play direction after which to disable, and zero never disables.
