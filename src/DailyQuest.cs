@@ -13,13 +13,13 @@ public class DailyQuest
 		Init();
 
 		Reward.slot			= pJsonNode["slot"].AsInt;
-		Reward.AAAAAAAAAAAAAAAAAAbzd		= pJsonNode["reward"].AsBool;
+		Reward.rewarded		= pJsonNode["reward"].AsBool;
 
 		// The gain object supplies type, idx and value; type becomes a RewardType.
 		Json.JSONNode			gain_node				= pJsonNode["gain"];
-		Reward.AAAAAAAAAAAAAAAAAAAAbzz.ItemKind				= (RewardType)gain_node["type"].AsInt;
-		Reward.AAAAAAAAAAAAAAAAAAAAbzz.Id					= gain_node["idx"].AsInt;
-		Reward.AAAAAAAAAAAAAAAAAAAAbzz.SecondaryId				= gain_node["value"].AsInt;
+		Reward.rewardItem.ItemKind				= (RewardType)gain_node["type"].AsInt;
+		Reward.rewardItem.Id					= gain_node["idx"].AsInt;
+		Reward.rewardItem.SecondaryId				= gain_node["value"].AsInt;
 	}
 
 	private void Init()

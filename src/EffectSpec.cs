@@ -16,14 +16,14 @@ public class EffectSpec : IBattleEventListener
 	{
 		string text = string.Empty;
 		int column = 0;
-		reader.AAAAAAAAAAAAAAAAbc(column++, out Id);
-		reader.AAAAAAAAAAAAAAAAbc(column++, out GroupIndex);
-		reader.AAAAAAAAAAAAAAAAbc(column++, out text);
+		reader.Read(column++, out Id);
+		reader.Read(column++, out GroupIndex);
+		reader.Read(column++, out text);
 		Mode = UiHelper.ParseEnumOrDefault<ContentCategory>(text);
-		reader.AAAAAAAAAAAAAAAAbc(column++, out CasterSlot);
-		reader.AAAAAAAAAAAAAAAAbc(column++, out TargetSlot);
-		reader.AAAAAAAAAAAAAAAAbc(column++, out Ratio);
-		reader.AAAAAAAAAAAAAAAAbc(column++, out Turns);
-		reader.AAAAAAAAAAAAAAAAbc(column++, out Label);
+		reader.Read(column++, out CasterSlot);
+		reader.Read(column++, out TargetSlot);
+		reader.Read(column++, out Ratio);
+		reader.Read(column++, out Turns);
+		reader.Read(column++, out Label);
 	}
 }

@@ -1,13 +1,13 @@
 public class RewardInfo2
 {
 	public int slot;
-	public bool AAAAAAAAAAAAAAAAAAbzd;
-	public ItemMatcher AAAAAAAAAAAAAAAAAAAAbzz = new ItemMatcher();
+	public bool rewarded;
+	public ItemMatcher rewardItem = new ItemMatcher();
 	public DailyQuestProgress progress = new DailyQuestProgress();
 
-	public bool isRewarded { get => AAAAAAAAAAAAAAAAAAbzd; set => AAAAAAAAAAAAAAAAAAbzd = value; }
-	public bool IsCompleted => AAAAAAAAAAAAAAAAAAbzd;
-	public bool makingComplete => AAAAAAAAAAAAAAAAAAbzd;
-	public bool isDone => AAAAAAAAAAAAAAAAAAbzd;
-	public ItemMatcher Reward => AAAAAAAAAAAAAAAAAAAAbzz;
+	public bool isRewarded { get => rewarded; set => rewarded = value; }
+	public bool IsCompleted => rewarded;
+	public bool makingComplete => rewarded;
+	public bool isDone => rewarded;
+	public ItemMatcher Reward => rewardItem;
 }

@@ -23,21 +23,21 @@ public class RotationEntry : IBattleEventListener
 	{
 		string text = string.Empty;
 		int column = 0;
-		reader.AAAAAAAAAAAAAAAAbc(column++, out Id);
-		reader.AAAAAAAAAAAAAAAAbc(column++, out CompanionIndex);
+		reader.Read(column++, out Id);
+		reader.Read(column++, out CompanionIndex);
 		// Rarity arrives as text and is converted to the enum.
-		reader.AAAAAAAAAAAAAAAAbc(column++, out text);
+		reader.Read(column++, out text);
 		Kind = UiHelper.ParseEnumOrDefault<ItemRarity>(text);
-		reader.AAAAAAAAAAAAAAAAbc(column++, out Level);
-		reader.AAAAAAAAAAAAAAAAbc(column++, out Speed);
-		reader.AAAAAAAAAAAAAAAAbc(column++, out Attack);
-		reader.AAAAAAAAAAAAAAAAbc(column++, out Magic);
-		reader.AAAAAAAAAAAAAAAAbc(column++, out Critical);
-		reader.AAAAAAAAAAAAAAAAbc(column++, out CriticalDamage);
-		reader.AAAAAAAAAAAAAAAAbc(column++, out Defence);
-		reader.AAAAAAAAAAAAAAAAbc(column++, out Health);
-		reader.AAAAAAAAAAAAAAAAbc(column++, out Mana);
-		reader.AAAAAAAAAAAAAAAAbc(column++, out Resist);
-		reader.AAAAAAAAAAAAAAAAbc(column++, out Evasion);
+		reader.Read(column++, out Level);
+		reader.Read(column++, out Speed);
+		reader.Read(column++, out Attack);
+		reader.Read(column++, out Magic);
+		reader.Read(column++, out Critical);
+		reader.Read(column++, out CriticalDamage);
+		reader.Read(column++, out Defence);
+		reader.Read(column++, out Health);
+		reader.Read(column++, out Mana);
+		reader.Read(column++, out Resist);
+		reader.Read(column++, out Evasion);
 	}
 }

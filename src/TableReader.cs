@@ -20,7 +20,6 @@ public class TableReader : IDisposable, IEnumerable<TableReader.IRecordReader>
 		void GetField<T>(int column, out T value) => Read(column, out value);
 		void GetData<T>(int column, out T value) => Read(column, out value);
 		void GetValue<T>(int column, out T value) => Read(column, out value);
-		void AAAAAAAAAAAAAAAAbc<T>(int column, out T value) => Read(column, out value);
 	}
 
 	private class Record : IRecordReader

@@ -192,9 +192,9 @@ public partial class TownDlg : UIForm
     /// bound to a freshly cleared list. The grids therefore start empty and take new rows from an
     /// inactive template.
     /// </summary>
-    public override void AAAAAAAAAAAAAAAAAAbs()
+    public override void SetupItemGrids()
     {
-        base.AAAAAAAAAAAAAAAAAAbs();
+        base.SetupItemGrids();
 
         RuneGroupGrid.LayoutSettings.item.AddComponent<TownRuneMakingRuneGroupGridItem>();
         RuneGroupGrid.LayoutSettings.item.SetActive(false);

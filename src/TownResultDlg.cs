@@ -97,9 +97,9 @@ public class TownResultDlg : UIForm
     private SpineCharacterView mainSpine = new SpineCharacterView();
     private SpineCharacterView bonusSpine = new SpineCharacterView();
 
-    public override void AAAAAAAAAAAAAAAAAAed()
+    public override void BindSlotElements()
     {
-        base.AAAAAAAAAAAAAAAAAAed();
+        base.BindSlotElements();
         RegisterElements<TownResultSlot>();
     }
 

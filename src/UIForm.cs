@@ -28,7 +28,7 @@ public class UIForm : UIElementBehaviour
 	public virtual void OnInit()
 	{
 		Initialize(); InitializeComponents(); InitializeControls(); InitializeDialog(); InitializeTabs(); InitializeUi(); InitializeView();
-		InitComponents(); OnInitialize(); BindWidgets(); BindElements(); BindLabels(); FindGrids(); _awake(); AAAAAAAAAAAAAAAAAAed();
+		InitComponents(); OnInitialize(); BindWidgets(); BindElements(); BindLabels(); FindGrids(); _awake(); BindSlotElements();
 	}
 
 	public virtual void OnDisplay()
@@ -39,7 +39,7 @@ public class UIForm : UIElementBehaviour
 
 	public virtual void EnterUIHook()
 	{
-		SetupElementGrid(); SetupGridItems(); InitializeGridItems(); RefreshGrid(); SetupGrid(); InitGridItems(); RefreshList(); AAAAAAAAAAAAAAAAAAbs(); ResetItemTypeList();
+		SetupElementGrid(); SetupGridItems(); InitializeGridItems(); RefreshGrid(); SetupGrid(); InitGridItems(); RefreshList(); SetupItemGrids(); ResetItemTypeList();
 	}
 
 	public virtual void OnRefresh()
@@ -97,7 +97,7 @@ public class UIForm : UIElementBehaviour
 	public virtual void BindLabels() { }
 	public virtual void FindGrids() { }
 	public virtual void _awake() { }
-	public virtual void AAAAAAAAAAAAAAAAAAed() { }
+	public virtual void BindSlotElements() { }
 	#endregion
 
 	#region Hooks: button events
@@ -120,7 +120,7 @@ public class UIForm : UIElementBehaviour
 	public virtual void SetupGrid() { }
 	public virtual void InitGridItems() { }
 	public virtual void RefreshList() { }
-	public virtual void AAAAAAAAAAAAAAAAAAbs() { }
+	public virtual void SetupItemGrids() { }
 	public virtual void ResetItemTypeList() { }
 	#endregion
 
