@@ -5,7 +5,7 @@ using UnityEngine;
 public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManager>
 {
 	/// <summary>
-	/// The inputs and locals of the hit routine whose steps are in BattlePhaseManager.12.cs.
+	/// The inputs and locals of the hit routine whose steps are in BattlePhaseManager.DamageSteps.cs.
 	/// </summary>
 	private sealed partial class DamageState
 	{
