@@ -23,46 +23,46 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
         actorData.battleInfo.AAAAAAAAAAAAAAAAAbbg = 0;
 
         actorData.battleInfo.AAAAAAAAAAAAAAbbv = 0;
-        actorData.battleInfo.AAAAAAAAAAAAAAAAAAAbcc = 0;
-        actorData.battleInfo.AAAAAAAAAAAAAAAAAbbh = 0;
+        actorData.battleInfo.criticalJudgeDealtCount = 0;
+        actorData.battleInfo.defenceJudgeDealtCount = 0;
         actorData.battleInfo.AAAAAAAAAAAAAbbk = 0;
 
-        actorData.battleInfo.AAAAAAAAAAAAAAAAbcl = 0;
-        actorData.battleInfo.AAAAAAAAAAAAAAAAAAbbh = 0;
-        actorData.battleInfo.AAAAAAAAAAAAAAAAAbbi = 0;
-        actorData.battleInfo.AAAAAAAAAAAAAAAAAAbbi = 0;
+        actorData.battleInfo.infectJudgeDealtCount = 0;
+        actorData.battleInfo.immuneJudgeDealtCount = 0;
+        actorData.battleInfo.invincibleJudgeDealtCount = 0;
+        actorData.battleInfo.absorbJudgeDealtCount = 0;
 
-        actorData.battleInfo.AAAAAAAAAAAAAAAAAbbj = 0;
+        actorData.battleInfo.buffSpellUsedCount = 0;
         actorData.battleInfo.AAAAAAAAAAAAAbbl = 0;
-        actorData.battleInfo.AAAAAAAAAAAAAAAAAAbbj = 0;
-        actorData.battleInfo.AAAAAAAAAAAAAAAAAbbk = 0;
+        actorData.battleInfo.neutralSpellUsedCount = 0;
+        actorData.battleInfo.positiveDispelUsedCount = 0;
 
-        actorData.battleInfo.AAAAAAAAAAAAAAAAAAAbcd = 0;
-        actorData.battleInfo.AAAAAAAAAAAAAAAAAbbl = 0;
-        actorData.battleInfo.AAAAAAAAAAAAAAAAAbbm = 0;
-        actorData.battleInfo.AAAAAAAAAAAAAAAAAAAbce = 0;
+        actorData.battleInfo.negativeDispelUsedCount = 0;
+        actorData.battleInfo.neutralDispelUsedCount = 0;
+        actorData.battleInfo.mezzDispelUsedCount = 0;
+        actorData.battleInfo.durationDamageDispelUsedCount = 0;
 
         actorData.battleInfo.AAAAAAAAAAAAAAAAAAAbcf = 0;
-        actorData.battleInfo.AAAAAAAAAAAAAAAAAAAAbax = 0;
-        actorData.battleInfo.AAAAAAAAAAAAAAAAAAAbcg = 0;
-        actorData.battleInfo.AAAAAAAAAAAAAAAAAAAAbay = 0;
+        actorData.battleInfo.stunUsedCount = 0;
+        actorData.battleInfo.restraintUsedCount = 0;
+        actorData.battleInfo.curseUsedCount = 0;
 
-        actorData.battleInfo.AAAAAAAAAAAAAAAAAbbn = 0;
-        actorData.battleInfo.AAAAAAAAAAAAAAAAAbbp = 0;
+        actorData.battleInfo.injuryUsedCount = 0;
+        actorData.battleInfo.instantDamageUsedCount = 0;
         actorData.battleInfo.AAAAAAAAAAAAAbbm = 0;
         actorData.battleInfo.AAAAAAAAAAAAAAbbw = 0;
 
         actorData.battleInfo.AAAAAAAAAAAAAAbbx = 0;
         actorData.battleInfo.AAAAAAAAAAAAAAbby = 0;
-        actorData.battleInfo.AAAAAAAAAAAAAAAAAbbq = 0;
+        actorData.battleInfo.afterHealUsedCount = 0;
         actorData.battleInfo.AAAAAAAAAAAAAAAbbj = 0;
 
         actorData.battleInfo.AAAAAAAAAAAAAAbbz = 0;
-        actorData.battleInfo.AAAAAAAAAAAAAAAAAAbbk = 0;
-        actorData.battleInfo.AAAAAAAAAAAAAAAAAAAbch = 0;
+        actorData.battleInfo.shieldUsedCount = 0;
+        actorData.battleInfo.awakenExpUpUsedCount = 0;
         actorData.battleInfo.AAAAAAAAAAAAAAbca = 0;
 
-        actorData.battleInfo.AAAAAAAAAAAAAAAAAAbbl = 0;
+        actorData.battleInfo.provokeUsedCount = 0;
         actorData.battleInfo.AAAAAAAAAAAAAbbo = 0;
         actorData.battleInfo.AAAAAAAAAAAAAbbp = 0;
         actorData.battleInfo.AAAAAAAAAAAAAAAAAAAAbaz = 0;
@@ -77,34 +77,34 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
         actorData.battleInfo.AAAAAAAAAAAAAAAAAbbr = 0;
         actorData.battleInfo.AAAAAAAAAAAAAAAbbn = 0;
 
-        actorData.battleInfo.AAAAAAAAAAAAAAAAAAAbcj = 0;
+        actorData.battleInfo.normalJudgeTakenCount = 0;
         actorData.battleInfo.AAAAAAAAAAAAAAbcf = 0;
         actorData.battleInfo.AAAAAAAAAAAAAAbcg = 0;
         actorData.battleInfo.AAAAAAAAAAAAAbbr = 0;
 
-        actorData.battleInfo.AAAAAAAAAAAAAAAAAbbs = 0;
+        actorData.battleInfo.infectJudgeTakenCount = 0;
         actorData.battleInfo.AAAAAAAAAAAAAbbs = 0;
-        actorData.battleInfo.AAAAAAAAAAAAAAAAAbbt = 0;
-        actorData.battleInfo.AAAAAAAAAAAAAAAAAbbu = 0;
+        actorData.battleInfo.invincibleJudgeTakenCount = 0;
+        actorData.battleInfo.absorbJudgeTakenCount = 0;
 
-        actorData.battleInfo.AAAAAAAAAAAAAAAAAAAAbbb = 0;
+        actorData.battleInfo.buffSpellReceivedCount = 0;
         actorData.battleInfo.AAAAAAAAAAAAAAbch = 0;
         actorData.battleInfo.AAAAAAAAAAAAAAbci = 0;
-        actorData.battleInfo.AAAAAAAAAAAAAAAAbcp = 0;
+        actorData.battleInfo.positiveDispelReceivedCount = 0;
 
         actorData.battleInfo.AAAAAAAAAAAAAAAbbo = 0;
         actorData.battleInfo.AAAAAAAAAAAAAAbcj = 0;
-        actorData.battleInfo.AAAAAAAAAAAAAAAAAAbbm = 0;
-        actorData.battleInfo.AAAAAAAAAAAAAAAAAAbbn = 0;
+        actorData.battleInfo.mezzDispelReceivedCount = 0;
+        actorData.battleInfo.durationDamageDispelReceivedCount = 0;
 
         actorData.battleInfo.AAAAAAAAAAAAAAbck = 0;
         actorData.battleInfo.AAAAAAAAAAAAAAAbbp = 0;
         actorData.battleInfo.AAAAAAAAAAAAAAbcl = 0;
         actorData.battleInfo.AAAAAAAAAAAAAAAbbq = 0;
 
-        actorData.battleInfo.AAAAAAAAAAAAAAAAAAAbck = 0;
+        actorData.battleInfo.injuryReceivedCount = 0;
         actorData.battleInfo.AAAAAAAAAAAAAAbcm = 0;
-        actorData.battleInfo.AAAAAAAAAAAAAAAAbcq = 0;
+        actorData.battleInfo.diseaseReceivedCount = 0;
         actorData.battleInfo.AAAAAAAAAAAAAAAbbr = 0;
 
         actorData.battleInfo.AAAAAAAAAAAAAAbcn = 0;
@@ -117,9 +117,9 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
         actorData.battleInfo.AAAAAAAAAAAAAAbcp = 0;
         actorData.battleInfo.AAAAAAAAAAAAAAbcq = 0;
 
-        actorData.battleInfo.AAAAAAAAAAAAAAAAbcr = 0;
-        actorData.battleInfo.AAAAAAAAAAAAAAAAAAAbcl = 0;
-        actorData.battleInfo.AAAAAAAAAAAAAAAAAAbbo = 0;
+        actorData.battleInfo.awakenExpUpReceivedCount = 0;
+        actorData.battleInfo.awakenExpDownReceivedCount = 0;
+        actorData.battleInfo.provokeReceivedCount = 0;
         actorData.battleInfo.AAAAAAAAAAAAAbbw = 0;
 
         actorData.battleInfo.AAAAAAAAAAAAAAAAAAAAbbc = 0;

@@ -20,22 +20,22 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
             switch (judgement)
             {
                 case (CombatJudgement.Normal):
-                    caster.battleInfo.AAAAAAAAAAAAAAAAAAbau = true;
+                    caster.battleInfo.isNormalJudgeDealt = true;
                     caster.battleInfo.AAAAAAAAAAAAAAbbv += 1;
 
-                    target.battleInfo.AAAAAAAAAAAAAAAAAAAAbak = true;
-                    target.battleInfo.AAAAAAAAAAAAAAAAAAAbcj += 1;
+                    target.battleInfo.isNormalJudgeTaken = true;
+                    target.battleInfo.normalJudgeTakenCount += 1;
                     break;
                 case (CombatJudgement.Critical):
                     caster.battleInfo.AAAAAAAAAAAAAAbbl = true;
-                    caster.battleInfo.AAAAAAAAAAAAAAAAAAAbcc += 1;
+                    caster.battleInfo.criticalJudgeDealtCount += 1;
 
                     target.battleInfo.AAAAAAAAAAAAAAAbaw = true;
                     target.battleInfo.AAAAAAAAAAAAAAbcf += 1;
                     break;
                 case (CombatJudgement.Defence):
-                    caster.battleInfo.AAAAAAAAAAAAAAAAbbu = true;
-                    caster.battleInfo.AAAAAAAAAAAAAAAAAbbh += 1;
+                    caster.battleInfo.isDefenceJudgeDealt = true;
+                    caster.battleInfo.defenceJudgeDealtCount += 1;
 
                     target.battleInfo.AAAAAAAAAAAAAAAbax = true;
                     target.battleInfo.AAAAAAAAAAAAAAbcg += 1;
@@ -49,36 +49,36 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
                     break;
                 case (CombatJudgement.Infect):
                     caster.battleInfo.AAAAAAAAAAAAAAbbn = true;
-                    caster.battleInfo.AAAAAAAAAAAAAAAAbcl += 1;
+                    caster.battleInfo.infectJudgeDealtCount += 1;
 
-                    target.battleInfo.AAAAAAAAAAAAAAAAAbax = true;
-                    target.battleInfo.AAAAAAAAAAAAAAAAAbbs += 1;
+                    target.battleInfo.isInfectJudgeTaken = true;
+                    target.battleInfo.infectJudgeTakenCount += 1;
                     break;
                 case (CombatJudgement.Immune_Spell):
                     caster.battleInfo.AAAAAAAAAAAAAbaw = true;
-                    caster.battleInfo.AAAAAAAAAAAAAAAAAAbbh += 1;
+                    caster.battleInfo.immuneJudgeDealtCount += 1;
 
-                    target.battleInfo.AAAAAAAAAAAAAAAAbcd = true;
+                    target.battleInfo.isImmuneJudgeTaken = true;
                     target.battleInfo.AAAAAAAAAAAAAbbs += 1;
                     break;
                 case (CombatJudgement.Invincible):
-                    caster.battleInfo.AAAAAAAAAAAAAAAAAAbav = true;
-                    caster.battleInfo.AAAAAAAAAAAAAAAAAbbi += 1;
+                    caster.battleInfo.isInvincibleJudgeDealt = true;
+                    caster.battleInfo.invincibleJudgeDealtCount += 1;
 
-                    target.battleInfo.AAAAAAAAAAAAAAAAAbay = true;
-                    target.battleInfo.AAAAAAAAAAAAAAAAAbbt += 1;
+                    target.battleInfo.isInvincibleJudgeTaken = true;
+                    target.battleInfo.invincibleJudgeTakenCount += 1;
                     break;
                 case (CombatJudgement.Absorb):
                     caster.battleInfo.AAAAAAAAAAAAAbax = true;
-                    caster.battleInfo.AAAAAAAAAAAAAAAAAAbbi += 1;
+                    caster.battleInfo.absorbJudgeDealtCount += 1;
 
-                    target.battleInfo.AAAAAAAAAAAAAAAAAbaz = true;
-                    target.battleInfo.AAAAAAAAAAAAAAAAAbbu += 1;
+                    target.battleInfo.isAbsorbJudgeTaken = true;
+                    target.battleInfo.absorbJudgeTakenCount += 1;
                     break;
             }
             // Appended on every call that passes the guard, whatever the judgement, so this list
             // can grow longer than the sum of the per-judgement counters.
-            caster.battleInfo.AAAAAAAAAAAAAAAAAbal.Add(judgement);
+            caster.battleInfo.dealtJudgementHistory.Add(judgement);
 
             // These four timings are the lasting or repeating spell effects that get classed as
             // buff, debuff or neutral. Instant is left out, so instant damage and heals never add
@@ -93,22 +93,22 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
                 switch (GetEffectCategory(effectTiming, effType, caster, target))
                 {
                     case SpellKind.Buff:
-                        caster.battleInfo.AAAAAAAAAAAAAAAAAAbaw = true;
-                        caster.battleInfo.AAAAAAAAAAAAAAAAAbbj += 1;
+                        caster.battleInfo.isBuffSpellUsed = true;
+                        caster.battleInfo.buffSpellUsedCount += 1;
 
-                        target.battleInfo.AAAAAAAAAAAAAAAAAAbbb = true;
-                        target.battleInfo.AAAAAAAAAAAAAAAAAAAAbbb += 1;
+                        target.battleInfo.isBuffSpellReceived = true;
+                        target.battleInfo.buffSpellReceivedCount += 1;
                         break;
                     case SpellKind.Debuff:
                         caster.battleInfo.AAAAAAAAAAAAAAbbo = true;
                         caster.battleInfo.AAAAAAAAAAAAAbbl += 1;
 
-                        target.battleInfo.AAAAAAAAAAAAAAAAAAAbbs = true;
+                        target.battleInfo.isDebuffSpellReceived = true;
                         target.battleInfo.AAAAAAAAAAAAAAbch += 1;
                         break;
                     case SpellKind.Neutral:
-                        caster.battleInfo.AAAAAAAAAAAAAAAAbbv = true;
-                        caster.battleInfo.AAAAAAAAAAAAAAAAAAbbj += 1;
+                        caster.battleInfo.isNeutralSpellUsed = true;
+                        caster.battleInfo.neutralSpellUsedCount += 1;
 
                         target.battleInfo.AAAAAAAAAAAAAbbf = true;
                         target.battleInfo.AAAAAAAAAAAAAAbci += 1;
@@ -122,24 +122,24 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
                 switch (GetEffectCategory(effectTiming, effType, caster, target))
                 {
                     case SpellKind.Buff:
-                        caster.battleInfo.AAAAAAAAAAAAAAAAAbaq = true;
-                        caster.battleInfo.AAAAAAAAAAAAAAAAAbbk += 1;
+                        caster.battleInfo.isPositiveDispelUsed = true;
+                        caster.battleInfo.positiveDispelUsedCount += 1;
 
-                        target.battleInfo.AAAAAAAAAAAAAAAAAbba = true;
-                        target.battleInfo.AAAAAAAAAAAAAAAAbcp += 1;
+                        target.battleInfo.isPositiveDispelReceived = true;
+                        target.battleInfo.positiveDispelReceivedCount += 1;
                         break;
                     case SpellKind.Debuff:
                         caster.battleInfo.AAAAAAAAAAAAAbay = true;
-                        caster.battleInfo.AAAAAAAAAAAAAAAAAAAbcd += 1;
+                        caster.battleInfo.negativeDispelUsedCount += 1;
 
-                        target.battleInfo.AAAAAAAAAAAAAAAAAAAAbal = true;
+                        target.battleInfo.isNegativeDispelReceived = true;
                         target.battleInfo.AAAAAAAAAAAAAAAbbo += 1;
                         break;
                     case SpellKind.Neutral:
                         caster.battleInfo.AAAAAAAAAAAAAbaz = true;
-                        caster.battleInfo.AAAAAAAAAAAAAAAAAbbl += 1;
+                        caster.battleInfo.neutralDispelUsedCount += 1;
 
-                        target.battleInfo.AAAAAAAAAAAAAAAAAAAAbam = true;
+                        target.battleInfo.isNeutralDispelReceived = true;
                         target.battleInfo.AAAAAAAAAAAAAAbcj += 1;
                         break;
                 }
@@ -157,22 +157,22 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
                         effType == EffectCatalog.EffType.Silence ||
                         effType == EffectCatalog.EffType.Disease)
                     {
-                        caster.battleInfo.AAAAAAAAAAAAAAAAAAAbbl = true;
-                        caster.battleInfo.AAAAAAAAAAAAAAAAAbbm += 1;
+                        caster.battleInfo.isMezzDispelUsed = true;
+                        caster.battleInfo.mezzDispelUsedCount += 1;
                         
-                        target.battleInfo.AAAAAAAAAAAAAAAAAAAbbt = true;
-                        target.battleInfo.AAAAAAAAAAAAAAAAAAbbm += 1;
+                        target.battleInfo.isMezzDispelReceived = true;
+                        target.battleInfo.mezzDispelReceivedCount += 1;
                     }
                 }
                 // A dispelled Damage effect is counted separately from the six status types, so a
                 // single call can raise at most one of these two inner tallies.
                 if (EffectTiming.Dispel_Duration == effectTiming && EffectCatalog.EffType.Damage == effType)
                 {
-                    caster.battleInfo.AAAAAAAAAAAAAAAAAAbax = true;
-                    caster.battleInfo.AAAAAAAAAAAAAAAAAAAbce += 1;
+                    caster.battleInfo.isDurationDamageDispelUsed = true;
+                    caster.battleInfo.durationDamageDispelUsedCount += 1;
 
-                    target.battleInfo.AAAAAAAAAAAAAAAAAAAbbu = true;
-                    target.battleInfo.AAAAAAAAAAAAAAAAAAbbn += 1;
+                    target.battleInfo.isDurationDamageDispelReceived = true;
+                    target.battleInfo.durationDamageDispelReceivedCount += 1;
                 }
             }
             // This is checked on its own, not chained as an else-if. A Spell_Turn_Keep status
@@ -183,7 +183,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
                 {
                     case EffectCatalog.EffType.Stun:
                         caster.battleInfo.AAAAAAAAAAAAAAAbaq = true;
-                        caster.battleInfo.AAAAAAAAAAAAAAAAAAAAbax += 1;
+                        caster.battleInfo.stunUsedCount += 1;
 
                         target.battleInfo.AAAAAAAAAAAAAAAbaz = true;
                         target.battleInfo.AAAAAAAAAAAAAAAbbp += 1;
@@ -191,42 +191,42 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
                         break;
                     case EffectCatalog.EffType.Restraint:
                         caster.battleInfo.AAAAAAAAAAAAAAbbp = true;
-                        caster.battleInfo.AAAAAAAAAAAAAAAAAAAbcg += 1;
+                        caster.battleInfo.restraintUsedCount += 1;
 
-                        target.battleInfo.AAAAAAAAAAAAAAAAAAAbbv = true;
+                        target.battleInfo.isRestraintReceived = true;
                         target.battleInfo.AAAAAAAAAAAAAAbcl += 1;
 
                         break;
                     case EffectCatalog.EffType.Curse:
-                        caster.battleInfo.AAAAAAAAAAAAAAAAAAAAbaf = true;
-                        caster.battleInfo.AAAAAAAAAAAAAAAAAAAAbay += 1;
+                        caster.battleInfo.isCurseUsed = true;
+                        caster.battleInfo.curseUsedCount += 1;
 
-                        target.battleInfo.AAAAAAAAAAAAAAAAAbbb = true;
+                        target.battleInfo.isCurseReceived = true;
                         target.battleInfo.AAAAAAAAAAAAAAAbbq += 1;
 
                         break;
                     case EffectCatalog.EffType.Injury:
-                        caster.battleInfo.AAAAAAAAAAAAAAAAAAAbbm = true;
-                        caster.battleInfo.AAAAAAAAAAAAAAAAAbbn += 1;
+                        caster.battleInfo.isInjuryUsed = true;
+                        caster.battleInfo.injuryUsedCount += 1;
 
-                        target.battleInfo.AAAAAAAAAAAAAAAAAAAAban = true;
-                        target.battleInfo.AAAAAAAAAAAAAAAAAAAbck += 1;
+                        target.battleInfo.isInjuryReceived = true;
+                        target.battleInfo.injuryReceivedCount += 1;
 
                         break;
                     case EffectCatalog.EffType.Silence:
-                        caster.battleInfo.AAAAAAAAAAAAAAAAbbx = true;
-                        caster.battleInfo.AAAAAAAAAAAAAAAAAbbo += 1;
+                        caster.battleInfo.isSilenceUsed = true;
+                        caster.battleInfo.silenceUsedCount += 1;
 
-                        target.battleInfo.AAAAAAAAAAAAAAAAAAbbc = true;
+                        target.battleInfo.isSilenceReceived = true;
                         target.battleInfo.AAAAAAAAAAAAAAbcm += 1;
 
                         break;
                     case EffectCatalog.EffType.Disease:
-                        caster.battleInfo.AAAAAAAAAAAAAAAAAbar = true;
+                        caster.battleInfo.isDiseaseUsed = true;
                         caster.battleInfo.AAAAAAAAAAAAAAAbbi += 1;
 
-                        target.battleInfo.AAAAAAAAAAAAAAAAAAAAbao = true;
-                        target.battleInfo.AAAAAAAAAAAAAAAAbcq += 1;
+                        target.battleInfo.isDiseaseReceived = true;
+                        target.battleInfo.diseaseReceivedCount += 1;
 
                         break;
                 }
@@ -236,10 +236,10 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
             // Shield, are counted in addition to the category count above.
             if (EffectTiming.Instant == effectTiming && EffectCatalog.EffType.Damage == effType)
             {
-                caster.battleInfo.AAAAAAAAAAAAAAAAAAAAbag = true;
-                caster.battleInfo.AAAAAAAAAAAAAAAAAbbp += 1;
+                caster.battleInfo.isInstantDamageUsed = true;
+                caster.battleInfo.instantDamageUsedCount += 1;
 
-                target.battleInfo.AAAAAAAAAAAAAAAAAAbbd = true;
+                target.battleInfo.isInstantDamageReceived = true;
                 target.battleInfo.AAAAAAAAAAAAAAAbbr += 1;
 
                 // A strictly greater rate counts as advantaged damage. A rate of exactly 100 goes
@@ -250,7 +250,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
                     caster.battleInfo.AAAAAAAAAAAAAbbe = true;
                     caster.battleInfo.AAAAAAAAAAAAAAbcd += 1;
 
-                    target.battleInfo.AAAAAAAAAAAAAAAAbcf = true;
+                    target.battleInfo.isAdvantageInstantDamageReceived = true;
                     target.battleInfo.AAAAAAAAAAAAAAAbbu += 1;
                 }
                 else
@@ -258,7 +258,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
                     caster.battleInfo.AAAAAAAAAAAAAAAbat = true;
                     caster.battleInfo.AAAAAAAAAAAAAAbce += 1;
 
-                    target.battleInfo.AAAAAAAAAAAAAAAAAbbe = true;
+                    target.battleInfo.isNonAdvantageInstantDamageReceived = true;
                     target.battleInfo.AAAAAAAAAAAAAAbct += 1;
                 }
             }
@@ -267,33 +267,33 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
                  EffectCatalog.EffType.AwakenExp_Rnd_Up == effType))
             {
                 caster.battleInfo.AAAAAAAAAAAAAAbbr = true;
-                caster.battleInfo.AAAAAAAAAAAAAAAAAAAbch += 1;
+                caster.battleInfo.awakenExpUpUsedCount += 1;
 
-                target.battleInfo.AAAAAAAAAAAAAAAAAAbbe = true;
-                target.battleInfo.AAAAAAAAAAAAAAAAbcr += 1;
+                target.battleInfo.isAwakenExpUpReceived = true;
+                target.battleInfo.awakenExpUpReceivedCount += 1;
             }
             else if (EffectTiming.Instant == effectTiming && effType == EffectCatalog.EffType.AwakenExp_Down)
             {
-                caster.battleInfo.AAAAAAAAAAAAAAAAAbas = true;
+                caster.battleInfo.isAwakenExpDownUsed = true;
                 caster.battleInfo.AAAAAAAAAAAAAAbca += 1;
 
-                target.battleInfo.AAAAAAAAAAAAAAAAAAAbbw = true;
-                target.battleInfo.AAAAAAAAAAAAAAAAAAAbcl += 1;
+                target.battleInfo.isAwakenExpDownReceived = true;
+                target.battleInfo.awakenExpDownReceivedCount += 1;
             }
             else if (EffectTiming.Spell_Turn_Repeat_Instant == effectTiming && effType == EffectCatalog.EffType.Damage)
             {
-                caster.battleInfo.AAAAAAAAAAAAAAAAAAAbbn = true;
+                caster.battleInfo.isRepeatDamageUsed = true;
                 caster.battleInfo.AAAAAAAAAAAAAbbm += 1;
 
-                target.battleInfo.AAAAAAAAAAAAAAAAAAAAbap = true;
+                target.battleInfo.isRepeatDamageReceived = true;
                 target.battleInfo.AAAAAAAAAAAAAAbcn += 1;
             }
             else if (EffectTiming.Spell_Turn_After_Instant == effectTiming && effType == EffectCatalog.EffType.Damage)
             {
-                caster.battleInfo.AAAAAAAAAAAAAAAAbby = true;
+                caster.battleInfo.isAfterDamageUsed = true;
                 caster.battleInfo.AAAAAAAAAAAAAAbbw += 1;
 
-                target.battleInfo.AAAAAAAAAAAAAAAAbce = true;
+                target.battleInfo.isAfterDamageReceived = true;
                 target.battleInfo.AAAAAAAAAAAAAAAbbs += 1;
             }
             else if (EffectTiming.Instant == effectTiming && effType == EffectCatalog.EffType.Heal)
@@ -306,16 +306,16 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
             }
             else if (EffectTiming.Spell_Turn_Repeat_Instant == effectTiming && effType == EffectCatalog.EffType.Heal)
             {
-                caster.battleInfo.AAAAAAAAAAAAAAAAAAAAbah = true;
+                caster.battleInfo.isRepeatHealUsed = true;
                 caster.battleInfo.AAAAAAAAAAAAAAbby += 1;
 
-                target.battleInfo.AAAAAAAAAAAAAAAAAAAAbaq = true;
+                target.battleInfo.isRepeatHealReceived = true;
                 target.battleInfo.AAAAAAAAAAAAAbbu += 1;
             }
             else if (EffectTiming.Spell_Turn_After_Instant == effectTiming && effType == EffectCatalog.EffType.Heal)
             {
                 caster.battleInfo.AAAAAAAAAAAAAAAbar = true;
-                caster.battleInfo.AAAAAAAAAAAAAAAAAbbq += 1;
+                caster.battleInfo.afterHealUsedCount += 1;
 
                 target.battleInfo.AAAAAAAAAAAAAAAbba = true;
                 target.battleInfo.AAAAAAAAAAAAAAbco += 1;
@@ -325,7 +325,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
                 caster.battleInfo.AAAAAAAAAAAAAAbbq = true;
                 caster.battleInfo.AAAAAAAAAAAAAAAbbj += 1;
 
-                target.battleInfo.AAAAAAAAAAAAAAAAAAAAbar = true;
+                target.battleInfo.isDefenceUpReceived = true;
                 target.battleInfo.AAAAAAAAAAAAAbbv += 1;
             }
             else if (EffectTiming.Spell_Turn_Keep == effectTiming && effType == EffectCatalog.EffType.Defence_Value_Down)
@@ -333,13 +333,13 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
                 caster.battleInfo.AAAAAAAAAAAAAbbb = true;
                 caster.battleInfo.AAAAAAAAAAAAAAbbz += 1;
 
-                target.battleInfo.AAAAAAAAAAAAAAAAAbbc = true;
+                target.battleInfo.isDefenceDownReceived = true;
                 target.battleInfo.AAAAAAAAAAAAAAbcp += 1;
             }
             else if (EffectTiming.Spell_Turn_Keep == effectTiming && effType == EffectCatalog.EffType.Shield)
             {
-                caster.battleInfo.AAAAAAAAAAAAAAAAAAbay = true;
-                caster.battleInfo.AAAAAAAAAAAAAAAAAAbbk += 1;
+                caster.battleInfo.isShieldUsed = true;
+                caster.battleInfo.shieldUsedCount += 1;
 
                 target.battleInfo.AAAAAAAAAAAAAAAbbb = true;
                 target.battleInfo.AAAAAAAAAAAAAAbcq += 1;
@@ -347,55 +347,55 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
             else if (EffectTiming.Spell_Turn_Keep == effectTiming && effType == EffectCatalog.EffType.Provoke)
             {
                 caster.battleInfo.AAAAAAAAAAAAAbbc = true;
-                caster.battleInfo.AAAAAAAAAAAAAAAAAAbbl += 1;
+                caster.battleInfo.provokeUsedCount += 1;
 
-                target.battleInfo.AAAAAAAAAAAAAAAAAAAAbas = true;
-                target.battleInfo.AAAAAAAAAAAAAAAAAAbbo += 1;
+                target.battleInfo.isProvokeReceived = true;
+                target.battleInfo.provokeReceivedCount += 1;
             }
             else if (EffectTiming.Spell_Turn_Keep == effectTiming && effType == EffectCatalog.EffType.All_Spell_Turn_Up)
             {
-                caster.battleInfo.AAAAAAAAAAAAAAAAAbat = true;
+                caster.battleInfo.isSpellTurnUpUsed = true;
                 caster.battleInfo.AAAAAAAAAAAAAAbcb += 1;
 
-                target.battleInfo.AAAAAAAAAAAAAAAAAbbd = true;
-                target.battleInfo.AAAAAAAAAAAAAAAAbcs += 1;
+                target.battleInfo.isSpellTurnUpReceived = true;
+                target.battleInfo.spellTurnUpReceivedCount += 1;
             }
             else if (EffectTiming.Spell_Turn_Keep == effectTiming && effType == EffectCatalog.EffType.All_Buff_Turn_Up)
             {
-                caster.battleInfo.AAAAAAAAAAAAAAAAbbz = true;
+                caster.battleInfo.isBuffTurnUpUsed = true;
                 caster.battleInfo.AAAAAAAAAAAAAAAbbk += 1;
 
                 target.battleInfo.AAAAAAAAAAAAAbbg = true;
-                target.battleInfo.AAAAAAAAAAAAAAAAAbbv += 1;
+                target.battleInfo.buffTurnUpReceivedCount += 1;
             }
             else if (EffectTiming.Spell_Turn_Keep == effectTiming && effType == EffectCatalog.EffType.All_Debuff_Turn_Up)
             {
                 caster.battleInfo.AAAAAAAAAAAAAbbd = true;
                 caster.battleInfo.AAAAAAAAAAAAAbbn += 1;
 
-                target.battleInfo.AAAAAAAAAAAAAAAAAAAbbx = true;
+                target.battleInfo.isDebuffTurnUpReceived = true;
                 target.battleInfo.AAAAAAAAAAAAAAbcr += 1;
             }
             else if (EffectTiming.Spell_Turn_Keep == effectTiming && effType == EffectCatalog.EffType.All_Spell_Turn_Down)
             {
-                caster.battleInfo.AAAAAAAAAAAAAAAAAAAbbo = true;
+                caster.battleInfo.isSpellTurnDownUsed = true;
                 caster.battleInfo.AAAAAAAAAAAAAAbcc += 1;
 
-                target.battleInfo.AAAAAAAAAAAAAAAAAAAbby = true;
-                target.battleInfo.AAAAAAAAAAAAAAAAAAbbp += 1;
+                target.battleInfo.isSpellTurnDownReceived = true;
+                target.battleInfo.spellTurnDownReceivedCount += 1;
             }
             else if (EffectTiming.Spell_Turn_Keep == effectTiming && effType == EffectCatalog.EffType.All_Buff_Turn_Down)
             {
                 caster.battleInfo.AAAAAAAAAAAAAAAbas = true;
-                caster.battleInfo.AAAAAAAAAAAAAAAAbcm += 1;
+                caster.battleInfo.buffTurnDownUsedCount += 1;
 
-                target.battleInfo.AAAAAAAAAAAAAAAAAAAAbat = true;
+                target.battleInfo.isBuffTurnDownReceived = true;
                 target.battleInfo.AAAAAAAAAAAAAAAbbt += 1;
             }
             else if (EffectTiming.Spell_Turn_Keep == effectTiming && effType == EffectCatalog.EffType.All_Debuff_Turn_Down)
             {
-                caster.battleInfo.AAAAAAAAAAAAAAAAbca = true;
-                caster.battleInfo.AAAAAAAAAAAAAAAAbcn += 1;
+                caster.battleInfo.isDebuffTurnDownUsed = true;
+                caster.battleInfo.debuffTurnDownUsedCount += 1;
 
                 target.battleInfo.AAAAAAAAAAAAAAbbu = true;
                 target.battleInfo.AAAAAAAAAAAAAAbcs += 1;
@@ -411,8 +411,8 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
                 if (
                     (caster.battleInfo.Is_Use_SeedSkill_Eff_All_Damage == true ||
                     caster.battleInfo.AAAAAAAAAAAAAAbbo == true ||
-                    caster.battleInfo.AAAAAAAAAAAAAAAAbbv == true ||
-                    caster.battleInfo.AAAAAAAAAAAAAAAAAbaq == true ||
+                    caster.battleInfo.isNeutralSpellUsed == true ||
+                    caster.battleInfo.isPositiveDispelUsed == true ||
                     caster.battleInfo.AAAAAAAAAAAAAbaz == true
                     )
                     )
@@ -420,12 +420,12 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
                     // The single field holds the most recent target slot, while the list keeps
                     // every hit. Repeated hits on the same slot add duplicate entries to the list.
                     caster.battleInfo.AAAAAAAAAAAAAbbh = target.totalSlotIndex;
-                    caster.battleInfo.AAAAAAAAAAAAAAAAbci.Add(target.totalSlotIndex);
+                    caster.battleInfo.hostileTargetSlotList.Add(target.totalSlotIndex);
 
                     // The mirror entry on the target records which caster slot hit it, so slots
                     // can be looked up from either side.
-                    target.battleInfo.AAAAAAAAAAAAAAAAbch = caster.totalSlotIndex;
-                    target.battleInfo.AAAAAAAAAAAAAAAAbcj.Add(caster.totalSlotIndex);
+                    target.battleInfo.lastHostileCasterSlot = caster.totalSlotIndex;
+                    target.battleInfo.hostileCasterSlotList.Add(caster.totalSlotIndex);
                 }
             }
             // Same-group pairs cover allies, and this includes the caster targeting itself.
@@ -434,18 +434,18 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
                 // Heal-area tracking uses its own flag set, separate from the damage set above.
                 if (
                     (caster.battleInfo.Is_Use_SeedSkill_Eff_All_Heal == true ||
-                     caster.battleInfo.AAAAAAAAAAAAAAAAAAbaw == true ||
+                     caster.battleInfo.isBuffSpellUsed == true ||
                      caster.battleInfo.AAAAAAAAAAAAAbay == true
                     )
                    )
                 {
                     // As with the damage tracking above, the field keeps the last slot, and the
                     // list keeps every one in call order, duplicates included.
-                    caster.battleInfo.AAAAAAAAAAAAAAAAAAAbca = target.totalSlotIndex;
+                    caster.battleInfo.lastAllyTargetSlot = target.totalSlotIndex;
                     caster.battleInfo.AAAAAAAAAAAAAbbi.Add(target.totalSlotIndex);
 
-                    target.battleInfo.AAAAAAAAAAAAAAAAAAbbf = caster.totalSlotIndex;
-                    target.battleInfo.AAAAAAAAAAAAAAAAbck.Add(caster.totalSlotIndex);
+                    target.battleInfo.lastAllyCasterSlot = caster.totalSlotIndex;
+                    target.battleInfo.allyCasterSlotList.Add(caster.totalSlotIndex);
                 }
             }
         }
