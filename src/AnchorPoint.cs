@@ -6,14 +6,12 @@ public partial class AnchorPoint
 	public static string Hit => FxNode;
 	public static string Body => FxNode;
 	public static string Effect => FxNode;
-	public static string AAAAAAAAAAAAAbgf => FxNode;
 	public static string Center => JudgeNode;
 	public static string FirePoint => FxFireNode;
 	public static string Head => SpellInfoNode;
 	public static string Overhead => SpellInfoNode;
 	public static string Top => SpellInfoNode;
 	public static string HeadCenter => SpellInfoNode;
-	public static string AAAAAAAAAAAAAAAbgf => TalkNode;
 	public static string PassiveName => SkillNameNodeA;
 	public static string HpBar => HpNode;
 	public static string ActionStamina => ActionStaminaNode;
@@ -23,5 +21,4 @@ public partial class AnchorPoint
 	public static string Target => TargetNode;
 	public static string Turn => TurnNode;
 	public static string[] DamageTextAnchors => DamageTextNodes;
-	public static string[] AAAAAAAAAAAAAbge => DamageTextNodes;
 }

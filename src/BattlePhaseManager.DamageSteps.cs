@@ -70,7 +70,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 					}
 					return true;
 				}
-				Current = new WaitForSeconds(UiHelper.AAAAAAAAAAAAAbgj(pFrame));
+				Current = new WaitForSeconds(UiHelper.FramesToSeconds(pFrame));
 				if (!Disposed)
 				{
 					State = 2;
@@ -88,7 +88,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 					}
 					return true;
 				}
-				Current = new WaitForSeconds(UiHelper.AAAAAAAAAAAAAbgj(pFrame));
+				Current = new WaitForSeconds(UiHelper.FramesToSeconds(pFrame));
 				if (!Disposed)
 				{
 					State = 2;
@@ -117,18 +117,18 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 							// count inclusive, because Random.Range with int bounds leaves out the
 							// upper bound. For example, a count of 3 gives _1, _2 or _3.
 							string shotName = $"{EffectNames.ShotState}_{UnityEngine.Random.Range(0, ShotFx.Weight) + 1}";
-							ShotEffect = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(ShotFx.AAAAAAAAAAAAAAxo, EffectComponent.EffectKind.Shot, false);
+							ShotEffect = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(ShotFx.Name, EffectComponent.EffectKind.Shot, false);
 							ShotEffect.PlayAnimation(shotName, false, 0f);
 							// The small negative z offset draws the effect just in front of the
 							// target's anchor.
-							ShotEffect.SetPosition(pTargetActor.GetAnchorPosition(AnchorPoint.AAAAAAAAAAAAAbgf) + new Vector3(0f, 0f, -0.01f));
-							ShotEffect.AAAAAAAAAAAAAbda(pTargetActor.transform.localScale);
+							ShotEffect.SetPosition(pTargetActor.GetAnchorPosition(AnchorPoint.FxNode) + new Vector3(0f, 0f, -0.01f));
+							ShotEffect.SetScale(pTargetActor.transform.localScale);
 							if (ShotFx.Amount != 0)
 							{
 								UiHelper.PlaySound(ShotFx.Amount);
 							}
 						}
-						Current = new WaitForSeconds(UiHelper.AAAAAAAAAAAAAbgj(6));
+						Current = new WaitForSeconds(UiHelper.FramesToSeconds(6));
 						if (!Disposed)
 						{
 							State = 4;
@@ -171,9 +171,9 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 					if (JudgeFxIndex == 1)
 					{
 						DamageScale = Owner.firstPartyScale;
-						BaseFxName = EffectNames.AAAAAAAAAAAAAbhf;
-						EffectName = EffectNames.AAAAAAAAAAAAAbhf;
-						DisplayName = EffectNames.AAAAAAAAAAAAAbhf;
+						BaseFxName = EffectNames.PowerStep1State;
+						EffectName = EffectNames.PowerStep1State;
+						DisplayName = EffectNames.PowerStep1State;
 					}
 					else if (JudgeFxIndex == 2)
 					{
@@ -216,19 +216,19 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 					}
 					else if (DamageAmount > 0)
 					{
-						DirectFxName = EffectNames.AAAAAAAAAAAAAAAbgu;
+						DirectFxName = EffectNames.EnemyRightState;
 					}
 					else if (DamageAmount < 0)
 					{
-						DirectFxName = EffectNames.AAAAAAAAAAAAAbhg;
+						DirectFxName = EffectNames.EnemyLeftState;
 					}
 					if (DirectFxIndex != 0)
 					{
 						EffectData2 effectData = Singleton<SkillTable2>.Instance.Get(DirectFxIndex);
-						EffectComponent effectComponent = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(effectData.AAAAAAAAAAAAAAxo, EffectComponent.EffectKind.Global, false);
+						EffectComponent effectComponent = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(effectData.Name, EffectComponent.EffectKind.Global, false);
 						effectComponent.PlayAnimation(DirectFxName, false, 0f);
-						effectComponent.SetPosition(pTargetActor.GetAnchorPosition(AnchorPoint.AAAAAAAAAAAAAbgf) + new Vector3(0f, 0f, -0.01f));
-						effectComponent.AAAAAAAAAAAAAbda(pTargetActor.transform.localScale);
+						effectComponent.SetPosition(pTargetActor.GetAnchorPosition(AnchorPoint.FxNode) + new Vector3(0f, 0f, -0.01f));
+						effectComponent.SetScale(pTargetActor.transform.localScale);
 						if (effectData.Amount != 0)
 						{
 							UiHelper.PlaySound(effectData.Amount);
@@ -237,10 +237,10 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 					if (ShotFx != null)
 					{
 						string text = $"{EffectNames.ShotState}_{UnityEngine.Random.Range(0, ShotFx.Weight) + 1}";
-						ShotEffect = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(ShotFx.AAAAAAAAAAAAAAxo, EffectComponent.EffectKind.Shot, false);
+						ShotEffect = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(ShotFx.Name, EffectComponent.EffectKind.Shot, false);
 						ShotEffect.PlayAnimation(text, false, 0f);
-						ShotEffect.SetPosition(pTargetActor.GetAnchorPosition(AnchorPoint.AAAAAAAAAAAAAbgf) + new Vector3(0f, 0f, -0.01f));
-						ShotEffect.AAAAAAAAAAAAAbda(pTargetActor.transform.localScale);
+						ShotEffect.SetPosition(pTargetActor.GetAnchorPosition(AnchorPoint.FxNode) + new Vector3(0f, 0f, -0.01f));
+						ShotEffect.SetScale(pTargetActor.transform.localScale);
 						if (ShotFx.Amount != 0)
 						{
 							UiHelper.PlaySound(ShotFx.Amount);
@@ -249,10 +249,10 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 					if (PowerFxIndex != 0)
 					{
 						EffectData2 effectData2 = Singleton<SkillTable2>.Instance.Get(PowerFxIndex);
-						EffectComponent effectComponent2 = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(effectData2.AAAAAAAAAAAAAAxo, EffectComponent.EffectKind.Global, false);
+						EffectComponent effectComponent2 = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(effectData2.Name, EffectComponent.EffectKind.Global, false);
 						effectComponent2.PlayAnimation(EffectName, false, 0f);
-						effectComponent2.SetPosition(pTargetActor.GetAnchorPosition(AnchorPoint.AAAAAAAAAAAAAbgf) + new Vector3(0f, 0f, -0.01f));
-						effectComponent2.AAAAAAAAAAAAAbda(pTargetActor.transform.localScale);
+						effectComponent2.SetPosition(pTargetActor.GetAnchorPosition(AnchorPoint.FxNode) + new Vector3(0f, 0f, -0.01f));
+						effectComponent2.SetScale(pTargetActor.transform.localScale);
 						if (effectData2.Amount != 0)
 						{
 							UiHelper.PlaySound(effectData2.Amount);
@@ -261,10 +261,10 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 					if (CueIndex != 0)
 					{
 						EffectData2 effectData3 = Singleton<SkillTable2>.Instance.Get(CueIndex);
-						EffectComponent effectComponent3 = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(effectData3.AAAAAAAAAAAAAAxo, EffectComponent.EffectKind.Global, false);
+						EffectComponent effectComponent3 = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(effectData3.Name, EffectComponent.EffectKind.Global, false);
 						effectComponent3.PlayAnimation(DisplayName, false, 0f);
-						effectComponent3.SetPosition(pTargetActor.GetAnchorPosition(AnchorPoint.AAAAAAAAAAAAAbgf) + new Vector3(0f, 0f, -0.01f));
-						effectComponent3.AAAAAAAAAAAAAbda(pTargetActor.transform.localScale);
+						effectComponent3.SetPosition(pTargetActor.GetAnchorPosition(AnchorPoint.FxNode) + new Vector3(0f, 0f, -0.01f));
+						effectComponent3.SetScale(pTargetActor.transform.localScale);
 						if (effectData3.Amount != 0)
 						{
 							UiHelper.PlaySound(effectData3.Amount);
@@ -285,9 +285,9 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 						{
 							for (int k = 0; k < allyCount; k++)
 							{
-								if (Owner.allyGroup.AAAAAAAAAAAAAAbnz(k).displaySlotIndex == IndexList[j])
+								if (Owner.allyGroup.GetCompanionActor(k).displaySlotIndex == IndexList[j])
 								{
-									Owner.allyGroup.AAAAAAAAAAAAAAbnz(k).OnDeselectPassive();
+									Owner.allyGroup.GetCompanionActor(k).OnDeselectPassive();
 								}
 							}
 						}
@@ -299,14 +299,14 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 						{
 							for (int m = 0; m < enemyCount; m++)
 							{
-								if (Owner.enemyGroup.AAAAAAAAAAAAAAbnz(m).companionType == NoticeCategory.Common && Owner.enemyGroup.AAAAAAAAAAAAAAbnz(m).displaySlotIndex == IndexList[l])
+								if (Owner.enemyGroup.GetCompanionActor(m).companionType == NoticeCategory.Common && Owner.enemyGroup.GetCompanionActor(m).displaySlotIndex == IndexList[l])
 								{
-									Owner.enemyGroup.AAAAAAAAAAAAAAbnz(m).OnSelectPassive();
+									Owner.enemyGroup.GetCompanionActor(m).OnSelectPassive();
 								}
 							}
 						}
 					}
-					Current = new WaitForSeconds(UiHelper.AAAAAAAAAAAAAbgj(6));
+					Current = new WaitForSeconds(UiHelper.FramesToSeconds(6));
 					if (!Disposed)
 					{
 						State = 3;
@@ -331,9 +331,9 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 				if (FrameCount != 0)
 				{
 					EffectData2 effectData4 = Singleton<SkillTable2>.Instance.Get(FrameCount);
-					EffectComponent effectComponent4 = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(effectData4.AAAAAAAAAAAAAAxo, EffectComponent.EffectKind.Global, true);
+					EffectComponent effectComponent4 = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(effectData4.Name, EffectComponent.EffectKind.Global, true);
 					effectComponent4.SetPosition(pTargetActor.GetAnchorPosition(AnchorPoint.FxNode) + new Vector3(0f, 0f, -0.01f));
-					effectComponent4.AAAAAAAAAAAAAbda(pTargetActor.transform.localScale);
+					effectComponent4.SetScale(pTargetActor.transform.localScale);
 					if (effectData4.Amount != 0)
 					{
 						UiHelper.PlaySound(effectData4.Amount);
@@ -346,7 +346,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 				DamageText.ShowDamage(pDisplayPowerValue, pJudgeType);
 				RandomOffsetX = UnityEngine.Random.Range(-0.5f, 0.5f);
 				EndDelay = UnityEngine.Random.Range(-0.5f, 0.5f);
-				AnchorName = AnchorPoint.AAAAAAAAAAAAAbge[0];
+				AnchorName = AnchorPoint.DamageTextNodes[0];
 				DamageText.SetWorldPosition(pTargetActor.GetAnchorPosition(AnchorName) + new Vector3(RandomOffsetX, EndDelay, -0.01f));
 				DamageText.SetLocalScale(DamageScale);
 				// The hit is applied only after the effects and the damage text are set up.
@@ -386,9 +386,9 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 				if (ResultFxIndex != 0)
 				{
 					EffectData2 effectData5 = Singleton<SkillTable2>.Instance.Get(ResultFxIndex);
-					EffectComponent effectComponent5 = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(effectData5.AAAAAAAAAAAAAAxo, EffectComponent.EffectKind.Global, true);
+					EffectComponent effectComponent5 = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(effectData5.Name, EffectComponent.EffectKind.Global, true);
 					effectComponent5.SetPosition(pTargetActor.GetAnchorPosition(AnchorPoint.FxNode) + new Vector3(0f, 0f, -0.01f));
-					effectComponent5.AAAAAAAAAAAAAbda(pTargetActor.transform.localScale);
+					effectComponent5.SetScale(pTargetActor.transform.localScale);
 					if (effectData5.Amount != 0)
 					{
 						UiHelper.PlaySound(effectData5.Amount);

@@ -280,7 +280,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 
             // pFrame is a frame count converted to seconds by UiHelper, so the delay scales with
             // whatever frame rate that helper assumes.
-            yield return new WaitForSeconds(UiHelper.AAAAAAAAAAAAAbgj(pFrame));
+            yield return new WaitForSeconds(UiHelper.FramesToSeconds(pFrame));
 
             // Index 0 means no shot effect; skillShot stays null and PlayShotEffect does nothing.
             if (pSkillShotDisplayIndex != 0)
@@ -305,7 +305,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 
                 // A fixed six-frame pause between the shot and the judge or icon effect, the same
                 // in both branches.
-                yield return new WaitForSeconds(UiHelper.AAAAAAAAAAAAAbgj(6));
+                yield return new WaitForSeconds(UiHelper.FramesToSeconds(6));
 
                 if (pJudgeType == CombatJudgement.Infect)
                 {
@@ -326,7 +326,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
             {
                 PlayShotEffect();
 
-                yield return new WaitForSeconds(UiHelper.AAAAAAAAAAAAAbgj(6));
+                yield return new WaitForSeconds(UiHelper.FramesToSeconds(6));
 
                 // Reset to 0 so a judgement not listed in the switch (and Normal, unreachable
                 // here) plays no judge effect, since PlayJudgeEffect returns on 0.
@@ -407,12 +407,12 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
             // Picks a random variant from 1 to AAAAAAAAAAAAAAAAAym inclusive; Random.Range with
             // ints excludes the upper bound, so a value of 3 gives _1, _2 or _3.
             string animationName = string.Format("{0}_{1}", EffectNames.ShotState, UnityEngine.Random.Range(0, skillShot.Weight) + 1);
-            shotEffect = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(skillShot.AAAAAAAAAAAAAAxo, EffectComponent.EffectKind.Shot, false);
+            shotEffect = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(skillShot.Name, EffectComponent.EffectKind.Shot, false);
             shotEffect.PlayAnimation(animationName, false, 0f);
             // The small negative z offset draws the effect just in front of the target at the same
             // anchor.
-            shotEffect.SetPosition(pTargetActor.GetAnchorPosition(AnchorPoint.AAAAAAAAAAAAAbgf) + new Vector3(0f, 0f, -0.01f));
-            shotEffect.AAAAAAAAAAAAAbda(pTargetActor.transform.localScale);
+            shotEffect.SetPosition(pTargetActor.GetAnchorPosition(AnchorPoint.FxNode) + new Vector3(0f, 0f, -0.01f));
+            shotEffect.SetScale(pTargetActor.transform.localScale);
 
             // A non-zero value is passed to UiHelper; 0 means nothing is sent.
             if (skillShot.Amount != 0)
@@ -432,9 +432,9 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 
             EffectData2 judgeData = Singleton<SkillTable2>.Instance.Get(index);
             // Unlike the shot effect, this uses the Global kind with the flag set to true.
-            EffectComponent effect = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(judgeData.AAAAAAAAAAAAAAxo, EffectComponent.EffectKind.Global, true);
+            EffectComponent effect = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(judgeData.Name, EffectComponent.EffectKind.Global, true);
             effect.SetPosition(pTargetActor.GetAnchorPosition(AnchorPoint.FxNode) + new Vector3(0f, 0f, -0.01f));
-            effect.AAAAAAAAAAAAAbda(pTargetActor.transform.localScale);
+            effect.SetScale(pTargetActor.transform.localScale);
 
             if (judgeData.Amount != 0)
             {
@@ -566,7 +566,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
             // The flag passed to GetTalk is true only for ally actors, so the manager can tell the
             // two sides apart.
             talkComponent = PELRINEXMonoSingleton<BattleTalkManager>.Instance.GetTalk(talkIndex, pCompanionActor.actorType == CompanionActor.ActorType.Ally);
-            talkComponent.SetPosition(pCompanionActor.GetAnchorPosition(AnchorPoint.AAAAAAAAAAAAAAAbgf));
+            talkComponent.SetPosition(pCompanionActor.GetAnchorPosition(AnchorPoint.TalkNode));
 
             // The coroutine lasts as long as the bubble is active, so a caller that yields on it
             // waits for the speech to end.

@@ -227,7 +227,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
             TalkComponent talkComponent = PELRINEXMonoSingleton<BattleTalkManager>.Instance.GetTalk(talkRecord.Hp, true);
             // The bubble is anchored to the actor in allyGroup at the same slot index as the list
             // entry that was chosen.
-            talkComponent.SetPosition(allyGroup.AAAAAAAAAAAAAAbnz(speakerIndex).GetAnchorPosition(AnchorPoint.AAAAAAAAAAAAAAAbgf));
+            talkComponent.SetPosition(allyGroup.GetCompanionActor(speakerIndex).GetAnchorPosition(AnchorPoint.TalkNode));
 
             while (talkComponent.isActive)
             {
@@ -274,11 +274,11 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
                     // The speaker's line is added once the one-way group match holds. The partner
                     // line below is added only when the match also holds in reverse, so the
                     // exchange can be a single line or two.
-                    talkDictionary.Add(allyGroup.AAAAAAAAAAAAAAbnz(me), Singleton<TalkTable2>.Instance.GetRow(meData.Order).Attack);
+                    talkDictionary.Add(allyGroup.GetCompanionActor(me), Singleton<TalkTable2>.Instance.GetRow(meData.Order).Attack);
 
                     if (meGroup.Id == youGroup.Category)
                     {
-                        talkDictionary.Add(allyGroup.AAAAAAAAAAAAAAbnz(you), Singleton<TalkTable2>.Instance.GetRow(youData.Order).Attack);
+                        talkDictionary.Add(allyGroup.GetCompanionActor(you), Singleton<TalkTable2>.Instance.GetRow(youData.Order).Attack);
                     }
                     // Break after the first match, so each speaker pairs with at most one partner.
                     // The outer condition then ends the search.
@@ -293,7 +293,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
                 // The second argument is true only for ally actors, so each bubble is set up for
                 // the side of its speaker.
                 TalkComponent talkComponent = PELRINEXMonoSingleton<BattleTalkManager>.Instance.GetTalk(talk.Value, talk.Key.actorType == CompanionActor.ActorType.Ally);
-                talkComponent.SetPosition(talk.Key.GetAnchorPosition(AnchorPoint.AAAAAAAAAAAAAAAbgf));
+                talkComponent.SetPosition(talk.Key.GetAnchorPosition(AnchorPoint.TalkNode));
 
                 while (talkComponent.isActive)
                 {
@@ -338,14 +338,14 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
                         continue;
                     }
 
-                    talkDictionary.Add(allyGroup.AAAAAAAAAAAAAAbnz(me), Singleton<TalkTable2>.Instance.GetRow(meData.Order).Defense);
+                    talkDictionary.Add(allyGroup.GetCompanionActor(me), Singleton<TalkTable2>.Instance.GetRow(meData.Order).Defense);
 
                     if (meGroup.Id == youGroup.Rank)
                     {
                         // The enemy partner's actor comes from enemyGroup by its slot in the enemy
                         // list. That is why the two lists must index the same slots as their
                         // groups.
-                        talkDictionary.Add(enemyGroup.AAAAAAAAAAAAAAbnz(you), Singleton<TalkTable2>.Instance.GetRow(youData.Order).Defense);
+                        talkDictionary.Add(enemyGroup.GetCompanionActor(you), Singleton<TalkTable2>.Instance.GetRow(youData.Order).Defense);
                     }
                     break;
                 }
@@ -354,7 +354,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
             foreach (KeyValuePair<CompanionActor, int> talk in talkDictionary)
             {
                 TalkComponent talkComponent = PELRINEXMonoSingleton<BattleTalkManager>.Instance.GetTalk(talk.Value, talk.Key.actorType == CompanionActor.ActorType.Ally);
-                talkComponent.SetPosition(talk.Key.GetAnchorPosition(AnchorPoint.AAAAAAAAAAAAAAAbgf));
+                talkComponent.SetPosition(talk.Key.GetAnchorPosition(AnchorPoint.TalkNode));
 
                 while (talkComponent.isActive)
                 {
@@ -387,7 +387,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
         int actorListIndex = Random.Range(0, actorSlotList.Count);
 
         // Yielding the enumerator makes the caller wait until the speech finishes.
-        yield return CreateSpeechCoroutine(BattleLogType.Victory, allyGroup.AAAAAAAAAAAAAAbnz(actorSlotList[actorListIndex]));
+        yield return CreateSpeechCoroutine(BattleLogType.Victory, allyGroup.GetCompanionActor(actorSlotList[actorListIndex]));
     }
 
     private IEnumerator EnemyVictoryRoutine()
@@ -408,7 +408,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
         //ランダムで勝利台詞
         int actorListIndex = Random.Range(0, actorSlotList.Count);
 
-        yield return CreateSpeechCoroutine(BattleLogType.Victory, enemyGroup.AAAAAAAAAAAAAAbnz(actorSlotList[actorListIndex]));
+        yield return CreateSpeechCoroutine(BattleLogType.Victory, enemyGroup.GetCompanionActor(actorSlotList[actorListIndex]));
     }
 
     /// <summary>

@@ -586,8 +586,6 @@ public class BattleSpawnListManager : PELRINEXMonoSingleton<BattleSpawnListManag
 
         public CompanionActor GetCompanion(int pIndex) => GetCompanionActor(pIndex);
 
-        public CompanionActor AAAAAAAAAAAAAAbnz(int pIndex) => GetCompanionActor(pIndex);
-
         public CompanionActor GetCompanionActor(int pIndex)
         {
             // Only the upper bound is checked; a negative index throws.

@@ -29,7 +29,6 @@ public class Building
     public BuildingState m_agingBuilding => State;
     public BuildingState BuildingUpgradeClassData => State;
     public BuildingState buildingTable => State;
-    public EssenceData AAAAAAAAAAAAAcap => Essence;
 
     public Building(JSONNode pJsonNode)
     {
@@ -64,12 +63,6 @@ public class Building
         Essence = new EssenceData();
         ElementStone = new GainRecord();
     }
-
-    /// <summary>
-    /// 현재 모을 수 있는 결정체 조각의 보관량을 반환
-    /// </summary>
-    /// <returns></returns>
-    public int AAAAAAAAAAAAAAcbi() => CalculateStoredAmount();
 
     public int CalculateStoredAmount()
     {

@@ -26,7 +26,7 @@ public partial class CompanionDlg : UIForm
         var rune = Singleton<ClassTable>.Instance.Get(pRune.Rarity);
         SetElementText(CompanionUiElement.RuneInventory_Label_InfoRuneName, rune.Text);
         // Step 0 hides the "+n" label instead of showing "+0".
-        AAAAAAAAAAAAAAAdp(CompanionUiElement.RuneInventory_Label_InfoRuneEnchantStep, pRune.Price > 0);
+        SetElementActive(CompanionUiElement.RuneInventory_Label_InfoRuneEnchantStep, pRune.Price > 0);
         if (pRune.Price > 0)
         {
             SetElementText(CompanionUiElement.RuneInventory_Label_InfoRuneEnchantStep, string.Format("+{0}", pRune.Price));
@@ -39,19 +39,19 @@ public partial class CompanionDlg : UIForm
         // same position i.
         for (int i = 0; i < 3; i++)
         {
-            typeLabel = UiHelper.AAAAAAAAAAAAAAbgw<CompanionUiElement>(string.Format("RuneInventory_Label_RuneStatType{0}", i + 1));
-            valueLabel = UiHelper.AAAAAAAAAAAAAAbgw<CompanionUiElement>(string.Format("RuneInventory_Label_RuneStatValue{0}", i + 1));
-            AAAAAAAAAAAAAAAdp(typeLabel, (pRune.AAAAAAAAAAAAAAws.Count > i));
-            AAAAAAAAAAAAAAAdp(valueLabel, (pRune.AAAAAAAAAAAAAAws.Count > i));
-            if (pRune.AAAAAAAAAAAAAAws.Count > i)
+            typeLabel = UiHelper.ParseEnumOrDefault<CompanionUiElement>(string.Format("RuneInventory_Label_RuneStatType{0}", i + 1));
+            valueLabel = UiHelper.ParseEnumOrDefault<CompanionUiElement>(string.Format("RuneInventory_Label_RuneStatValue{0}", i + 1));
+            SetElementActive(typeLabel, (pRune.Effects.Count > i));
+            SetElementActive(valueLabel, (pRune.Effects.Count > i));
+            if (pRune.Effects.Count > i)
             {
-                SetElementText(typeLabel, Companion.GetStatText(pRune.AAAAAAAAAAAAAAws[i]));
-                SetElementText(valueLabel, string.Format("+{0}", pRune.AAAAAAAAAAAAAAwt[i]));
+                SetElementText(typeLabel, Companion.GetStatText(pRune.Effects[i]));
+                SetElementText(valueLabel, string.Format("+{0}", pRune.EffectValues[i]));
             }
         }
 
         var group = Singleton<RuneGroupTable>.Instance.Get(pSelected.Data.group);
-        var groupText = Singleton<ItemDescTable>.Instance.GetDescription(group.AAAAAAAAAAAAAAwu);
+        var groupText = Singleton<ItemDescTable>.Instance.GetDescription(group.Stat);
         SetElementText(CompanionUiElement.RuneInventory_Label_SetDesc, groupText.Text);
     }
 
@@ -62,8 +62,8 @@ public partial class CompanionDlg : UIForm
         var names = Enum.GetNames(typeof(RuneSortType));
         for (int i = 0; i < names.Length; i++)
         {
-            var spr = UiHelper.AAAAAAAAAAAAAAbgw<CompanionUiElement>(string.Format("RuneInventory_Sprite_Order{0}Select", names[i]));
-            AAAAAAAAAAAAAAAdp(spr, pSortType == UiHelper.AAAAAAAAAAAAAAbgw<RuneSortType>(names[i]));
+            var spr = UiHelper.ParseEnumOrDefault<CompanionUiElement>(string.Format("RuneInventory_Sprite_Order{0}Select", names[i]));
+            SetElementActive(spr, pSortType == UiHelper.ParseEnumOrDefault<RuneSortType>(names[i]));
         }
 
         List<Rune> list;
@@ -81,13 +81,13 @@ public partial class CompanionDlg : UIForm
             this.selectedRune = list[0];
         }
 
-        AAAAAAAAAAAAAAAdp(CompanionUiElement.RuneInventory_Object_Have, list.Count != 0);
-        AAAAAAAAAAAAAAAdp(CompanionUiElement.RuneInventory_Object_NotHave, list.Count == 0);
+        SetElementActive(CompanionUiElement.RuneInventory_Object_Have, list.Count != 0);
+        SetElementActive(CompanionUiElement.RuneInventory_Object_NotHave, list.Count == 0);
 
         // MoveItem takes the current item count, so it has to run before Clear empties the backing
         // list.
-        this.AAAAAAAAAAAAAAAbry.MoveItem(0, this.AAAAAAAAAAAAAAAbrz.Count);
-        this.AAAAAAAAAAAAAAAbrz.Clear();
+        this.runeGrid.MoveItem(0, this.gridItems.Count);
+        this.gridItems.Clear();
         // With no runes the grid is left empty and the "none owned" object is the one shown.
         if (list.Count <= 0)
         {
@@ -98,15 +98,15 @@ public partial class CompanionDlg : UIForm
         {
             var rune = new RuneGridData(list[i]);
             rune.selected = rune.data.Data.index == this.selectedRune.Data.index;
-            this.AAAAAAAAAAAAAAAbrz.Add(rune);
+            this.gridItems.Add(rune);
         }
 
-        this.AAAAAAAAAAAAAAAbry.InsertItems(0, this.AAAAAAAAAAAAAAAbrz);
+        this.runeGrid.InsertItems(0, this.gridItems);
 
         // The selected rune was taken from this same list above, so the index is found here
         // whenever the list is not empty.
         var index = list.FindIndex(x => x.Data.index == this.selectedRune.Data.index);
-        this.AAAAAAAAAAAAAAAbry.JumpToIndex(index);
+        this.runeGrid.JumpToIndex(index);
     }
 
     private void UpdateRuneInventory(int pSlot, List<CharacterStat> pStatTypes, RuneSortType pSortType)
@@ -114,8 +114,8 @@ public partial class CompanionDlg : UIForm
         var names = Enum.GetNames(typeof(RuneSortType));
         for (int i = 0; i < names.Length; i++)
         {
-            var spr = UiHelper.AAAAAAAAAAAAAAbgw<CompanionUiElement>(string.Format("RuneInventory_Sprite_Order{0}Select", names[i]));
-            AAAAAAAAAAAAAAAdp(spr, pSortType == UiHelper.AAAAAAAAAAAAAAbgw<RuneSortType>(names[i]));
+            var spr = UiHelper.ParseEnumOrDefault<CompanionUiElement>(string.Format("RuneInventory_Sprite_Order{0}Select", names[i]));
+            SetElementActive(spr, pSortType == UiHelper.ParseEnumOrDefault<RuneSortType>(names[i]));
         }
 
         List<Rune> list;
@@ -123,14 +123,14 @@ public partial class CompanionDlg : UIForm
 
         // Each grid entry is rewritten in place with list[i], so the new list must hold at least
         // as many runes as the grid, and a rune must already be selected. Otherwise this throws.
-        for (int i = 0; i < this.AAAAAAAAAAAAAAAbrz.Count; i++)
+        for (int i = 0; i < this.gridItems.Count; i++)
         {
-            var rune = this.AAAAAAAAAAAAAAAbrz[i] as RuneGridData;
+            var rune = this.gridItems[i] as RuneGridData;
             rune.data = list[i];
             rune.selected = rune.data.Data.index == this.selectedRune.Data.index;
         }
 
-        this.AAAAAAAAAAAAAAAbry.UpdateGridItem();
+        this.runeGrid.UpdateGridItem();
     }
 
     private void CollectRunes(out List<Rune> pRuneList, int pSlot, List<CharacterStat> pStatType, RuneSortType pSortType)
@@ -160,7 +160,7 @@ public partial class CompanionDlg : UIForm
                     while (statTypeIdx < statTypeList.Count)
                     {
                         // 해당 Type이 포함하면 종료
-                        if (runeData.AAAAAAAAAAAAAAws.Exists(x => x == statTypeList[statTypeIdx]))
+                        if (runeData.Effects.Exists(x => x == statTypeList[statTypeIdx]))
                         {
                             openCheck = true;
                             break;
@@ -228,22 +228,22 @@ public partial class CompanionDlg : UIForm
     public void SelectRune(Rune pRune)
     {
         this.selectedRune = pRune;
-        for (int i = 0; i < this.AAAAAAAAAAAAAAAbrz.Count; i++)
+        for (int i = 0; i < this.gridItems.Count; i++)
         {
-            var rune = this.AAAAAAAAAAAAAAAbrz[i] as RuneGridData;
+            var rune = this.gridItems[i] as RuneGridData;
             // Exactly the grid entries with the same index as the chosen rune are marked as
             // selected.
             rune.selected = rune.data.Data.index == pRune.Data.index;
         }
 
-        this.AAAAAAAAAAAAAAAbry.UpdateGridItem();
-        this.ShowInventoryRuneInfo(this.AAAAAAAAAAAAAbro, pRune);
+        this.runeGrid.UpdateGridItem();
+        this.ShowInventoryRuneInfo(this.SelectedRuneSlot, pRune);
     }
     #endregion
 
     private void SetRuneFilterVisible(bool pVisible)
     {
-        this.AAAAAAAAAAAAAAAdp(CompanionUiElement.Companion_Panel_RuneFilter, pVisible);
+        this.SetElementActive(CompanionUiElement.Companion_Panel_RuneFilter, pVisible);
     }
 
     private void OpenRuneFilter()
@@ -266,33 +266,33 @@ public partial class CompanionDlg : UIForm
             _pFilterType = (CharacterStat)values.GetValue(index);
             // None has no filter sprite, so it is skipped when building the element names.
             if (_pFilterType == CharacterStat.CurHP) continue;
-            i = UiHelper.AAAAAAAAAAAAAAbgw<CompanionUiElement>(string.Format("RuneFilter_Sprite_{0}Select", _pFilterType));
-            this.AAAAAAAAAAAAAAAdp(i, pFilterList.Exists(x => x == _pFilterType));
+            i = UiHelper.ParseEnumOrDefault<CompanionUiElement>(string.Format("RuneFilter_Sprite_{0}Select", _pFilterType));
+            this.SetElementActive(i, pFilterList.Exists(x => x == _pFilterType));
         }
     }
 
     private void ToggleRuneFilter(ref List<CharacterStat> pFilterList, CharacterStat pType)
     {
         CharacterStat pStatType = pType;
-        CompanionUiElement i = UiHelper.AAAAAAAAAAAAAAbgw<CompanionUiElement>(string.Format("RuneFilter_Sprite_{0}Select", pStatType));
+        CompanionUiElement i = UiHelper.ParseEnumOrDefault<CompanionUiElement>(string.Format("RuneFilter_Sprite_{0}Select", pStatType));
         int index = pFilterList.FindIndex(x => x == pStatType);
         // The stat toggles: it is removed if present and added if absent, and its sprite follows
         // whether it is in the list.
         if (index != -1)
         {
             pFilterList.RemoveAt(index);
-            this.AAAAAAAAAAAAAAAdp(i, false);
+            this.SetElementActive(i, false);
         }
         else
         {
             pFilterList.Add(pStatType);
-            this.AAAAAAAAAAAAAAAdp(i, true);
+            this.SetElementActive(i, true);
         }
     }
 
     private void SetRuneInfoVisible(bool pVisible)
     {
-        this.AAAAAAAAAAAAAAAdp(CompanionUiElement.Companion_Panel_RuneInfo, pVisible);
+        this.SetElementActive(CompanionUiElement.Companion_Panel_RuneInfo, pVisible);
     }
 
     private void OpenRuneInfo(int pSlot, Rune pRune)
@@ -307,7 +307,7 @@ public partial class CompanionDlg : UIForm
         SetElementSprite(CompanionUiElement.RuneInfo_Icon_Rune, rune.Name);
         var runeText = Singleton<ClassTable>.Instance.Get(rune.Rarity);
         SetElementText(CompanionUiElement.RuneInfo_Label_RuneName, runeText.Text);
-        AAAAAAAAAAAAAAAdp(CompanionUiElement.RuneInfo_Label_RuneEnchantStep, rune.Price > 0);
+        SetElementActive(CompanionUiElement.RuneInfo_Label_RuneEnchantStep, rune.Price > 0);
         if (rune.Price > 0)
         {
             SetElementText(CompanionUiElement.RuneInfo_Label_RuneEnchantStep, string.Format("+{0}", rune.Price));
@@ -319,19 +319,19 @@ public partial class CompanionDlg : UIForm
         // type and value paired by position.
         for (int i = 0; i < 3; i++)
         {
-            typeLabel = UiHelper.AAAAAAAAAAAAAAbgw<CompanionUiElement>(string.Format("RuneInfo_Label_RuneStatType{0}", i + 1));
-            valueLabel = UiHelper.AAAAAAAAAAAAAAbgw<CompanionUiElement>(string.Format("RuneInfo_Label_RuneStatValue{0}", i + 1));
-            AAAAAAAAAAAAAAAdp(typeLabel, (rune.AAAAAAAAAAAAAAws.Count > i));
-            AAAAAAAAAAAAAAAdp(valueLabel, (rune.AAAAAAAAAAAAAAws.Count > i));
-            if (rune.AAAAAAAAAAAAAAws.Count > i)
+            typeLabel = UiHelper.ParseEnumOrDefault<CompanionUiElement>(string.Format("RuneInfo_Label_RuneStatType{0}", i + 1));
+            valueLabel = UiHelper.ParseEnumOrDefault<CompanionUiElement>(string.Format("RuneInfo_Label_RuneStatValue{0}", i + 1));
+            SetElementActive(typeLabel, (rune.Effects.Count > i));
+            SetElementActive(valueLabel, (rune.Effects.Count > i));
+            if (rune.Effects.Count > i)
             {
-                SetElementText(typeLabel, Companion.GetStatText(rune.AAAAAAAAAAAAAAws[i]));
-                SetElementText(valueLabel, string.Format("+{0}", rune.AAAAAAAAAAAAAAwt[i]));
+                SetElementText(typeLabel, Companion.GetStatText(rune.Effects[i]));
+                SetElementText(valueLabel, string.Format("+{0}", rune.EffectValues[i]));
             }
         }
 
         var group = Singleton<RuneGroupTable>.Instance.Get(rune.RuneGroup);
-        var groupText = Singleton<ItemDescTable>.Instance.GetDescription(group.AAAAAAAAAAAAAAwu);
+        var groupText = Singleton<ItemDescTable>.Instance.GetDescription(group.Stat);
         SetElementText(CompanionUiElement.RuneInfo_Label_SetDesc, groupText.Text);
 
         var enchantInfo = Singleton<RuneEnchantCostTable>.Instance.Get(rune.Power);
@@ -340,8 +340,8 @@ public partial class CompanionDlg : UIForm
         var enchantCost = enchantInfo.Entries[0];
         var costCheck = Singleton<UserData2>.Instance.HasEnoughReward(enchantCost.ItemKind, enchantCost.Id, enchantCost.SecondaryId);
 
-        AAAAAAAAAAAAAAAdp(CompanionUiElement.RuneInfo_Label_ConsumeValueAble, costCheck);
-        AAAAAAAAAAAAAAAdp(CompanionUiElement.RuneInfo_Label_ConsumeValueUnable, !costCheck);
+        SetElementActive(CompanionUiElement.RuneInfo_Label_ConsumeValueAble, costCheck);
+        SetElementActive(CompanionUiElement.RuneInfo_Label_ConsumeValueUnable, !costCheck);
         if (costCheck)
         {
             SetElementText(CompanionUiElement.RuneInfo_Label_ConsumeValueAble, string.Format("{0:n0}", enchantCost.SecondaryId));
@@ -358,21 +358,21 @@ public partial class CompanionDlg : UIForm
         // The last entry of the group's list is taken as the top step, so this relies on that list
         // ending with its highest step.
         var bEnchantStepMax = (runeInfoList[runeInfoList.Count - 1].Price == rune.Price);
-        AAAAAAAAAAAAAAAdp(CompanionUiElement.RuneInfo_Button_RuneEnchant, !bEnchantStepMax);
-        AAAAAAAAAAAAAAAdp(CompanionUiElement.RuneInfo_Button_MaxEnchantConfirm, bEnchantStepMax);
+        SetElementActive(CompanionUiElement.RuneInfo_Button_RuneEnchant, !bEnchantStepMax);
+        SetElementActive(CompanionUiElement.RuneInfo_Button_MaxEnchantConfirm, bEnchantStepMax);
     }
 
     private void SetRuneEnchantVisible(bool pVisible)
     {
-        this.AAAAAAAAAAAAAAAdp(CompanionUiElement.Companion_Panel_RuneEnchant, pVisible);
+        this.SetElementActive(CompanionUiElement.Companion_Panel_RuneEnchant, pVisible);
     }
 
     private void OpenRuneEnchant()
     {
         // The stored slot starts at 1 while rune data counts slots from 0. Slot 1 looks up
         // Data.slot 0.
-        var rune = this.selectedCompanion.Runes.Find(x => x.Data.slot == this.AAAAAAAAAAAAAbro - 1);
+        var rune = this.selectedCompanion.Runes.Find(x => x.Data.slot == this.SelectedRuneSlot - 1);
         this.SetRuneEnchantVisible(true);
-        this.RefreshRuneEnchant(rune, this.AAAAAAAAAAAAAbro);
+        this.RefreshRuneEnchant(rune, this.SelectedRuneSlot);
     }
 }

@@ -368,9 +368,6 @@ public partial class CompanionDlg : UIForm
         ShowRuneInventoryInfo(pUISlotNumber, selectedRune);
     }
 
-    private List<object> AAAAAAAAAAAAAAAbrz => gridItems;
-    private ScrollGrid.InfinityGrid AAAAAAAAAAAAAAAbry => runeGrid;
-    private int AAAAAAAAAAAAAbro => SelectedRuneSlot;
     private void execute_upgrade(int pUISlotNumber, Companion pCompanion) => SelectRuneSlot(pUISlotNumber, pCompanion);
     private void SelectSkillType(Companion pCompanion, AwakenSkillSlot pSlot) => ShowSkillEnchantInfo(pCompanion, pSlot);
     private void ReloadSkillInfo(bool pRepeat) => SetRepeat(pRepeat);

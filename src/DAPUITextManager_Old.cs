@@ -337,7 +337,7 @@ public class DAPUITextManager_Old : PELRINEX.Libs.PELRINEXMonoSingleton<DAPUITex
     /// </summary>
     public string GetText(string keyName)
     {
-        return GetText(UiHelper.AAAAAAAAAAAAAAbgw<GameTextKey>(keyName));
+        return GetText(UiHelper.ParseEnumOrDefault<GameTextKey>(keyName));
     }
 
 }

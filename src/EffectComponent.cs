@@ -140,7 +140,6 @@ public class EffectComponent : MonoBehaviour
 	}
 
 	public void SetLocalScale(Vector3 inScale) { SetScale(inScale); }
-	public void AAAAAAAAAAAAAbda(Vector3 inScale) { SetScale(inScale); }
 
 	public void SetScale(Vector3 inScale)
 	{

@@ -21,7 +21,4 @@ public partial class EffectNames
 	public static string HitAnim => ShotState;
 	public static string ShotKey => ShotState;
 	public static string Cast => StartState;
-	public static string AAAAAAAAAAAAAbhf => PowerStep1State;
-	public static string AAAAAAAAAAAAAAAbgu => EnemyRightState;
-	public static string AAAAAAAAAAAAAbhg => EnemyLeftState;
 }

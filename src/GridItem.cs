@@ -4,7 +4,6 @@ public class GridItem
 {
     public GameObject Target;
     public int Index;
-    public int AAAAAAAAAAAAAAdo { get { return Index; } set { Index = value; } }
 
     // IsActive初期化値を必ず　true　にすること
     public bool IsActive;

@@ -244,12 +244,12 @@ public partial class RollingGridController
 				// Example with maxPerLine 3 and index 7: horizontal gives column 7/3 = 2 and row
 				// 7%3 = 1; vertical gives column 1 and row 2. Integer division is intended here.
 				newPos = (layout.arrangement == Axis.Horizontal) ?
-				new Vector3(bsPos.x + width * (info.AAAAAAAAAAAAAAdo / layout.maxPerLine),
-							   (-height) * (info.AAAAAAAAAAAAAAdo % layout.maxPerLine),
+				new Vector3(bsPos.x + width * (info.Index / layout.maxPerLine),
+							   (-height) * (info.Index % layout.maxPerLine),
 							   go.transform.localPosition.z ) :
 
-					new Vector3(width * (info.AAAAAAAAAAAAAAdo % layout.maxPerLine),
-						   bsPos.y - height * (info.AAAAAAAAAAAAAAdo / layout.maxPerLine),
+					new Vector3(width * (info.Index % layout.maxPerLine),
+						   bsPos.y - height * (info.Index / layout.maxPerLine),
 						   go.transform.localPosition.z );
 			}
 			else if(	layout.extensionWindow == GridLayoutOptions.SerializeInfo.ExtensionMode.One )
@@ -316,13 +316,13 @@ public partial class RollingGridController
 			if( data.Target.activeSelf == false )
 				continue;
 			
-			if( data.AAAAAAAAAAAAAAdo < 0 )
+			if( data.Index < 0 )
 				continue;
 			
-			if( dataStartIdx < data.AAAAAAAAAAAAAAdo )
+			if( dataStartIdx < data.Index )
 				continue;
 			
-			dataStartIdx = data.AAAAAAAAAAAAAAdo;		
+			dataStartIdx = data.Index;		
 		}
 		return dataStartIdx;
 	}
@@ -341,7 +341,7 @@ public partial class RollingGridController
 			if( data.Target == null )
 				continue;
 			
-			data.AAAAAAAAAAAAAAdo = -1;
+			data.Index = -1;
 		}
 	}
 	
@@ -377,7 +377,7 @@ public partial class RollingGridController
 			if( data.Target.activeSelf == false )
 				continue;
 			
-			if ( data.AAAAAAAAAAAAAAdo < 0 )
+			if ( data.Index < 0 )
 				data.Target.SetActive(false);
 		}
 		
@@ -456,7 +456,7 @@ public partial class RollingGridController
 		// Receivers of SetGridData get an object pair holding the data index and then the data
 		// entry.
 		object[] dataInfo = new object[] { dataIdx, dataList[dataIdx] };
-		item.AAAAAAAAAAAAAAdo = dataIdx;
+		item.Index = dataIdx;
 		item.Target.SendMessage(messageName, dataInfo, SendMessageOptions.DontRequireReceiver);
 	}
 	
@@ -473,10 +473,10 @@ public partial class RollingGridController
 			if( data.Target.activeSelf == false )
 				continue;
 			
-			if( data.AAAAAAAAAAAAAAdo < result )
+			if( data.Index < result )
 				continue;
 			
-			result = data.AAAAAAAAAAAAAAdo;
+			result = data.Index;
 		}
 		return result;
 	}	
@@ -489,7 +489,7 @@ public partial class RollingGridController
 		items.Sort(delegate(GridItem first,
 									 GridItem second)
 		{
-			return first.AAAAAAAAAAAAAAdo.CompareTo(second.AAAAAAAAAAAAAAdo);
+			return first.Index.CompareTo(second.Index);
 		});
 	}
 	
@@ -501,7 +501,7 @@ public partial class RollingGridController
 		items.Sort(delegate(GridItem first,
 									 GridItem second)
 		{
-			return second.AAAAAAAAAAAAAAdo.CompareTo(first.AAAAAAAAAAAAAAdo);						
+			return second.Index.CompareTo(first.Index);						
 		});
 	}
 
@@ -513,7 +513,7 @@ public partial class RollingGridController
 		
 		foreach(var data in items)
 		{
-			if( data.AAAAAAAAAAAAAAdo != lastDataIdx )
+			if( data.Index != lastDataIdx )
 				continue;
 			return data;
 		}

@@ -15,7 +15,6 @@ public class RuneCategory : IBattleEventListener
 	public int Weight;
 
 	public int Cooldown;
-	public int AAAAAAAAAAAAAAwu => Stat;
 
 	public RuneCategory()
 	{

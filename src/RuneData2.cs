@@ -15,13 +15,10 @@ public class RuneData2 : IBattleEventListener
 	public int OptionCount;
 	public int ValueCount;
 	public int StatCount => ValueCount;
-	public int AAAAAAAAAAAAAAAwg => ValueCount;
 	public List<CharacterStat> Effects;
 	public List<CharacterStat> StatTypes => Effects;
 	public List<int> EffectValues;
 	public List<int> StatValues => EffectValues;
-	public List<CharacterStat> AAAAAAAAAAAAAAws => Effects;
-	public List<int> AAAAAAAAAAAAAAwt => EffectValues;
 	public int EnchantStep => Price;
 	public int enchantStep => Price;
 	public string IconName => Name;

@@ -26,7 +26,7 @@ public partial class TownDlg : UIForm
         var rubyGainBuilding = Singleton<UserData2>.Instance.GetBuilding(TownFacility.RubyGain);
         if (rubyGainBuilding != null)
         {
-            var storage = rubyGainBuilding.AAAAAAAAAAAAAAcbi();
+            var storage = rubyGainBuilding.CalculateStoredAmount();
 
             // The full marker is only raised while something is stored and UpgradeEndTime has
             // passed; any other state clears it so it never stays lit from an earlier frame.
@@ -38,18 +38,18 @@ public partial class TownDlg : UIForm
                 // The marker shows only when storage equals the MaxStorage stat exactly, so a
                 // storage of 99 against a maximum of 100 stays unmarked. Find returns null when
                 // the level row has no MaxStorage entry, and item.value would then throw.
-                AAAAAAAAAAAAAAAdp(PanelElement.Town_Object_RGSGainAbleMax, storage == item.value);
+                SetElementActive(PanelElement.Town_Object_RGSGainAbleMax, storage == item.value);
             }
             else
             {
-                AAAAAAAAAAAAAAAdp(PanelElement.Town_Object_RGSGainAbleMax, false);
+                SetElementActive(PanelElement.Town_Object_RGSGainAbleMax, false);
             }
         }
 
         var diaGainBuilding = Singleton<UserData2>.Instance.GetBuilding(TownFacility.DiamondGain);
         if (diaGainBuilding != null)
         {
-            var storage = diaGainBuilding.AAAAAAAAAAAAAAcbi();
+            var storage = diaGainBuilding.CalculateStoredAmount();
 
             // This gate uses GainEndTime, while the ruby check above and both collect buttons
             // below use UpgradeEndTime.
@@ -58,11 +58,11 @@ public partial class TownDlg : UIForm
                 var upgradePropery = Singleton<BuildingTable>.Instance.FindByGroupAndLevel(diaGainBuilding.State.BuildingType, diaGainBuilding.State.level);
                 var item = upgradePropery.Tiers.Find(x => x.Kind == BuildingStat.MaxStorage);
 
-                AAAAAAAAAAAAAAAdp(PanelElement.Town_Object_DGSGainAbleMax, storage == item.value);
+                SetElementActive(PanelElement.Town_Object_DGSGainAbleMax, storage == item.value);
             }
             else
             {
-                AAAAAAAAAAAAAAAdp(PanelElement.Town_Object_DGSGainAbleMax, false);
+                SetElementActive(PanelElement.Town_Object_DGSGainAbleMax, false);
             }
         }
 
@@ -80,7 +80,7 @@ public partial class TownDlg : UIForm
                     var upgradePropery = Singleton<BuildingTable>.Instance.FindByGroupAndLevel(selectedBuilding.State.BuildingType, selectedBuilding.State.level);
                     var storageEffect = upgradePropery.Tiers.Find(x => x.Kind == BuildingStat.MaxStorage);
 
-                    var storage = selectedBuilding.AAAAAAAAAAAAAAcbi();
+                    var storage = selectedBuilding.CalculateStoredAmount();
                     // A storage of 50 against a maximum of 200 gives 0.25, which the P0 format
                     // shows as "25 %" (the exact spacing depends on the culture) and the slider
                     // shows as a quarter. A MaxStorage value of 0 would give infinity or NaN here.
@@ -92,14 +92,14 @@ public partial class TownDlg : UIForm
                     var gainEffect = upgradePropery.Tiers.Find(x => x.Kind == BuildingStat.OutputPerHour);
                     // The amount still missing before the store is full, clamped so a stored
                     // amount above the maximum counts as zero and not as a negative time.
-                    int gainValue = Math.Max(0, storageEffect.value - selectedBuilding.AAAAAAAAAAAAAcap.BuildingCurrentStorage);
+                    int gainValue = Math.Max(0, storageEffect.value - selectedBuilding.Essence.BuildingCurrentStorage);
                     // Converts the missing amount to seconds at the hourly rate. For example, 600
                     // missing at 1200 per hour gives 600 / 1200 * 3600 = 1800 s.
                     float remainTime = (float)gainValue / gainEffect.value * 3600;
 
                     // The stored time is a millisecond offset from UserData2.baseDateTime, and t1
                     // is how long has passed since that moment by the time UserData2 reports.
-                    DateTime gainStartTime = UserData2.baseDateTime.AddMilliseconds(selectedBuilding.AAAAAAAAAAAAAcap.time);
+                    DateTime gainStartTime = UserData2.baseDateTime.AddMilliseconds(selectedBuilding.Essence.time);
                     TimeSpan t1 = UserData2.GetServerTime() - gainStartTime;
 
                     // Remaining time is the fill time minus the time already elapsed. It can go
@@ -118,17 +118,17 @@ public partial class TownDlg : UIForm
                     storageEffect = upgradePropery.Tiers.Find(x => x.Kind == BuildingStat.MaxStorage);
 
 
-                    storage = selectedBuilding.AAAAAAAAAAAAAAcbi();
+                    storage = selectedBuilding.CalculateStoredAmount();
                     storagePercent = (float)storage / storageEffect.value;
 
                     SetElementText(PanelElement.DiamondGain_Label_StoragePercent, string.Format("{0:P0}", storagePercent));
                     SetElementSlider(PanelElement.DiamondGain_Slider_GainStorage, storagePercent);
 
                     gainEffect = upgradePropery.Tiers.Find(x => x.Kind == BuildingStat.OutputPerHour);
-                    gainValue = Math.Max(0, storageEffect.value - selectedBuilding.AAAAAAAAAAAAAcap.BuildingCurrentStorage);
+                    gainValue = Math.Max(0, storageEffect.value - selectedBuilding.Essence.BuildingCurrentStorage);
                     remainTime = (float)gainValue / gainEffect.value * 3600;
 
-                    gainStartTime = UserData2.baseDateTime.AddMilliseconds(selectedBuilding.AAAAAAAAAAAAAcap.time);
+                    gainStartTime = UserData2.baseDateTime.AddMilliseconds(selectedBuilding.Essence.time);
                     t1 = UserData2.GetServerTime() - gainStartTime;
 
                     SetElementText(PanelElement.DiamondGain_Label_GainTimeRemain, UiHelper.FormatTimeSpan(TimeSpan.FromSeconds(remainTime - t1.TotalSeconds)));
@@ -156,25 +156,25 @@ public partial class TownDlg : UIForm
                             // Slot widgets are found by name from the 0-based slot index, so slot
                             // 0 maps to "RuneMaking_Object_Making1". The number of numbered
                             // elements in PanelElement limits how many slots can be shown.
-                            makeWorkId = UiHelper.AAAAAAAAAAAAAAbgw<PanelElement>(string.Format("RuneMaking_Object_Making{0}", making.Data.slot + 1));
-                            makeCompleteId = UiHelper.AAAAAAAAAAAAAAbgw<PanelElement>(string.Format("RuneMaking_Object_MakingComplete{0}", making.Data.slot + 1));
+                            makeWorkId = UiHelper.ParseEnumOrDefault<PanelElement>(string.Format("RuneMaking_Object_Making{0}", making.Data.slot + 1));
+                            makeCompleteId = UiHelper.ParseEnumOrDefault<PanelElement>(string.Format("RuneMaking_Object_MakingComplete{0}", making.Data.slot + 1));
 
-                            var makeTime = UserData2.AAAAAAAAAAAAAAcdn(making.Data.Timestamp);
+                            var makeTime = UserData2.GetRemainTime(making.Data.Timestamp);
 
                             // While time is left, the slot shows its working widget and countdown.
                             // At zero or below, it switches to the complete widget and the time
                             // label is left untouched.
                             if (makeTime.TotalMilliseconds > 0d)
                             {
-                                makeTimeId = UiHelper.AAAAAAAAAAAAAAbgw<PanelElement>(string.Format("RuneMaking_Label_M{0}TimeLeft", making.Data.slot + 1));
-                                AAAAAAAAAAAAAAAdp(makeWorkId, true);
-                                AAAAAAAAAAAAAAAdp(makeCompleteId, false);
+                                makeTimeId = UiHelper.ParseEnumOrDefault<PanelElement>(string.Format("RuneMaking_Label_M{0}TimeLeft", making.Data.slot + 1));
+                                SetElementActive(makeWorkId, true);
+                                SetElementActive(makeCompleteId, false);
                                 SetElementText(makeTimeId, UiHelper.FormatTimeSpan(makeTime));
                             }
                             else
                             {
-                                AAAAAAAAAAAAAAAdp(makeWorkId, false);
-                                AAAAAAAAAAAAAAAdp(makeCompleteId, true);
+                                SetElementActive(makeWorkId, false);
+                                SetElementActive(makeCompleteId, true);
                             }
                         }
                     }
@@ -259,8 +259,8 @@ public partial class TownDlg : UIForm
         RefreshLockLabels();
         UpdateMakingSlotStatus();
 
-        AAAAAAAAAAAAAAAdp(PanelElement.Town_Object_RGSGainAbleMax, false);
-        AAAAAAAAAAAAAAAdp(PanelElement.Town_Object_DGSGainAbleMax, false);
+        SetElementActive(PanelElement.Town_Object_RGSGainAbleMax, false);
+        SetElementActive(PanelElement.Town_Object_DGSGainAbleMax, false);
 
         // Runs the per-facility refresh for every TownFacility value except None.
         var values = Enum.GetValues(typeof(TownFacility));
@@ -417,7 +417,7 @@ public partial class TownDlg : UIForm
     {
         // When this flag is set, equipment gain asks the server to refresh offers and does not
         // open the facility panel. Otherwise it opens the panel directly.
-        if (Singleton<UserData2>.Instance.AAAAAAAAAAAAAAcdh())
+        if (Singleton<UserData2>.Instance.IsDailyQuestResetTime())
         {
             PELRINEXMonoSingleton<PELRINEXNetworkManager_Old>.Instance.SendRequest(PELRINEXNetworkManager_Old.RequestType.EquipmentGainRefresh,
                 new PELRINEXNetworkManager_Old.ResponseCallback(OnEquipmentGainClicked),
@@ -520,8 +520,8 @@ public partial class TownDlg : UIForm
         }
 
         // The RubyGain role and upgrade objects are toggled whichever facility is selected.
-        AAAAAAAAAAAAAAAdp(PanelElement.RubyGain_Object_Role, panelMode == 区.Role);
-        AAAAAAAAAAAAAAAdp(PanelElement.RubyGain_Object_Upgrade, panelMode == 区.Upgrade);
+        SetElementActive(PanelElement.RubyGain_Object_Role, panelMode == 区.Role);
+        SetElementActive(PanelElement.RubyGain_Object_Upgrade, panelMode == 区.Upgrade);
     }
 
     private void RequestBuildingGain()

@@ -106,10 +106,10 @@ public class TownResultDlg : UIForm
     public override void BindButtonEvents()
     {
         base.BindButtonEvents();
-        AAAAAAAAAAAAAAAdn<UIButton>(TownResultSlot.TownResult_Button_BG, OnBackgroundClick);
-        AAAAAAAAAAAAAAAdn<UIButton>(TownResultSlot.TownResult_Button_RMRConfirm, Close);
-        AAAAAAAAAAAAAAAdn<UIButton>(TownResultSlot.TownResult_Button_RERConfirm, Close);
-        AAAAAAAAAAAAAAAdn<UIButton>(TownResultSlot.TownResult_Button_CMRConfirm, Close);
+        AddButtonEvent<UIButton>(TownResultSlot.TownResult_Button_BG, OnBackgroundClick);
+        AddButtonEvent<UIButton>(TownResultSlot.TownResult_Button_RMRConfirm, Close);
+        AddButtonEvent<UIButton>(TownResultSlot.TownResult_Button_RERConfirm, Close);
+        AddButtonEvent<UIButton>(TownResultSlot.TownResult_Button_CMRConfirm, Close);
     }
 
 	public override void ResetView()
@@ -158,32 +158,32 @@ public class TownResultDlg : UIForm
     //Diamond 획득
     void SetDiamondBonusVisible(bool visible)
     {
-        AAAAAAAAAAAAAAAdp(TownResultSlot.TownResult_Object_DiamondGainBonus, visible);
+        SetElementActive(TownResultSlot.TownResult_Object_DiamondGainBonus, visible);
     }
 
     void SetRubyBonusVisible(bool visible)
     {
-        AAAAAAAAAAAAAAAdp(TownResultSlot.TownResult_Object_RubyGainBonus, visible);
+        SetElementActive(TownResultSlot.TownResult_Object_RubyGainBonus, visible);
     }
 
     void SetRuneMakingVisible(bool visible)
     {
-        AAAAAAAAAAAAAAAdp(TownResultSlot.TownResult_Object_RuneMakingResult, visible);
+        SetElementActive(TownResultSlot.TownResult_Object_RuneMakingResult, visible);
     }
 
     void SetRuneEnchantVisible(bool visible)
     {
-		AAAAAAAAAAAAAAAdp(TownResultSlot.TownResult_Object_RuneEnchantResult, visible);
+		SetElementActive(TownResultSlot.TownResult_Object_RuneEnchantResult, visible);
     }
 
     void SetEquipmentGainVisible(bool visible)
     {
-        AAAAAAAAAAAAAAAdp(TownResultSlot.TownResult_Object_EquipmentGainResult, visible);
+        SetElementActive(TownResultSlot.TownResult_Object_EquipmentGainResult, visible);
     }
 
     void SetCompanionMakingVisible(bool visible)
     {
-        AAAAAAAAAAAAAAAdp(TownResultSlot.TownResult_Object_CompanionMakingResult, visible);
+        SetElementActive(TownResultSlot.TownResult_Object_CompanionMakingResult, visible);
     }
 
     /// <summary>
@@ -352,7 +352,7 @@ public class TownResultDlg : UIForm
         SetElementText(TownResultSlot.TownResult_Label_RMRRuneName, runeName.Text);
 
         ////강화 단계
-        AAAAAAAAAAAAAAAdp(TownResultSlot.TownResult_Label_RMRRuneEnchantStep, rune.Price > 0);
+        SetElementActive(TownResultSlot.TownResult_Label_RMRRuneEnchantStep, rune.Price > 0);
         if (rune.Price > 0)
         {
             SetElementText(TownResultSlot.TownResult_Label_RMRRuneEnchantStep, string.Format("+{0}", rune.Price));
@@ -361,7 +361,7 @@ public class TownResultDlg : UIForm
         //젬 세트 장착 수량
         SetElementText(TownResultSlot.TownResult_Label_RMRRuneSetEquipCount, string.Format("{0}", runeGroup.Weight));
         //젬 세트 장착 효과 설명
-        UpgradeDescription setDesc = Singleton<ItemDescTable>.Instance.GetDescription(runeGroup.AAAAAAAAAAAAAAwu);
+        UpgradeDescription setDesc = Singleton<ItemDescTable>.Instance.GetDescription(runeGroup.Stat);
         SetElementText(TownResultSlot.TownResult_Label_RMRRuneSetDesc, setDesc.Text);
 
         //젬 능력치 데이터
@@ -378,19 +378,19 @@ public class TownResultDlg : UIForm
         {
             // Slot names are built from the 1-based row number, so the enum names must keep the
             // "...RuneStat1".."3" pattern for this lookup to work.
-            statObject = UiHelper.AAAAAAAAAAAAAAbgw<TownResultSlot>(string.Format("TownResult_Object_RMRRuneStat{0}", (statIndex + 1)));
-            AAAAAAAAAAAAAAAdp(statObject, statIndex < rune.AAAAAAAAAAAAAAAwg);
+            statObject = UiHelper.ParseEnumOrDefault<TownResultSlot>(string.Format("TownResult_Object_RMRRuneStat{0}", (statIndex + 1)));
+            SetElementActive(statObject, statIndex < rune.ValueCount);
 
-            if (statIndex < rune.AAAAAAAAAAAAAAAwg)
+            if (statIndex < rune.ValueCount)
             {
-                statIcon = UiHelper.AAAAAAAAAAAAAAbgw<TownResultSlot>(string.Format("TownResult_Icon_RMRRuneStatType{0}", (statIndex + 1)));
-                statTypeLabel = UiHelper.AAAAAAAAAAAAAAbgw<TownResultSlot>(string.Format("TownResult_Label_RMRRuneStatType{0}", (statIndex + 1)));
-                statValueLabel = UiHelper.AAAAAAAAAAAAAAbgw<TownResultSlot>(string.Format("TownResult_Label_RMRRuneStatValue{0}", (statIndex + 1)));
+                statIcon = UiHelper.ParseEnumOrDefault<TownResultSlot>(string.Format("TownResult_Icon_RMRRuneStatType{0}", (statIndex + 1)));
+                statTypeLabel = UiHelper.ParseEnumOrDefault<TownResultSlot>(string.Format("TownResult_Label_RMRRuneStatType{0}", (statIndex + 1)));
+                statValueLabel = UiHelper.ParseEnumOrDefault<TownResultSlot>(string.Format("TownResult_Label_RMRRuneStatValue{0}", (statIndex + 1)));
 
-                SetElementSprite(statIcon, Companion.GetStatIconName(rune.AAAAAAAAAAAAAAws[statIndex]));
-                SetElementText(statTypeLabel, Companion.GetStatText(rune.AAAAAAAAAAAAAAws[statIndex]));
+                SetElementSprite(statIcon, Companion.GetStatIconName(rune.Effects[statIndex]));
+                SetElementText(statTypeLabel, Companion.GetStatText(rune.Effects[statIndex]));
                 // "n0" adds group separators and no decimals, e.g. 1500 becomes "+1,500".
-                SetElementText(statValueLabel, string.Format("+{0:n0}", rune.AAAAAAAAAAAAAAwt[statIndex]));
+                SetElementText(statValueLabel, string.Format("+{0:n0}", rune.EffectValues[statIndex]));
             }
         }
 
@@ -422,7 +422,7 @@ public class TownResultDlg : UIForm
         SetElementText(TownResultSlot.TownResult_Label_RERRuneName, runeName.Text);
 
         //강화 단계
-        AAAAAAAAAAAAAAAdp(TownResultSlot.TownResult_Label_RERRuneEnchantStep, rune.Price > 0);
+        SetElementActive(TownResultSlot.TownResult_Label_RERRuneEnchantStep, rune.Price > 0);
         if(rune.Price>0)
         {
             SetElementText(TownResultSlot.TownResult_Label_RERRuneEnchantStep, string.Format("+{0}", rune.Price));
@@ -439,34 +439,34 @@ public class TownResultDlg : UIForm
 
         for (statIndex = 0; statIndex < 3; statIndex++)
         {
-            statObject = UiHelper.AAAAAAAAAAAAAAbgw<TownResultSlot>(string.Format("TownResult_Object_RERRuneStat{0}", (statIndex + 1)));
-            AAAAAAAAAAAAAAAdp(statObject, statIndex < rune.AAAAAAAAAAAAAAAwg);
+            statObject = UiHelper.ParseEnumOrDefault<TownResultSlot>(string.Format("TownResult_Object_RERRuneStat{0}", (statIndex + 1)));
+            SetElementActive(statObject, statIndex < rune.ValueCount);
 
-            if (statIndex < rune.AAAAAAAAAAAAAAAwg)
+            if (statIndex < rune.ValueCount)
             {
                 // Looks up the same group at one step lower. This runs for each shown row, even
                 // though the result does not change between rows.
                 RuneData2 previousRune = Singleton<RuneTable>.Instance.GetByGroupAndStep(rune.RuneGroup, rune.Price - 1);
 
-                statIcon = UiHelper.AAAAAAAAAAAAAAbgw<TownResultSlot>(string.Format("TownResult_Icon_RERRuneStatType{0}", (statIndex + 1)));
-                statTypeLabel = UiHelper.AAAAAAAAAAAAAAbgw<TownResultSlot>(string.Format("TownResult_Label_RERRuneStatType{0}", (statIndex + 1)));
-                statValueLabel = UiHelper.AAAAAAAAAAAAAAbgw<TownResultSlot>(string.Format("TownResult_Label_RERRuneStatValue{0}", (statIndex + 1)));
-                statIncreaseLabel = UiHelper.AAAAAAAAAAAAAAbgw<TownResultSlot>(string.Format("TownResult_Label_RERRuneStatValueIncrease{0}", (statIndex + 1)));
+                statIcon = UiHelper.ParseEnumOrDefault<TownResultSlot>(string.Format("TownResult_Icon_RERRuneStatType{0}", (statIndex + 1)));
+                statTypeLabel = UiHelper.ParseEnumOrDefault<TownResultSlot>(string.Format("TownResult_Label_RERRuneStatType{0}", (statIndex + 1)));
+                statValueLabel = UiHelper.ParseEnumOrDefault<TownResultSlot>(string.Format("TownResult_Label_RERRuneStatValue{0}", (statIndex + 1)));
+                statIncreaseLabel = UiHelper.ParseEnumOrDefault<TownResultSlot>(string.Format("TownResult_Label_RERRuneStatValueIncrease{0}", (statIndex + 1)));
 
-                SetElementSprite(statIcon, Companion.GetStatIconName(rune.AAAAAAAAAAAAAAws[statIndex]));
-                SetElementText(statTypeLabel, Companion.GetStatText(rune.AAAAAAAAAAAAAAws[statIndex]));
-                SetElementText(statValueLabel, string.Format("{0:n0}", rune.AAAAAAAAAAAAAAwt[statIndex]));
+                SetElementSprite(statIcon, Companion.GetStatIconName(rune.Effects[statIndex]));
+                SetElementText(statTypeLabel, Companion.GetStatText(rune.Effects[statIndex]));
+                SetElementText(statValueLabel, string.Format("{0:n0}", rune.EffectValues[statIndex]));
 
                 // A stat the lower-step rune did not have is shown as fully new, so its whole
                 // value is the gain; e.g. 120 now and 100 before shows "+20", and a new 50 shows
                 // "+50".
-                if(statIndex < previousRune.AAAAAAAAAAAAAAAwg)
+                if(statIndex < previousRune.ValueCount)
                 {
-                    SetElementText(statIncreaseLabel, string.Format("+{0:n0}", rune.AAAAAAAAAAAAAAwt[statIndex] - previousRune.AAAAAAAAAAAAAAwt[statIndex]));
+                    SetElementText(statIncreaseLabel, string.Format("+{0:n0}", rune.EffectValues[statIndex] - previousRune.EffectValues[statIndex]));
                 }
                 else
                 {
-                    SetElementText(statIncreaseLabel, string.Format("+{0:n0}", rune.AAAAAAAAAAAAAAwt[statIndex]));
+                    SetElementText(statIncreaseLabel, string.Format("+{0:n0}", rune.EffectValues[statIndex]));
                 }
             }
         }
@@ -508,7 +508,7 @@ public class TownResultDlg : UIForm
 
         string thumbnailPath = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.CompanionThumbnail, companion.Thumbnail);
         UI2DSprite thumbnail = GetElement<UI2DSprite>(TownResultSlot.TownResult_UI2DSprite_CMRTThumbnail);
-        thumbnail.sprite2D = UiHelper.AAAAAAAAAAAAAAbhb<Sprite>(thumbnailPath);
+        thumbnail.sprite2D = UiHelper.LoadResource<Sprite>(thumbnailPath);
 
         ClassRecord companionName = Singleton<ClassTable>.Instance.Get(companion.Category);
         SetElementText(TownResultSlot.TownResult_Label_CMRCompanionName, companionName.Text);

@@ -187,12 +187,10 @@ public class UIForm : UIElementBehaviour
 	public void RegistButtonEvent<T>(Enum element, EventDelegate.ButtonClickDelegate callback) where T : Component { AddButtonEvent<T>(element, callback); }
 	public void SetButtonClick<T>(Enum element, EventDelegate.ButtonClickDelegate callback) where T : Component { AddButtonEvent<T>(element, callback); }
 	public void SetOnClick<T>(Enum element, EventDelegate.ButtonClickDelegate callback) where T : Component { AddButtonEvent<T>(element, callback); }
-	public void AAAAAAAAAAAAAAAdn<T>(Enum element, EventDelegate.ButtonClickDelegate callback) where T : Component { AddButtonEvent<T>(element, callback); }
 	public void AddEventBy<T>(Enum element, EventDelegate.ButtonClickDelegate callback) where T : Component { AddButtonEvent<T>(element, callback); }
 
 	public void SetVisible(Enum element, bool active) { SetElementActive(element, active); }
 	public void SetActiveObject(Enum element, bool active) { SetElementActive(element, active); }
-	public void AAAAAAAAAAAAAAAdp(Enum element, bool active) { SetElementActive(element, active); }
 	public void _setEnabledObject(Enum element, bool active) { SetElementActive(element, active); }
 	public void SetObjEnable(Enum element, bool active) { SetElementActive(element, active); }
 	public void SetForm(Enum element, bool active) { SetElementActive(element, active); }

@@ -539,14 +539,12 @@ public class UiHelper
     public static T ParseEnum<T>(string dataName) { return ParseEnumOrDefault<T>(dataName); }
     public static T StringToEnum<T>(string dataName) { return ParseEnumOrDefault<T>(dataName); }
     public static T GetEnum<T>(string dataName) { return ParseEnumOrDefault<T>(dataName); }
-    public static T AAAAAAAAAAAAAAbgw<T>(string dataName) { return ParseEnumOrDefault<T>(dataName); }
     public static T String_TO_Enum<T>(string dataName) { return ParseEnumOrDefault<T>(dataName); }
     public static T EnumParse<T>(string dataName) { return ParseEnumOrDefault<T>(dataName); }
     public static T GetDlgWidgetEnum<T>(string dataName) { return ParseEnumOrDefault<T>(dataName); }
     public static T GetSafeEnum<T>(string dataName) { return ParseEnumOrDefault<T>(dataName); }
     public static float FrameToSeconds(int aFrameCount) { return FramesToSeconds(aFrameCount); }
     public static float Frm2Sec(int aFrameCount) { return FramesToSeconds(aFrameCount); }
-    public static float AAAAAAAAAAAAAbgj(int aFrameCount) { return FramesToSeconds(aFrameCount); }
     public static float WaitFrames(int aFrameCount) { return FramesToSeconds(aFrameCount); }
     public static T GetDialog<T>() where T : UIForm, new() { return ShowUIForm<T>(); }
     public static T FindDialog<T>() where T : UIForm, new() { return ShowUIForm<T>(); }
@@ -567,7 +565,6 @@ public class UiHelper
     public static T LoadAsset<T>(string path) where T : UnityEngine.Object { return LoadResource<T>(path); }
     public static T Load<T>(string path) where T : UnityEngine.Object { return LoadResource<T>(path); }
     public static T LoadResourcesPrefab<T>(string path) where T : UnityEngine.Object { return LoadResource<T>(path); }
-    public static T AAAAAAAAAAAAAAbhb<T>(string path) where T : UnityEngine.Object { return LoadResource<T>(path); }
     public static void PlaySe(int aSfxSoundId) { PlaySound(aSfxSoundId); }
     public static void OnProductClicked() { ShowDevelopingPopup(); }
     public static string GetItemIconName(RewardType aType, int aItemID) { return GetRewardValue(aType, aItemID); }

@@ -2894,7 +2894,6 @@ public class UserData2 : Singleton<UserData2>
 	public void SetEquipmentGain(Json.JSONNode dailyQuestData) => SetDailyQuests(dailyQuestData);
 	public List<DailyQuest> GetEnterableBanTypeList() => GetDailyQuests();
 	public bool CheckBanMaking() => IsDailyQuestResetTime();
-	public bool AAAAAAAAAAAAAAcdh() => IsDailyQuestResetTime();
 	public void SetQuest(Json.JSONNode questData) => SetQuests(questData);
 	public void SetCompanionQuest(Json.JSONNode questData) => SetQuests(questData);
 	public void SetQuestStatus(Json.JSONNode questData) => SetQuests(questData);
@@ -2982,5 +2981,4 @@ public class UserData2 : Singleton<UserData2>
 	public static TimeSpan GetStaminaUpdateTime(long targetTime) => GetRemainTime(targetTime);
 	public static TimeSpan GetMakingLeftTime(long targetTime) => GetRemainTime(targetTime);
 	public static TimeSpan GetMakingTime(long targetTime) => GetRemainTime(targetTime);
-	public static TimeSpan AAAAAAAAAAAAAAcdn(long targetTime) => GetRemainTime(targetTime);
 }

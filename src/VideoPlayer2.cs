@@ -13,9 +13,9 @@ public class VideoPlayer2
 		Release();
 
 		DlgScriptable	dlgScriptable = PELRINEX.Libs.PELRINEXMonoSingleton<PELRINEXScriptableManager>.Instance.GetDlgScriptable();
-		GameObject		prefab = UiHelper.AAAAAAAAAAAAAAbhb<GameObject>(dlgScriptable.VideoPlayerPath);
+		GameObject		prefab = UiHelper.LoadResource<GameObject>(dlgScriptable.VideoPlayerPath);
 		videoPlayer = Object.Instantiate<GameObject>(prefab).GetComponent<VideoPlayer>();
-		videoPlayer.clip = UiHelper.AAAAAAAAAAAAAAbhb<VideoClip>(clipPath);
+		videoPlayer.clip = UiHelper.LoadResource<VideoClip>(clipPath);
 		videoComponent = videoPlayer.GetComponent<DAPUIVideoComponent>();
 
 		// The prefab may lack this component; SetPanel below writes to it, so it must exist before

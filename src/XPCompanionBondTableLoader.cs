@@ -17,7 +17,6 @@ public class EffectData2 : IBattleEventListener
     public String effectName => Name;
     public String shotEffectName => Name;
     public String subPath => Name;
-    public String AAAAAAAAAAAAAAxo => Name;
     public EffectDisplayMode displayMode => Kind;
     public EffectDisplayMode usage => Kind;
     public Int32 soundIndex => Amount;
