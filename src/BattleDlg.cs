@@ -2011,7 +2011,7 @@ public class BattleDlg : UIForm
 		SetLabel(BattleUiId.ModeElement_Label_ESITermStepType, PELRINEXMonoSingleton<DAPUITextManager_Old>.Instance.GetText(string.Format("ModeElement_StepType_{0}", (int)elementType)));
 		// The existing items are removed from the grid while infinityGridAddData still holds them,
 		// because the count is read before the Clear on the next line.
-		infinityGrid.MoveItem(0, infinityGridAddData.Count);
+		infinityGrid.RemoveItems(0, infinityGridAddData.Count);
 		infinityGridAddData.Clear();
 
 		List<ElementStageData> elementStages = Singleton<ElementTable2>.Instance.GetRowsByGroup(elementType);

@@ -22,7 +22,7 @@ public class BattleEffectManager : PELRINEX.Libs.PELRINEXMonoSingleton<BattleEff
     /// </summary>
     protected override void OnSingletonDestroy()
     {
-        PreloadAll();
+        DestroyAllPools();
     }
 
     /// <summary>
@@ -159,17 +159,16 @@ public class BattleEffectManager : PELRINEX.Libs.PELRINEXMonoSingleton<BattleEff
     }
 
     /// <summary>
-    /// In spite of its name, this destroys the objects of every pool and clears each dictionary,
-    /// one kind at a time.
+    /// Destroys the objects of every pool and clears each dictionary, one kind at a time.
     /// </summary>
-    public void PreloadAll()
+    public void DestroyAllPools()
     {
         // Every name in EffectKind is visited. A name without a case below is reported as an enum
         // setting error instead of being skipped silently.
         string[] names = typeof(EffectComponent.EffectKind).GetEnumNames();
         for (int i = 0; i < names.Length; i++)
         {
-            CreateBattleEffect(UiHelper.GetEnum<EffectComponent.EffectKind>(names[i]));
+            ClearPool(UiHelper.GetEnum<EffectComponent.EffectKind>(names[i]));
         }
     }
 
@@ -284,21 +283,21 @@ public class BattleEffectManager : PELRINEX.Libs.PELRINEXMonoSingleton<BattleEff
         return null;
     }
 
-    private void CreateBattleEffect(EffectComponent.EffectKind effectType)
+    private void ClearPool(EffectComponent.EffectKind effectType)
     {
         switch (effectType)
         {
             case EffectComponent.EffectKind.Cast:
-                CreateBattleEffect(ref castList);
+                ClearPool(ref castList);
                 break;
             case EffectComponent.EffectKind.Fire:
-                CreateBattleEffect(ref fireList);
+                ClearPool(ref fireList);
                 break;
             case EffectComponent.EffectKind.Shot:
-                CreateBattleEffect(ref shotList);
+                ClearPool(ref shotList);
                 break;
             case EffectComponent.EffectKind.Global:
-                CreateBattleEffect(ref globalList);
+                ClearPool(ref globalList);
                 break;
             default:
                 var error = string.Format(" {0}의 {1} 설정이 되어 있지않습니다", effectType.GetType().Name, effectType);
@@ -311,7 +310,7 @@ public class BattleEffectManager : PELRINEX.Libs.PELRINEXMonoSingleton<BattleEff
     /// Destroys every pooled game object of one kind and then clears the dictionary. Null or
     /// already destroyed entries are skipped.
     /// </summary>
-    private void CreateBattleEffect(ref Dictionary<string, List<EffectComponent>> targetList)
+    private void ClearPool(ref Dictionary<string, List<EffectComponent>> targetList)
     {
         if (targetList.Count <= 0)
         {

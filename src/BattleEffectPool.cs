@@ -269,9 +269,9 @@ public class BattleEffectPool
     }
 
     /// <summary>
-    /// Returns the judge queue size, not a count of free damage texts.
+    /// Returns the judge queue size.
     /// </summary>
-    public int FreeDamageCount()
+    public int JudgeCount()
     {
         return judgeQueue.Count;
     }

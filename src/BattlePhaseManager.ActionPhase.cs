@@ -229,7 +229,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
             // These shared fields get fresh random values for every group. Range(0, 2) gives 0 or
             // 1, so the flag is true half the time. Range(0, 3) + 1 gives 1 to 3.
             isSecondPartyTurnRunning = UnityEngine.Random.Range(0, 2) % 2 == 0;
-            firstPartySlotCount = UnityEngine.Random.Range(0, 3) + 1;
+            shotAnimationNumber = UnityEngine.Random.Range(0, 3) + 1;
 
             //이 스킬에서 적용받는 행동보정.
             CorrectionInfo correction = null;
@@ -315,7 +315,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
             }
             // Waits until the counter is back to zero. If it never returns to zero, the phase
             // never continues.
-            while (firstPartyStartIndex > 0)
+            while (runningDamageEffectCount > 0)
             {
                 yield return null;
             }
@@ -329,7 +329,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
             yield return null;
 
             //액션 수치보정 연출 시
-            while (isFirstPartyTurnRunning || secondPartySlotCount > 0)
+            while (isSkillSequenceRunning || runningPresentationCount > 0)
             {
                 yield return null;
             }
@@ -395,14 +395,14 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
     }
 
     /// <summary>
-    /// Shows one hidden unit after a delay. secondPartyStartIndex counts the appear routines still
+    /// Shows one hidden unit after a delay. runningAppearCount counts the appear routines still
     /// running. The delay is counted in frame deltaTime, so it follows timeScale.
     /// </summary>
     private IEnumerator CreateAppearCoroutine(CompanionActor pCompanionActor, float pAppearDelayTime)
     {
         // The counter goes up before the first yield. A caller that waits on zero right after
         // starting this routine therefore still sees it as pending.
-        ++secondPartyStartIndex;
+        ++runningAppearCount;
 
         float remainingDelay = pAppearDelayTime;
         while (remainingDelay > 0f)
@@ -419,7 +419,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
             yield return null;
         }
 
-        --secondPartyStartIndex;
+        --runningAppearCount;
     }
 
     /// <summary>
@@ -510,7 +510,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
             #endregion
 
             //등장 연출의 대기 시간.
-            while (secondPartyStartIndex != 0)
+            while (runningAppearCount != 0)
             {
                 yield return null;
             }

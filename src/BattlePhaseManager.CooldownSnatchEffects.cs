@@ -21,7 +21,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
         // Every path below reaches the matching decrement, so the counter reads how many ultimate
         // and normal-attack stagings are still running. Adding an early yield break here would
         // leave it raised for good.
-        ++secondPartySlotCount;
+        ++runningPresentationCount;
 
         //	演出設定を取り出す
         EffectData2 multiSkillDecDat = null;
@@ -212,7 +212,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
             }
         }
         // Balances the increment at the top. It runs only after every wait above has finished.
-        --secondPartySlotCount;
+        --runningPresentationCount;
 
         // One more frame so anything polling the counter sees the drop before the caller resumes.
         yield return null;
@@ -225,7 +225,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
     {
         // Same counter as the ultimate staging. The two routines share it so callers can wait for
         // both kinds of staging to drain.
-        ++secondPartySlotCount;
+        ++runningPresentationCount;
 
         //	演出設定を取り出す
         EffectData2 multiSkillDecDat = null;
@@ -401,7 +401,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
                 yield return null;
             }
         }
-        --secondPartySlotCount;
+        --runningPresentationCount;
 
         yield return null;
     }

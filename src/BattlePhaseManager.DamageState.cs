@@ -39,17 +39,17 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 		internal int BaseFxIndex;
 		internal int PowerFxIndex;
 		internal int DirectFxIndex;
-		internal int CueIndex;
-		internal int JudgeFxIndex;
+		internal int GroundFxIndex;
+		internal int PowerGrade;
 		internal int ResultFxIndex;
-		internal int FrameCount;
-		internal int DamageAmount;
-		internal int ComboStep;
-		internal int HealAmount;
-		internal int HpDelta;
+		internal int JudgeEffectIndex;
+		internal int SlotDistance;
+		internal int TargetCurrentHp;
+		internal int LowPowerThreshold;
+		internal int MidPowerThreshold;
 		internal int HighPowerThreshold;
 		internal float RandomOffsetX;
-		internal float EndDelay;
+		internal float RandomOffsetY;
 		internal bool IsFinished;
 	}
 }

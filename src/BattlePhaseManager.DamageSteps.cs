@@ -52,12 +52,12 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 			State = -1;
 			switch (resumeState)
 			{
-			// Raises two counters on Owner when the hit starts. secondPartySlotCount is lowered
-			// only on the final exit, and firstPartyStartIndex only once the judge wait is past,
+			// Raises two counters on Owner when the hit starts. runningPresentationCount is
+			// lowered only on the final exit, and runningDamageEffectCount only once the judge wait is past,
 			// so disposing early leaves both raised.
 			case 0:
-				Owner.secondPartySlotCount++;
-				Owner.firstPartyStartIndex++;
+				Owner.runningPresentationCount++;
+				Owner.runningDamageEffectCount++;
 				ShotFx = null;
 				// While the caster is still in its ultimate-skill start motion, yield one frame at
 				// a time and do not start the pFrame delay until that motion ends.
@@ -105,7 +105,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 					ShotEffect = null;
 					GlobalEffect = null;
 					BattleData = PELRINEXMonoSingleton<PELRINEXScriptableManager>.Instance.GetBattleScriptable();
-					JudgeFxIndex = 0;
+					PowerGrade = 0;
 					// A zero or negative power skips all damage grading: it plays only the shot
 					// effect and then goes to step 4 for the judgement-only result effects.
 					// DamageScale stays default, and no damage text is shown.
@@ -138,87 +138,87 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 					DamageScale = default(Vector3);
 					BaseFxIndex = BattleData.ShotFxIndexes.baseFxIndex;
 					BaseFxName = string.Empty;
-					FrameCount = 0;
+					JudgeEffectIndex = 0;
 					PowerFxIndex = BattleData.ShotFxIndexes.powerFxIndex;
 					EffectName = string.Empty;
 					DirectFxIndex = BattleData.ShotFxIndexes.directFxIndex;
 					DirectFxName = string.Empty;
-					CueIndex = BattleData.ShotFxIndexes.groundFxIndex;
+					GroundFxIndex = BattleData.ShotFxIndexes.groundFxIndex;
 					DisplayName = string.Empty;
 					// Grading thresholds are taken as fractions of the target's current HP before
 					// this hit is applied. HighPowerThreshold is worked out but is not used by the
 					// grading below.
-					ComboStep = pTargetActor.GetCurrentData().GetStat(StatType.CurHp, EffectDurationKind.All, false, true);
-					HealAmount = ComboStep * PercentLimit / PercentMax;
-					HpDelta = ComboStep * PercentTwoThirds / PercentMax;
-					HighPowerThreshold = ComboStep * PercentMax / PercentMax;
-					// Power up to HealAmount gives grade 1, up to HpDelta gives grade 2, and above
-					// that gives grade 3. For example, if HealAmount is 300 and HpDelta is 600,
+					TargetCurrentHp = pTargetActor.GetCurrentData().GetStat(StatType.CurHp, EffectDurationKind.All, false, true);
+					LowPowerThreshold = TargetCurrentHp * PercentLimit / PercentMax;
+					MidPowerThreshold = TargetCurrentHp * PercentTwoThirds / PercentMax;
+					HighPowerThreshold = TargetCurrentHp * PercentMax / PercentMax;
+					// Power up to LowPowerThreshold gives grade 1, up to MidPowerThreshold gives grade
+					// 2, and above that gives grade 3. For example, if they are 300 and 600,
 					// power 250 is grade 1, 450 is grade 2 and 700 is grade 3. If the target's
 					// current HP is 0, both thresholds are 0, so any positive power is grade 3.
-					if (pApplyPowerVal > 0 && pApplyPowerVal <= HealAmount)
+					if (pApplyPowerVal > 0 && pApplyPowerVal <= LowPowerThreshold)
 					{
-						JudgeFxIndex = 1;
+						PowerGrade = 1;
 					}
-					else if (pApplyPowerVal > HealAmount && pApplyPowerVal <= HpDelta)
+					else if (pApplyPowerVal > LowPowerThreshold && pApplyPowerVal <= MidPowerThreshold)
 					{
-						JudgeFxIndex = 2;
+						PowerGrade = 2;
 					}
-					else if (pApplyPowerVal > HpDelta)
+					else if (pApplyPowerVal > MidPowerThreshold)
 					{
-						JudgeFxIndex = 3;
+						PowerGrade = 3;
 					}
-					if (JudgeFxIndex == 1)
+					if (PowerGrade == 1)
 					{
 						DamageScale = Owner.firstPartyScale;
 						BaseFxName = EffectNames.PowerStep1State;
 						EffectName = EffectNames.PowerStep1State;
 						DisplayName = EffectNames.PowerStep1State;
 					}
-					else if (JudgeFxIndex == 2)
+					else if (PowerGrade == 2)
 					{
 						DamageScale = Owner.secondPartyScale;
 						BaseFxName = EffectNames.PowerStep2State;
 						EffectName = EffectNames.PowerStep2State;
 						DisplayName = EffectNames.PowerStep2State;
 					}
-					else if (JudgeFxIndex == 3)
+					else if (PowerGrade == 3)
 					{
 						DamageScale = Owner.bossScale;
 						BaseFxName = EffectNames.PowerStep3State;
 						EffectName = EffectNames.PowerStep3State;
 						DisplayName = EffectNames.PowerStep3State;
 					}
-					// This is a slot difference, not a damage value. Its sign picks the
+					// Its sign picks the
 					// directional effect, and 0 means the caster and target share the same slot
 					// index or that there is no caster.
-					DamageAmount = pCasterActor != null ? pTargetActor.GetOriginalData().partySlotIndex - pCasterActor.GetOriginalData().partySlotIndex : 0;
+					SlotDistance = pCasterActor != null ? pTargetActor.GetOriginalData().partySlotIndex - pCasterActor.GetOriginalData().partySlotIndex : 0;
 					// Player targets and other targets use different directional effect names for
 					// the same sign.
 					if (pTargetActor.actorType == CompanionActor.ActorType.Ally)
 					{
-						if (DamageAmount == 0)
+						if (SlotDistance == 0)
 						{
 							DirectFxName = EffectNames.AllyFrontState;
 						}
-						else if (DamageAmount < 0)
+						else if (SlotDistance < 0)
 						{
 							DirectFxName = EffectNames.AllyLeftState;
 						}
-						else if (DamageAmount > 0)
+						else if (SlotDistance > 0)
 						{
 							DirectFxName = EffectNames.AllyRightState;
 						}
 					}
-					else if (DamageAmount == 0)
+					else if (SlotDistance == 0)
 					{
 						DirectFxName = EffectNames.EnemyFrontState;
 					}
-					else if (DamageAmount > 0)
+					else if (SlotDistance > 0)
 					{
 						DirectFxName = EffectNames.EnemyRightState;
 					}
-					else if (DamageAmount < 0)
+					else if (SlotDistance < 0)
 					{
 						DirectFxName = EffectNames.EnemyLeftState;
 					}
@@ -258,9 +258,9 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 							UiHelper.PlaySound(effectData2.Amount);
 						}
 					}
-					if (CueIndex != 0)
+					if (GroundFxIndex != 0)
 					{
-						EffectData2 effectData3 = Singleton<SkillTable2>.Instance.Get(CueIndex);
+						EffectData2 effectData3 = Singleton<SkillTable2>.Instance.Get(GroundFxIndex);
 						EffectComponent effectComponent3 = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(effectData3.Name, EffectComponent.EffectKind.Global, false);
 						effectComponent3.PlayAnimation(DisplayName, false, 0f);
 						effectComponent3.SetPosition(pTargetActor.GetAnchorPosition(AnchorPoint.FxNode) + new Vector3(0f, 0f, -0.01f));
@@ -319,18 +319,18 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 				switch (pJudgeType)
 				{
 				case CombatJudgement.Critical:
-					FrameCount = BattleData.JudgeFxIndexes.criticalFxIndex;
+					JudgeEffectIndex = BattleData.JudgeFxIndexes.criticalFxIndex;
 					break;
 				case CombatJudgement.Defence:
-					FrameCount = BattleData.JudgeFxIndexes.defenceFxIndex;
+					JudgeEffectIndex = BattleData.JudgeFxIndexes.defenceFxIndex;
 					break;
 				case CombatJudgement.Absorb:
-					FrameCount = BattleData.JudgeFxIndexes.absorbFxIndex;
+					JudgeEffectIndex = BattleData.JudgeFxIndexes.absorbFxIndex;
 					break;
 				}
-				if (FrameCount != 0)
+				if (JudgeEffectIndex != 0)
 				{
-					EffectData2 effectData4 = Singleton<SkillTable2>.Instance.Get(FrameCount);
+					EffectData2 effectData4 = Singleton<SkillTable2>.Instance.Get(JudgeEffectIndex);
 					EffectComponent effectComponent4 = PELRINEXMonoSingleton<BattleEffectManager>.Instance.GetEffect(effectData4.Name, EffectComponent.EffectKind.Global, true);
 					effectComponent4.SetPosition(pTargetActor.GetAnchorPosition(AnchorPoint.FxNode) + new Vector3(0f, 0f, -0.01f));
 					effectComponent4.SetScale(pTargetActor.transform.localScale);
@@ -345,12 +345,12 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 				DamageText = pTargetActor.GetDamageText();
 				DamageText.ShowDamage(pDisplayPowerValue, pJudgeType);
 				RandomOffsetX = UnityEngine.Random.Range(-0.5f, 0.5f);
-				EndDelay = UnityEngine.Random.Range(-0.5f, 0.5f);
+				RandomOffsetY = UnityEngine.Random.Range(-0.5f, 0.5f);
 				AnchorName = AnchorPoint.DamageTextNodes[0];
-				DamageText.SetWorldPosition(pTargetActor.GetAnchorPosition(AnchorName) + new Vector3(RandomOffsetX, EndDelay, -0.01f));
+				DamageText.SetWorldPosition(pTargetActor.GetAnchorPosition(AnchorName) + new Vector3(RandomOffsetX, RandomOffsetY, -0.01f));
 				DamageText.SetLocalScale(DamageScale);
 				// The hit is applied only after the effects and the damage text are set up.
-				pTargetActor.PlayHealAction(pApplyPowerVal, Owner.firstPartySlotCount);
+				pTargetActor.PlayShotAction(pApplyPowerVal, Owner.shotAnimationNumber);
 				// break goes on to the shared wait chain below, not to the end of the coroutine.
 				break;
 			case 4:
@@ -463,7 +463,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 			if (resumeState <= 8)
 			{
 				// Judge is likewise always null here. Passing this wait ends the
-				// firstPartyStartIndex hold taken in step 0.
+				// runningDamageEffectCount hold taken in step 0.
 				if ((resumeState == 8 || Judge != null) && Judge.isActive)
 				{
 					Current = null;
@@ -473,7 +473,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 					}
 					return true;
 				}
-				Owner.firstPartyStartIndex--;
+				Owner.runningDamageEffectCount--;
 			}
 			// The remaining waits poll the target's own motion flags each frame until it is
 			// visible and idle.
@@ -514,7 +514,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 				return true;
 			}
 			// This matches the increment made in step 0 and runs only on normal completion.
-			Owner.secondPartySlotCount--;
+			Owner.runningPresentationCount--;
 			State = -1;
 			return false;
 		}

@@ -30,10 +30,10 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 		// frame, damage is the shot fx or display index, healing is the power applied, and cost is
 		// the total shown.
 		int start_frame = effTarget.duration;
-		int round = effTarget.damage;
-		int hitCnt = effTarget.healing;
-		int hitTotalCnt = effTarget.cost;
-		CombatJudgement skState = effTarget.judgeType;
+		int skillShotDisplayIndex = effTarget.damage;
+		int appliedPowerVal = effTarget.healing;
+		int displayPowerVal = effTarget.cost;
+		CombatJudgement judgeType = effTarget.judgeType;
 		// Revive plays only on a dead target, and every other effect plays only on a living one.
 		// Any other pairing returns before a routine starts, so the effect is dropped with no log.
 		if ((triggerTarget.isAlive == true && effTarget.effType == EffectCatalog.EffType.Revive) ||
@@ -49,35 +49,35 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 				// any other pattern plays through the one-to-one damage state.
 				if (effPattern != SkillFilter.CallSpell)
 					this.StartCoroutine(Co_OneToOneDamageTriggerToShotData(start_frame, 
-						round, 
+						skillShotDisplayIndex, 
 						effTarget.judgeType, 
 						activeTriggerCompanion,
 						triggerTarget,
 						effTarget,
-						hitCnt,
-						hitTotalCnt));
+						appliedPowerVal,
+						displayPowerVal));
 				else
 					this.StartCoroutine(Co_SpellToOneDamageTriggerToShotData(start_frame,
-						round,
+						skillShotDisplayIndex,
 						effTarget.judgeType,
 						activeTriggerCompanion,
 						triggerTarget,
 						effTarget,
-						hitCnt,
-						hitTotalCnt));
+						appliedPowerVal,
+						displayPowerVal));
 				break;
 			}
 			case EffectCatalog.EffType.Heal:
 			{
 
 				this.StartCoroutine(Co_OneToOneHealTriggerToShotData(start_frame,
-					round,
+					skillShotDisplayIndex,
 					effTarget.judgeType,
 					activeTriggerCompanion, 
 					triggerTarget,
 					effTarget,
-					hitCnt,
-					hitTotalCnt));
+					appliedPowerVal,
+					displayPowerVal));
 				break;
 			}
 			case EffectCatalog.EffType.Call_NormalSkill:
@@ -85,7 +85,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 				// This passes judge.judgeType and judge itself rather than the effTarget alias.
 				// Both point to the same object, so the result does not change.
 				this.StartCoroutine(Co_OneToOneCallNormalSkillTrigger(start_frame, 
-					round, 
+					skillShotDisplayIndex, 
 					judge.judgeType, 
 					judge,
 					activeTriggerCompanion, 
@@ -97,7 +97,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 				// The ultimate call starts the same routine as the normal skill call. Any
 				// difference between the two has to come from the judge data it receives.
 				this.StartCoroutine(Co_OneToOneCallNormalSkillTrigger(start_frame, 
-					round, 
+					skillShotDisplayIndex, 
 					judge.judgeType, 
 					judge,
 					activeTriggerCompanion,
@@ -107,13 +107,13 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 			case EffectCatalog.EffType.Revive:
 			{
 				this.StartCoroutine(Co_OneToOneReviveTriggerToShotData(start_frame, 
-					round, 
+					skillShotDisplayIndex, 
 					effTarget.judgeType, 
 					effTarget,
 					activeTriggerCompanion, 
 					triggerTarget,
-					hitCnt,
-					hitTotalCnt));
+					appliedPowerVal,
+					displayPowerVal));
 				break;
 			}
 			// The Up and Down variants start one shared routine with no direction argument. The
@@ -122,25 +122,25 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 			case EffectCatalog.EffType.All_Spell_Turn_Up:
 			case EffectCatalog.EffType.All_Spell_Turn_Down:
 			{
-				this.StartCoroutine(Co_OneToOne_AddBuffAndDebuffTurnToShotData(start_frame, round, judge, activeTriggerCompanion, triggerTarget, skState, SpellKind.AllSpell, hitCnt));
+				this.StartCoroutine(Co_OneToOne_AddBuffAndDebuffTurnToShotData(start_frame, skillShotDisplayIndex, judge, activeTriggerCompanion, triggerTarget, judgeType, SpellKind.AllSpell, appliedPowerVal));
 				break;
 			}
 			case EffectCatalog.EffType.All_Buff_Turn_Up:
 			case EffectCatalog.EffType.All_Buff_Turn_Down:
 			{
-				this.StartCoroutine(Co_OneToOne_AddBuffAndDebuffTurnToShotData(start_frame, round, judge, activeTriggerCompanion, triggerTarget, skState, SpellKind.Buff, hitCnt));
+				this.StartCoroutine(Co_OneToOne_AddBuffAndDebuffTurnToShotData(start_frame, skillShotDisplayIndex, judge, activeTriggerCompanion, triggerTarget, judgeType, SpellKind.Buff, appliedPowerVal));
 				break;
 			}
 			case EffectCatalog.EffType.All_Debuff_Turn_Up:
 			case EffectCatalog.EffType.All_Debuff_Turn_Down:
 			{
-				this.StartCoroutine(Co_OneToOne_AddBuffAndDebuffTurnToShotData(start_frame, round, judge, activeTriggerCompanion, triggerTarget, skState, SpellKind.Debuff, hitCnt));
+				this.StartCoroutine(Co_OneToOne_AddBuffAndDebuffTurnToShotData(start_frame, skillShotDisplayIndex, judge, activeTriggerCompanion, triggerTarget, judgeType, SpellKind.Debuff, appliedPowerVal));
 				break;
 			}
 			case EffectCatalog.EffType.All_Neutral_Turn_Up:
 			case EffectCatalog.EffType.All_Neutral_Turn_Down:
 			{
-				this.StartCoroutine(Co_OneToOne_AddBuffAndDebuffTurnToShotData(start_frame, round, judge, activeTriggerCompanion, triggerTarget, skState, SpellKind.Neutral, hitCnt));
+				this.StartCoroutine(Co_OneToOne_AddBuffAndDebuffTurnToShotData(start_frame, skillShotDisplayIndex, judge, activeTriggerCompanion, triggerTarget, judgeType, SpellKind.Neutral, appliedPowerVal));
 				break;
 			}
 			// This follows the same pattern as the spell turn cases above, except that SkillFilter
@@ -148,35 +148,35 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 			case EffectCatalog.EffType.All_Skill_CoolDownTurn_Up:
 			case EffectCatalog.EffType.All_Skill_CoolDownTurn_Down:
 			{
-				this.StartCoroutine(Co_OneToOne_AddSkillCoolDownTurnToShotData(start_frame, round, judge, activeTriggerCompanion, triggerTarget, skState, SkillFilter.All, hitCnt));
+				this.StartCoroutine(Co_OneToOne_AddSkillCoolDownTurnToShotData(start_frame, skillShotDisplayIndex, judge, activeTriggerCompanion, triggerTarget, judgeType, SkillFilter.All, appliedPowerVal));
 				break;
 			}
 			case EffectCatalog.EffType.Awaken_Quest_Skill_CoolDownTurn_Up:
 			case EffectCatalog.EffType.Awaken_Quest_Skill_CoolDownTurn_Down:
 			{
-				this.StartCoroutine(Co_OneToOne_AddSkillCoolDownTurnToShotData(start_frame, round, judge, activeTriggerCompanion, triggerTarget, skState, SkillFilter.AwakenExpSkill, hitCnt));
+				this.StartCoroutine(Co_OneToOne_AddSkillCoolDownTurnToShotData(start_frame, skillShotDisplayIndex, judge, activeTriggerCompanion, triggerTarget, judgeType, SkillFilter.AwakenExpSkill, appliedPowerVal));
 				break;
 			}
 			case EffectCatalog.EffType.Awaken_Passive_Skill_CoolDownTurn_Up:
 			case EffectCatalog.EffType.Awaken_Passive_Skill_CoolDownTurn_Down:
 			{
-				this.StartCoroutine(Co_OneToOne_AddSkillCoolDownTurnToShotData(start_frame, round, judge, activeTriggerCompanion, triggerTarget, skState, SkillFilter.AwakenPassiveSkill, hitCnt));
+				this.StartCoroutine(Co_OneToOne_AddSkillCoolDownTurnToShotData(start_frame, skillShotDisplayIndex, judge, activeTriggerCompanion, triggerTarget, judgeType, SkillFilter.AwakenPassiveSkill, appliedPowerVal));
 				break;
 			}
 			case EffectCatalog.EffType.Unique_Skill_CoolDownTurn_Up:
 			case EffectCatalog.EffType.Unique_Skill_CoolDownTurn_Down:
 			{
-				this.StartCoroutine(Co_OneToOne_AddSkillCoolDownTurnToShotData(start_frame, round, judge, activeTriggerCompanion, triggerTarget, skState, SkillFilter.UniqueSkill, hitCnt));
+				this.StartCoroutine(Co_OneToOne_AddSkillCoolDownTurnToShotData(start_frame, skillShotDisplayIndex, judge, activeTriggerCompanion, triggerTarget, judgeType, SkillFilter.UniqueSkill, appliedPowerVal));
 				break;
 			}
 			// All three experience variants, including the random one, go to a single routine. The
-			// amount comes from hitCnt, and any direction or randomness has to come from the
+			// amount comes from appliedPowerVal, and any direction or randomness has to come from the
 			// judge.
 			case EffectCatalog.EffType.AwakenExp_Up:
 			case EffectCatalog.EffType.AwakenExp_Down:
 			case EffectCatalog.EffType.AwakenExp_Rnd_Up:
 			{
-				this.StartCoroutine(Co_OneToOne_AdjustAwakenExpToShotData(start_frame, round, judge, activeTriggerCompanion, triggerTarget, skState, hitCnt));
+				this.StartCoroutine(Co_OneToOne_AdjustAwakenExpToShotData(start_frame, skillShotDisplayIndex, judge, activeTriggerCompanion, triggerTarget, judgeType, appliedPowerVal));
 				break;
 			}
 			// Throw and Snatch pass no power value. What moves between units is chosen from the
@@ -186,7 +186,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 			case EffectCatalog.EffType.Throw_AnyBuff:
 			case EffectCatalog.EffType.Throw_AnyNeutral:
 			{
-				this.StartCoroutine(Co_OneToOne_ThrowEffectToShotData(start_frame, round, judge, activeTriggerCompanion, triggerTarget, skState));
+				this.StartCoroutine(Co_OneToOne_ThrowEffectToShotData(start_frame, skillShotDisplayIndex, judge, activeTriggerCompanion, triggerTarget, judgeType));
 				break;
 			}
 			case EffectCatalog.EffType.Snatch_AnySpell:
@@ -194,43 +194,43 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 			case EffectCatalog.EffType.Snatch_AnyBuff:
 			case EffectCatalog.EffType.Snatch_AnyNeutral:
 			{
-				this.StartCoroutine(Co_OneToOne_SnatchEffectToShotData(start_frame, round, judge, activeTriggerCompanion, triggerTarget, skState));
+				this.StartCoroutine(Co_OneToOne_SnatchEffectToShotData(start_frame, skillShotDisplayIndex, judge, activeTriggerCompanion, triggerTarget, judgeType));
 				break;
 			}
 			case EffectCatalog.EffType.SameRatio_CurHp:
 			{
 				this.StartCoroutine(Co_OneToOneSameRatioCurHp(start_frame,
-					round,
+					skillShotDisplayIndex,
 					effTarget.judgeType,
 					activeTriggerCompanion,
 					triggerTarget,
 					effTarget,
-					hitCnt,
-					hitTotalCnt));
+					appliedPowerVal,
+					displayPowerVal));
 				break;
 			}
 			case EffectCatalog.EffType.Customize_CurHp:
 			{
 				this.StartCoroutine(Co_OneToOne_CustomizeCurHp(start_frame, 
-					round, 
+					skillShotDisplayIndex, 
 					effTarget.judgeType,
 					activeTriggerCompanion, 
 					triggerTarget,
 					effTarget,
-					hitCnt,
-					hitTotalCnt));
+					appliedPowerVal,
+					displayPowerVal));
 				break;
 			} 
 			case EffectCatalog.EffType.Action_Stamina_Up:
 			case EffectCatalog.EffType.Action_Stamina_Down:
 			{
 				this.StartCoroutine(Co_OneToOneActionStamina(start_frame,
-					round,
+					skillShotDisplayIndex,
 					effTarget,
 					activeTriggerCompanion,
 					triggerTarget,
 					effTarget.judgeType,
-					hitCnt)
+					appliedPowerVal)
 				);
 				break;
 			}

@@ -8,12 +8,12 @@ using PELRINEX.Libs;
 public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManager>
 {
     /// <summary>
-    /// Counts a running presentation routine; the battle waits on secondPartySlotCount. Every path
+    /// Counts a running presentation routine; the battle waits on runningPresentationCount. Every path
     /// must reach the decrement at the end, so an early exit here would leave the count raised.
     /// </summary>
     IEnumerator ShowJudge(CompanionActor pCasterActor, CompanionActor pTargetActor, int pFrame, int pSkillShotDisplayIndex, CombatJudgement pJudgeType, TargetData pTargetData)
     {
-        ++secondPartySlotCount;
+        ++runningPresentationCount;
 
         EffectData2 skillShotDisplayData = null;
         BattleScriptable battleData = PELRINEXScriptableManager.Instance.GetBattleScriptable();
@@ -191,7 +191,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 
         // Releases the slot taken at the start. The extra yield below ends the routine one frame
         // later.
-        --secondPartySlotCount;
+        --runningPresentationCount;
         yield return null;
     }
     /// <summary>
@@ -200,7 +200,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
     /// </summary>
     IEnumerator ShowApplyPower(CompanionActor pCasterActor, CompanionActor pTargetActor, int pFrame, int pSkillShotDisplayIndex, int pApplyPowerVal, CombatJudgement pJudgeType, TargetData pTargetData)
     {
-        ++secondPartySlotCount;
+        ++runningPresentationCount;
 
         EffectData2 skillShotDisplayData = null;
         BattleScriptable battleData = PELRINEXScriptableManager.Instance.GetBattleScriptable();
@@ -395,7 +395,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
         }
 
 
-        --secondPartySlotCount;
+        --runningPresentationCount;
     }
     /// <summary>
     /// Same sequence as ShowApplyPower, but there is no wait for the caster. Here each effect's
@@ -403,7 +403,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
     /// </summary>
     IEnumerator ShowDamageText(CompanionActor pCasterActor, CompanionActor pTargetActor, int pFrame, int pSkillShotDisplayIndex, int pApplyPowerVal, CombatJudgement pJudgeType, int pDisplayPowerVal)
     {
-        ++secondPartySlotCount;
+        ++runningPresentationCount;
 
         {
             EffectData2 skillShotDisplayData = null;
@@ -503,6 +503,6 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
         }
 
         // Releases the slot taken at the start.
-        --secondPartySlotCount;
+        --runningPresentationCount;
     }
 }

@@ -15,7 +15,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 		TargetData pTargetData) {
 		// Counted up here and down at the end, so other code can see that a judge sequence is
 		// still running. An early exit from the coroutine would leave it raised.
-		this.secondPartySlotCount ++;
+		this.runningPresentationCount ++;
 		//==============================================
 		// キャラクターのスキル演出終了待機処理
 		//==============================================
@@ -318,7 +318,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 			}
 		}
 
-		this.secondPartySlotCount --;
+		this.runningPresentationCount --;
 		yield return null;
 	}
 }

@@ -265,7 +265,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
             // The counter goes up on entry and down only after every effect wait below finishes,
             // so while it is non-zero a shot is still playing. Disposing the enumerator early
             // skips the decrement.
-            owner.secondPartySlotCount++;
+            owner.runningPresentationCount++;
             skillShot = null;
 
             if (pCasterActor != null)
@@ -391,7 +391,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
                 while (judgeEffect.isActive) { yield return null; }
             }
 
-            owner.secondPartySlotCount--;
+            owner.runningPresentationCount--;
 
             // One extra frame after the decrement before the coroutine ends.
             yield return null;

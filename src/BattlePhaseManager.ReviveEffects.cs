@@ -11,13 +11,13 @@ using Random = UnityEngine.Random;
 public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManager>
 {
 	/// <summary>
-	/// Coroutine for one revive result on one target. secondPartySlotCount goes up on entry and
+	/// Coroutine for one revive result on one target. runningPresentationCount goes up on entry and
 	/// down only at the final line, so a nonzero count means at least one of these phases is still
 	/// running; stopping the coroutine early leaves the count raised.
 	/// </summary>
 	private IEnumerator ReviveTargetPhase(CombatJudgement pJudgeType, int pSkillShotDisplayIndex, int pApplyPowerVal, CompanionActor pTargetActor, CompanionActor pCasterActor, int pFrame, TargetData pTargetData)
 	{
-		this.secondPartySlotCount++;
+		this.runningPresentationCount++;
 		EffectData2 skillShotDisplay = null;
 		BattleScriptable battleScriptable = PELRINEXScriptableManager.Instance.GetBattleScriptable();
 		if (pCasterActor != null)
@@ -151,10 +151,10 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 		}
 		// The action and duration update run only after the visuals have started, so the motion
 		// lines up with the hit.
-		pTargetActor.PlayShotJudgeAction(pApplyPowerVal);
+		pTargetActor.PlayReviveAction(pApplyPowerVal);
 		pTargetActor.UpdateSpellDurations();
 		// These waits keep the coroutine alive until every effect it started has finished, so a
-		// caller checking secondPartySlotCount also waits for the visuals.
+		// caller checking runningPresentationCount also waits for the visuals.
 		if (skillShotDisplay != null && hitEffect != null)
 		{
 			while (hitEffect.isActive)
@@ -182,7 +182,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 		{
 			yield return null;
 		}
-		this.secondPartySlotCount--;
+		this.runningPresentationCount--;
 	}
 
 	/// <summary>
@@ -191,7 +191,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 	/// </summary>
 	private IEnumerator SameRatioHpPhase(CombatJudgement pJudgeType, int pSkillShotDisplayIndex, int pApplyPowerVal, CompanionActor pTargetActor, CompanionActor pCasterActor, int pFrame, TargetData pTargetData)
 	{
-		this.secondPartySlotCount++;
+		this.runningPresentationCount++;
 		EffectData2 skillShotDisplay = null;
 		BattleScriptable battleScriptable = PELRINEXScriptableManager.Instance.GetBattleScriptable();
 		if (pCasterActor != null)
@@ -339,6 +339,6 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 		{
 			yield return null;
 		}
-		this.secondPartySlotCount--;
+		this.runningPresentationCount--;
 	}
 }

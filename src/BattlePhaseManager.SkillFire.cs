@@ -101,14 +101,14 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 		/// </summary>
 		private bool StartSkill()
 		{
-			owner.isFirstPartyTurnRunning = true;
+			owner.isSkillSequenceRunning = true;
 			screenComponent = null;
 			battlePlayDlg = UiHelper.GetDialog<BattlePlayDlg>();
 			skillData = Singleton<SkillTable3>.Instance.GetData(pSkillIndex);
 			switch (skillData.fxTarget)
 			{
 				case SkillFxTarget.None:
-					owner.isFirstPartyTurnRunning = false;
+					owner.isSkillSequenceRunning = false;
 					return false;
 				case SkillFxTarget.PassiveActivate:
 					pCasterActor.PlaySkillFxFire(IsCurrentActor(), true);
@@ -418,7 +418,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 			{
 				pCasterActor.HideSelf();
 			}
-			owner.isFirstPartyTurnRunning = false;
+			owner.isSkillSequenceRunning = false;
 			state = -1;
 			return false;
 		}

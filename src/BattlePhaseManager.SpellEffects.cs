@@ -18,7 +18,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
     public IEnumerator PlaySpellEffect(CompanionActor pCasterActor, int pFrame, int pSkillShotDisplayIndex, CombatJudgement pJudgeType, CompanionActor pTargetActor, SpellTarget pTargetData, SpellKind pSpellType, int pApplyPowerVal)
     {
         //카운트+
-        secondPartySlotCount++;
+        runningPresentationCount++;
 
         //스킬 샷 연출 흐림 데이터
         EffectData2 shotInfo = null;
@@ -211,7 +211,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
         if (shotInfo != null && shotEffect != null)
         {
             // The coroutine only ends after every shown presentation has finished. The caller can
-            // use secondPartySlotCount to tell when all hits of the turn are done.
+            // use runningPresentationCount to tell when all hits of the turn are done.
             while (shotEffect.isActive)
             {
                 yield return null;
@@ -249,7 +249,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 
         //--------------------------------------------
 
-        secondPartySlotCount--;
+        runningPresentationCount--;
         yield return null;
     }
 
@@ -259,10 +259,10 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
     public IEnumerator PlayDamageEffect(CompanionActor pCasterActor, int pFrame, int pSkillShotFxIndex, CombatJudgement pJudgeType, CompanionActor pTargetActor, int pApplyPowerVal, int pDisplayPowerVal)
     {
         //카운트+
-        secondPartySlotCount++;
-        // firstPartyStartIndex is raised for the damage presentation only. It is lowered again
+        runningPresentationCount++;
+        // runningDamageEffectCount is raised for the damage presentation only. It is lowered again
         // once the effect and text have finished, before the waits on the target's own motions.
-        firstPartyStartIndex++;
+        runningDamageEffectCount++;
 
         //스킬 샷 연출 흐림 데이터
         EffectData2 effectData = null;
@@ -411,7 +411,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
             damageText.ShowSpellTurnRepeat(pDisplayPowerVal);
 
             //힐 또는 데미지 연출
-            pTargetActor.PlayHealAction(pApplyPowerVal, firstPartySlotCount);
+            pTargetActor.PlayShotAction(pApplyPowerVal, shotAnimationNumber);
 
             //데미지 텍스트 위치
             string anchorName = AnchorPoint.DamageTextAnchors[0];
@@ -529,7 +529,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 
         // Lowered before the waits on the target's hide and motion flags. Those waits can outlast
         // the effect and text, and the count no longer includes this hit while they run.
-        firstPartyStartIndex--;
+        runningDamageEffectCount--;
 
         //히트 표식 체크
         while (pTargetActor.isHide)
@@ -556,7 +556,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 
         // This must pair with the increment at the start. A coroutine stopped early leaves the
         // count raised.
-        secondPartySlotCount--;
+        runningPresentationCount--;
     }
 
     /// <summary>
@@ -565,7 +565,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
     public IEnumerator PlayStunEffect(CompanionActor pCasterActor, int pFrame, int pSkillShotDisplayIndex, CompanionActor pTargetActor)
     {
         //카운트+
-        secondPartySlotCount++;
+        runningPresentationCount++;
 
         //궁극기 시작 모션중이면 대기
         if (pCasterActor != null)
@@ -623,7 +623,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 
         //--------------------------------------------
 
-        secondPartySlotCount--;
+        runningPresentationCount--;
         yield return null;
     }
     #endregion

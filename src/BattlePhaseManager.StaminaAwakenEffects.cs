@@ -11,14 +11,14 @@ public partial class BattlePhaseManager : PELRINEX.Libs.PELRINEXMonoSingleton<Ba
 
     /// <summary>
     /// Coroutine that plays the shot and judgement effects on one target, then applies
-    /// pApplyPowerVal to stamina. It runs inside a secondPartySlotCount increment/decrement pair,
+    /// pApplyPowerVal to stamina. It runs inside a runningPresentationCount increment/decrement pair,
     /// so every path must reach the decrement; a coroutine stopped early leaves the count raised.
     /// </summary>
     public IEnumerator QuestCompleteEffect(CompanionActor pCasterActor, int pFrame, int pSkillShotDisplayIndex, int pApplyPowerVal, CompanionActor pTargetActor, CombatJudgement pJudgeType, TargetData pTargetData)
     {
         // Raised before the first yield so the sequence counts as running while it waits on the
         // caster and the frame delay.
-        this.secondPartySlotCount++;
+        this.runningPresentationCount++;
         EffectData2 skillData = null;
         var battleScriptable = PELRINEX.Libs.PELRINEXMonoSingleton<PELRINEXScriptableManager>.Instance.GetBattleScriptable();
         if (pCasterActor != null)
@@ -166,21 +166,21 @@ public partial class BattlePhaseManager : PELRINEX.Libs.PELRINEXMonoSingleton<Ba
             }
         }
 
-        this.secondPartySlotCount--;
+        this.runningPresentationCount--;
         yield return null;
     }
 
     /// <summary>
     /// Coroutine that plays the shot and judgement effects, then adds pApplyPowerVal to the
     /// target's awakening experience, clamped to 0..99. Like QuestCompleteEffect, it keeps
-    /// secondPartySlotCount raised for as long as it runs.
+    /// runningPresentationCount raised for as long as it runs.
     /// </summary>
     public IEnumerator QuestApplyEffect(CompanionActor pCasterActor, int pFrame, int pSkillShotDisplayIndex, CombatJudgement pJudgeType, CompanionActor pTargetActor, int pApplyPowerVal)
     {
         EffectData2 skillData = null;
         EffectData2 fxData;
         EffectComponent shotEffect;
-        this.secondPartySlotCount++;
+        this.runningPresentationCount++;
         if (pCasterActor != null)
         {
             // This waits only on the start motion of the ultimate, not on the full ultimate state
@@ -330,7 +330,7 @@ public partial class BattlePhaseManager : PELRINEX.Libs.PELRINEXMonoSingleton<Ba
         }
 
 
-        this.secondPartySlotCount--;
+        this.runningPresentationCount--;
         yield return null;
     }
 

@@ -43,14 +43,14 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
     private CompanionActor companionActor;
     private ActiveSkillSlot activeSkillSlots;
 
-    private bool isFirstPartyTurnRunning;
+    private bool isSkillSequenceRunning;
     private bool isSecondPartyTurnRunning = false;
     private bool isPhaseRunning;
 
-    private int firstPartySlotCount;
-    private int secondPartySlotCount;
-    private int firstPartyStartIndex;
-    private int secondPartyStartIndex;
+    private int shotAnimationNumber;
+    private int runningPresentationCount;
+    private int runningDamageEffectCount;
+    private int runningAppearCount;
 
     private const int MaxSkillsPerTurn = 6;
     private const int MaxCompanionsPerParty = 6;

@@ -993,7 +993,7 @@ public class BattlePlayDlg : UIForm
     {
         // Removes the rows the grid currently shows before the backing list is cleared, then adds
         // the new rows. The count passed must be the old list size.
-        _grid_SpellTurn.MoveItem(0, _spellTurnList.Count);
+        _grid_SpellTurn.RemoveItems(0, _spellTurnList.Count);
         _spellTurnList.Clear();
         List<ActiveEffect> spellDurationList = companion.spellDurationList;
         for (int i = 0; i < spellDurationList.Count; i++)
@@ -1006,7 +1006,7 @@ public class BattlePlayDlg : UIForm
         _grid_SpellTurn.GetScrollView().SetDragAmount(0f, 0f, false);
         _grid_SpellTurn.GetScrollView().UpdatePosition();
 
-        _grid_SpellEternalKeep.MoveItem(0, _spellEternalKeepList.Count);
+        _grid_SpellEternalKeep.RemoveItems(0, _spellEternalKeepList.Count);
         _spellEternalKeepList.Clear();
         List<ActiveEffect> spellEternalList = companion.spellEternalList;
         for (int i = 0; i < spellEternalList.Count; i++)

@@ -731,7 +731,7 @@ public class BattlePlayManager : PELRINEXMonoSingleton<BattlePlayManager>
     //==============================================================================
     private void                        SpawnCompanionModels()
     {
-        int spawnCountMax = 0;
+        int companionIndex = 0;
         string code = string.Empty;
         BattleTeamManager.TeamCompanion teamData = null;
         // tempDic counts titles within one team and is cleared per team. maxDic keeps the largest
@@ -751,9 +751,8 @@ public class BattlePlayManager : PELRINEXMonoSingleton<BattlePlayManager>
             teamData = allyTeams.GetTeam(x);
             for (int y = 0; y < teamData.pActorList.Count; ++y)
             {
-                // spawnCountMax is reused here to hold the companion index, not a count.
-                spawnCountMax = teamData.pActorList[y].baseData.index;
-                code = Companion.GetCompanionTitle(spawnCountMax);
+                companionIndex = teamData.pActorList[y].baseData.index;
+                code = Companion.GetCompanionTitle(companionIndex);
                 if (tempDic.ContainsKey(code))
                 {
                     tempDic[code] = tempDic[code] + 1;
@@ -764,7 +763,7 @@ public class BattlePlayManager : PELRINEXMonoSingleton<BattlePlayManager>
                 // Only the first companion index seen for a title is kept. Later actors that share
                 // the title but have a different index spawn cards from that first index.
                 if (!companionIndexDic.ContainsKey(code))
-                    companionIndexDic.Add(code, spawnCountMax);
+                    companionIndexDic.Add(code, companionIndex);
             }
             foreach (var iter in tempDic)
             {
@@ -785,8 +784,8 @@ public class BattlePlayManager : PELRINEXMonoSingleton<BattlePlayManager>
             // the same title, three cards are added even if other teams hold only one.
             for(int repeatCount = iter.Value,i=0; i < repeatCount; ++i)
             {
-                spawnCountMax = companionIndexDic[code];
-                PELRINEXMonoSingleton<BattleActorModelCardManager>.Instance.AddCard(spawnCountMax, CompanionActor.ActorType.Ally);
+                companionIndex = companionIndexDic[code];
+                PELRINEXMonoSingleton<BattleActorModelCardManager>.Instance.AddCard(companionIndex, CompanionActor.ActorType.Ally);
             }
         }
 
@@ -806,8 +805,8 @@ public class BattlePlayManager : PELRINEXMonoSingleton<BattlePlayManager>
             teamData = enemyTeams.GetTeam(x);
             for (int y = 0; y < teamData.pActorList.Count; ++y)
             {
-                spawnCountMax = teamData.pActorList[y].baseData.index;
-                code = Companion.GetCompanionTitle(spawnCountMax);
+                companionIndex = teamData.pActorList[y].baseData.index;
+                code = Companion.GetCompanionTitle(companionIndex);
 
                 if (tempDic.ContainsKey(code))
                 {
@@ -817,7 +816,7 @@ public class BattlePlayManager : PELRINEXMonoSingleton<BattlePlayManager>
                     tempDic.Add(code, 1);
 
                 if (!companionIndexDic.ContainsKey(code))
-                    companionIndexDic.Add(code, spawnCountMax);
+                    companionIndexDic.Add(code, companionIndex);
             }
             foreach (var iter in tempDic)
             {
@@ -837,24 +836,24 @@ public class BattlePlayManager : PELRINEXMonoSingleton<BattlePlayManager>
             code = iter.Key;
             for (int repeatCount = iter.Value, i = 0; i < repeatCount; ++i)
             {
-                spawnCountMax = companionIndexDic[code];
-                companionData = Singleton<CompanionTable>.Instance.GetData(spawnCountMax);
+                companionIndex = companionIndexDic[code];
+                companionData = Singleton<CompanionTable>.Instance.GetData(companionIndex);
 
                 // Common enemies get card models, while element and ancient god bosses get full
                 // character models. Any other category is only reported and creates no model.
                 switch (companionData.Group)
                 {
                     case NoticeCategory.Common:
-                        PELRINEXMonoSingleton<BattleActorModelCardManager>.Instance.AddCard(spawnCountMax, CompanionActor.ActorType.Enemy);
+                        PELRINEXMonoSingleton<BattleActorModelCardManager>.Instance.AddCard(companionIndex, CompanionActor.ActorType.Enemy);
                         break;
 
                     // 몸통은 보스 몬스터용
                     case NoticeCategory.Boss_Element:
                     case NoticeCategory.Boss_AncientGod:
-                        PELRINEXMonoSingleton<BattleActorModelCharacterManager>.Instance.AddCharacter(spawnCountMax, CompanionActor.ActorType.Boss);
+                        PELRINEXMonoSingleton<BattleActorModelCharacterManager>.Instance.AddCharacter(companionIndex, CompanionActor.ActorType.Boss);
                         break;
                     default:
-                        string state = string.Format("CompanionIndex {0}의 {1} 설정이 되어 있지 않습니다", spawnCountMax, companionData.Group);
+                        string state = string.Format("CompanionIndex {0}의 {1} 설정이 되어 있지 않습니다", companionIndex, companionData.Group);
                         PELRINEXMonoSingleton<ErrorProcessManager>.Instance.ReportError(ErrorProcessManager.ErrorCategory.EnumSetting, state, 1);
                         break;
                 }
@@ -1451,7 +1450,7 @@ public class BattlePlayManager : PELRINEXMonoSingleton<BattlePlayManager>
                 spawnCount += maxDic[companionTeamType];
 
             if (spawnCount > 0)
-                PELRINEXMonoSingleton<BattleSpawnListManager>.Instance.RemovePool(companionTeamType, spawnCount);
+                PELRINEXMonoSingleton<BattleSpawnListManager>.Instance.CreatePool(companionTeamType, spawnCount);
         }
 
         tempDic.Clear();

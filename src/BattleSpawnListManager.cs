@@ -24,7 +24,7 @@ public class BattleSpawnListManager : PELRINEXMonoSingleton<BattleSpawnListManag
     /// </summary>
     private CompanionGroup spawnEnemyList = new CompanionGroup();
     /// <summary>
-    /// One MyStorage per NoticeCategory, filled by RemovePool. GetObjectForType fails for any kind
+    /// One MyStorage per NoticeCategory, filled by CreatePool. GetObjectForType fails for any kind
     /// not created here first.
     /// </summary>
     private Dictionary<NoticeCategory, MyStorage> listEnablrSpawnDic = new Dictionary<NoticeCategory, MyStorage>();
@@ -70,7 +70,7 @@ public class BattleSpawnListManager : PELRINEXMonoSingleton<BattleSpawnListManag
     /// </summary>
     /// <param name="pCompanionType"></param>
     /// <param name="pSpawnCount"></param>
-    public void RemovePool(NoticeCategory pCompanionType, int pSpawnCount)
+    public void CreatePool(NoticeCategory pCompanionType, int pSpawnCount)
     {
         // Rebuilds the pool for this kind from scratch: existing idle and called actors of this
         // kind are destroyed first, so a group still holding them is left with destroyed entries.

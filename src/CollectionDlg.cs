@@ -715,7 +715,7 @@ public class CollectionDlg : UIForm
 
         // Removes every row the grid currently holds before the backing list is cleared. The count
         // has to be read while the old items are still in the list.
-        infinityGrid_ListView.MoveItem(0, collectionListViewGridItems.Count);
+        infinityGrid_ListView.RemoveItems(0, collectionListViewGridItems.Count);
         collectionListViewGridItems.Clear();
 
         for (int i = 0; i < pelrinexCompanionDatas.Count; ++i)

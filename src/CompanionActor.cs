@@ -602,9 +602,9 @@ public class CompanionActor : MonoBehaviour
     }
 
     /// <summary>
-    /// Despite the name, this runs the damage routine, and pValue is subtracted from HP.
+    /// Runs the damage routine: pValue is subtracted from HP.
     /// </summary>
-    public void PlayHealAction(int pValue, int pShotAnimationNumber)
+    public void PlayShotAction(int pValue, int pShotAnimationNumber)
     {
         if ((base.gameObject.activeSelf) && (isAlive) && (currentActorState != ActorState.Die))
         {
@@ -615,7 +615,7 @@ public class CompanionActor : MonoBehaviour
     /// <summary>
     /// This runs the heal routine, so pValue is added to HP.
     /// </summary>
-    public void PlayReviveAction(int pValue)
+    public void PlayHealAction(int pValue)
     {
         StartCoroutine(HealRoutine(pValue));
     }
@@ -623,7 +623,7 @@ public class CompanionActor : MonoBehaviour
     /// <summary>
     /// This runs the revive routine, so pValue becomes the new HP.
     /// </summary>
-    public void PlayShotJudgeAction(int pValue)
+    public void PlayReviveAction(int pValue)
     {
         StartCoroutine(ReviveRoutine(pValue));
     }
@@ -1102,19 +1102,17 @@ public class CompanionActor : MonoBehaviour
         return spellInfoComponent;
     }
 
-    public int GetDisplaySlotIndex()
+    public int GetDamageTextCount()
     {
-        // Although the name says display slot index, this returns the effect pool's damage text
-        // count.
         return effectPool.DamageTextCount();
     }
 
-    public int GetSlotCount()
+    public int GetJudgeCount()
     {
-        return effectPool.FreeDamageCount();
+        return effectPool.JudgeCount();
     }
 
-    public int GetSlotIndex()
+    public int GetSpellInfoCount()
     {
         return effectPool.SpellInfoCount();
     }

@@ -96,9 +96,9 @@ public partial class CompanionDlg : UIForm
         }
     }
     /// <summary>
-    /// Despite the name, this only selects the AwakenPassive3 slot. It sends no request.
+    /// Only selects the AwakenPassive3 slot. It sends no request.
     /// </summary>
-    private void TryAwakenCompanion()
+    private void SetAwakenPassive3()
     {
         if (SelectedSkill != AwakenSkillSlot.AwakenPassive3)
         {

@@ -97,13 +97,12 @@ public partial class CompanionDlg : UIForm
 		this.RegisterButtonEvent<UIButton>(CompanionDlg.CompanionUiElement.Equipment_Button_EquipmentRepeat, new EventDelegate.ButtonClickDelegate(ToggleDetailView));
 		this.RegisterButtonEvent<UIButton>(CompanionDlg.CompanionUiElement.Equipment_Button_Equip, new EventDelegate.ButtonClickDelegate(TryGrowCompanion));
 		// The skill-enchant tab has five skill selectors: the normal skill, the ultimate skill and
-		// three awaken passives. The third passive is bound to TryAwakenCompanion, not to a
-		// SetAwakenPassive handler like the first two.
+		// three awaken passives.
 		this.RegisterButtonEvent<UIButton>(CompanionDlg.CompanionUiElement.SkillEnchant_Button_NormalSkill, new EventDelegate.ButtonClickDelegate(OnClickNomalSkillType));
 		this.RegisterButtonEvent<UIButton>(CompanionDlg.CompanionUiElement.SkillEnchant_Button_UltimateSkill, new EventDelegate.ButtonClickDelegate(SetUltimateAwaken));
 		this.RegisterButtonEvent<UIButton>(CompanionDlg.CompanionUiElement.SkillEnchant_Button_AwakenPassiveSkill1, new EventDelegate.ButtonClickDelegate(SetAwakenPassive1));
 		this.RegisterButtonEvent<UIButton>(CompanionDlg.CompanionUiElement.SkillEnchant_Button_AwakenPassiveSkill2, new EventDelegate.ButtonClickDelegate(SetAwakenPassive2));
-		this.RegisterButtonEvent<UIButton>(CompanionDlg.CompanionUiElement.SkillEnchant_Button_AwakenPassiveSkill3, new EventDelegate.ButtonClickDelegate(TryAwakenCompanion));
+		this.RegisterButtonEvent<UIButton>(CompanionDlg.CompanionUiElement.SkillEnchant_Button_AwakenPassiveSkill3, new EventDelegate.ButtonClickDelegate(SetAwakenPassive3));
 		this.RegisterButtonEvent<UIButton>(CompanionDlg.CompanionUiElement.SkillEnchant_Button_ItemAcquire, new EventDelegate.ButtonClickDelegate(ShowUseIngredientAcquire));
 		this.RegisterButtonEvent<UIButton>(CompanionDlg.CompanionUiElement.SkillEnchant_Button_SkillEnchantRepeat, new EventDelegate.ButtonClickDelegate(OnClickUpgradeToggle));
 		this.RegisterButtonEvent<UIButton>(CompanionDlg.CompanionUiElement.SkillEnchant_Button_SkillEnchant, new EventDelegate.ButtonClickDelegate(OnClickPlayUpgrade));

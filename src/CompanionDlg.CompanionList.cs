@@ -178,7 +178,7 @@ public partial class CompanionDlg : UIForm
         // count comes from that list. If the list were cleared first, the count would be zero and
         // the old items would stay.
         companionGrid.
-            MoveItem(0, pendingItems.Count);
+            RemoveItems(0, pendingItems.Count);
 
         pendingItems.Clear();
 

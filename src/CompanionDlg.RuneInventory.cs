@@ -84,9 +84,9 @@ public partial class CompanionDlg : UIForm
         SetElementActive(CompanionUiElement.RuneInventory_Object_Have, list.Count != 0);
         SetElementActive(CompanionUiElement.RuneInventory_Object_NotHave, list.Count == 0);
 
-        // MoveItem takes the current item count, so it has to run before Clear empties the backing
+        // RemoveItems takes the current item count, so it has to run before Clear empties the backing
         // list.
-        this.runeGrid.MoveItem(0, this.gridItems.Count);
+        this.runeGrid.RemoveItems(0, this.gridItems.Count);
         this.gridItems.Clear();
         // With no runes the grid is left empty and the "none owned" object is the one shown.
         if (list.Count <= 0)

@@ -250,14 +250,13 @@ public partial class CompanionDlg : UIForm
         ClassRecord pRuneSetGroupTable;
         UpgradeDescription pRuneSetGroupEffectTable;
 
-        // True when no rune set is complete; the name reads inverted, as it selects the empty-set
-        // view.
-        var pRuneSetObjectActive = pRuneSets.Count == 0;
+        // True when no rune set is complete; it selects the empty-set view.
+        var pRuneSetEmpty = pRuneSets.Count == 0;
 
-        SetVisible(CompanionDlg.CompanionUiElement.Rune_Object_RuneSet, !pRuneSetObjectActive);
-        SetVisible(CompanionDlg.CompanionUiElement.Rune_Object_RuneSetEmpty, pRuneSetObjectActive);
+        SetVisible(CompanionDlg.CompanionUiElement.Rune_Object_RuneSet, !pRuneSetEmpty);
+        SetVisible(CompanionDlg.CompanionUiElement.Rune_Object_RuneSetEmpty, pRuneSetEmpty);
         
-        if (!pRuneSetObjectActive)
+        if (!pRuneSetEmpty)
         {
             // At most three completed sets are shown; any beyond the third are not displayed.
             for (var i = 0; i < 3; ++i)

@@ -1247,7 +1247,7 @@ public class DeckDlg : UIForm
     {
         // The two recommended sets are recreated each time the panel opens, so earlier entries are
         // cleared first.
-        mGrid_RecommendedDeck.MoveItem(0, playModeList.Count);
+        mGrid_RecommendedDeck.RemoveItems(0, playModeList.Count);
         playModeList.Clear();
         for (int i = 0; i < 2; i++)
         {
@@ -1379,7 +1379,7 @@ public class DeckDlg : UIForm
     {
         List<ItemData> lhsUserCommonList;
         _sortCondition(out lhsUserCommonList, View.List, _filterList, _selectOrder);
-        mGrid_ListView.MoveItem(0, collectionList.Count);
+        mGrid_ListView.RemoveItems(0, collectionList.Count);
         collectionList.Clear();
         for (int i = 0; i < lhsUserCommonList.Count; i++)
         {
@@ -1393,7 +1393,7 @@ public class DeckDlg : UIForm
     {
         List<ItemData> lhsUserCommonList;
         _sortCondition(out lhsUserCommonList, View.Rotation, _filterList, _selectOrder);
-        mGrid_RotationView.MoveItem(0, collectionRotationList.Count);
+        mGrid_RotationView.RemoveItems(0, collectionRotationList.Count);
         collectionRotationList.Clear();
         for (int i = 0; i < lhsUserCommonList.Count; i++)
         {

@@ -170,7 +170,7 @@ public class GNBDlg : UIForm
 	{
 		// Items from the previous fill are removed from the grid before the backing list is
 		// cleared, so the grid and timerItems stay matched.
-		timerGrid.MoveItem(0, timerItems.Count);
+		timerGrid.RemoveItems(0, timerItems.Count);
 		timerItems.Clear();
 		Array values = Enum.GetValues(typeof(CooldownSource));
 		List<CraftingSlotData> list = null;

@@ -154,7 +154,7 @@ public class NavigationQuestDlg : UIForm {
 
     private void RefreshGroupList() {
         // InfinityGrid 갯수 재설정
-        questGroupGrid.MoveItem(0, groupItemList.Count);
+        questGroupGrid.RemoveItems(0, groupItemList.Count);
 
         // resfresh list
         groupItemList.Clear();

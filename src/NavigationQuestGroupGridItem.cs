@@ -58,9 +58,8 @@ public partial class NavigationQuestGroupGridItem : InfinityGridItem {
         QuestGroupData ngData = itemData.data;
         ClassRecord questData = Singleton<ClassTable>.Instance.Get(ngData.Category);
 
-        // Named completeNum but this is the total number of quests in the group, used as the
-        // denominator.
-        int completeNum = Singleton<QuestTable>.Instance.GetByGroup(ngData.GroupIndex).Count;
+        // The total number of quests in the group, used as the denominator.
+        int totalQuestCount = Singleton<QuestTable>.Instance.GetByGroup(ngData.GroupIndex).Count;
         int curQGCurrentNum = 0;
         // For the current group the count covers every navigation quest the user holds, not only
         // this group's; earlier groups count as fully done and later ones as zero.
@@ -73,19 +72,19 @@ public partial class NavigationQuestGroupGridItem : InfinityGridItem {
             }
         }
         else if (Singleton<UserData2>.Instance.GetCurrentQuestGroup() > ngData.GroupIndex) {
-            curQGCurrentNum = completeNum;
+            curQGCurrentNum = totalQuestCount;
         }
 
         bool bIsLock = ngData.GroupIndex > Singleton<UserData2>.Instance.GetCurrentQuestGroup();
         // In progress means the current group with quests still unfinished; a current group whose
         // count reaches the total shows as complete.
         bool bIsProgress = ngData.GroupIndex == Singleton<UserData2>.Instance.GetCurrentQuestGroup()
-            && curQGCurrentNum != completeNum ? true : false;
+            && curQGCurrentNum != totalQuestCount ? true : false;
 
         string assetName = ResourcePathResolver.GetResourcePath(ResourcePathResolver.ResourceKind.NavigationQuestGroupImageName, ngData.Path);
         GetControl<UI2DSprite>(NavigationQuestGroupGridItem.GroupItemControl.NavigationQuest_UI2DSprite_QGImage).sprite2D = UiHelper.LoadAsset<UnityEngine.Sprite>(assetName);
 
-        SetLabelText(NavigationQuestGroupGridItem.GroupItemControl.NavigationQuest_Label_QGCompleteNum, string.Format("{0}/{1}", curQGCurrentNum, completeNum));
+        SetLabelText(NavigationQuestGroupGridItem.GroupItemControl.NavigationQuest_Label_QGCompleteNum, string.Format("{0}/{1}", curQGCurrentNum, totalQuestCount));
 
         SetControlActive(NavigationQuestGroupGridItem.GroupItemControl.NavigationQuest_Object_QuestGroupProgress, bIsProgress);
         // Complete is the leftover state, so exactly one of progress, complete and lock is

@@ -62,7 +62,7 @@ public class NoticeDlg : UIForm
 	private void LoadNotices()
 	{
 		// This reads the old row count, so it has to run before the list is cleared.
-		grid.MoveItem(0, gridDataList.Count);
+		grid.RemoveItems(0, gridDataList.Count);
 		gridDataList.Clear();
 		foreach (NoticeInfo value in Singleton<NoticeTable>.Instance.GetAll().Values)
 		{

@@ -7,18 +7,18 @@ using UnityEngine;
 public class ScrollDirectionTracker
 {
     /// <summary> 스크롤 방향 (Horizontal - Vertical) : 스크롤 뷰 방향 </summary>
-    private Direction scrollAxis = Direction.NOT;
+    private Direction currentDirection = Direction.NOT;
     /// <summary> 체크 방향 (Begin - End) : 스크롤 시작 지점과 방향</summary>
-    private Direction checkDirection = Direction.NOT;
+    private Direction previousDirection = Direction.NOT;
 
     /// <summary>
     /// 스크롤 Begin 체크
     /// </summary>
-    public bool Evaluate(Direction axis, Direction direction)
+    public bool Evaluate(Direction current, Direction previous)
     {
         // Both values are replaced on every call, so nothing carries over between calls.
-        scrollAxis = axis;
-        checkDirection = direction;
+        currentDirection = current;
+        previousDirection = previous;
 
         return IsScrollEnd();
     }
@@ -46,10 +46,10 @@ public class ScrollDirectionTracker
     private bool IsAtEnd()
     {
         // True only when a check direction is given and the axis is Direction.NOT.
-        if (checkDirection == Direction.NOT)
+        if (previousDirection == Direction.NOT)
             return false;
 
-        if (scrollAxis != Direction.NOT)
+        if (currentDirection != Direction.NOT)
             return false;
 
         return true;

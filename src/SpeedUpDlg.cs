@@ -117,7 +117,7 @@ public class SpeedUpDlg : UIForm
 	{
 		// Removes every row the grid currently shows before the list is rebuilt, so rows from the
 		// previous slot never stay behind.
-		grid.MoveItem(0, gridDataList.Count);
+		grid.RemoveItems(0, gridDataList.Count);
 		gridDataList.Clear();
 		bool isRunning = Singleton<UserData2>.Instance.IsTimerRunning(slotData.Data.Source, slotData.Data.TargetType, slotData.Data.slot);
 		// A stopped timer leaves the list empty, and the grid is still refreshed so it shows no

@@ -1245,7 +1245,7 @@ public class TempOptionDlg : UIForm
     /// </summary>
     private void RefreshServerGrid()
     {
-        serverGrid.MoveItem(0, serverItems.Count);
+        serverGrid.RemoveItems(0, serverItems.Count);
         serverItems.Clear();
 
         new LogEventRequest().SetEventKey("TestGetGoods").Send(response =>

@@ -235,7 +235,7 @@ public class TempShopDlg : UIForm
     {
         // Existing rows are removed from the grid before prefs is cleared, since prefs.Count is
         // the number of rows to move out; clearing first would pass zero.
-        TestShop_Grid_TestShopItem.MoveItem(0, prefs.Count);
+        TestShop_Grid_TestShopItem.RemoveItems(0, prefs.Count);
         prefs.Clear();
 
         switch (type)

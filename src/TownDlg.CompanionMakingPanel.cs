@@ -124,7 +124,7 @@ public partial class TownDlg : UIForm
         
         // The grid items are moved out before the list is cleared, so the grid and the list are
         // emptied together and then rebuilt from the full level table.
-        CompanionMakingUpgradeGrid.MoveItem(0, companionMakingUpgradeItems.Count);
+        CompanionMakingUpgradeGrid.RemoveItems(0, companionMakingUpgradeItems.Count);
         companionMakingUpgradeItems.Clear();
         
         var buffLevelValues = Singleton<BuildingTable>.Instance.GetAllCompanionLevelData(building.data.param);
@@ -142,12 +142,11 @@ public partial class TownDlg : UIForm
             CompanionMakingUpgradeGrid.JumpToIndex(0);
         }
     }
-    public void ShowMakingTree(Companion2 townBuildingOwnSlot, bool isMasterBuilding)
+    public void ShowMakingTree(Companion2 townBuildingOwnSlot, bool isUnlocked)
     {
-        // pageSize and isDirty are reused here to carry the slot's iIdxNum and the master-building
-        // flag.
-        pageSize = townBuildingOwnSlot.iIdxNum;
-        isDirty = isMasterBuilding;
+        // Kept for OpenCompanionMakingTreeSubWindow.
+        makingTreeCompanionId = townBuildingOwnSlot.iIdxNum;
+        makingTreeUnlocked = isUnlocked;
         
         SetActive(PanelElement.CompanionMaking_Object_MakingGroup, false); 
         SetActive(PanelElement.CompanionMaking_Object_Upgrade, false);    
@@ -178,7 +177,7 @@ public partial class TownDlg : UIForm
             {
                 component = treeChildGObj.AddComponent<DAPUICompanionMakingTree>();
             }
-            component.RefreshSlots(townBuildingOwnSlot.iIdxNum, isMasterBuilding);
+            component.RefreshSlots(townBuildingOwnSlot.iIdxNum, isUnlocked);
             activePopup = component;
         }
         else if (targetCount == 17)
@@ -188,7 +187,7 @@ public partial class TownDlg : UIForm
             {
                 component = treeChildGObj.AddComponent<DAPUICompanionMakingTree2>();
             }
-            component.InitDetailInfo_1_Dlg(townBuildingOwnSlot.iIdxNum, isMasterBuilding);
+            component.InitDetailInfo_1_Dlg(townBuildingOwnSlot.iIdxNum, isUnlocked);
             activePopup = component;
         }
     }

@@ -271,7 +271,7 @@ public partial class TownDlg : UIForm
 		// anchor.
 		DestroyPopup();
 
-		Companion2 tableTemp = Singleton<CompanionDatabase>.Instance.Get( pageSize );
+		Companion2 tableTemp = Singleton<CompanionDatabase>.Instance.Get( makingTreeCompanionId );
 		string treePath = ResourcePathResolver.GetResourcePath( ResourcePathResolver.ResourceKind.CompanionMakingTree , tableTemp.Name );
 		GameObject tb_treeAsset = UiHelper.Load<GameObject>( treePath );
 		GameObject instTb_tree = GameObject.Instantiate( tb_treeAsset );
@@ -294,7 +294,7 @@ public partial class TownDlg : UIForm
 			{
 				treeFourUI = instTb_tree.AddComponent<DAPUICompanionMakingTree>();
 			}
-			treeFourUI.RefreshSlots( tableTemp.Id , isDirty );
+			treeFourUI.RefreshSlots( tableTemp.Id , makingTreeUnlocked );
 
 			// Storing the tree as activePopup lets the next DestroyPopup call remove it.
 			activePopup = treeFourUI;
@@ -306,7 +306,7 @@ public partial class TownDlg : UIForm
 			{
 				treeFiveUI = instTb_tree.AddComponent<DAPUICompanionMakingTree2>();
 			}
-			treeFiveUI.InitDetailInfo_1_Dlg( tableTemp.Id , isDirty );
+			treeFiveUI.InitDetailInfo_1_Dlg( tableTemp.Id , makingTreeUnlocked );
 
 			activePopup = treeFiveUI;
 		}

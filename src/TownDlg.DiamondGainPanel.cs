@@ -131,7 +131,7 @@ public partial class TownDlg : UIForm
 
         // The old entries are taken out of the grid before the backing list is cleared, so the
         // count passed here is the old count.
-        RubyGainUpgradeGrid.MoveItem(0, gridEntries.Count);
+        RubyGainUpgradeGrid.RemoveItems(0, gridEntries.Count);
         gridEntries.Clear();
         List<BuildingLevel> levels = Singleton<BuildingTable>.Instance.GetLevels(building.info.typeId);
         for (int i = 0; i < levels.Count; ++i)

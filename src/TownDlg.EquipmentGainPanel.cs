@@ -9,7 +9,7 @@ public partial class TownDlg : UIForm
 	{
 		// Removes the old rows from the grid before the backing list is cleared, so the grid never
 		// holds items that are no longer in listItems.
-		runeGrid.MoveItem(0, listItems.Count);
+		runeGrid.RemoveItems(0, listItems.Count);
 		listItems.Clear();
 		List<BuildingLevel> list = Singleton<BuildingTable>.Instance.GetLevels(TownFacility.RuneEnchant);
 		// The enchant ceiling is read from the last level of the RuneEnchant facility, so runes

@@ -128,8 +128,8 @@ public partial class TownDlg : UIForm
 
         // The old rows are moved out before the list is cleared, so the grid drops them and holds
         // no stale entries.
-        EquipmentGainUpgradeGrid.MoveItem(0, pendingListEight.Count);
-        pendingListEight.Clear();
+        EquipmentGainUpgradeGrid.RemoveItems(0, equipmentGainUpgradeItems.Count);
+        equipmentGainUpgradeItems.Clear();
 
         List<BuildingLevel> levels = Singleton<BuildingTable>.Instance.GetBuildingLevels(Info.m_Build.group);
         for (int i = 0; i < levels.Count; i++)
@@ -137,12 +137,12 @@ public partial class TownDlg : UIForm
             // A row is flagged as reached when the building's level is at or above that row's
             // level.
             EquipmentGainInfo entry = new EquipmentGainInfo(levels[i], Info.m_Build.level >= levels[i].level);
-            pendingListEight.Add(entry);
+            equipmentGainUpgradeItems.Add(entry);
         }
 
-        EquipmentGainUpgradeGrid.InsertItems(0, pendingListEight);
+        EquipmentGainUpgradeGrid.InsertItems(0, equipmentGainUpgradeItems);
         // JumpToIndex runs only when there are rows, so an empty group leaves the grid unscrolled.
-        if (pendingListEight.Count > 0)
+        if (equipmentGainUpgradeItems.Count > 0)
         {
             EquipmentGainUpgradeGrid.JumpToIndex(0);
         }
@@ -252,7 +252,7 @@ public partial class TownDlg : UIForm
         int maxLv = Singleton<BuildingTable>.Instance.GetBuildingLevels(Info.m_Build.group).Count;
         bool isMaxLv = Info.m_Build.level >= maxLv;
         BuildingLevel buildLv = Singleton<BuildingTable>.Instance.GetBuildingLevel(Info.m_Build.group, Info.m_Build.level);
-        MakingGroupGrid.MoveItem(0, companionMakingItems.Count);
+        MakingGroupGrid.RemoveItems(0, companionMakingItems.Count);
         companionMakingItems.Clear();
 
         int step = 0;

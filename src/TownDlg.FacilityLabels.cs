@@ -14,9 +14,8 @@ public partial class TownDlg : UIForm
         // An unbuilt facility falls back to level 1, so its art and name still come from the level
         // 1 table row.
         int level = building != null ? building.Data.level : 1;
-        // Despite the name this holds only the display text, e.g. level 3 gives "LV.3", with no
-        // colour markup.
-        string levelColorHex = $"LV.{level}";
+        // Level 3 gives "LV.3", with no colour markup.
+        string levelText = $"LV.{level}";
 
         // Both table lookups run before the switch, so they happen even for a facility the switch
         // does not handle.
@@ -28,82 +27,82 @@ public partial class TownDlg : UIForm
         {
             case TownFacility.RubyGain:
                 RubyGainSlot.ApplySkin(levelData.SkinName);
-                SetText(PanelElement.Town_Label_RGILevel, levelColorHex);
+                SetText(PanelElement.Town_Label_RGILevel, levelText);
                 SetText(PanelElement.Town_Label_RGUName, classRecord.Name);
                 break;
             case TownFacility.DiamondGain:
                 DiamondGainSlot.ApplySkin(levelData.SkinName);
-                SetText(PanelElement.Town_Label_DGILevel, levelColorHex);
+                SetText(PanelElement.Town_Label_DGILevel, levelText);
                 SetText(PanelElement.Town_Label_DGIName, classRecord.Name);
                 break;
             case TownFacility.RuneMaking:
                 RuneMakingSlot.ApplySkin(levelData.SkinName);
-                SetText(PanelElement.Town_Label_RMILevel, levelColorHex);
+                SetText(PanelElement.Town_Label_RMILevel, levelText);
                 SetText(PanelElement.Town_Label_RMIName, classRecord.Name);
                 break;
             case TownFacility.RuneEnchant:
                 RuneEnchantSlot.ApplySkin(levelData.SkinName);
-                SetText(PanelElement.Town_Label_REILevel, levelColorHex);
+                SetText(PanelElement.Town_Label_REILevel, levelText);
                 SetText(PanelElement.Town_Label_REIName, classRecord.Name);
                 break;
             case TownFacility.EquipmentGain:
                 EquipmentGainSlot.ApplySkin(levelData.SkinName);
-                SetText(PanelElement.Town_Label_EGILevel, levelColorHex);
+                SetText(PanelElement.Town_Label_EGILevel, levelText);
                 SetText(PanelElement.Town_Label_EGIName, classRecord.Name);
                 break;
             case TownFacility.CompanionMaking:
                 CompanionMakingSlot.ApplySkin(levelData.SkinName);
-                SetText(PanelElement.Town_Label_CMILevel, levelColorHex);
+                SetText(PanelElement.Town_Label_CMILevel, levelText);
                 SetText(PanelElement.Town_Label_CMIName, classRecord.Name);
                 break;
             case TownFacility.Attraction:
                 AttractionSlot.ApplySkin(levelData.SkinName);
-                SetText(PanelElement.Town_Label_ATILevel, levelColorHex);
+                SetText(PanelElement.Town_Label_ATILevel, levelText);
                 SetText(PanelElement.Town_Label_ATIName, classRecord.Name);
                 break;
             case TownFacility.Auction:
                 AuctionSlot.ApplySkin(levelData.SkinName);
-                SetText(PanelElement.Town_Label_AUILevel, levelColorHex);
+                SetText(PanelElement.Town_Label_AUILevel, levelText);
                 SetText(PanelElement.Town_Label_AUIName, classRecord.Name);
                 break;
             case TownFacility.Casino:
                 CasinoSlot.ApplySkin(levelData.SkinName);
-                SetText(PanelElement.Town_Label_CAILevel, levelColorHex);
+                SetText(PanelElement.Town_Label_CAILevel, levelText);
                 SetText(PanelElement.Town_Label_CAIName, classRecord.Name);
                 break;
             case TownFacility.CompRandomMaking:
                 CompRandomMakingSlot.ApplySkin(levelData.SkinName);
-                SetText(PanelElement.Town_Label_CRMILevel, levelColorHex);
+                SetText(PanelElement.Town_Label_CRMILevel, levelText);
                 SetText(PanelElement.Town_Label_CRMIName, classRecord.Name);
                 break;
             case TownFacility.IngredientChange:
                 IngredientChangeSlot.ApplySkin(levelData.SkinName);
-                SetText(PanelElement.Town_Label_ICILevel, levelColorHex);
+                SetText(PanelElement.Town_Label_ICILevel, levelText);
                 SetText(PanelElement.Town_Label_ICIName, classRecord.Name);
                 break;
             case TownFacility.RequestQuest:
                 RequestQuestSlot.ApplySkin(levelData.SkinName);
-                SetText(PanelElement.Town_Label_RQILevel, levelColorHex);
+                SetText(PanelElement.Town_Label_RQILevel, levelText);
                 SetText(PanelElement.Town_Label_RQIName, classRecord.Name);
                 break;
             case TownFacility.RotationShop:
-                EnchantRuneGrid.ApplySkin(levelData.SkinName);
-                SetText(PanelElement.Town_Label_RSILevel, levelColorHex);
+                RotationShopSlot.ApplySkin(levelData.SkinName);
+                SetText(PanelElement.Town_Label_RSILevel, levelText);
                 SetText(PanelElement.Town_Label_RSIName, classRecord.Name);
                 break;
             case TownFacility.SkillEnchantMaking:
                 SkillEnchantMakingSlot.ApplySkin(levelData.SkinName);
-                SetText(PanelElement.Town_Label_SEMILevel, levelColorHex);
+                SetText(PanelElement.Town_Label_SEMILevel, levelText);
                 SetText(PanelElement.Town_Label_SEMIName, classRecord.Name);
                 break;
             case TownFacility.SoulStoneEnchant:
                 SoulStoneEnchantSlot.ApplySkin(levelData.SkinName);
-                SetText(PanelElement.Town_Label_SSEILevel, levelColorHex);
+                SetText(PanelElement.Town_Label_SSEILevel, levelText);
                 SetText(PanelElement.Town_Label_SSEIName, classRecord.Name);
                 break;
             case TownFacility.SoulStoneMaking:
                 SoulStoneMakingSlot.ApplySkin(levelData.SkinName);
-                SetText(PanelElement.Town_Label_SSMILevel, levelColorHex);
+                SetText(PanelElement.Town_Label_SSMILevel, levelText);
                 SetText(PanelElement.Town_Label_SSMIName, classRecord.Name);
                 break;
             // A facility without a case is reported as an enum setting error and nothing on screen

@@ -227,18 +227,18 @@ public partial class TownDlg : UIForm
         SetText(PanelElement.RuneMaking_Label_BUDUpgradeDesc, typeData.build_desc);
         // Removes the rows the grid currently holds before the backing list is cleared. The count
         // must be read before Clear, or nothing is removed.
-        RuneMakingUpgradeGrid.MoveItem(0, pendingListSix.Count);
-        pendingListSix.Clear();
+        RuneMakingUpgradeGrid.RemoveItems(0, runeMakingUpgradeItems.Count);
+        runeMakingUpgradeItems.Clear();
         List<BuildingLevel> allLevelData = Singleton<BuildingTable>.Instance.GetLevelList(
                 building.data.level_data_key);
         for (int i = 0; i < allLevelData.Count; i++)
         {
             UpgradeListItem gridData = new UpgradeListItem(allLevelData[i],
             building.data.level >= allLevelData[i].need_building_level);
-            pendingListSix.Add(gridData);
+            runeMakingUpgradeItems.Add(gridData);
         }
-        RuneMakingUpgradeGrid.InsertItems(0, pendingListSix);
-        if (pendingListSix.Count > 0)
+        RuneMakingUpgradeGrid.InsertItems(0, runeMakingUpgradeItems);
+        if (runeMakingUpgradeItems.Count > 0)
             RuneMakingUpgradeGrid.JumpToIndex(0);
     }
 
@@ -250,7 +250,7 @@ public partial class TownDlg : UIForm
     {
         // Grid rows are removed using the old list's count before the list is cleared, for the
         // same reason as in RefreshUpgradeList.
-        RuneGroupGrid.MoveItem(0, gridItems.Count);
+        RuneGroupGrid.RemoveItems(0, gridItems.Count);
         gridItems.Clear();
         RuneCategory data = null;
         IEnumerator<RuneCategory> buildingData =

@@ -298,7 +298,7 @@ public partial class TownDlg : UIForm
         
         // Existing grid items are removed before the entry list is cleared, because the removal
         // count is read from entries.Count.
-        RuneEnchantUpgradeGrid.MoveItem(0, entries.Count);
+        RuneEnchantUpgradeGrid.RemoveItems(0, entries.Count);
         entries.Clear();
         
         System.Collections.Generic.List<BuildingLevel> levels = Singleton<BuildingTable>.Instance.GetLevels(building.Data.BuildingType);

@@ -144,10 +144,10 @@ public partial class TownDlg : UIForm
         UpgradeDescription l_tbl2 = Singleton<ItemDescTable>.Instance.Get(l_tbl.Flags);
         SetLabelValue(TownDlg.PanelElement.DiamondGain_Label_BUDUpgradeDesc, l_tbl2.Command);
 
-        // Old rows come out of the grid before pendingListFive is cleared, because the removal
+        // Old rows come out of the grid before diamondGainUpgradeItems is cleared, because the removal
         // count is taken from the list's size.
-        DiamondGainUpgradeGrid.MoveItem(0, pendingListFive.Count);
-        pendingListFive.Clear();
+        DiamondGainUpgradeGrid.RemoveItems(0, diamondGainUpgradeItems.Count);
+        diamondGainUpgradeItems.Clear();
 
         List<BuildingLevel> l_tblBuildingLevelRoleGroups = Singleton<BuildingTable>.Instance.FindRoleOpenStep(p_building.m_agingBuilding.BuildingTblCode);
         for (int i = 0; i < l_tblBuildingLevelRoleGroups.Count; i++)
@@ -155,12 +155,12 @@ public partial class TownDlg : UIForm
             // A step counts as reached once the building's level is at or above that step's level,
             // so the current level is included.
             BuildingListItem l_upgradeCaseObject = new BuildingListItem(l_tblBuildingLevelRoleGroups[i], (p_building.m_agingBuilding.level >= l_tblBuildingLevelRoleGroups[i].Level));
-            pendingListFive.Add(l_upgradeCaseObject);
+            diamondGainUpgradeItems.Add(l_upgradeCaseObject);
         }
-        DiamondGainUpgradeGrid.InsertItems(0, pendingListFive);
+        DiamondGainUpgradeGrid.InsertItems(0, diamondGainUpgradeItems);
 
         // JumpToIndex is skipped on an empty list, so an empty grid is never asked to scroll.
-        if (pendingListFive.Count > 0)
+        if (diamondGainUpgradeItems.Count > 0)
         {
             DiamondGainUpgradeGrid.JumpToIndex(0);
         }

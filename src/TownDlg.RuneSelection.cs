@@ -148,7 +148,7 @@ public partial class TownDlg : UIForm
 
         ShowSlots(0);
         // The chosen slot index is stored so the later craft request knows which slot to fill.
-        ReservationCount = nRole;
+        ReservationSlot = nRole;
     }
 
     public void SelectRuneItem(int nRole)

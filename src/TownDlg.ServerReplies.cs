@@ -326,7 +326,7 @@ public partial class TownDlg : UIForm
         Singleton<UserData2>.Instance.UpdateBuildings(jsonData["building"]);
         selectedBuilding = Singleton<UserData2>.Instance.GetBuilding(TownFacility.RubyGain);
 
-        UpgradeEndTime = Time.time + DelaySeconds;
+        RubyGainEndTime = Time.time + DelaySeconds;
         RefreshNextLevelInfo(selectedBuilding);
         float bonusPercent = jsonData["BonusPercent"].AsFloat;
 
@@ -345,7 +345,7 @@ public partial class TownDlg : UIForm
     }
 
     /// <summary>
-    /// Diamond bonus collection reply; mirrors the ruby bonus flow using GainEndTime.
+    /// Diamond bonus collection reply; mirrors the ruby bonus flow using DiamondGainEndTime.
     /// </summary>
     private void OnDiamondGainBonusSuccess(params object[] args)
     {
@@ -355,7 +355,7 @@ public partial class TownDlg : UIForm
         Singleton<UserData2>.Instance.UpdateBuildings(jsonData["building"]);
         selectedBuilding = Singleton<UserData2>.Instance.GetBuilding(TownFacility.DiamondGain);
 
-        GainEndTime = Time.time + DelaySeconds;
+        DiamondGainEndTime = Time.time + DelaySeconds;
         RefreshDiamondRole(selectedBuilding);
         float bonusPercent = jsonData["BonusPercent"].AsFloat;
 
@@ -403,7 +403,7 @@ public partial class TownDlg : UIForm
     /// Reservation cancel reply: items are refunded through the change node, then the reservation
     /// record is replaced before the selector is closed and the slots redrawn.
     /// </summary>
-    private void OnReservationCancelled(params object[] args)
+    private void OnRuneMakingReservationSuccess(params object[] args)
     {
         // 1. JSON에서 응답을 받음.
         Json.JSONNode jsonData = JsonParser.Parse(args[0] as string);
@@ -417,7 +417,7 @@ public partial class TownDlg : UIForm
         RefreshMakingSlots(selectedBuilding);
     }
 
-    private void OnReservationCancelledError(params object[] check)
+    private void OnRuneMakingReservationError(params object[] check)
     {
         UnityEngine.Debug.Log(check[0] as string);
     }

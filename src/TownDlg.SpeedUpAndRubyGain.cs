@@ -171,9 +171,7 @@ public partial class TownDlg : UIForm
 
         SetSpineCounterPosition(ref IngredientChangeSlot, TownFacility.IngredientChange, farm, PanelElement.Town_SpinePosition_IngredientChange);
         SetSpineCounterPosition(ref RequestQuestSlot, TownFacility.RequestQuest, farm, PanelElement.Town_SpinePosition_RequestQuest);
-        // This slot field is positioned for the rotation shop facility, not for a rune enchant
-        // building.
-        SetSpineCounterPosition(ref EnchantRuneGrid, TownFacility.RotationShop, farm, PanelElement.Town_SpinePosition_RotationShop);
+        SetSpineCounterPosition(ref RotationShopSlot, TownFacility.RotationShop, farm, PanelElement.Town_SpinePosition_RotationShop);
         SetSpineCounterPosition(ref SkillEnchantMakingSlot, TownFacility.SkillEnchantMaking, farm, PanelElement.Town_SpinePosition_SkillEnchantMaking);
         SetSpineCounterPosition(ref SoulStoneEnchantSlot, TownFacility.SoulStoneEnchant, farm, PanelElement.Town_SpinePosition_SoulStoneEnchant);
         SetSpineCounterPosition(ref SoulStoneMakingSlot, TownFacility.SoulStoneMaking, farm, PanelElement.Town_SpinePosition_SoulStoneMaking);
@@ -198,7 +196,7 @@ public partial class TownDlg : UIForm
 
         IngredientChangeSlot.Release();
         RequestQuestSlot.Release();
-        EnchantRuneGrid.Release();
+        RotationShopSlot.Release();
         SkillEnchantMakingSlot.Release();
         SoulStoneEnchantSlot.Release();
         SoulStoneMakingSlot.Release();

@@ -244,9 +244,9 @@ public partial class TownDlg : UIForm
         else
 		{
 			// The request is sent only when both ingredients and money are sufficient. It carries
-			// the mission index and ReservationCount, in that order.
-			PELRINEXNetworkManager_Old.Instance.SendRequest(PELRINEXNetworkManager_Old.RequestType.RuneMakingReservation, OnReservationCancelled, OnReservationCancelledError
-                , new object[] { missionIndex, ReservationCount });
+			// the mission index and ReservationSlot, in that order.
+			PELRINEXNetworkManager_Old.Instance.SendRequest(PELRINEXNetworkManager_Old.RequestType.RuneMakingReservation, OnRuneMakingReservationSuccess, OnRuneMakingReservationError
+                , new object[] { missionIndex, ReservationSlot });
         }
     }
 

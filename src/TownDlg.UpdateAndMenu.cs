@@ -28,9 +28,9 @@ public partial class TownDlg : UIForm
         {
             var storage = rubyGainBuilding.CalculateStoredAmount();
 
-            // The full marker is only raised while something is stored and UpgradeEndTime has
+            // The full marker is only raised while something is stored and RubyGainEndTime has
             // passed; any other state clears it so it never stays lit from an earlier frame.
-            if (storage > 0 && Time.time >= UpgradeEndTime)
+            if (storage > 0 && Time.time >= RubyGainEndTime)
             {
                 var upgradePropery = Singleton<BuildingTable>.Instance.FindByGroupAndLevel(rubyGainBuilding.State.BuildingType, rubyGainBuilding.State.level);
                 var item = upgradePropery.Tiers.Find(x => x.Kind == BuildingStat.MaxStorage);
@@ -51,9 +51,9 @@ public partial class TownDlg : UIForm
         {
             var storage = diaGainBuilding.CalculateStoredAmount();
 
-            // This gate uses GainEndTime, while the ruby check above and both collect buttons
-            // below use UpgradeEndTime.
-            if (storage > 0 && Time.time >= GainEndTime)
+            // This gate uses DiamondGainEndTime, while the ruby check above and both collect
+            // buttons below use RubyGainEndTime.
+            if (storage > 0 && Time.time >= DiamondGainEndTime)
             {
                 var upgradePropery = Singleton<BuildingTable>.Instance.FindByGroupAndLevel(diaGainBuilding.State.BuildingType, diaGainBuilding.State.level);
                 var item = upgradePropery.Tiers.Find(x => x.Kind == BuildingStat.MaxStorage);
@@ -107,8 +107,8 @@ public partial class TownDlg : UIForm
                     SetElementText(PanelElement.RubyGain_Label_GainTimeRemain, UiHelper.FormatTimeSpan(TimeSpan.FromSeconds(remainTime - t1.TotalSeconds)));
 
                     // Collecting is allowed only with something stored and only after
-                    // UpgradeEndTime, which matches the gate on the ruby marker above.
-                    this.FindChild<UIButton>(PanelElement.RubyGain_Button_RubyGain).isEnabled = storage > 0 && Time.time >= UpgradeEndTime;
+                    // RubyGainEndTime, which matches the gate on the ruby marker above.
+                    this.FindChild<UIButton>(PanelElement.RubyGain_Button_RubyGain).isEnabled = storage > 0 && Time.time >= RubyGainEndTime;
 
                     break;
                 // Same calculation as the ruby case, written against the diamond panel elements. A
@@ -133,7 +133,7 @@ public partial class TownDlg : UIForm
 
                     SetElementText(PanelElement.DiamondGain_Label_GainTimeRemain, UiHelper.FormatTimeSpan(TimeSpan.FromSeconds(remainTime - t1.TotalSeconds)));
 
-                    this.FindChild<UIButton>(PanelElement.DiamondGain_Button_DiamondGain).isEnabled = storage > 0 && Time.time >= UpgradeEndTime;
+                    this.FindChild<UIButton>(PanelElement.DiamondGain_Button_DiamondGain).isEnabled = storage > 0 && Time.time >= RubyGainEndTime;
                     break;
                 case TownFacility.RuneMaking:
                     var makings = Singleton<UserData2>.Instance.GetReservations(CooldownSource.Making);
@@ -218,13 +218,13 @@ public partial class TownDlg : UIForm
 
         DiamondGainUpgradeGrid.LayoutSettings.item.AddComponent<TownDiamondGainUpgradeInfoGridItem>();
         DiamondGainUpgradeGrid.LayoutSettings.item.SetActive(false);
-        pendingListFive.Clear();
-        DiamondGainUpgradeGrid.SetData(pendingListFive, DiamondGainUpgradeGrid.LayoutSettings.item);
+        diamondGainUpgradeItems.Clear();
+        DiamondGainUpgradeGrid.SetData(diamondGainUpgradeItems, DiamondGainUpgradeGrid.LayoutSettings.item);
 
         RuneMakingUpgradeGrid.LayoutSettings.item.AddComponent<TownRuneMakingUpgradeInfoGridItem>();
         RuneMakingUpgradeGrid.LayoutSettings.item.SetActive(false);
-        pendingListSix.Clear();
-        RuneMakingUpgradeGrid.SetData(pendingListSix, RuneMakingUpgradeGrid.LayoutSettings.item);
+        runeMakingUpgradeItems.Clear();
+        RuneMakingUpgradeGrid.SetData(runeMakingUpgradeItems, RuneMakingUpgradeGrid.LayoutSettings.item);
 
         RuneEnchantUpgradeGrid.LayoutSettings.item.AddComponent<TownRuneEnchantUpgradeInfoGridItem>();
         RuneEnchantUpgradeGrid.LayoutSettings.item.SetActive(false);
@@ -233,8 +233,8 @@ public partial class TownDlg : UIForm
 
         EquipmentGainUpgradeGrid.LayoutSettings.item.AddComponent<TownEquipmentGainUpgradeInfoGridItem>();
         EquipmentGainUpgradeGrid.LayoutSettings.item.SetActive(false);
-        pendingListEight.Clear();
-        EquipmentGainUpgradeGrid.SetData(pendingListEight, EquipmentGainUpgradeGrid.LayoutSettings.item);
+        equipmentGainUpgradeItems.Clear();
+        EquipmentGainUpgradeGrid.SetData(equipmentGainUpgradeItems, EquipmentGainUpgradeGrid.LayoutSettings.item);
 
         CompanionMakingUpgradeGrid.LayoutSettings.item.AddComponent<TownCompanionMakingUpgradeInfoGridItem>();
         CompanionMakingUpgradeGrid.LayoutSettings.item.SetActive(false);

@@ -26,12 +26,12 @@ public partial class TownDlg : UIForm
     private Rune selectedRune;
     private Rune PendingRune;
     private UIForm activePopup;
-    private int ReservationCount;
+    private int ReservationSlot;
     private int SelectedIndex;
     private int SelectedGroup;
     private int ProductionId;
-    private int pageSize;
-    private bool isDirty;
+    private int makingTreeCompanionId;
+    private bool makingTreeUnlocked;
     private SpineCharacterView RubyGainSlot = new SpineCharacterView();
     private SpineCharacterView DiamondGainSlot = new SpineCharacterView();
     private SpineCharacterView RuneMakingSlot = new SpineCharacterView();
@@ -44,7 +44,7 @@ public partial class TownDlg : UIForm
     private SpineCharacterView CompRandomMakingSlot = new SpineCharacterView();
     private SpineCharacterView IngredientChangeSlot = new SpineCharacterView();
     private SpineCharacterView RequestQuestSlot = new SpineCharacterView();
-    private SpineCharacterView EnchantRuneGrid = new SpineCharacterView();
+    private SpineCharacterView RotationShopSlot = new SpineCharacterView();
     private SpineCharacterView SkillEnchantMakingSlot = new SpineCharacterView();
     private SpineCharacterView SoulStoneEnchantSlot = new SpineCharacterView();
     private SpineCharacterView SoulStoneMakingSlot = new SpineCharacterView();
@@ -52,14 +52,14 @@ public partial class TownDlg : UIForm
     private List<object> listItems = new List<object>();
     private List<object> companionMakingItems = new List<object>();
     private List<object> gridEntries = new List<object>();
-    private List<object> pendingListFive = new List<object>();
-    private List<object> pendingListSix = new List<object>();
+    private List<object> diamondGainUpgradeItems = new List<object>();
+    private List<object> runeMakingUpgradeItems = new List<object>();
     private List<object> entries = new List<object>();
-    private List<object> pendingListEight = new List<object>();
+    private List<object> equipmentGainUpgradeItems = new List<object>();
     private List<object> companionMakingUpgradeItems = new List<object>();
     private 区 panelMode;
-    private float UpgradeEndTime;
-    private float GainEndTime;
+    private float RubyGainEndTime;
+    private float DiamondGainEndTime;
     /// <summary>
     /// Fixed at five seconds. Being readonly, it can only be changed in its initializer or in the
     /// constructor.

@@ -294,9 +294,9 @@ namespace ScrollGrid
         }
 
         /// <summary>
-        /// 데이터 자리바꿈을 한다.
+        /// start부터 count개의 데이터를 지운다.
         /// </summary>
-        public void MoveItem(int leftIndex, int rightIndex)
+        public void RemoveItems(int start, int count)
         {
             if (_CreateItem._Initialized == false)
             {
@@ -308,10 +308,10 @@ namespace ScrollGrid
                 return;
             }
 
-            // Item state is saved before the data swap, because RemoveData rebinds the visible
+            // Item state is saved before the removal, because RemoveData rebinds the visible
             // items.
             _SaveRollGridItemState();
-            _DataStorage.RemoveData(leftIndex, rightIndex);
+            _DataStorage.RemoveData(start, count);
             _CreateItem.RemoveData();
         }
 
