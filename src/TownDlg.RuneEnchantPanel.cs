@@ -78,8 +78,8 @@ public partial class TownDlg : UIForm
                 //当前属性
                 objectElement = UiHelper.ParseEnum<TownDlg.PanelElement>(string.Format("RuneEnchant_Object_EIStat{0}Current", i + 1));
                 noneElement = UiHelper.ParseEnum<TownDlg.PanelElement>(string.Format("RuneEnchant_Object_EIStat{0}CurrentNone", i + 1));
-                SetVisible(objectElement, (i < runeData.StatCount)); //##21,物体是否可见
-                SetVisible(noneElement, (i >= runeData.StatCount)); //##21,物体是否可见
+                SetVisible(objectElement, (i < runeData.StatCount)); //物体是否可见
+                SetVisible(noneElement, (i >= runeData.StatCount)); //物体是否可见
                 
                 if (i < runeData.StatCount)
                 {
@@ -88,7 +88,7 @@ public partial class TownDlg : UIForm
                     
                     iconElement = UiHelper.ParseEnum<TownDlg.PanelElement>(string.Format("RuneEnchant_Icon_EIS{0}CStatType", i + 1));
                     nameElement = UiHelper.ParseEnum<TownDlg.PanelElement>(string.Format("RuneEnchant_Label_EIS{0}CStatType", i + 1));
-                    valueElement = UiHelper.ParseEnum<TownDlg.PanelElement>(string.Format("RuneEnchant_Label_EIS{0}CStatValue", i + 1));//##21,物体的变化放这里
+                    valueElement = UiHelper.ParseEnum<TownDlg.PanelElement>(string.Format("RuneEnchant_Label_EIS{0}CStatValue", i + 1));//物体的变化放这里
                     SetSprite(iconElement , Companion.GetStatIconName(runeData.StatTypes[i]));//图标
                     SetText(nameElement, Companion.GetStatText(runeData.StatTypes[i]));//名称
                     SetText(valueElement, string.Format("{0:n0}",runeData.StatValues[i]));//数值
@@ -97,8 +97,8 @@ public partial class TownDlg : UIForm
                 //强化后属性
                 objectElement = UiHelper.ParseEnum<TownDlg.PanelElement>(string.Format("RuneEnchant_Object_EIStat{0}Next", i + 1));
                 noneElement = UiHelper.ParseEnum<TownDlg.PanelElement>(string.Format("RuneEnchant_Object_EIStat{0}NextNone", i + 1));
-                SetVisible(objectElement, (i < runeData.StatCount)); //##21,物体是否可见
-                SetVisible(noneElement, (i >= runeData.StatCount)); //##21,物体是否可见
+                SetVisible(objectElement, (i < runeData.StatCount)); //物体是否可见
+                SetVisible(noneElement, (i >= runeData.StatCount)); //物体是否可见
                 
                 if (i < nextRuneData.StatCount)
                 {
@@ -106,14 +106,14 @@ public partial class TownDlg : UIForm
                     
                     iconElement = UiHelper.ParseEnum<TownDlg.PanelElement>(string.Format("RuneEnchant_Icon_EIS{0}NStatType", i + 1));
                     nameElement = UiHelper.ParseEnum<TownDlg.PanelElement>(string.Format("RuneEnchant_Label_EIS{0}NStatType", i + 1));
-                    valueElement = UiHelper.ParseEnum<TownDlg.PanelElement>(string.Format("RuneEnchant_Label_EIS{0}NStatValue", i + 1));//##21,物体的变化放这里
+                    valueElement = UiHelper.ParseEnum<TownDlg.PanelElement>(string.Format("RuneEnchant_Label_EIS{0}NStatValue", i + 1));//物体的变化放这里
                     SetSprite(iconElement, Companion.GetStatIconName(nextRuneData.StatTypes[i]));//图标
                     SetText(nameElement, Companion.GetStatText(nextRuneData.StatTypes[i]));//名称
                     SetText(valueElement, string.Format("{0:n0}", nextRuneData.StatValues[i]));//数值
                 }
                 
-                //##21,增加的数额
-                increaseElement = UiHelper.ParseEnum<TownDlg.PanelElement>(string.Format("RuneEnchant_Label_EIS{0}NStatValueIncrease", i + 1));//##21,物体的变化放这里
+                //增加的数额
+                increaseElement = UiHelper.ParseEnum<TownDlg.PanelElement>(string.Format("RuneEnchant_Label_EIS{0}NStatValueIncrease", i + 1));//物体的变化放这里
                 // The "{0:+0;-0}" format has no zero section, so a zero change prints as "+0". For
                 // example, 120 now and 150 after enchanting prints "+30". A slot the current rune
                 // lacks keeps currentValue at 0, so its increase is the full next value.
