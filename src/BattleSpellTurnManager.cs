@@ -69,7 +69,7 @@ public class BattleSpellTurnManager : PELRINEXMonoSingleton<BattleSpellTurnManag
         // side.
         for (int i = 0; i < _generateCount; ++i)
         {
-            GameObject prefeb = (GameObject)Instantiate(bundle);
+            GameObject prefeb = Instantiate(bundle);
             SpellTurnComponent comp = prefeb.GetComponent<SpellTurnComponent>();
             // Falls back to adding the component so a prefab without one can still be pooled.
             if (comp == null)

@@ -35,7 +35,7 @@ public class BattleTalkManager : PELRINEXMonoSingleton<BattleTalkManager>
         for (int i = 0; i < _generateCount; ++i)
         {
             // Each instance goes through ReturnTalk so it starts hidden under the manager.
-            GameObject prefeb = (GameObject)Instantiate(bundle);
+            GameObject prefeb = Instantiate(bundle);
             TalkComponent comp = prefeb.GetComponent<TalkComponent>();
             if (comp == null)
             {

@@ -47,7 +47,7 @@ public class CompanionMakingGroupManager : Singleton<CompanionMakingGroupManager
     {
         try
         {
-            return records[(int)index];
+            return records[index];
         }
         catch
         {

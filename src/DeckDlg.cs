@@ -1559,7 +1559,7 @@ public class DeckDlg : UIForm
         }
         else
         {
-            string message = string.Format("{0}의 {1} 설정이 되어 있지않습니다", (object)_selectOrder.GetType().Name, (object)_selectOrder);
+            string message = string.Format("{0}의 {1} 설정이 되어 있지않습니다", _selectOrder.GetType().Name, _selectOrder);
             PELRINEXMonoSingleton<ErrorProcessManager>.Instance.ReportError(ErrorProcessManager.ErrorCategory.EnumSetting, message, 1);
         }
     }

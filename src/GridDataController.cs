@@ -86,18 +86,18 @@ public class GridDataController
 	}
 	private void AlignToPanel()
 	{
-		UIPanel componentInParent = ((Component)this.grid).GetComponentInParent<UIPanel>();
+		UIPanel componentInParent = this.grid.GetComponentInParent<UIPanel>();
 		if (componentInParent == null)
 		{
 			return;
 		}
 		if (this.grid.LayoutSettings.arrangement == Axis.Vertical)
 		{
-			((Component)this.grid).transform.localPosition = new Vector3(((Component)this.grid).transform.localPosition.x, componentInParent.GetClipSize().y * 0.5f - this.grid.LayoutSettings.cellHeight, ((Component)this.grid).transform.localPosition.z);
+			this.grid.transform.localPosition = new Vector3(this.grid.transform.localPosition.x, componentInParent.GetClipSize().y * 0.5f - this.grid.LayoutSettings.cellHeight, this.grid.transform.localPosition.z);
 		}
 		else if (this.grid.LayoutSettings.arrangement == Axis.Horizontal)
 		{
-			((Component)this.grid).transform.localPosition = new Vector3(-(componentInParent.GetClipSize().x / 2f) + this.grid.LayoutSettings.cellWidth / 2f, ((Component)this.grid).transform.localPosition.y, ((Component)this.grid).transform.localPosition.z);
+			this.grid.transform.localPosition = new Vector3(-(componentInParent.GetClipSize().x / 2f) + this.grid.LayoutSettings.cellWidth / 2f, this.grid.transform.localPosition.y, this.grid.transform.localPosition.z);
 		}
 	}
 	private void RelocateForChange(DataChangeKind changeKind)
@@ -116,14 +116,14 @@ public class GridDataController
 	}
 	private int GetVisibleItemCount()
 	{
-		UIPanel uipanel = ((Component)this.grid).gameObject.GetComponent<UIPanel>();
+		UIPanel uipanel = this.grid.gameObject.GetComponent<UIPanel>();
 		if (uipanel == null)
 		{
-			for (Transform parent = ((Component)this.grid).gameObject.transform.parent; parent != null; parent = parent.parent)
+			for (Transform parent = this.grid.gameObject.transform.parent; parent != null; parent = parent.parent)
 			{
 				if (!(uipanel != null))
 				{
-					uipanel = ((Component)parent).gameObject.GetComponent<UIPanel>();
+					uipanel = parent.gameObject.GetComponent<UIPanel>();
 				}
 			}
 		}
@@ -135,11 +135,11 @@ public class GridDataController
 	}
 	private bool IsPanelOutOfBounds()
 	{
-		UIPanel componentInParent = ((Component)((Component)this.grid).transform).GetComponentInParent<UIPanel>();
-		Vector3 vector = GridNavigator.ClampPosition(this.grid.LayoutSettings.arrangement, this.grid, ((Component)componentInParent).transform.localPosition);
+		UIPanel componentInParent = this.grid.transform.GetComponentInParent<UIPanel>();
+		Vector3 vector = GridNavigator.ClampPosition(this.grid.LayoutSettings.arrangement, this.grid, componentInParent.transform.localPosition);
 		// When the constrained position differs from the panel's current position, the panel is
 		// outside its allowed scroll range.
-		return !vector.Equals(((Component)componentInParent).transform.localPosition);
+		return !vector.Equals(componentInParent.transform.localPosition);
 	}
 	private int GetRefreshStartIndex()
 	{

@@ -41,7 +41,7 @@ public class KeyValueStore
             XmlNode child = children.Item(index);
             // Each child must have Key and Value elements or this throws. A repeated key keeps its
             // last value.
-            Set(((XmlNode)child["Key"]).InnerText, ((XmlNode)child["Value"]).InnerText);
+            Set(child["Key"].InnerText, child["Value"].InnerText);
         }
 
     }

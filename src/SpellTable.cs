@@ -46,7 +46,7 @@ public class SpellTable : Singleton<SpellTable>, IClearable
         // A missing id is reported and yields null instead of throwing.
         try
         {
-            return records[(int)index];
+            return records[index];
         }
         catch
         {

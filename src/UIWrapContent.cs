@@ -171,8 +171,8 @@ public class UIWrapContent : MonoBehaviour
 		{
 			// The culling window reaches one ItemSize past each clipped edge, so rows just out of
 			// view stay active.
-			float min = corners[0].x - (float)ItemSize;
-			max = corners[2].x + (float)ItemSize;
+			float min = corners[0].x - ItemSize;
+			max = corners[2].x + ItemSize;
 			index = 0;
 			int count = childList.Count;
 			while (index < count)
@@ -184,7 +184,7 @@ public class UIWrapContent : MonoBehaviour
 					Vector3 position = item.localPosition;
 					position.x += fullExtent;
 					distance = position.x - center.x;
-					int realIndex = Mathf.RoundToInt(position.x / (float)ItemSize);
+					int realIndex = Mathf.RoundToInt(position.x / ItemSize);
 					if (MinIndex == MaxIndex || (MinIndex <= realIndex && realIndex <= MaxIndex))
 					{
 						item.localPosition = position;
@@ -202,7 +202,7 @@ public class UIWrapContent : MonoBehaviour
 					Vector3 position2 = item.localPosition;
 					position2.x -= fullExtent;
 					distance = position2.x - center.x;
-					int realIndex2 = Mathf.RoundToInt(position2.x / (float)ItemSize);
+					int realIndex2 = Mathf.RoundToInt(position2.x / ItemSize);
 					if (MinIndex == MaxIndex || (MinIndex <= realIndex2 && realIndex2 <= MaxIndex))
 					{
 						item.localPosition = position2;
@@ -232,8 +232,8 @@ public class UIWrapContent : MonoBehaviour
 		}
 		else
 		{
-			float min2 = corners[0].y - (float)ItemSize;
-			max = corners[2].y + (float)ItemSize;
+			float min2 = corners[0].y - ItemSize;
+			max = corners[2].y + ItemSize;
 			index = 0;
 			int count2 = childList.Count;
 			while (index < count2)
@@ -245,7 +245,7 @@ public class UIWrapContent : MonoBehaviour
 					Vector3 position3 = item.localPosition;
 					position3.y += fullExtent;
 					distance2 = position3.y - center.y;
-					int realIndex3 = Mathf.RoundToInt(position3.y / (float)ItemSize);
+					int realIndex3 = Mathf.RoundToInt(position3.y / ItemSize);
 					if (MinIndex == MaxIndex || (MinIndex <= realIndex3 && realIndex3 <= MaxIndex))
 					{
 						item.localPosition = position3;
@@ -261,7 +261,7 @@ public class UIWrapContent : MonoBehaviour
 					Vector3 position4 = item.localPosition;
 					position4.y -= fullExtent;
 					distance2 = position4.y - center.y;
-					int realIndex4 = Mathf.RoundToInt(position4.y / (float)ItemSize);
+					int realIndex4 = Mathf.RoundToInt(position4.y / ItemSize);
 					if (MinIndex == MaxIndex || (MinIndex <= realIndex4 && realIndex4 <= MaxIndex))
 					{
 						item.localPosition = position4;
@@ -309,7 +309,7 @@ public class UIWrapContent : MonoBehaviour
 	{
 		if (onInitializeItem != null)
 		{
-			int realIndex = ((scrollView.movement != UIScrollView.ScrollMovement.Vertical) ? Mathf.RoundToInt(item.localPosition.x / (float)ItemSize) : Mathf.RoundToInt(item.localPosition.y / (float)ItemSize));
+			int realIndex = ((scrollView.movement != UIScrollView.ScrollMovement.Vertical) ? Mathf.RoundToInt(item.localPosition.x / ItemSize) : Mathf.RoundToInt(item.localPosition.y / ItemSize));
 			onInitializeItem(item.gameObject, index, realIndex);
 		}
 	}
