@@ -86,8 +86,7 @@ public class AssetBundleTableManager_Old : PELRINEXMonoSingleton<AssetBundleTabl
 
         if (!assetBundle.Contains(assetName)) return null;
 
-        TextAsset asset = assetBundle.LoadAsset<TextAsset>(assetName);
-        return asset;
+        return assetBundle.LoadAsset<TextAsset>(assetName);
     }
 
     #region Inner methods

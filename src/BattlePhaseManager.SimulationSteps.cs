@@ -220,9 +220,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
         // this cursor.
         var spawnHandle = PELRINEXMonoSingleton<BattleTeamManager>.Instance.GetSecondTeam();
 
-        var result = !spawnHandle.IsValidIndex(initCountB);
-
-        return result;
+        return !spawnHandle.IsValidIndex(initCountB);
     }
     public bool IsFirstPartyDefeated()
     {
@@ -235,9 +233,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
         }
         var spawnHandle = PELRINEXMonoSingleton<BattleTeamManager>.Instance.GetFirstTeam();
 
-        var result = !spawnHandle.IsValidIndex(firstSpawnCursor);
-
-        return result;
+        return !spawnHandle.IsValidIndex(firstSpawnCursor);
     }
     /// <summary>
     /// Note : Debug용

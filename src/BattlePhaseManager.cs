@@ -147,18 +147,15 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
     public bool useTurnSkip { get; private set; }
 
     public static int GetTotalTurnCount() {
-        var loc1 = totalTurnCount;
-        return loc1;
+        return totalTurnCount;
     }
 
     public static int GetFirstTurnCount() {
-        var loc1 = firstTurnCount;
-        return loc1;
+        return firstTurnCount;
     }
 
     public static int GetSecondTurnCount() {
-        var loc1 = secondTurnCount;
-        return loc1;
+        return secondTurnCount;
     }
 
     /// <summary>

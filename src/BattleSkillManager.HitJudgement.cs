@@ -142,9 +142,7 @@ public partial class BattleSkillManager : PELRINEXMonoSingleton<BattleSkillManag
 			logs = target.GetEffectLogs(EffectCatalog.EffType.Immune_Debuff);
 			return CombatJudgement.Immune_Debuff;
 		}
-		CombatJudgement result = CombatJudgement.Normal;
-
-		return result;
+		return CombatJudgement.Normal;
 	}
 
 	public CombatJudgement JudgeInfect(ActorData caster, ActorData target, ref int effectValue, ref ActiveEffect logs)

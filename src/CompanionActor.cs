@@ -1086,20 +1086,17 @@ public class CompanionActor : MonoBehaviour
 
     public DamageText GetDamageText()
     {
-        DamageText damageText = effectPool.NextDamageText();
-        return damageText;
+        return effectPool.NextDamageText();
     }
 
     public JudgeComponent GetJudgeComponent(CombatJudgement pJudgeType)
     {
-        JudgeComponent judgeComponent = effectPool.NextJudge(pJudgeType);
-        return judgeComponent;
+        return effectPool.NextJudge(pJudgeType);
     }
 
     public SpellInfoComponent GetSpellInfoComponent()
     {
-        SpellInfoComponent spellInfoComponent = effectPool.NextSpellInfo();
-        return spellInfoComponent;
+        return effectPool.NextSpellInfo();
     }
 
     public int GetDamageTextCount()

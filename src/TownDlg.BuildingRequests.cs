@@ -264,10 +264,7 @@ public partial class TownDlg : UIForm
 
     private ContentShortcut GetTownObject(TownFacility buildingType)
     {
-        ContentShortcut selectButton;
-        selectButton = UiHelper.ParseEnum<ContentShortcut>(string.Format("Town_{0}", buildingType));
-
-        return selectButton;
+        return UiHelper.ParseEnum<ContentShortcut>(string.Format("Town_{0}", buildingType));
     }
 
     /// <summary>

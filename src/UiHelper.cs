@@ -404,9 +404,7 @@ public class UiHelper
     public static AudioClip LoadAudioClip(string path)
     {
         // Unlike LoadResource, a missing clip is not reported; null is returned.
-        AudioClip audioClip = Resources.Load<AudioClip>(path);
-
-        return audioClip;
+        return Resources.Load<AudioClip>(path);
     }
 
     public static void InitializeActor(ref ActorData actorData, int actorTableID, int level, int[] aRuneIDs, BattleAIManager.CasterGroup group)

@@ -804,8 +804,7 @@ public class UserData2 : Singleton<UserData2>
 	{
 		if (storyDisplayIndices.TryGetValue(gameMode, out var value))
 		{
-			int pStoryStartIndex = storyStartIndex;
-			return value.Exists((int x) => x == pStoryStartIndex);
+			return value.Exists((int x) => x == storyStartIndex);
 		}
 		return false;
 	}
@@ -919,26 +918,25 @@ public class UserData2 : Singleton<UserData2>
 	/// </summary>
 	public void AddReservation(CraftingSlotData reservation)
 	{
-		CraftingSlotData pReservation = reservation;
-		reservations.TryGetValue(pReservation.Data.type, out var value);
+		reservations.TryGetValue(reservation.Data.type, out var value);
 		if (value == null)
 		{
 			value = new List<CraftingSlotData>();
-			reservations.Add(pReservation.Data.type, value);
+			reservations.Add(reservation.Data.type, value);
 		}
-		CraftingSlotData existing = value.Find((CraftingSlotData x) => x.Data.subTypeIndex == pReservation.Data.subTypeIndex && x.Data.slot == pReservation.Data.slot);
+		CraftingSlotData existing = value.Find((CraftingSlotData x) => x.Data.subTypeIndex == reservation.Data.subTypeIndex && x.Data.slot == reservation.Data.slot);
 		if (existing != null)
 		{
-			existing.Data.type = pReservation.Data.type;
-			existing.Data.subTypeIndex = pReservation.Data.subTypeIndex;
-			existing.Data.startTime = pReservation.Data.startTime;
-			existing.Data.slot = pReservation.Data.slot;
-			existing.Data.endTime = pReservation.Data.endTime;
-			existing.Data.targetIndex = pReservation.Data.targetIndex;
+			existing.Data.type = reservation.Data.type;
+			existing.Data.subTypeIndex = reservation.Data.subTypeIndex;
+			existing.Data.startTime = reservation.Data.startTime;
+			existing.Data.slot = reservation.Data.slot;
+			existing.Data.endTime = reservation.Data.endTime;
+			existing.Data.targetIndex = reservation.Data.targetIndex;
 		}
 		else
 		{
-			value.Add(pReservation);
+			value.Add(reservation);
 			GNBDlg gNBDlg = UiHelper.GetDialog<GNBDlg>();
 			if (gNBDlg.Visible)
 			{
@@ -949,10 +947,9 @@ public class UserData2 : Singleton<UserData2>
 
 	public void RemoveReservation(CraftingSlotData reservation)
 	{
-		CraftingSlotData pReservation = reservation;
-		if (reservations.TryGetValue(pReservation.Data.type, out var value))
+		if (reservations.TryGetValue(reservation.Data.type, out var value))
 		{
-			int num = value.FindIndex((CraftingSlotData x) => x.Data.subTypeIndex == pReservation.Data.subTypeIndex && x.Data.slot == pReservation.Data.slot);
+			int num = value.FindIndex((CraftingSlotData x) => x.Data.subTypeIndex == reservation.Data.subTypeIndex && x.Data.slot == reservation.Data.slot);
 			if (num != -1)
 			{
 				value.RemoveAt(num);
@@ -967,11 +964,9 @@ public class UserData2 : Singleton<UserData2>
 
 	public CraftingSlotData GetReservation(CooldownSource reservationType, int reservationSubTypeIndex, int slot)
 	{
-		int pReservationSubTypeIndex = reservationSubTypeIndex;
-		int pSlot = slot;
 		if (reservations.TryGetValue(reservationType, out var value))
 		{
-			return value.Find((CraftingSlotData x) => x.Data.subTypeIndex == pReservationSubTypeIndex && x.Data.slot == pSlot);
+			return value.Find((CraftingSlotData x) => x.Data.subTypeIndex == reservationSubTypeIndex && x.Data.slot == slot);
 		}
 		return null;
 	}
@@ -1006,9 +1001,7 @@ public class UserData2 : Singleton<UserData2>
 	{
 		if (reservations.TryGetValue(reservationType, out var value))
 		{
-			int pReservationSubTypeIndex = reservationSubTypeIndex;
-			int pSlot = slot;
-			return value.FindIndex((CraftingSlotData x) => x.Data.subTypeIndex == pReservationSubTypeIndex && x.Data.slot == pSlot) != -1;
+			return value.FindIndex((CraftingSlotData x) => x.Data.subTypeIndex == reservationSubTypeIndex && x.Data.slot == slot) != -1;
 		}
 		return false;
 	}
@@ -1571,15 +1564,14 @@ public class UserData2 : Singleton<UserData2>
 
 	public Companion FindCompanion(ToggleState toggleState, int companionIndex)
 	{
-		int pCompanionIndex = companionIndex;
 		Companion companion = null;
 		switch (toggleState)
 		{
 		case ToggleState.Disable:
-			companion = disabledCompanions.Find((Companion x) => x.Info.index == pCompanionIndex);
+			companion = disabledCompanions.Find((Companion x) => x.Info.index == companionIndex);
 			break;
 		case ToggleState.Enable:
-			companion = enabledCompanions.Find((Companion x) => x.Info.index == pCompanionIndex);
+			companion = enabledCompanions.Find((Companion x) => x.Info.index == companionIndex);
 			break;
 		default:
 		{
@@ -1656,15 +1648,14 @@ public class UserData2 : Singleton<UserData2>
 	/// </summary>
 	private void EnableCompanion(Companion companion)
 	{
-		Companion pCompanion = companion;
-		int num = disabledCompanions.FindIndex((Companion x) => x.Info.index == pCompanion.Info.index);
+		int num = disabledCompanions.FindIndex((Companion x) => x.Info.index == companion.Info.index);
 		if (num == -1)
 		{
-			string errMessage = $"Companion {pCompanion.Info.index} 비활성 목록이 없습니다.";
+			string errMessage = $"Companion {companion.Info.index} 비활성 목록이 없습니다.";
 			PELRINEX.Libs.PELRINEXMonoSingleton<ErrorProcessManager>.Instance.ReportError(ErrorProcessManager.ErrorCategory.Unknown, errMessage, 1);
 			return;
 		}
-		enabledCompanions.Add(pCompanion);
+		enabledCompanions.Add(companion);
 		disabledCompanions.RemoveAt(num);
 	}
 
@@ -1695,14 +1686,12 @@ public class UserData2 : Singleton<UserData2>
 
 	public AttractionTool FindAttractionTool(int attractionToolIndex)
 	{
-		int pAttractionToolIndex = attractionToolIndex;
-		return attractionTools.Find((AttractionTool x) => x.Data.index == pAttractionToolIndex);
+		return attractionTools.Find((AttractionTool x) => x.Data.index == attractionToolIndex);
 	}
 
 	public int GetAttractionToolCount(int attractionToolIndex)
 	{
-		int pAttractionToolIndex = attractionToolIndex;
-		AttractionTool attractionTool = attractionTools.Find((AttractionTool x) => x.Data.index == pAttractionToolIndex);
+		AttractionTool attractionTool = attractionTools.Find((AttractionTool x) => x.Data.index == attractionToolIndex);
 		if (attractionTool == null)
 		{
 			return 0;
@@ -1716,19 +1705,18 @@ public class UserData2 : Singleton<UserData2>
 	/// </summary>
 	public void UpdateAttractionTool(AttractionTool newAttractionTool)
 	{
-		AttractionTool pAttractionTool = newAttractionTool;
-		AttractionTool attractionTool = attractionTools.Find((AttractionTool x) => x.Data.index == pAttractionTool.Data.index);
+		AttractionTool attractionTool = attractionTools.Find((AttractionTool x) => x.Data.index == newAttractionTool.Data.index);
 		if (attractionTool != null)
 		{
-			attractionTool.Data.count = pAttractionTool.Data.count;
+			attractionTool.Data.count = newAttractionTool.Data.count;
 			if (attractionTool.Data.count == 0)
 			{
 				attractionTools.Remove(attractionTool);
 			}
 		}
-		else if (pAttractionTool.Data.count > 0)
+		else if (newAttractionTool.Data.count > 0)
 		{
-			attractionTools.Add(pAttractionTool);
+			attractionTools.Add(newAttractionTool);
 			attractionTools.Sort((AttractionTool x, AttractionTool y) => x.Data.index.CompareTo(y.Data.index));
 		}
 	}
@@ -1762,18 +1750,16 @@ public class UserData2 : Singleton<UserData2>
 
 	public Rune FindRune(int runeGroup, int runeEnchantStep)
 	{
-		int pRuneEnchantStep = runeEnchantStep;
 		if (runeGroups.TryGetValue(runeGroup, out var value))
 		{
-			return value.Find((Rune x) => x.Data.enchantStep == pRuneEnchantStep);
+			return value.Find((Rune x) => x.Data.enchantStep == runeEnchantStep);
 		}
 		return null;
 	}
 
 	public int GetRuneCount(int runeIndex)
 	{
-		int pIndex = runeIndex;
-		Rune rune = runes.Find((Rune x) => x.Data.index == pIndex);
+		Rune rune = runes.Find((Rune x) => x.Data.index == runeIndex);
 		if (rune == null)
 		{
 			return 0;
@@ -1810,33 +1796,32 @@ public class UserData2 : Singleton<UserData2>
 	/// </summary>
 	public void UpdateRune(Rune newRune)
 	{
-		Rune pRune = newRune;
-		if (!runeGroups.TryGetValue(pRune.Data.group, out var value))
+		if (!runeGroups.TryGetValue(newRune.Data.group, out var value))
 		{
 			value = new List<Rune>();
-			runeGroups.Add(pRune.Data.group, value);
+			runeGroups.Add(newRune.Data.group, value);
 		}
-		Rune rune = value.Find((Rune x) => x.Data.index == pRune.Data.index);
+		Rune rune = value.Find((Rune x) => x.Data.index == newRune.Data.index);
 		if (rune != null)
 		{
-			rune.Data.count = pRune.Data.count;
+			rune.Data.count = newRune.Data.count;
 			if (rune.Data.count == 0)
 			{
 				value.Remove(rune);
 			}
 		}
-		else if (pRune.Data.count > 0)
+		else if (newRune.Data.count > 0)
 		{
-			value.Add(pRune);
+			value.Add(newRune);
 			value.Sort((Rune x, Rune y) => x.Data.enchantStep.CompareTo(y.Data.enchantStep));
 		}
-		Rune rune2 = runes.Find((Rune x) => x.Data.index == pRune.Data.index);
+		Rune rune2 = runes.Find((Rune x) => x.Data.index == newRune.Data.index);
 		if (rune2 != null)
 		{
-			rune2.Data.count = pRune.Data.count;
+			rune2.Data.count = newRune.Data.count;
 			return;
 		}
-		runes.Add(pRune);
+		runes.Add(newRune);
 		runes.Sort((Rune p1, Rune p2) => (p1.Data.group == p2.Data.group) ? p1.Data.enchantStep.CompareTo(p2.Data.enchantStep) : p1.Data.group.CompareTo(p2.Data.group));
 	}
 
@@ -1901,8 +1886,7 @@ public class UserData2 : Singleton<UserData2>
 
 	public int GetIngredientCount(int ingredientIndex)
 	{
-		int pIngredientIndex = ingredientIndex;
-		Ingredient ingredient = ingredients.Find((Ingredient x) => x.Data.index == pIngredientIndex);
+		Ingredient ingredient = ingredients.Find((Ingredient x) => x.Data.index == ingredientIndex);
 		if (ingredient == null)
 		{
 			return 0;
@@ -1916,19 +1900,18 @@ public class UserData2 : Singleton<UserData2>
 	/// </summary>
 	public void UpdateIngredient(Ingredient newIngredient)
 	{
-		Ingredient pIngredient = newIngredient;
-		Ingredient ingredient = ingredients.Find((Ingredient x) => x.Data.index == pIngredient.Data.index);
+		Ingredient ingredient = ingredients.Find((Ingredient x) => x.Data.index == newIngredient.Data.index);
 		if (ingredient != null)
 		{
-			ingredient.Data.count = pIngredient.Data.count;
+			ingredient.Data.count = newIngredient.Data.count;
 			if (ingredient.Data.count == 0)
 			{
 				ingredients.Remove(ingredient);
 			}
 		}
-		else if (pIngredient.Data.count > 0)
+		else if (newIngredient.Data.count > 0)
 		{
-			ingredients.Add(pIngredient);
+			ingredients.Add(newIngredient);
 			ingredients.Sort((Ingredient x, Ingredient y) => x.Data.index.CompareTo(y.Data.index));
 		}
 	}
@@ -1946,8 +1929,7 @@ public class UserData2 : Singleton<UserData2>
 
 	public int GetSpeedUpCount(int speedUpIndex)
 	{
-		int pSpeedUpIndex = speedUpIndex;
-		SpeedUp speedUp = speedUps.Find((SpeedUp x) => x.Entry.index == pSpeedUpIndex);
+		SpeedUp speedUp = speedUps.Find((SpeedUp x) => x.Entry.index == speedUpIndex);
 		if (speedUp == null)
 		{
 			return 0;
@@ -1960,19 +1942,18 @@ public class UserData2 : Singleton<UserData2>
 	/// </summary>
 	public void UpdateSpeedUp(SpeedUp newSpeedUp)
 	{
-		SpeedUp pSpeedUp = newSpeedUp;
-		SpeedUp speedUp = speedUps.Find((SpeedUp x) => x.Entry.index == pSpeedUp.Entry.index);
+		SpeedUp speedUp = speedUps.Find((SpeedUp x) => x.Entry.index == newSpeedUp.Entry.index);
 		if (speedUp != null)
 		{
-			speedUp.Entry.count = pSpeedUp.Entry.count;
+			speedUp.Entry.count = newSpeedUp.Entry.count;
 			if (speedUp.Entry.count == 0)
 			{
 				speedUps.Remove(speedUp);
 			}
 		}
-		else if (pSpeedUp.Entry.count > 0)
+		else if (newSpeedUp.Entry.count > 0)
 		{
-			speedUps.Add(pSpeedUp);
+			speedUps.Add(newSpeedUp);
 			speedUps.Sort((SpeedUp x, SpeedUp y) => x.Entry.index.CompareTo(y.Entry.index));
 		}
 	}
@@ -2080,8 +2061,7 @@ public class UserData2 : Singleton<UserData2>
 
 	public Attraction FindAttraction(int companionGroupIndex)
 	{
-		int pCompanionGroupIndex = companionGroupIndex;
-		return attractions.Find((Attraction x) => x.Data.companionGroupIndex == pCompanionGroupIndex);
+		return attractions.Find((Attraction x) => x.Data.companionGroupIndex == companionGroupIndex);
 	}
 
 	public List<Attraction> GetAttractions()
@@ -2095,17 +2075,16 @@ public class UserData2 : Singleton<UserData2>
 	/// </summary>
 	public void UpdateAttraction(Attraction newAttraction)
 	{
-		Attraction pAttraction = newAttraction;
-		Attraction attraction = attractions.Find((Attraction x) => x.Data.companionGroupIndex == pAttraction.Data.companionGroupIndex);
+		Attraction attraction = attractions.Find((Attraction x) => x.Data.companionGroupIndex == newAttraction.Data.companionGroupIndex);
 		if (attraction != null)
 		{
-			attraction.Data.level = pAttraction.Data.level;
-			attraction.Data.exp = pAttraction.Data.exp;
-			attraction.Data.point = pAttraction.Data.point;
+			attraction.Data.level = newAttraction.Data.level;
+			attraction.Data.exp = newAttraction.Data.exp;
+			attraction.Data.point = newAttraction.Data.point;
 		}
 		else
 		{
-			attractions.Add(pAttraction);
+			attractions.Add(newAttraction);
 			attractions.Sort((Attraction x, Attraction y) => x.Data.companionGroupIndex.CompareTo(y.Data.companionGroupIndex));
 		}
 	}
@@ -2143,8 +2122,7 @@ public class UserData2 : Singleton<UserData2>
 
 	public void RemoveAttractionRequest(AttractionRequest2 attractionRequest)
 	{
-		AttractionRequest2 pAttractionRequest = attractionRequest;
-		int num = attractionRequests.FindIndex((AttractionRequest2 x) => x.Data.companionGroupIndex == pAttractionRequest.Data.companionGroupIndex);
+		int num = attractionRequests.FindIndex((AttractionRequest2 x) => x.Data.companionGroupIndex == attractionRequest.Data.companionGroupIndex);
 		if (num != -1)
 		{
 			attractionRequests.RemoveAt(num);
@@ -2157,16 +2135,15 @@ public class UserData2 : Singleton<UserData2>
 	/// </summary>
 	public void UpdateAttractionRequest(AttractionRequest2 attractionRequest)
 	{
-		AttractionRequest2 pAttractionRequest = attractionRequest;
-		AttractionRequest2 existing = attractionRequests.Find((AttractionRequest2 x) => x.Data.companionGroupIndex == pAttractionRequest.Data.companionGroupIndex);
+		AttractionRequest2 existing = attractionRequests.Find((AttractionRequest2 x) => x.Data.companionGroupIndex == attractionRequest.Data.companionGroupIndex);
 		if (existing != null)
 		{
 			attractionRequests.Remove(existing);
-			attractionRequests.Add(pAttractionRequest);
+			attractionRequests.Add(attractionRequest);
 		}
 		else
 		{
-			attractionRequests.Add(pAttractionRequest);
+			attractionRequests.Add(attractionRequest);
 		}
 	}
 
@@ -2188,8 +2165,7 @@ public class UserData2 : Singleton<UserData2>
 
 	public Quest FindQuest(int slot)
 	{
-		int pSlot = slot;
-		return quests.Find((Quest x) => x.Data.slot == pSlot);
+		return quests.Find((Quest x) => x.Data.slot == slot);
 	}
 
 	public List<Quest> GetQuests()
@@ -2249,8 +2225,7 @@ public class UserData2 : Singleton<UserData2>
 
 	public RuneShop FindRuneShop(int slot)
 	{
-		int pSlot = slot;
-		return runeShops.Find((RuneShop x) => x.Data.slot == pSlot);
+		return runeShops.Find((RuneShop x) => x.Data.slot == slot);
 	}
 
 	public List<RuneShop> GetRuneShopItems()
@@ -2303,8 +2278,7 @@ public class UserData2 : Singleton<UserData2>
 
 	public DailyQuest FindDailyQuest(int slot)
 	{
-		int pSlot = slot;
-		return dailyQuests.Find((DailyQuest x) => x.Data.slot == pSlot);
+		return dailyQuests.Find((DailyQuest x) => x.Data.slot == slot);
 	}
 
 	public List<DailyQuest> GetDailyQuests()
@@ -2591,8 +2565,7 @@ public class UserData2 : Singleton<UserData2>
 
 	public NavigationQuest FindNavigationQuest(int navigationQuestIndex)
 	{
-		int pNavigationQuestIndex = navigationQuestIndex;
-		return navigationQuests.Find((NavigationQuest x) => x.Data.index == pNavigationQuestIndex);
+		return navigationQuests.Find((NavigationQuest x) => x.Data.index == navigationQuestIndex);
 	}
 
 	public List<NavigationQuest> GetNavigationQuests()
@@ -2611,16 +2584,15 @@ public class UserData2 : Singleton<UserData2>
 	/// </summary>
 	public void UpdateNavigationQuest(NavigationQuest navigationQuest)
 	{
-		NavigationQuest pNavigationQuest = navigationQuest;
-		NavigationQuest existing = navigationQuests.Find((NavigationQuest x) => x.Data.index == pNavigationQuest.Data.index);
+		NavigationQuest existing = navigationQuests.Find((NavigationQuest x) => x.Data.index == navigationQuest.Data.index);
 		if (existing != null)
 		{
 			navigationQuests.Remove(existing);
-			navigationQuests.Add(pNavigationQuest);
+			navigationQuests.Add(navigationQuest);
 		}
 		else
 		{
-			navigationQuests.Add(pNavigationQuest);
+			navigationQuests.Add(navigationQuest);
 			navigationQuests.Sort((NavigationQuest x, NavigationQuest y) => x.Data.index.CompareTo(y.Data.index));
 		}
 		navigationQuests.Sort((NavigationQuest x, NavigationQuest y) => x.Data.index.CompareTo(y.Data.index));
@@ -2654,8 +2626,7 @@ public class UserData2 : Singleton<UserData2>
 
 	public bool IsContentOpened(ContentShortcut contentType)
 	{
-		ContentShortcut pMasterContentOpenType = contentType;
-		return openedContents.Exists((ContentShortcut x) => x == pMasterContentOpenType);
+		return openedContents.Exists((ContentShortcut x) => x == contentType);
 	}
 
 	public void SetTutorialFromJson(Json.JSONNode tutorialData)
