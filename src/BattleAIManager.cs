@@ -211,10 +211,10 @@ public class BattleAIManager : PELRINEXMonoSingleton<BattleAIManager> {
             int targetGroup = aiData[index].skillId;
             int targetPos   = aiData[index].priority;
 
-            if (targetPos != 999) {
+            if (targetPos != CombatSlot.UnsetValue) {
                 aiData[index].skillSeed = BattleCommonSkillManager.Instance.FindSkillSeed(targetGroup, apAllActor[targetPos].GetCommonSkills(targetGroup));
             }
-            else if (targetPos == 999) {
+            else if (targetPos == CombatSlot.UnsetValue) {
                 aiData[index].skillSeed = BattleCommonSkillManager.Instance.FindSkillSeed(targetGroup, apPlayerData.GetCommonSkills(targetGroup));
             }
         }
@@ -248,7 +248,7 @@ public class BattleAIManager : PELRINEXMonoSingleton<BattleAIManager> {
             // A priority of 999 means the caster is the side's own actor (apPlayerData). Any other
             // priority is used directly as an index into apAllActor, so it must lie inside that
             // list.
-            ActorData ap = retList[index].priority == 999 ? apPlayerData : apAllActor[retList[index].priority];
+            ActorData ap = retList[index].priority == CombatSlot.UnsetValue ? apPlayerData : apAllActor[retList[index].priority];
 
             bool isDead         = !ap.isAlive;
             bool isStun         = ap.CheckExistEffTypeInBuffList(EffectCatalog.EffType.Stun, EffectDurationKind.All);

@@ -265,7 +265,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 			PELRINEXMonoSingleton<BattleActiveSkillListManager>.Instance.ClearList(skillListPhase);
 			CombatSlot combatSlot = new CombatSlot
 			{
-				priority = 999,
+				priority = CombatSlot.UnsetValue,
 				skillId = ExpiredSkillSlots[i].primaryIndex,
 				aiState = BattleAIManager.CasterGroup.Manager
 			};

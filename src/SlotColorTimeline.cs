@@ -26,7 +26,7 @@ public class SlotColorTimeline : CurveTimeline, ISlotted
     public SlotColorTimeline(int frameCount)
         : base(frameCount)
     {
-        frames = new float[frameCount * 5];
+        frames = new float[frameCount * ValuesPerFrame];
     }
 
     public int SlotIndex
@@ -57,7 +57,7 @@ public class SlotColorTimeline : CurveTimeline, ISlotted
     {
         // Type code 5 in the top byte plus the slot index gives each slot its own id. Slot 3 gives
         // 83886083.
-        get { return (5 << 24) + slotIndex; }
+        get { return ((int)TimelineType.Color << 24) + slotIndex; }
     }
 
     public void SetFrame(int frameIndex, float time, float r, float g, float b, float a)

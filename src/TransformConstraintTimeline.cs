@@ -25,7 +25,7 @@ public class TransformConstraintTimeline : CurveTimeline
     public TransformConstraintTimeline(int frameCount)
         : base(frameCount)
     {
-        frames = new float[frameCount * 5];
+        frames = new float[frameCount * ValuesPerFrame];
     }
 
     public int TransformConstraintIndex
@@ -44,7 +44,7 @@ public class TransformConstraintTimeline : CurveTimeline
     {
         // Type code 10 in the top byte plus the constraint index gives each constraint its own id.
         // Index 2 gives 167772162.
-        get { return (10 << 24) + transformConstraintIndex; }
+        get { return ((int)TimelineType.TransformConstraint << 24) + transformConstraintIndex; }
     }
 
     public void SetFrame(int frameIndex, float time, float rotateMix, float translateMix, float scaleMix, float shearMix)
