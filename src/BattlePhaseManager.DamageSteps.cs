@@ -1,4 +1,3 @@
-using 卒 = BattlePhaseManager.TargetResult;
 using PELRINEX.Libs;
 using System;
 using System.Collections;

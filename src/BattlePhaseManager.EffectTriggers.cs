@@ -1,4 +1,3 @@
-using 卒 = BattlePhaseManager.TargetResult;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,9 +11,9 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 	/// It returns without doing anything when the target's alive state does not fit the effect.
 	/// applyPowerVal is not read here; the applied power comes from the judge data.
 	/// </summary>
-	void TriggerEffect(SkillFilter effPattern, 卒 judge, int index, int applyPowerVal)
+	void TriggerEffect(SkillFilter effPattern, TargetResult judge, int index, int applyPowerVal)
 	{
-		卒 effTarget = judge;
+		TargetResult effTarget = judge;
 		CompanionActor activeTriggerCompanion = null;
 		// There may be no caster entry at this index. In that case activeTriggerCompanion stays
 		// null and is passed on as null, so every routine below must accept a null caster.
@@ -253,9 +252,9 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 	/// Plays only the sound and fx for an effect. Unlike TriggerEffect it makes no exception for
 	/// revive, so a dead target never gets the sound.
 	/// </summary>
-	private void TriggerOnlySoundEffect(卒 judge, int index)
+	private void TriggerOnlySoundEffect(TargetResult judge, int index)
 	{
-		卒 effTarget = judge;
+		TargetResult effTarget = judge;
 		CompanionActor casterCompanion = null;
 		// As in TriggerEffect, the caster may be missing and is then passed as null, while slot
 		// must be a valid index.
@@ -300,7 +299,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 	/// runs until the caller passes the result to StartCoroutine, so every field must be set before
 	/// returning.
 	/// </summary>
-	private IEnumerator Co_OneToOneDamageTriggerToShotData(int frame, int skillShotFxIndex, CombatJudgement judgeType, CompanionActor casterActor, CompanionActor targetActor, 卒 targetData, int applyPowerVal, int displayPowerValue)
+	private IEnumerator Co_OneToOneDamageTriggerToShotData(int frame, int skillShotFxIndex, CombatJudgement judgeType, CompanionActor casterActor, CompanionActor targetActor, TargetResult targetData, int applyPowerVal, int displayPowerValue)
 	{
 		DamageState routine = new DamageState();
 		routine.pCasterActor = casterActor;
@@ -319,12 +318,12 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 	/// <summary>
 	/// Same inputs as the one-to-one damage state, but used only for damage cast as a CallSpell.
 	/// </summary>
-	private IEnumerator Co_SpellToOneDamageTriggerToShotData(int frame, int skillShotFxIndex, CombatJudgement judgeType, CompanionActor casterActor, CompanionActor targetActor, 卒 targetData, int applyPowerVal, int displayPowerVal)
+	private IEnumerator Co_SpellToOneDamageTriggerToShotData(int frame, int skillShotFxIndex, CombatJudgement judgeType, CompanionActor casterActor, CompanionActor targetActor, TargetResult targetData, int applyPowerVal, int displayPowerVal)
 	{
 		return PlayDamageEffect(casterActor, frame, skillShotFxIndex, judgeType, targetActor, applyPowerVal, displayPowerVal);
 	}
 
-	private IEnumerator Co_OneToOneHealTriggerToShotData(int frame, int skillShotDisplayIndex, CombatJudgement judgeType, CompanionActor casterActor, CompanionActor targetActor, 卒 targetData, int applyPowerVal, int displayPowerVal)
+	private IEnumerator Co_OneToOneHealTriggerToShotData(int frame, int skillShotDisplayIndex, CombatJudgement judgeType, CompanionActor casterActor, CompanionActor targetActor, TargetResult targetData, int applyPowerVal, int displayPowerVal)
 	{
 		return ShowDamageText(casterActor, targetActor, frame, skillShotDisplayIndex, applyPowerVal, judgeType, displayPowerVal);
 	}
@@ -333,7 +332,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 	/// Used for both normal and ultimate skill calls. It carries the judge so the routine can tell
 	/// which one it is.
 	/// </summary>
-	private IEnumerator Co_OneToOneCallNormalSkillTrigger(int frame, int skillShotDisplayIndex, CombatJudgement judgeType, 卒 targetData, CompanionActor casterActor, CompanionActor targetActor)
+	private IEnumerator Co_OneToOneCallNormalSkillTrigger(int frame, int skillShotDisplayIndex, CombatJudgement judgeType, TargetResult targetData, CompanionActor casterActor, CompanionActor targetActor)
 	{
 		return ShowJudge(casterActor, targetActor, frame, skillShotDisplayIndex, judgeType, targetData);
 	}
@@ -342,7 +341,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 	/// Started only when the target is dead. Its revive handling relies on TriggerEffect's alive
 	/// check.
 	/// </summary>
-	private IEnumerator Co_OneToOneReviveTriggerToShotData(int frame, int skillShotDisplayIndex, CombatJudgement judgeType, 卒 targetData, CompanionActor casterActor, CompanionActor targetActor, int applyPowerVal, int displayPowerVal)
+	private IEnumerator Co_OneToOneReviveTriggerToShotData(int frame, int skillShotDisplayIndex, CombatJudgement judgeType, TargetResult targetData, CompanionActor casterActor, CompanionActor targetActor, int applyPowerVal, int displayPowerVal)
 	{
 		return ReviveTargetPhase(judgeType, skillShotDisplayIndex, applyPowerVal, targetActor, casterActor, frame, targetData);
 	}
@@ -359,7 +358,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 	/// Shifts effect turns on the target for the group given by spellType. applyPowerVal is the
 	/// number of turns taken from the judge's healing field.
 	/// </summary>
-	private IEnumerator Co_OneToOne_AddBuffAndDebuffTurnToShotData(int frame, int skillShotDisplayIndex, 卒 targetData, CompanionActor casterActor, CompanionActor targetActor, CombatJudgement judgeType, SpellKind spellType, int applyPowerVal)
+	private IEnumerator Co_OneToOne_AddBuffAndDebuffTurnToShotData(int frame, int skillShotDisplayIndex, TargetResult targetData, CompanionActor casterActor, CompanionActor targetActor, CombatJudgement judgeType, SpellKind spellType, int applyPowerVal)
 	{
 		return PlaySpellEffect(casterActor, frame, skillShotDisplayIndex, judgeType, targetActor, targetData, spellType, applyPowerVal);
 	}
@@ -368,17 +367,17 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 	/// Shifts skill cooldown turns for the skills chosen by skillType. applyPowerVal comes from the
 	/// judge's healing field.
 	/// </summary>
-	private IEnumerator Co_OneToOne_AddSkillCoolDownTurnToShotData(int frame, int skillShotDisplayIndex, 卒 targetData, CompanionActor casterActor, CompanionActor targetActor, CombatJudgement judgeType, SkillFilter skillType, int applyPowerVal)
+	private IEnumerator Co_OneToOne_AddSkillCoolDownTurnToShotData(int frame, int skillShotDisplayIndex, TargetResult targetData, CompanionActor casterActor, CompanionActor targetActor, CombatJudgement judgeType, SkillFilter skillType, int applyPowerVal)
 	{
 		return _MulUltimateSkillCustomize(skillShotDisplayIndex, frame, casterActor, judgeType, targetActor, targetData, skillType, applyPowerVal);
 	}
 
-	private IEnumerator Co_OneToOne_AdjustAwakenExpToShotData(int frame, int skillShotDisplayIndex, 卒 targetData, CompanionActor casterActor, CompanionActor targetActor, CombatJudgement judgeType, int applyPowerVal)
+	private IEnumerator Co_OneToOne_AdjustAwakenExpToShotData(int frame, int skillShotDisplayIndex, TargetResult targetData, CompanionActor casterActor, CompanionActor targetActor, CombatJudgement judgeType, int applyPowerVal)
 	{
 		return QuestApplyEffect(casterActor, frame, skillShotDisplayIndex, judgeType, targetActor, applyPowerVal);
 	}
 
-	private IEnumerator Co_OneToOne_ThrowEffectToShotData(int frame, int skillShotDisplayIndex, 卒 targetData, CompanionActor casterActor, CompanionActor targetActor, CombatJudgement judgeType)
+	private IEnumerator Co_OneToOne_ThrowEffectToShotData(int frame, int skillShotDisplayIndex, TargetResult targetData, CompanionActor casterActor, CompanionActor targetActor, CombatJudgement judgeType)
 	{
 		SkillPhaseEnumerator2 routine = new SkillPhaseEnumerator2();
 		routine.pCasterActor = casterActor;
@@ -391,7 +390,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 		return routine;
 	}
 
-	private IEnumerator Co_OneToOne_SnatchEffectToShotData(int frame, int skillShotDisplayIndex, 卒 targetData, CompanionActor casterActor, CompanionActor targetActor, CombatJudgement judgeType)
+	private IEnumerator Co_OneToOne_SnatchEffectToShotData(int frame, int skillShotDisplayIndex, TargetResult targetData, CompanionActor casterActor, CompanionActor targetActor, CombatJudgement judgeType)
 	{
 		return _MulNormalAttackCustomize(skillShotDisplayIndex, frame, casterActor, judgeType, targetActor, targetData);
 	}
@@ -399,7 +398,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 	/// <summary>
 	/// Handles the SameRatio_CurHp type, passing power and judge data to the HP routine.
 	/// </summary>
-	private IEnumerator Co_OneToOneSameRatioCurHp(int frame, int skillShotDisplayIndex, CombatJudgement judgeType, CompanionActor casterActor, CompanionActor targetActor, 卒 targetData, int applyPowerVal, int displayPowerVal)
+	private IEnumerator Co_OneToOneSameRatioCurHp(int frame, int skillShotDisplayIndex, CombatJudgement judgeType, CompanionActor casterActor, CompanionActor targetActor, TargetResult targetData, int applyPowerVal, int displayPowerVal)
 	{
 		return SameRatioHpPhase(judgeType, skillShotDisplayIndex, applyPowerVal, targetActor, casterActor, frame, targetData);
 	}
@@ -408,7 +407,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 	/// Handles the Customize_CurHp type. The value to apply comes from applyPowerVal and the judge
 	/// data.
 	/// </summary>
-	private IEnumerator Co_OneToOne_CustomizeCurHp(int frame, int skillShotDisplayIndex, CombatJudgement judgeType, CompanionActor casterActor, CompanionActor targetActor, 卒 targetData, int applyPowerVal, int displayPowerVal)
+	private IEnumerator Co_OneToOne_CustomizeCurHp(int frame, int skillShotDisplayIndex, CombatJudgement judgeType, CompanionActor casterActor, CompanionActor targetActor, TargetResult targetData, int applyPowerVal, int displayPowerVal)
 	{
 		return ShowApplyPower(casterActor, targetActor, frame, skillShotDisplayIndex, applyPowerVal, judgeType, targetData);
 	}
@@ -416,7 +415,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 	/// <summary>
 	/// Used for both stamina Up and Down. The direction has to be read from targetData.
 	/// </summary>
-	private IEnumerator Co_OneToOneActionStamina(int frame, int skillShotDisplayIndex, 卒 targetData, CompanionActor casterActor, CompanionActor targetActor, CombatJudgement judgeType, int applyPowerVal)
+	private IEnumerator Co_OneToOneActionStamina(int frame, int skillShotDisplayIndex, TargetResult targetData, CompanionActor casterActor, CompanionActor targetActor, CombatJudgement judgeType, int applyPowerVal)
 	{
 		return QuestCompleteEffect(casterActor, frame, skillShotDisplayIndex, applyPowerVal, targetActor, judgeType, targetData);
 	}
@@ -424,7 +423,7 @@ public partial class BattlePhaseManager : PELRINEXMonoSingleton<BattlePhaseManag
 	/// <summary>
 	/// Plays only the sound. No power value is passed, so this routine cannot change any stats.
 	/// </summary>
-	private IEnumerator Co_OnlySound(int frame, int skillShotDisplayIndex, 卒 targetData, CompanionActor casterActor, CompanionActor targetActor, CombatJudgement judgeType)
+	private IEnumerator Co_OnlySound(int frame, int skillShotDisplayIndex, TargetResult targetData, CompanionActor casterActor, CompanionActor targetActor, CombatJudgement judgeType)
 	{
 		return PlayJudgeSequence(casterActor, targetActor, skillShotDisplayIndex, judgeType, frame, targetData);
 	}

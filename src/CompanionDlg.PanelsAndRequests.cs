@@ -2,7 +2,6 @@ using PELRINEX.Libs;
 using System;
 using System.Collections;
 using UnityEngine;
-using 升 = CompanionDlg.CompanionTab;
 
 public partial class CompanionDlg : UIForm
 {
@@ -132,7 +131,7 @@ public partial class CompanionDlg : UIForm
         SetActive(CompanionUiElement.Companion_Panel_CompanionHigh, active);
     }
 
-    private void ShowPanel(升 panel, Companion companion)
+    private void ShowPanel(CompanionTab panel, Companion companion)
     {
         ShowCompanionInfo2(companion);
         ApplyPanelType(panel, companion);
@@ -149,7 +148,7 @@ public partial class CompanionDlg : UIForm
         SetSoulStonePanel(false);
     }
 
-    private void ApplyPanelType(升 panel, Companion companion)
+    private void ApplyPanelType(CompanionTab panel, Companion companion)
     {
         // Every panel is hidden first, so the show call below leaves exactly one panel visible.
         // currentTab is set before that call so it can read the new tab.
@@ -161,36 +160,36 @@ public partial class CompanionDlg : UIForm
         string[] names = Enum.GetNames(panel.GetType());
         CompanionUiElement selectObject = CompanionUiElement.Companion_Object_InformationSelect;
         CompanionUiElement notSelectObject = CompanionUiElement.Companion_Object_InformationNotSelect;
-        升 tab = 升.Information;
+        CompanionTab tab = CompanionTab.Information;
         for (int i = 0; i < names.Length; i++)
         {
             selectObject = UiHelper.ParseEnum<CompanionUiElement>(string.Format("Companion_Object_{0}Select", names[i]));
             notSelectObject = UiHelper.ParseEnum<CompanionUiElement>(string.Format("Companion_Object_{0}NotSelect", names[i]));
-            tab = UiHelper.ParseEnum<升>(names[i]);
+            tab = UiHelper.ParseEnum<CompanionTab>(names[i]);
             SetActive(selectObject, panel == tab);
             SetActive(notSelectObject, panel != tab);
         }
         switch (panel)
         {
-            case 升.Information:
+            case CompanionTab.Information:
                 ShowInformation(companion);
                 break;
-            case 升.LevelUp:
+            case CompanionTab.LevelUp:
                 ShowLevelUp(companion);
                 break;
-            case 升.Evolution:
+            case CompanionTab.Evolution:
                 ShowEvolution2(companion);
                 break;
-            case 升.Equipment:
+            case CompanionTab.Equipment:
                 ShowEquipment(companion);
                 break;
-            case 升.SkillEnchant:
+            case CompanionTab.SkillEnchant:
                 ShowSkillEnchant(companion);
                 break;
-            case 升.Rune:
+            case CompanionTab.Rune:
                 OpenRunePanel(companion);
                 break;
-            case 升.SoulStone:
+            case CompanionTab.SoulStone:
                 ShowSoulStone(companion);
                 break;
             // An enum member with no case here is reported as a setting error instead of silently

@@ -1,4 +1,3 @@
-using 区 = TownDlg.TabType;
 using System.Collections.Generic;
 using PELRINEX.Libs;
 
@@ -255,9 +254,9 @@ public partial class TownDlg : UIForm
 
         // The panel always opens in Role mode; both mode objects are set from the same value so
         // that exactly one of them is visible.
-        panelMode = 区.Role;
-        SetActive(PanelElement.RuneEnchant_Object_Role, panelMode == 区.Role);
-        SetActive(PanelElement.RuneEnchant_Object_Upgrade, panelMode == 区.Upgrade);
+        panelMode = TabType.Role;
+        SetActive(PanelElement.RuneEnchant_Object_Role, panelMode == TabType.Role);
+        SetActive(PanelElement.RuneEnchant_Object_Upgrade, panelMode == TabType.Upgrade);
 
         // Clearing the selection before the refresh means the enchant panel is first drawn with no
         // rune chosen.
@@ -275,7 +274,7 @@ public partial class TownDlg : UIForm
         // Closing also drops selectedBuilding, so any code that uses it afterwards needs a
         // building to be selected again.
         selectedBuilding = null;
-        panelMode = 区.None;
+        panelMode = TabType.None;
         selectedRune = null;
         PendingRune = null;
     }

@@ -1,4 +1,3 @@
-using 区 = TownDlg.TabType;
 using UnityEngine;
 using UnityEngine.UI;
 using PELRINEX.Libs;
@@ -86,11 +85,11 @@ public partial class TownDlg : UIForm
         // 5-entry level list and level 5 means no further upgrade exists.
         if (levelCount == selectedBuilding.Data.level)
         {
-            panelMode = 区.Role;
+            panelMode = TabType.Role;
             // Both toggles are driven by panelMode so exactly one of the role and upgrade objects
             // is active after the switch.
-            OnShowActiveAlarm(TownDlg.PanelElement.RubyGain_Object_Role, panelMode == 区.Role);
-            OnShowActiveAlarm(TownDlg.PanelElement.RubyGain_Object_Upgrade, panelMode == 区.Upgrade);
+            OnShowActiveAlarm(TownDlg.PanelElement.RubyGain_Object_Role, panelMode == TabType.Role);
+            OnShowActiveAlarm(TownDlg.PanelElement.RubyGain_Object_Upgrade, panelMode == TabType.Upgrade);
 
             RefreshNextLevelInfo(selectedBuilding);
         }
@@ -131,9 +130,9 @@ public partial class TownDlg : UIForm
         // is refreshed for the next level.
         if (levelCount == selectedBuilding.Data.level)
         {
-            panelMode = 区.Role;
-            OnShowActiveAlarm(TownDlg.PanelElement.DiamondGain_Object_Role, panelMode == 区.Role);
-            OnShowActiveAlarm(TownDlg.PanelElement.DiamondGain_Object_Upgrade, panelMode == 区.Upgrade);
+            panelMode = TabType.Role;
+            OnShowActiveAlarm(TownDlg.PanelElement.DiamondGain_Object_Role, panelMode == TabType.Role);
+            OnShowActiveAlarm(TownDlg.PanelElement.DiamondGain_Object_Upgrade, panelMode == TabType.Upgrade);
 
             RefreshDiamondRole(selectedBuilding);
         }
@@ -172,9 +171,9 @@ public partial class TownDlg : UIForm
         int levelCount = Singleton<BuildingTable>.Instance.GetLevelList(selectedBuilding.Data.Facility).Count;
         if (levelCount == selectedBuilding.Data.level)
         {
-            panelMode = 区.Role;
-            OnShowActiveAlarm(TownDlg.PanelElement.RuneMaking_Object_Role, panelMode == 区.Role);
-            OnShowActiveAlarm(TownDlg.PanelElement.RuneMaking_Object_Upgrade, panelMode == 区.Upgrade);
+            panelMode = TabType.Role;
+            OnShowActiveAlarm(TownDlg.PanelElement.RuneMaking_Object_Role, panelMode == TabType.Role);
+            OnShowActiveAlarm(TownDlg.PanelElement.RuneMaking_Object_Upgrade, panelMode == TabType.Upgrade);
 
             RefreshMakingSlots(selectedBuilding);
         }
@@ -213,9 +212,9 @@ public partial class TownDlg : UIForm
         int levelCount = Singleton<BuildingTable>.Instance.GetLevelList(selectedBuilding.Data.Facility).Count;
         if (levelCount == selectedBuilding.Data.level)
         {
-            panelMode = 区.Role;
-            OnShowActiveAlarm(TownDlg.PanelElement.RuneEnchant_Object_Role, panelMode == 区.Role);
-            OnShowActiveAlarm(TownDlg.PanelElement.RuneEnchant_Object_Upgrade, panelMode == 区.Upgrade);
+            panelMode = TabType.Role;
+            OnShowActiveAlarm(TownDlg.PanelElement.RuneEnchant_Object_Role, panelMode == TabType.Role);
+            OnShowActiveAlarm(TownDlg.PanelElement.RuneEnchant_Object_Upgrade, panelMode == TabType.Upgrade);
 
             // Null is passed as the second argument, so the enchant panel is refreshed with no
             // item chosen.
@@ -256,9 +255,9 @@ public partial class TownDlg : UIForm
         int levelCount = Singleton<BuildingTable>.Instance.GetLevelList(selectedBuilding.Data.Facility).Count;
         if (levelCount == selectedBuilding.Data.level)
         {
-            panelMode = 区.Role;
-            OnShowActiveAlarm(TownDlg.PanelElement.EquipmentGain_Object_Role, panelMode == 区.Role);
-            OnShowActiveAlarm(TownDlg.PanelElement.EquipmentGain_Object_Upgrade, panelMode == 区.Upgrade);
+            panelMode = TabType.Role;
+            OnShowActiveAlarm(TownDlg.PanelElement.EquipmentGain_Object_Role, panelMode == TabType.Role);
+            OnShowActiveAlarm(TownDlg.PanelElement.EquipmentGain_Object_Upgrade, panelMode == TabType.Upgrade);
 
             UpdateSlots(selectedBuilding);
         }
@@ -297,9 +296,9 @@ public partial class TownDlg : UIForm
         int levelCount = Singleton<BuildingTable>.Instance.GetLevelList(selectedBuilding.Data.Facility).Count;
         if (levelCount == selectedBuilding.Data.level)
         {
-            panelMode = 区.Role;
-            OnShowActiveAlarm(TownDlg.PanelElement.CompanionMaking_Object_MakingGroup, panelMode == 区.Role);            // making
-            OnShowActiveAlarm(TownDlg.PanelElement.CompanionMaking_Object_Upgrade, panelMode == 区.Upgrade);              // upgrade
+            panelMode = TabType.Role;
+            OnShowActiveAlarm(TownDlg.PanelElement.CompanionMaking_Object_MakingGroup, panelMode == TabType.Role);            // making
+            OnShowActiveAlarm(TownDlg.PanelElement.CompanionMaking_Object_Upgrade, panelMode == TabType.Upgrade);              // upgrade
 
             RefreshMakingPanel(selectedBuilding);
         }
@@ -440,7 +439,7 @@ public partial class TownDlg : UIForm
 
         // The slots are redrawn only when the dialog is showing the rune crafting role view; the
         // reward dialog and town alarm still update in every case.
-        if (Visible && selectedBuilding != null && selectedBuilding.Data.Facility == TownFacility.RuneMaking && panelMode == 区.Role)
+        if (Visible && selectedBuilding != null && selectedBuilding.Data.Facility == TownFacility.RuneMaking && panelMode == TabType.Role)
         {
             RefreshMakingSlots(selectedBuilding);
         }

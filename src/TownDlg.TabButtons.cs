@@ -1,4 +1,3 @@
-using 区 = TownDlg.TabType;
 using System.Collections.Generic;
 
 using UnityEngine;
@@ -19,12 +18,12 @@ public partial class TownDlg : UIForm
 	    // again.
 	    switch (panelMode)
 	    {
-		    case 区.Role:
-			    panelMode = 区.Upgrade;
+		    case TabType.Role:
+			    panelMode = TabType.Upgrade;
 			    RefreshRuneMaking_Upgrade(selectedBuilding);
 			    break;
-		    case 区.Upgrade:
-			    panelMode = 区.Role;
+		    case TabType.Upgrade:
+			    panelMode = TabType.Role;
 			    RefreshDiamondRole(selectedBuilding);
 			    RefreshDiamondRole(selectedBuilding);
 			    break;
@@ -33,8 +32,8 @@ public partial class TownDlg : UIForm
 	    // Both objects are set from the same panelMode, so exactly one of them is active after a
 	    // flip. If panelMode held a value other than Role or Upgrade, the switch would leave it
 	    // unchanged and both objects would be hidden.
-	    SetForm(PanelElement.DiamondGain_Object_Role, panelMode == 区.Role);
-	    SetForm(PanelElement.DiamondGain_Object_Upgrade, panelMode == 区.Upgrade);
+	    SetForm(PanelElement.DiamondGain_Object_Role, panelMode == TabType.Role);
+	    SetForm(PanelElement.DiamondGain_Object_Upgrade, panelMode == TabType.Upgrade);
     }
 
     private void RequestBuildingGainEssence()
@@ -105,19 +104,19 @@ public partial class TownDlg : UIForm
         // objects.
         switch (panelMode)
         {
-            case 区.Role:
-                panelMode = 区.Upgrade;
+            case TabType.Role:
+                panelMode = TabType.Upgrade;
                 RefreshUpgradePanel3(selectedBuilding);
                 break;
-            case 区.Upgrade:
-                panelMode = 区.Role;
+            case TabType.Upgrade:
+                panelMode = TabType.Role;
                 RefreshMakingSlots(selectedBuilding);
                 RefreshRoleInfo(selectedBuilding);
                 break;
         }
 
-        SetForm(PanelElement.RuneMaking_Object_Role, panelMode == 区.Role);
-        SetForm(PanelElement.RuneMaking_Object_Upgrade, panelMode == 区.Upgrade);
+        SetForm(PanelElement.RuneMaking_Object_Role, panelMode == TabType.Role);
+        SetForm(PanelElement.RuneMaking_Object_Upgrade, panelMode == TabType.Upgrade);
     }
 
     private void ToggleCompanionMakingTab()
@@ -346,19 +345,19 @@ public partial class TownDlg : UIForm
         // also redraws with the current selectedRune.
         switch (panelMode)
         {
-            case 区.Role:
-                panelMode = 区.Upgrade;
+            case TabType.Role:
+                panelMode = TabType.Upgrade;
                 RefreshUpgradePanel(selectedBuilding);
                 break;
-            case 区.Upgrade:
-                panelMode = 区.Role;
+            case TabType.Upgrade:
+                panelMode = TabType.Role;
                 RefreshEnchantPanel(selectedBuilding, selectedRune);
                 RefreshBuildingInfo2(selectedBuilding);
                 break;
         }
 
-        SetForm(PanelElement.RuneEnchant_Object_Role, panelMode == 区.Role);
-        SetForm(PanelElement.RuneEnchant_Object_Upgrade, panelMode == 区.Upgrade);
+        SetForm(PanelElement.RuneEnchant_Object_Role, panelMode == TabType.Role);
+        SetForm(PanelElement.RuneEnchant_Object_Upgrade, panelMode == TabType.Upgrade);
     }
 
     private void ToggleRuneMakingTab()
@@ -492,19 +491,19 @@ public partial class TownDlg : UIForm
         // This applies the same role and upgrade flip for the equipment gain objects.
         switch (panelMode)
         {
-            case 区.Role:
-                panelMode = 区.Upgrade;
+            case TabType.Role:
+                panelMode = TabType.Upgrade;
                 UpdateEquipmentGainInfo(selectedBuilding);
                 break;
-            case 区.Upgrade:
-                panelMode = 区.Role;
+            case TabType.Upgrade:
+                panelMode = TabType.Role;
                 UpdateSlots(selectedBuilding);
                 UpdateLevelInfo(selectedBuilding);
                 break;
         }
 
-        SetForm(PanelElement.EquipmentGain_Object_Role, panelMode == 区.Role);
-        SetForm(PanelElement.EquipmentGain_Object_Upgrade, panelMode == 区.Upgrade);
+        SetForm(PanelElement.EquipmentGain_Object_Role, panelMode == TabType.Role);
+        SetForm(PanelElement.EquipmentGain_Object_Upgrade, panelMode == TabType.Upgrade);
     }
 
     #region CompanionTab_LootContent_GroupBtn
@@ -633,30 +632,30 @@ public partial class TownDlg : UIForm
     {
 	    switch (panelMode)
 	    {
-		    case 区.Role:
-			    panelMode = 区.Upgrade;
+		    case TabType.Role:
+			    panelMode = TabType.Upgrade;
 			    break;
-		    case 区.Upgrade:
-			    panelMode = 区.Role;
+		    case TabType.Upgrade:
+			    panelMode = TabType.Role;
 			    break;
 	    }
 
 	    // The popup is destroyed first, so nothing opened from the previous view stays on top of
 	    // the new one.
 	    DestroyPopup();
-		SetForm(PanelElement.CompanionMaking_Object_MakingGroup, panelMode == 区.Role);
-	    SetForm(PanelElement.CompanionMaking_Object_Upgrade, panelMode == 区.Upgrade);
+		SetForm(PanelElement.CompanionMaking_Object_MakingGroup, panelMode == TabType.Role);
+	    SetForm(PanelElement.CompanionMaking_Object_Upgrade, panelMode == TabType.Upgrade);
 	    // The making tree is always hidden on a flip, whatever the view being entered.
 	    SetForm(PanelElement.CompanionMaking_Object_MakingTree, false);
 
 
 	    switch (panelMode)
 		{
-			case 区.Role:
+			case TabType.Role:
 				RefreshMakingPanel(selectedBuilding);
 				RefreshBuildingInfo(selectedBuilding);
 				break;
-			case 区.Upgrade:
+			case TabType.Upgrade:
 				RefreshMakingPanel2(selectedBuilding);
 				break;
 		}
@@ -699,8 +698,8 @@ public partial class TownDlg : UIForm
 	private void Upgrade_BackBtn_Clicked()
     {
 	    DestroyPopup();
-	    SetForm(PanelElement.CompanionMaking_Object_MakingGroup, panelMode == 区.Role);
-	    SetForm(PanelElement.CompanionMaking_Object_Upgrade, panelMode == 区.Upgrade);
+	    SetForm(PanelElement.CompanionMaking_Object_MakingGroup, panelMode == TabType.Role);
+	    SetForm(PanelElement.CompanionMaking_Object_Upgrade, panelMode == TabType.Upgrade);
 		SetForm(PanelElement.CompanionMaking_Object_MakingTree, false);
 	}
 

@@ -1,5 +1,3 @@
-using 医 = TownDlg.FoldState;
-using 区 = TownDlg.TabType;
   using System;
 using PELRINEX.Libs;
 using GameSparks.Core;
@@ -72,7 +70,7 @@ public partial class TownDlg : UIForm
         // Everything below needs a selected building. OnHide clears the selection, so this part
         // only runs after a facility has been chosen.
         if (selectedBuilding == null) return;
-        if (panelMode == 区.Role)
+        if (panelMode == TabType.Role)
         {
             switch (selectedBuilding.State.BuildingType)
             {
@@ -252,7 +250,7 @@ public partial class TownDlg : UIForm
 
         CloseCompanionMakingTreeSlot();
 
-        CompanionMakingTreeMenuState(医.Unfold);
+        CompanionMakingTreeMenuState(FoldState.Unfold);
 
         InitSpinePanels();
 
@@ -290,7 +288,7 @@ public partial class TownDlg : UIForm
         selectedBuilding = null;
         selectedRune = null;
 
-        panelMode = 区.None;
+        panelMode = TabType.None;
     }
 
     private void OpenLobby()
@@ -300,12 +298,12 @@ public partial class TownDlg : UIForm
     
     private void FoldPanel()
     {
-        CompanionMakingTreeMenuState(医.Fold);
+        CompanionMakingTreeMenuState(FoldState.Fold);
     }
 
     private void UnfoldPanel()
     {
-        CompanionMakingTreeMenuState(医.Unfold);
+        CompanionMakingTreeMenuState(FoldState.Unfold);
     }
 
     private void OpenShop()
@@ -507,21 +505,21 @@ public partial class TownDlg : UIForm
     /// </summary>
     private void ToggleRoleUpgrade()
     {
-        if (panelMode == 区.Role)
+        if (panelMode == TabType.Role)
         {
-            panelMode = 区.Upgrade;
+            panelMode = TabType.Upgrade;
             RefreshRubyGainUpgrade(selectedBuilding);
         }
-        else if (panelMode == 区.Upgrade)
+        else if (panelMode == TabType.Upgrade)
         {
-            panelMode = 区.Role;
+            panelMode = TabType.Role;
             RefreshNextLevelInfo(selectedBuilding);
             RefreshBuildingLevelInfo(selectedBuilding);
         }
 
         // The RubyGain role and upgrade objects are toggled whichever facility is selected.
-        SetElementActive(PanelElement.RubyGain_Object_Role, panelMode == 区.Role);
-        SetElementActive(PanelElement.RubyGain_Object_Upgrade, panelMode == 区.Upgrade);
+        SetElementActive(PanelElement.RubyGain_Object_Role, panelMode == TabType.Role);
+        SetElementActive(PanelElement.RubyGain_Object_Upgrade, panelMode == TabType.Upgrade);
     }
 
     private void RequestBuildingGain()

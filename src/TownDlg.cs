@@ -1,4 +1,3 @@
-using 区 = TownDlg.TabType;
 using System.Collections.Generic;
 using ScrollGrid;
 
@@ -57,7 +56,7 @@ public partial class TownDlg : UIForm
     private List<object> entries = new List<object>();
     private List<object> equipmentGainUpgradeItems = new List<object>();
     private List<object> companionMakingUpgradeItems = new List<object>();
-    private 区 panelMode;
+    private TabType panelMode;
     private float RubyGainEndTime;
     private float DiamondGainEndTime;
     /// <summary>
