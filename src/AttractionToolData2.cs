@@ -1,0 +1,5 @@
+public class AttractionToolData2
+{
+    public int index;
+    public int count;
+}

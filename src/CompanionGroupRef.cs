@@ -1,0 +1,4 @@
+public class CompanionGroupRef
+{
+    public int companionGroupIndex;
+}

@@ -1,0 +1,8 @@
+public class NoticeGridData : ItemBase
+{
+    public NoticeInfo data;
+    public NoticeGridData(NoticeInfo pPELRINEXNoticeData)
+    {
+        data = pPELRINEXNoticeData;
+    }
+}

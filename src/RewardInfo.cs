@@ -1,0 +1,6 @@
+public class RewardInfo
+{
+    public string Label;
+    public int Rank;
+    public int Score;
+}

@@ -1,0 +1,8 @@
+public class SpeedUpGridData : ItemBase
+{
+    public SpeedUpEntry data;
+    public SpeedUpGridData(SpeedUpEntry pPELRINEXSpeedUpData)
+    {
+        data = pPELRINEXSpeedUpData;
+    }
+}
