@@ -1,7 +1,7 @@
 using GaugePart = HPBaseComponent.GaugeType;
 /// <summary>
-/// Companion ally HP gauge; unlike the stamina gauge it splits light and glow into inner and outer
-/// parts.
+/// Companion ally HP gauge; unlike the stamina gauge it splits the light into inner and outer
+/// parts, beside one inner glow.
 /// </summary>
 public class CompanionAllyHPComponent : HPBaseComponent
     {
