@@ -49,7 +49,7 @@ public class NoticeDlg : UIForm
 	{
 		base.OnOpen();
 		LoadNotices();
-		// Opening always selects id 1, whatever ids the table holds.
+		// Opening always selects id 1, whatever ids the table holds; without it no notice is shown.
 		selectedNoticeId = 1;
 		ShowNotice(selectedNoticeId);
 	}
@@ -79,6 +79,10 @@ public class NoticeDlg : UIForm
 	private void ShowNotice(int noticeId)
 	{
 		NoticeInfo noticeInfo = Singleton<NoticeTable>.Instance.Find(noticeId);
+		if (noticeInfo == null)
+		{
+			return;
+		}
 		SetLabelText(NoticeWidget.Notice_Label_ContentNoticeTitle, noticeInfo.Title);
 		SetLabelText(NoticeWidget.Notice_Label_Content, noticeInfo.Value);
 		// Scrolls the body back to its start so a new notice isn't shown mid-scroll.

@@ -41,6 +41,11 @@ public class StartTests
 	public static void StartToLobby()
 	{
 		StartToTitle();
+		CloseNoticeAndStart();
+	}
+
+	static void CloseNoticeAndStart()
+	{
 		Player.Tap("Notice_Button_Close");
 		Engine.Run(1f);
 		Player.Tap("Title_Button_Start");
@@ -63,6 +68,24 @@ public class StartTests
 		Engine.Run(5f);
 		Assert.True(Shown("LobbyDlg"));
 		Assert.True(Shown("GNBDlg"));
+	}
+
+	[Fact]
+	public void NoticeBoardWithoutItsFirstNoticeStillOpensAndTheTitleStarts()
+	{
+		Fresh();
+		Engine.Run(5f);
+		Player.Tap("Title_Button_GoogleLogIn");
+		Engine.Run(20f);
+		Player.Tap("Patch_Button_Confirm");
+		for (int i = 0; i < 400 && Singleton<NoticeTable>.Instance.GetAll().Count == 0; i++)
+			Engine.Run(0.05f);
+		Singleton<NoticeTable>.Instance.GetAll().Remove(1);
+		Engine.Run(20f);
+		Assert.True(Shown("NoticeDlg"));
+
+		CloseNoticeAndStart();
+		Assert.True(Shown("LobbyDlg"));
 	}
 
 	[Fact]
