@@ -300,11 +300,11 @@ public class NavigationQuestDlg : UIForm {
         SetControlActive(NavigationQuestControl.NavigationQuest_Object_Complete, isComplete);
 
         if (isProgress && !isComplete) {
-            // Only the first condition drives the bar; its minValue is the target, e.g. 3 of 10
+            // Only the first condition drives the bar; its maxValue is the target, e.g. 3 of 10
             // shows "3/10" and fills the slider to 0.3. A zero target gives a non-finite slider
             // value.
             int curValue = ngProgress.Conditions[0].curValue;
-            int maxValue = ngProgress.Conditions[0].minValue;
+            int maxValue = ngProgress.Conditions[0].maxValue;
             SetLabelText(NavigationQuestControl.NavigationQuest_Label_QuestProgress, string.Format("{0}/{1}", curValue, maxValue));
             SetSliderValue(NavigationQuestControl.NavigationQuest_Slider_QuestProgress, (float)curValue / (float)maxValue);
         }
