@@ -39,7 +39,7 @@ public class SkillNameComponent : MonoBehaviour
         var iconFrame = Instantiate(iconFramePrefab);
         iconFrame.transform.SetParent(transform, false);
 
-        subSkeletonAnimation = GetComponent<SkeletonAnimation>();
+        subSkeletonAnimation = iconFrame.GetComponent<SkeletonAnimation>();
 
         var skillIconPrefab = UiHelper.LoadResource<GameObject>(skillNamePaths.skillIconPath);
         skillIcon = Instantiate(skillIconPrefab);
@@ -47,13 +47,13 @@ public class SkillNameComponent : MonoBehaviour
         // Each prefab's own position is added as an offset from the anchor bone.
         // GetBoneWorldPosition returns the transform's position if the bone is missing, so a
         // missing bone does not throw.
-        skillIcon.transform.localPosition = GetBoneWorldPosition(AnchorPoint.SkillIconNode) + skillIconPrefab.transform.position;
+        skillIcon.transform.position = GetBoneWorldPosition(AnchorPoint.SkillIconNode) + skillIconPrefab.transform.position;
         skillIconSprite = skillIcon.transform.Find("Group_SkillIcon/Sprite_SkillIconAble").GetComponent<UISprite>();
 
         var skillNamePrefab = UiHelper.LoadResource<GameObject>(skillNamePaths.skillNamePath);
         skillName = Instantiate(skillNamePrefab);
         skillName.transform.SetParent(transform, false);
-        skillName.transform.localPosition = GetBoneWorldPosition(AnchorPoint.SkillNameNodeA) + skillNamePrefab.transform.position;
+        skillName.transform.position = GetBoneWorldPosition(AnchorPoint.SkillNameNodeA) + skillNamePrefab.transform.position;
         normalSkillNameLabel = skillName.transform.Find("Group_SkillName/Label_NormalSkillName").GetComponent<UILabel>();
         ultimateSkillNameLabel = skillName.transform.Find("Group_SkillName/Label_UltimateSkillName").GetComponent<UILabel>();
     }

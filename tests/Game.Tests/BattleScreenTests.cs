@@ -51,6 +51,13 @@ public class BattleScreenTests
 			Engine.Run(0.1f);
 		int[] before = phase.SecondParty.ConvertAll(a => a.statData.curHP).ToArray();
 		Player.Tap("CompanionActor_Enemy_1");
+		SkillNameComponent popup = null;
+		for (int i = 0; i < 30 && popup == null; i++)
+		{
+			Engine.Run(0.1f);
+			popup = System.Array.Find(Object.FindObjectsOfType<SkillNameComponent>(), p => p.isActive);
+		}
+		Assert.Equal("NormalSkill", popup.transform.GetChild(0).GetComponent<Spine.Unity.SkeletonAnimation>().state.GetCurrent(0).Animation.Name);
 		Engine.Run(6f);
 		Assert.True(phase.SecondParty[1].statData.curHP < before[1]);
 		Assert.Equal(before[0], phase.SecondParty[0].statData.curHP);
