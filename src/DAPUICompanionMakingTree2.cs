@@ -286,7 +286,7 @@ public class DAPUICompanionMakingTree2 : UIForm
 		// TownDlg is looked up on the first tap and cached, so later taps skip the search.
 		if (m_TownDlg == null)
 		{
-			m_TownDlg = UiHelper.GetUIForm<TownDlg>();
+			m_TownDlg = UiHelper.GetDialog<TownDlg>();
 		}
 
 		UserData2 mng = Singleton<UserData2>.Instance;
