@@ -399,8 +399,8 @@ public partial class TownDlg : UIForm
     }
 
     /// <summary>
-    /// Reservation cancel reply: items are refunded through the change node, then the reservation
-    /// record is replaced before the selector is closed and the slots redrawn.
+    /// Rune making reservation reply: items are updated through the change node, then the
+    /// reservation record is replaced before the selector is closed and the slots redrawn.
     /// </summary>
     private void OnRuneMakingReservationSuccess(params object[] args)
     {
